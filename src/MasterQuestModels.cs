@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// クエストのモデルコレクションクラス.
+/// </summary>
+public class MasterQuestModels : Singleton<BaseModels<MasterQuestModel>>
+{
+}
