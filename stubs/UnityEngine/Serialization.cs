@@ -31,7 +31,7 @@ namespace UnityEngine.Headless
 
         static bool IsSerializedField(FieldInfo fi)
         {
-            if (fi.IsStatic || fi.IsInitOnly || fi.IsLiteral || fi.IsNotSerialized) return false;
+            if (fi.IsStatic || fi.IsInitOnly || fi.IsLiteral || fi.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             bool marked = fi.IsPublic || fi.IsDefined(typeof(SerializeField), true);
             // the stand-ins keep their state in public auto-properties: their backing fields count too
             if (!marked && fi.DeclaringType.Assembly == s_stubs && fi.Name.EndsWith(">k__BackingField")) marked = true;
@@ -173,6 +173,7 @@ namespace UnityEngine.Headless
         static readonly Assembly s_stubs = typeof(Object).Assembly;
         static int s_depth;
         const int MaxDepth = 3;
+        static readonly List<Type> s_filling = new List<Type>();   // types being filled: no placeholder cycles
 
         internal static GameObject MakeChild(GameObject parent, string name)
         {
@@ -192,8 +193,9 @@ namespace UnityEngine.Headless
         {
             if (c.GetType().Assembly == s_stubs) return;
             s_depth++;
+            s_filling.Add(c.GetType());
             try { FillObject(c, c.gameObject); }
-            finally { s_depth--; }
+            finally { s_depth--; s_filling.RemoveAt(s_filling.Count - 1); }
         }
 
         static void FillObject(object target, GameObject owner)
@@ -213,7 +215,7 @@ namespace UnityEngine.Headless
                 }
                 else if (typeof(Component).IsAssignableFrom(ft))
                 {
-                    if (s_depth <= MaxDepth && (ft == typeof(Transform) || GameObject.CanAutoAdd(ft)))
+                    if (s_depth <= MaxDepth && (ft == typeof(Transform) || GameObject.CanAutoAdd(ft)) && !s_filling.Any(f => ft.IsAssignableFrom(f)))
                     {
                         var child = ChildFor(owner, fi.Name);
                         v = ft == typeof(Transform) ? child.transform : (child.FindComp(ft) ?? child.AddComponent(ft));
