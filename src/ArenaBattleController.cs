@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Transition;
 using UniRx;
 using Battle;
-using Network;
 
 /// <summary>
 /// Coroutines that drive an arena battle: begin request, resume from server data, scene setup,

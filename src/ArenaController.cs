@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UniRx;
 using Transition;
-using Network;
 
 /// <summary>
 /// Controls the arena top, info page and the user, guild and arena-rank rankings.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Base for every battle state. The process calls Begin on entry, Update each frame and End on

@@ -3,14 +3,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UniRx;
-using Master;
 using GameCore;
 using GameCore.Param;
 using Message = GameCore.Model.Message;
 using GameCore.Model;
-using Core.Singleton;
-using Core.Pools;
-using Core.Utilitys;
 using Battle;
 
 /// <summary>

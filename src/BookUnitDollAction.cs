@@ -1,9 +1,6 @@
-using System.Linq.Extensions;
 using UniRx;
 using UnityEngine;
 using GameCore;
-using TypeExtensions;
-using SettingExtensions;
 
 /// <summary>
 /// Collection-book frame for a master unit. The level label shows the book id, and the plus, center

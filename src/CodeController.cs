@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Network;
 
 /// <summary>
 /// Opens the campaign code window and redeems codes through the game server.

@@ -1,8 +1,5 @@
 using UnityEngine;
-using System.Linq.Extensions;
 using GameCore;
-using TypeExtensions;
-using SettingExtensions;
 
 /// <summary>
 /// Unit frame on the fusion base list; type picks the active rule used by ActiveFlag.

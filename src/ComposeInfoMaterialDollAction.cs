@@ -1,7 +1,5 @@
 using UnityEngine;
-using System.Linq.Extensions;
 using GameCore;
-using TypeExtensions;
 
 /// <summary>
 /// Frame for a chosen material slot. A slot whose id finds no unit is drawn blank, and its remove

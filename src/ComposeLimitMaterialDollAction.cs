@@ -1,7 +1,5 @@
 using UnityEngine;
-using System.Linq.Extensions;
 using GameCore;
-using TypeExtensions;
 
 /// <summary>
 /// Frame on the limit-break material list. With preUnit set, it is labelled as the evolution source

@@ -1,7 +1,5 @@
 using UnityEngine;
-using System.Linq.Extensions;
 using GameCore;
-using TypeExtensions;
 
 /// <summary>
 /// Frame on the fusion material list; selection rules match the limit list but use

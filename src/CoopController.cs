@@ -1,23 +1,12 @@
 using System.Collections;
 using GameCore;
 using Transition;
-using Model;
-using Torvorio.Core.SQLite;
 using WarningResult = Model.WarningResult;
-using DialogCore;
 using GameDefine;
 using System.Collections.Generic;
-using Torvorio.Core;
-using Torvorio.App.GameData;
-using Torvorio.App;
-using Torvorio.Data.Master;
-using Torvorio.Network;
-using Torvorio.NativePlugin;
 using GameDefine.Delegate;
 using UnityEngine.Events;
-using BaseMaster;
 using System;
-using Torvorio.Extension.UniRx;
 using UniRx;
 
 /// <summary>

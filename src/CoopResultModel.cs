@@ -1,8 +1,4 @@
 using System.Collections.Generic;
-using SmartLocalization;
-using Coop;
-using BattleResult;
-using Arena;
 
 /// <summary>
 /// Result of one finished co-op raid: rewards by mode, per-user info, and the room context needed

@@ -1,14 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Torvorio.App;
-using Torvorio.App.Controller;
-using Torvorio.App.GameData;
-using Torvorio.Data.Master;
-using Torvorio.Extension.UniRx;
-using Torvorio.Network;
-using Torvorio.NativePlugin;
-using Scenario;
 using Transition;
 using UniRx;
 using UnityEngine;

@@ -1,10 +1,7 @@
 using System;
-using System.Linq.Extensions;
 using UniRx;
 using UnityEngine;
 using GameCore;
-using TypeExtensions;
-using SettingExtensions;
 
 /// <summary>
 /// General-purpose unit frame; the unit model is cached until the next UpdateUI.

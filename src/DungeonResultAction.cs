@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Transition;
 using Battle;
-using GameScoreAssault;
 
 public class DungeonResultAction : CommonUIAction
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SmartLocalization;
 
 /// <summary>
 /// Wraps a dungeon clear response. Values are read from the JSON on each access, and reward lists

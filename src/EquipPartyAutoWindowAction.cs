@@ -2,7 +2,6 @@ using UnityEngine;
 using UniRx;
 using UnityEngine.UI;
 using MiniJSON;
-using GameCoreDef.FormatString;
 
 public class EquipPartyAutoWindowAction : CommonWindowAction
 {

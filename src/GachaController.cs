@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using AnimationOrTween;
-using UniLinq;
 using UniRx;
 
 public class GachaController : CommonController

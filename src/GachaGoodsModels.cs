@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CommonLogic;
 
 public class GachaGoodsModels : BaseModels<GachaGoodsModel>
 {

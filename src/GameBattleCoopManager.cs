@@ -3,10 +3,7 @@ using SaveData;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Battle;
-using Monster;
-using SkillAnimation;
 using UnitStatus;
-using CharacterAnimation;
 using UniRx;
 
 /// <summary>

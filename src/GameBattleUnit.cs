@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Randoms;
-using BattleUIDefine;
 using Battle;
 
 /// <summary>

@@ -2,11 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Helpers.Battle;
 using Battle;
-using Ionic.Zlib;
 
-using battle;
 
 /// <summary>
 /// ゲーム専用バトルデータのメモリ

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SGNFW.Common;
 
 /// <summary>
 /// タップアニメのデータを管理するマネジャークラス

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using UniRx;
-using UniMiddle;
 
 /// <summary>
 /// Guild home screen with a chat tab and an info tab. Which buttons are usable depends on the

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UniRx;
-using UniMiddle;
 
 /// <summary>
 /// Screen for players without a guild: search, create, see invitations and applications, plus one

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using GameCore;
 using GameCore.Battle;
 using UnityEngine;
-using prinonix2;
 
 /// <summary>
 /// ヘルパー選択画面

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
 using MiniJSON;
-using GameCoreDef.FormatString;
 
 public class InfoTipsWindowAction : CommonWindowAction
 {

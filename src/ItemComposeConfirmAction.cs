@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.Events;
-using GameUtil;
-using GameDatas;
 using Transition;
 using UniRx;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using GameUtil;
-using GameDatas;
 
 /// <summary>
 /// ItemDetailConfirmの表示に関わる処理

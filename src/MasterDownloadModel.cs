@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.IO;
 using System.Text;
-using UniSaveInternal;
 
 /// <summary>
 /// DLファイル情報

@@ -1,5 +1,4 @@
 using System;
-using LitJson;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LitJson;
 
 /// <summary>
 /// Tower lookups are fixed to type 3. IsShow is what separates the open lists from the full ones.

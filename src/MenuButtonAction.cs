@@ -1,6 +1,5 @@
 using UnityEngine;
 using Facebook.Unity;
-using Uniject;
 
 /// <summary>
 /// メニューボタン

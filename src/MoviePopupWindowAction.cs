@@ -3,7 +3,6 @@ using UniRx;
 using UnityEngine.UI;
 using System;
 using MiniJSON;
-using GameCoreDef.FormatString;
 
 public class MoviePopupWindowAction : CommonWindowAction
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using System;
-using AssemblyCSharp;
 using UniRx;
-using LitJson;
 
 //
 // パーティ管理系のコントローラー

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using LitJson;
-using AssemblyCSharp;
 using UniRx;
 
 public class PointController : CommonController {

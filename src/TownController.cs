@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using LitJson;
-using AssemblyCSharp;
 using UniRx;
 using UnityEngine.Events;
 

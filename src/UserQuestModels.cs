@@ -1,4 +1,3 @@
-using QujilaCommon.ApiEnum;
 using UnityEngine;
 
 public class UserQuestModels : BaseModels<UserQuestModel> {

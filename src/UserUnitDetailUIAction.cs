@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using UniRx;
 using GameCore;
-using TypeExtensions;
-using SettingExtensions;
 
 /// <summary>
 /// Detail screen for one unit: level, experience, stats, skill tabs, description and voice

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using WebSocketSharp;
 using MiniJSON;
-using Ionic.Zip;
 using System.Net.Security;
 
 /// <summary>

@@ -1,7 +1,3 @@
-using Certification;
-using DG.Tweening;
-using LitJson;
-using Master;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,3 @@
-using DG.Tweening;
-using Live2D.Cubism.Framework.MotionFade;
-using Master;
 using System;
 using System.Collections;
 using System.Collections.Generic;

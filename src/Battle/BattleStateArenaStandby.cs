@@ -1,6 +1,4 @@
 using Battle;
-using Live2D.Cubism.Framework.MotionFade;
-using Master;
 using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;

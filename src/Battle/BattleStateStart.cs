@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Intensive.EventBus;
-using Intensive.EventBus.Events;
 
 namespace Battle
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Intensive.EventBus;
-using Intensive.EventBus.Events;
-using Extensions;
 
 namespace Battle
 {

@@ -1,4 +1,3 @@
-using Datas;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

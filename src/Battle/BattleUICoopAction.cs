@@ -1,4 +1,3 @@
-using Datas;
 using UnityEngine;
 using UniRx;
 using System;

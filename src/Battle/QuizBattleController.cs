@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 using UniRx;
 
-using Audio;
-using CustomLibrary;
 using UI.Menu;
 using UI.MyPage;
 

@@ -9,8 +9,6 @@ using System.Collections.Generic;
 
 using UniRx;
 
-using Audio;
-using CustomLibrary;
 using UI.Menu;
 
 namespace Battle
