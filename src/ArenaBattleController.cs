@@ -171,7 +171,7 @@ public class ArenaBattleController : CommonController
 
         SceneLoader.LoadScene("BattleArena", null, null, false);
 
-        IObservable<Unit> corSceneLoaded = SceneLoader.OnScenesLoaded;
+        System.IObservable<Unit> corSceneLoaded = SceneLoader.OnScenesLoaded;
         // The UI is set up only after the scene finishes loading, because InitBattleUI needs the
         // scene objects.
         yield return corSceneLoaded.ToYieldInstruction();

@@ -1,0 +1,25 @@
+// Stand-in for the nend ad SDK's rewarded video ad (NendUnityPlugin.AD.Video.NendAdRewardedVideo):
+// a play watched to its end grants the reward through Rewarded.
+using System;
+
+namespace NendUnityPlugin.AD.Video
+{
+    public class NendAdRewardedVideo : NendAdVideo
+    {
+        public event Action<NendAdVideo, NendAdRewardedItem> Rewarded;
+
+        NendAdRewardedVideo(string spotId, string apiKey) : base(spotId, apiKey)
+        {
+        }
+
+        public static NendAdRewardedVideo NewVideoAd(string spotId, string apiKey)
+        {
+            return new NendAdRewardedVideo(spotId, apiKey);
+        }
+
+        protected override void OnWatched()
+        {
+            Rewarded?.Invoke(this, new NendAdRewardedItem { currencyName = "reward", currencyAmount = 1 });
+        }
+    }
+}

@@ -1,0 +1,159 @@
+// Stand-in for UniRx (UniRx.MainThreadDispatcher): the hidden behaviour that runs UniRx's work on
+// the engine's frame loop. It lives on a DontDestroyOnLoad object made at first need, and made
+// anew when the old one is gone (Engine.Reset destroys it, and with it whatever was waiting).
+// At each Update it runs the work posted since the last one, then fires each timer that is due:
+// time timers by the engine's virtual clocks (Time.time, or Time.unscaledTime when they ignore the
+// time scale), frame timers by frames counted from the frame they were made in.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UniRx
+{
+    internal sealed class MainThreadDispatcher : MonoBehaviour
+    {
+        static MainThreadDispatcher instance;
+
+        [NonSerialized] List<Action> posted = new List<Action>();
+        [NonSerialized] List<TimerItem> timers = new List<TimerItem>();
+        [NonSerialized] long tick;
+        [NonSerialized] bool ticked;
+        [NonSerialized] float lastTickTime;
+
+        static MainThreadDispatcher Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    var go = new GameObject("MainThreadDispatcher");
+                    DontDestroyOnLoad(go);
+                    instance = go.AddComponent<MainThreadDispatcher>();
+                }
+                return instance;
+            }
+        }
+
+        /// <summary>The frame loop's Update this frame, counted from the dispatcher's first Update.</summary>
+        long CurrentFrame => ticked && lastTickTime == Time.unscaledTime ? tick : tick + 1;
+
+        internal static void Post(Action action)
+        {
+            Instance.posted.Add(action);
+        }
+
+        internal static void StartCoroutineOnDispatcher(IEnumerator routine)
+        {
+            Instance.StartCoroutine(routine);
+        }
+
+        /// <summary>A timer on the virtual clock: first after dueSeconds, then every periodSeconds if given.</summary>
+        internal static IDisposable AddTimer(IObserver<long> observer, bool unscaled, double dueSeconds, double? periodSeconds)
+        {
+            var d = Instance;
+            var item = new TimerItem
+            {
+                observer = observer,
+                unscaled = unscaled,
+                due = Now(unscaled) + Math.Max(0, dueSeconds),
+                period = periodSeconds,
+            };
+            d.timers.Add(item);
+            return item;
+        }
+
+        /// <summary>A timer counting frames: first after dueFrames, then every periodFrames if given.</summary>
+        internal static IDisposable AddFrameTimer(IObserver<long> observer, int dueFrames, int? periodFrames)
+        {
+            var d = Instance;
+            var item = new TimerItem
+            {
+                observer = observer,
+                frames = true,
+                dueFrame = d.CurrentFrame + Math.Max(0, dueFrames),
+                periodFrames = periodFrames,
+            };
+            d.timers.Add(item);
+            return item;
+        }
+
+        static double Now(bool unscaled)
+        {
+            return unscaled ? Time.unscaledTime : Time.time;
+        }
+
+        void Update()
+        {
+            tick++;
+            ticked = true;
+            lastTickTime = Time.unscaledTime;
+
+            var work = posted;
+            posted = new List<Action>();
+            foreach (var action in work)
+                Run(action);
+
+            foreach (var item in timers.ToArray())
+            {
+                if (item.disposed) continue;
+                if (item.IsDue(this)) Run(() => item.Fire(this));
+            }
+            timers.RemoveAll(t => t.disposed);
+        }
+
+        static void Run(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e.ToString());
+            }
+        }
+
+        sealed class TimerItem : IDisposable
+        {
+            const double Epsilon = 1e-4;
+
+            public IObserver<long> observer;
+            public bool unscaled;
+            public double due;
+            public double? period;
+            public bool frames;
+            public long dueFrame;
+            public int? periodFrames;
+            public long count;
+            public bool disposed;
+
+            public bool IsDue(MainThreadDispatcher d)
+            {
+                return frames ? d.tick >= dueFrame : Now(unscaled) + Epsilon >= due;
+            }
+
+            /// <summary>Fires once (at most once a frame); a one-shot timer then ends.</summary>
+            public void Fire(MainThreadDispatcher d)
+            {
+                bool repeats = frames ? periodFrames.HasValue : period.HasValue;
+                if (repeats)
+                {
+                    if (frames) dueFrame = d.tick + Math.Max(1, periodFrames.Value);
+                    else due += Math.Max(0, period.Value);
+                }
+                else
+                {
+                    disposed = true;
+                }
+                observer.OnNext(count++);
+                if (!repeats) observer.OnCompleted();
+            }
+
+            public void Dispose()
+            {
+                disposed = true;
+            }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for UniRx (UniRx.ObservableExtensions): Subscribe with handlers. An error with no error
+// handler is thrown, as UniRx does.
+using System;
+
+namespace UniRx
+{
+    public static class ObservableExtensions
+    {
+        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext)
+        {
+            return source.Subscribe(new AnonymousObserver<T>(onNext, null, null));
+        }
+
+        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError)
+        {
+            return source.Subscribe(new AnonymousObserver<T>(onNext, onError, null));
+        }
+
+        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted)
+        {
+            return source.Subscribe(new AnonymousObserver<T>(onNext, null, onCompleted));
+        }
+
+        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted)
+        {
+            return source.Subscribe(new AnonymousObserver<T>(onNext, onError, onCompleted));
+        }
+    }
+}
