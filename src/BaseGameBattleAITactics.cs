@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using GameCore;
-using GameCore.Battle;
 
 /// <summary>
 /// 戦闘内　AI　行動選択クラス

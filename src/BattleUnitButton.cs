@@ -3,10 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UniRx;
-using GameCore;
-using GameCore.Param;
-using Message = GameCore.Model.Message;
-using GameCore.Model;
 using Battle;
 
 /// <summary>

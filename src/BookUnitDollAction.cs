@@ -1,6 +1,5 @@
 using UniRx;
 using UnityEngine;
-using GameCore;
 
 /// <summary>
 /// Collection-book frame for a master unit. The level label shows the book id, and the plus, center

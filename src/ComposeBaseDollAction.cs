@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameCore;
 
 /// <summary>
 /// Unit frame on the fusion base list; type picks the active rule used by ActiveFlag.

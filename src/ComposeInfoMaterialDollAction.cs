@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameCore;
 
 /// <summary>
 /// Frame for a chosen material slot. A slot whose id finds no unit is drawn blank, and its remove

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameCore;
 
 /// <summary>
 /// Frame on the limit-break material list. With preUnit set, it is labelled as the evolution source

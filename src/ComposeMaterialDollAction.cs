@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameCore;
 
 /// <summary>
 /// Frame on the fusion material list; selection rules match the limit list but use

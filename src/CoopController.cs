@@ -1,5 +1,4 @@
 using System.Collections;
-using GameCore;
 using Transition;
 using WarningResult = Model.WarningResult;
 using GameDefine;

@@ -1,7 +1,6 @@
 using System;
 using UniRx;
 using UnityEngine;
-using GameCore;
 
 /// <summary>
 /// General-purpose unit frame; the unit model is cached until the next UpdateUI.

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameCore;
-using GameCore.Battle;
 using UnityEngine;
 using UniRx;
 

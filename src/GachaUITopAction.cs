@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using GameCore;
-using GameCore.Encryption;
-using GameCore.View;
 
 
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using GameCore;
-using GameCore.Encryption;
-using GameCore.View;
 
 /// <summary>
 /// Lists draws that use tickets. Form rows are reused by index, with new ones added and extra ones

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using GameCore;
-using GameCore.View;
 
 /// <summary>
 /// Shows join requests for the player's guild, with a message when there are none.

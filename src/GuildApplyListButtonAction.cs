@@ -1,7 +1,4 @@
 using UnityEngine;
-using GameCore;
-using GameCore.Encryption;
-using GameCore.View;
 
 /// <summary>
 /// One join request row: shows the user's details and offers accept or reject to guild members with

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameCore;
-using GameCore.Battle;
 using UnityEngine;
 
 /// <summary>

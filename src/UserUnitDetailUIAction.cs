@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using UniRx;
-using GameCore;
 
 /// <summary>
 /// Detail screen for one unit: level, experience, stats, skill tabs, description and voice

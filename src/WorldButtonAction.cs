@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameCore;
 using UnityEngine;
 
 public class WorldButtonAction : MonoBehaviour {

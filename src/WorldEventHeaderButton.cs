@@ -1,4 +1,3 @@
-using GameCore;
 using UnityEngine;
 
 public class WorldEventHeaderButton : MonoBehaviour {

@@ -1,5 +1,3 @@
-using GameCore;
-using GameCore.Param;
 using UnityEngine;
 
 namespace Battle
