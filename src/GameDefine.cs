@@ -38,12 +38,16 @@ public class GameDefine {
 
 	public static string ApiUrl {
 		get{
+			string env = System.Environment.GetEnvironmentVariable("GAME_API_URL");
+			if( !string.IsNullOrEmpty(env) ) return env;
 			return "https://quiz-prod.api.example:10443/index.php";
 		}
 	}
 
 	public static string WSUrl {
 		get{
+			string env = System.Environment.GetEnvironmentVariable("GAME_WS_URL");
+			if( !string.IsNullOrEmpty(env) ) return env;
 			if( is_develop ){
 				return "wss://203.0.113.82:10443";
 			}
