@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Transition = TransitionManager;
 
 /// <summary>
 /// Result screen shown after a gacha draw. It lays out the drawn units or items with rarity glows,

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Transition = TransitionManager;
 
 /// <summary>
 /// 選択ガチャの報酬リスト
