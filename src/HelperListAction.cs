@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameCore;
-using GameCore.Battle;
 using UnityEngine;
-using prinonix2;
 
 /// <summary>
 /// ヘルパー選択画面
