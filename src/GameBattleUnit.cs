@@ -1271,7 +1271,7 @@ public class GameBattleUnit : ISerializationCallbackReceiver
                 }
             }
             ResetCommand();
-            SetCommandForAuto((int)BattleConst.Action.SKILL, targetId, skillId);
+            SetCommandForAuto(BattleUIAction.SelectAction.SKILL, targetId, skillId);
         }
     }
 
@@ -1296,14 +1296,14 @@ public class GameBattleUnit : ISerializationCallbackReceiver
 
         foreach(int skillId in actList)
         {
-            int action = (int)BattleConst.Action.ATTACK;
+            int action = BattleUIAction.SelectAction.ATTACK;
             if (skillId == -1)
             {
-                action = (int)BattleConst.Action.ATTACK;
+                action = BattleUIAction.SelectAction.ATTACK;
             }
             else if (skillId > 0)
             {
-                action = (int)BattleConst.Action.SKILL;
+                action = BattleUIAction.SelectAction.SKILL;
             }
             SetCommandForAuto(action, targetId, skillId);
         }
@@ -1342,7 +1342,7 @@ public class GameBattleUnit : ISerializationCallbackReceiver
         // everyone adds 1.
         commandData[(int)BattleConst.UnitCommand.COMMAND_IN_PRIORITY] = 10;
 
-        if (action == (int)BattleConst.Action.SKILL)
+        if (action == BattleUIAction.SelectAction.SKILL)
         {
             MasterSkillModel masterSkill = MasterSkillModels.Instance.FindId(commandData[(int)BattleConst.UnitCommand.COMMAND_IN_ACTION_ID]);
             if (masterSkill != null)

@@ -210,6 +210,26 @@ public class MasterEffectStatusModel : BaseModel
 		return false;
 	}
 
+	/// <summary>
+	/// Values of type (EffectRateRatio, Grant, HpRecovery) and ids of effect (the others).
+	/// </summary>
+	public static class EffectType
+	{
+		/// <summary> type: 値の割合増減 (TailStr and IconName sign it) </summary>
+		public const int EffectRateRatio = 1;
+		/// <summary> type: 状態付与 </summary>
+		public const int Grant = 2;
+		/// <summary> type: HP回復 </summary>
+		public const int HpRecovery = 3;
+
+		/// <summary> effect: 属性特効ダメージ, element 1 here and the next elements after it </summary>
+		public const int ToEffectRed = 60;
+		/// <summary> effect: 魔道攻撃ダメージ増 </summary>
+		public const int AddMagicRate = 68;
+		/// <summary> effect: ブレス攻撃ダメージ増 </summary>
+		public const int AddBreathRate = 69;
+	}
+
 	/// <summary> PassiveTarget Bit値群 </summary>
 	public class PassiveTarget
 	{

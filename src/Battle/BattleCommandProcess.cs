@@ -126,7 +126,7 @@ namespace Battle
 
                     if (isCri && !isAttackElementSE)
                     {
-                        GameBattleEvent.AddPlaySE(SE.DAMAGE_3);
+                        GameBattleEvent.AddPlaySE(SoundSE.Damage3);
                         isAttackElementSE = true;
                     }
 
@@ -141,7 +141,7 @@ namespace Battle
 
                     // This range test relies on enum order. A value declared between
                     // PhysicalAttack and MagArpen becomes a damage type.
-                    if (commandData.effectType >= (int)eEffectType.PhysicalAttack && commandData.effectType <= (int)eEffectType.MagArpen)
+                    if (commandData.effectType >= MasterEffectModel.CommandType.ATK && commandData.effectType <= MasterEffectModel.CommandType.BREATH)
                     {
                         // ダメージ計算 HP
                         if (isHit && (commandData.value1 > 0))
@@ -165,7 +165,7 @@ namespace Battle
                         {
                             // A miss still sends a zero-damage event, so the target shows a
                             // result.
-                            GameBattle.ActionForDamage(targetUnit, this.battleUnit, 0, false, false, false, false, (int)eElement.NONE, targetUnit.IsDead, hit_num, playEffectBattleEvent);
+                            GameBattle.ActionForDamage(targetUnit, this.battleUnit, 0, false, false, false, false, GameDefines.ElementType.Normal, targetUnit.IsDead, hit_num, playEffectBattleEvent);
                         }
 
                         // ダメージ計算 MP
@@ -176,15 +176,15 @@ namespace Battle
                             targetUnit.ExecuteDamageMp(calDmg);
 
                             // ミスされたらダメージは無し
-                            GameBattle.ActionForDamage(targetUnit, this.battleUnit, calDmg, isCri, false, false, isBlock, (int)eElement.NONE, targetUnit.IsDead, hit_num, playEffectBattleEvent);
+                            GameBattle.ActionForDamage(targetUnit, this.battleUnit, calDmg, isCri, false, false, isBlock, GameDefines.ElementType.Normal, targetUnit.IsDead, hit_num, playEffectBattleEvent);
                         }
                         else if (commandData.value2 > 0)
                         {
-                            GameBattle.ActionForDamage(targetUnit, this.battleUnit, 0, false, false, false, false, (int)eElement.NONE, targetUnit.IsDead, hit_num, playEffectBattleEvent);
+                            GameBattle.ActionForDamage(targetUnit, this.battleUnit, 0, false, false, false, false, GameDefines.ElementType.Normal, targetUnit.IsDead, hit_num, playEffectBattleEvent);
                         }
                     }
-                    else if (commandData.effectType == (int)eEffectType.Heal || (commandData.effectType == (int)eEffectType.MagicCure) ||
-                    (commandData.effectType == (int)eEffectType.MagicAssault) || (commandData.effectType == (int)eEffectType.HealDrain))
+                    else if (commandData.effectType == MasterEffectModel.CommandType.HEAL || (commandData.effectType == MasterEffectModel.CommandType.HEAL_ITEM) ||
+                    (commandData.effectType == MasterEffectModel.CommandType.HEAL_FIX) || (commandData.effectType == MasterEffectModel.CommandType.HEAL_HP_RATE))
                     {
                         // 回復計算 HP
                         if (isHit && (commandData.value1 > 0))
@@ -194,7 +194,7 @@ namespace Battle
                             // Targets with this water effect take the heal amount as HP damage.
                             // The element rate is fixed at 0, so no advantage or disadvantage is
                             // shown.
-                            if (targetUnit.CheckEffect((int)eEffectType.PureWater, (int)eEffectWater.MagicCureReverse))
+                            if (targetUnit.CheckEffect((int)BattleConst.EffectType.SPECIAL, (int)BattleConst.Effect.UNDEAD))
                             {
                                 // 回復と見せかけたアタック
                                 int elementRate = 0;
@@ -216,7 +216,7 @@ namespace Battle
                         }
 
                         // 回復計算 MP
-                        if (commandData.effectType != (int)eEffectType.HealDrain && isHit && commandData.value2 > 0)
+                        if (commandData.effectType != MasterEffectModel.CommandType.HEAL_HP_RATE && isHit && commandData.value2 > 0)
                         {
                             // HealDrain never restores MP.
                             calDmg = GameBattleCal.Damage(this.battleUnit, targetUnit, commandData.value2, commandData.masterEffect, false, isCri, isBlock);

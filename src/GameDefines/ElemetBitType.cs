@@ -28,23 +28,23 @@ namespace GameDefines
 
 			if ((bit & Fire) != 0)
 			{
-				list.Add((int)GameDefines.eElement.RED);
+				list.Add(GameDefines.ElementType.Fire);
 			}
 			if ((bit & Water) != 0)
 			{
-				list.Add((int)GameDefines.eElement.BLUE);
+				list.Add(GameDefines.ElementType.Water);
 			}
 			if ((bit & Wood) != 0)
 			{
-				list.Add((int)GameDefines.eElement.GREEN);
+				list.Add(GameDefines.ElementType.Wood);
 			}
 			if ((bit & Light) != 0)
 			{
-				list.Add((int)GameDefines.eElement.YELLOW);
+				list.Add(GameDefines.ElementType.Light);
 			}
 			if ((bit & Dark) != 0)
 			{
-				list.Add((int)GameDefines.eElement.PUPPLE);
+				list.Add(GameDefines.ElementType.Dark);
 			}
 
 			return list;

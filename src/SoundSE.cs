@@ -1,0 +1,13 @@
+/// <summary>
+/// Sound effect ids (SoundManager.PlaySE, GameBattleEvent.AddPlaySE), named where the code plays a
+/// fixed effect.
+/// </summary>
+public static class SoundSE
+{
+	/// <summary>A critical hit.</summary>
+	public const int Damage3 = 3;
+	/// <summary>An item or unit dropped.</summary>
+	public const int Drop = 204;
+	/// <summary>Gold dropped.</summary>
+	public const int DropGold = 205;
+}
