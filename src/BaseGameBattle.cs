@@ -85,6 +85,24 @@ public class BaseGameBattle{
 	/// <summary> 復習問題が取得出来たか</summary>
 	public static bool isGetReviewQuestion { get{ return GetDataFlg((int)DataFlgKey.IsGetReviewQuestion, 0) > 0; } set{ SetDataFlg((int)DataFlgKey.IsGetReviewQuestion, value ? 1 : 0); } }
 
+	/// <summary> ドロップの種類 (BattleDropAction.type) </summary>
+	public enum DropType
+	{
+		Item = 1,
+		Unit = 2,
+		Gold = 3,
+		/// <summary> 撃破したユニット </summary>
+		KoUnit = 4,
+	}
+
+	/// <summary> ドロップ演出のトゥイーングループ (UITweener.tweenGroup) </summary>
+	public enum DropUI
+	{
+		Bayon = 1,
+		Move = 2,
+		EndDrop = 3,
+	}
+
 	#endregion Variable
 
 	#region DataValue

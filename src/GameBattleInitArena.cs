@@ -33,12 +33,12 @@ public class GameBattleInitArena : BaseGameBattleInit
 		{
 			BaseGameBattle.Reset();
 
-			BaseGameBattle.battleMode = eBattleMode.BattleMode_Arena;
+			BaseGameBattle.battleMode = (int)GameCore.BattleMode.ARENA;
 			BaseGameBattle.phaseMax = 1;
 			BaseGameBattle.battleBg = GameUIDefine.BgArenaBattleAtlasKey;
 			BaseGameBattle.battleToken = string.Empty;
-			BaseGameBattle.bgm = (int)eBGM.AM_1_1;
-			BaseGameBattle.bossBgm = (int)eBGM.AM_1_1;
+			BaseGameBattle.bgm = (int)GameDefine.BgmId.BATTLE_1;
+			BaseGameBattle.bossBgm = (int)GameDefine.BgmId.BATTLE_1;
 			BaseGameBattle.isLastShowWarning = false;
 			BaseGameBattle.turnMax = MasterDefineModel.GetArenaMaxTurn();
 			if (this.npcData != null)

@@ -113,12 +113,12 @@ public class GameBattleInitCoop : BaseGameBattleInit
 		{
 			BaseGameBattle.Reset();
 
-			BaseGameBattle.battleMode = eBattleMode.BattleMode_Coop;
+			BaseGameBattle.battleMode = (int)GameCore.BattleMode.COOP_MISSION;
 			BaseGameBattle.phaseMax = 1;
 			BaseGameBattle.battleBg = coopEvent == null ? GameUIDefine.BgArenaAtlasKey : CustomString.Formats("bg_{0}", coopEvent.bg);
 			BaseGameBattle.battleToken = string.Empty;
-			BaseGameBattle.bgm = coopEvent == null ? (int)eBGM.AM_1_1 : (int)coopEvent.bgm;
-			BaseGameBattle.bossBgm = coopEvent == null ? (int)eBGM.AM_1_1 : (int)coopEvent.bgm;
+			BaseGameBattle.bgm = coopEvent == null ? (int)GameDefine.BgmId.BATTLE_1 : (int)coopEvent.bgm;
+			BaseGameBattle.bossBgm = coopEvent == null ? (int)GameDefine.BgmId.BATTLE_1 : (int)coopEvent.bgm;
 			BaseGameBattle.isLastShowWarning = false;
 			BaseGameBattle.turnMax = 0;
 

@@ -157,4 +157,62 @@ public class GameDefine {
     {
         get { return MasterDefineModel.GetValueToString("GIFT_CODE_URL"); }
     }
+
+    /// <summary>
+    /// What a coroutine yields last when it succeeded (GuildController's "yield return 1").
+    /// </summary>
+    public enum iCONST
+    {
+        SUCCESS = 1,
+    }
+
+    /// <summary>Depth of the unmet-condition window (WarningCondintionAction).</summary>
+    public const int WARNING_WINDOW_TYPE_CONDITION = 1000;
+
+    /// <summary>
+    /// BGM ids of battles (GameSoundDefine.BGMAssetKey gives "bgm_{id}").
+    /// </summary>
+    public enum BgmId
+    {
+        BATTLE_1 = 103,
+        BOSS = 105,
+    }
+
+    /// <summary>
+    /// Mission categories (MasterMissionModel.category), in MissionCategory's numbers.
+    /// </summary>
+    public enum MISSION_CATEGORY
+    {
+        NORMAL = MissionCategory.Normal,
+        BAN_EI = MissionCategory.Special,
+        DAILY = MissionCategory.Daily,
+        MAIN_STORY = MissionCategory.Event,
+        ENDLESS_EIGHT = MissionCategory.Beginer,
+        DISPLAYABLE = MissionCategory.Title,
+    }
+
+    /// <summary>
+    /// Mission types (MasterMissionModel.type): what a mission counts.
+    /// </summary>
+    public enum MissionType
+    {
+        LEVEL_UP_COUNT = 1,
+        GET_ITEM_COUNT = 2,
+        SALE_ITEM = 3,
+        FUSION_UNIT = 4,
+        UNIT_FRIENDSHIP = 5,
+        FRIEND_MAX = 6,
+        FRIEND_SUPPORT_SEND = 7,
+        EXPLOR_LAND_AREA = 8,
+        LAND_AREA_COUNT = 9,
+        LAND_AREA_COUNT_250 = 10,
+        RECEIVE_TREASURE_LAND_AREA = 11,
+        CASTLE_LAYER_AREA_COUNT = 12,
+        CASTLE_LAYER_GET_STAR = 13,
+        RECEIVE_TREASURE_CASTLE_LAYER = 14,
+        WIN_BATTLE_CASTLE_LAYER_AREA_BOSS = 15,
+        POINT_SHOP_INFO = 16,
+        POINT_SHOP_USE = 17,
+        POINT_SHOP_BUY = 18,
+    }
 }

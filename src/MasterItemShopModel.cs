@@ -175,17 +175,17 @@ public class MasterItemShopModel : BaseModel
 	{
 		// A place type of 0 is treated as the coin shop, so rows without a place value appear
 		// there.
-		get { return placeType == GameDefine.ShopPlaceType.Coin || placeType == 0; }
+		get { return placeType == ItemShopPlaceType.Normal || placeType == 0; }
 	}
 	// 闘技場ショップ
 	public bool IsPlaceArenaShop
 	{
-		get { return placeType == GameDefine.ShopPlaceType.ArenaCoin; }
+		get { return placeType == ItemShopPlaceType.Arena; }
 	}
 	// クリスタルショップ
 	public bool IsPlaceCrystalShop
 	{
-		get { return placeType == GameDefine.ShopPlaceType.Crystal; }
+		get { return placeType == ItemShopPlaceType.Crystal; }
 	}
 
 	public static UnityEngine.Events.UnityEvent	callbackItemExecuteEnd = new UnityEngine.Events.UnityEvent();

@@ -16,9 +16,7 @@ namespace Randoms
 
 		public Xorshift(int seed)
 		{
-			// The seed replaces the last word; a zero state is avoided by keeping w non-zero.
 			w ^= (uint)seed;
-			if (x == 0 && y == 0 && z == 0 && w == 0) w = 1;
 		}
 
 		public override uint NextUInt32()
