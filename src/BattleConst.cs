@@ -59,6 +59,10 @@ public static class BattleConst
 		CRITICAL_UP_VALUE = 153,	// Effect_BuffBattleCritical
 		ENEMY_START_SP_UP = 211,	// Effect_PassiveStartAddMp
 		FORCE_FIRST_EFFECT = 217,	// Effect_PassiveStartBuff
+		PANEL_ATK_ADD = 220,		// Effect_PassivePanelAtkAdd
+		PANEL_DEF_ADD = 221,		// Effect_PassivePanelDefAdd
+		PANEL_SP_ADD = 222,			// Effect_PassivePanelSpAdd
+		PANEL_HP_ADD = 223,			// Effect_PassivePanelHpAdd
 	}
 
 	/// <summary>Keys of one command (GameBattleUnit.commands[i]).</summary>

@@ -491,7 +491,7 @@ public class EffectAction : MonoBehaviour
 	private void PlayActionForDamage(GameBattleUnit target)
 	{
 		if (eventProcess != null) {
-			var events = eventProcess.GetBattleEvent (BattleFuncType.ActionForDamage, target);
+			var events = eventProcess.GetBattleEvent ((int)eEventType.DAMAGE_EVENT, target);
 			foreach (var e in events) {
 				if (e != null && !e.isUsed) {
 					// Events bound to a different battle event are skipped.

@@ -293,19 +293,19 @@ public class GameBattleCal
 
     switch (element)
     {
-      case (int)Define.Element.ElementFire:
+      case GameDefines.ElementType.Fire:
         elementRate -= targetUnit.GetPassiveValue(100) * 0.01f;
         break;
-      case (int)Define.Element.ElementWater:
+      case GameDefines.ElementType.Water:
         elementRate -= targetUnit.GetPassiveValue(101) * 0.01f;
         break;
-      case (int)Define.Element.ElementTree:
+      case GameDefines.ElementType.Wood:
         elementRate -= targetUnit.GetPassiveValue(102) * 0.01f;
         break;
-      case (int)Define.Element.ElementLight:
+      case GameDefines.ElementType.Light:
         elementRate -= targetUnit.GetPassiveValue(103) * 0.01f;
         break;
-      case (int)Define.Element.ElementDark:
+      case GameDefines.ElementType.Dark:
         elementRate -= targetUnit.GetPassiveValue(104) * 0.01f;
         break;
       default:
@@ -330,14 +330,14 @@ public class GameBattleCal
 
     var pd = 1.0f;
     var ps = unit.GameBattleData.GetSelectPanelSkill;
-    if (ps.effectType == (int)Define.PSEffectType.PSETPow)
+    if (ps.effectType == MasterPanelSkillModel.EffectType.Atk)
     {
-      pd += ps.CalcValue + (unit.GetPassiveValue((int)Define.PassiveType.PTPSTPDSUP) * 0.01f);
+      pd += ps.CalcValue + (unit.GetPassiveValue((int)BattleConst.Effect.PANEL_ATK_ADD) * 0.01f);
     }
     var tps = targetUnit.GameBattleData.GetSelectPanelSkill;
-    if (tps.effectType == (int)Define.PSEffectType.PSETDown)
+    if (tps.effectType == MasterPanelSkillModel.EffectType.Def)
     {
-      pd -= tps.CalcValue + (targetUnit.GetPassiveValue((int)Define.PassiveType.PTPSTPDSDW) * 0.01f);
+      pd -= tps.CalcValue + (targetUnit.GetPassiveValue((int)BattleConst.Effect.PANEL_DEF_ADD) * 0.01f);
     }
 
     damage = Mathf.RoundToInt(damage * pd);
@@ -351,57 +351,57 @@ public class GameBattleCal
   /// </summary>
   public static int GetElementRate(int element, GameBattleUnit targetUnit)
   {
-    if (element == (int)Define.Element.ElementFire)
+    if (element == GameDefines.ElementType.Fire)
     {
-      if (targetUnit.element == (int)Define.Element.ElementWater)
+      if (targetUnit.element == GameDefines.ElementType.Water)
       {
         return -1;
       }
-      else if (targetUnit.element == (int)Define.Element.ElementTree)
+      else if (targetUnit.element == GameDefines.ElementType.Wood)
       {
         return 1;
       }
     }
-    else if (element == (int)Define.Element.ElementWater)
+    else if (element == GameDefines.ElementType.Water)
     {
-      if (targetUnit.element == (int)Define.Element.ElementTree)
+      if (targetUnit.element == GameDefines.ElementType.Wood)
       {
         return -1;
       }
-      else if (targetUnit.element == (int)Define.Element.ElementFire)
+      else if (targetUnit.element == GameDefines.ElementType.Fire)
       {
         return 1;
       }
     }
-    else if (element == (int)Define.Element.ElementTree)
+    else if (element == GameDefines.ElementType.Wood)
     {
-      if (targetUnit.element == (int)Define.Element.ElementFire)
+      if (targetUnit.element == GameDefines.ElementType.Fire)
       {
         return -1;
       }
-      else if (targetUnit.element == (int)Define.Element.ElementWater)
+      else if (targetUnit.element == GameDefines.ElementType.Water)
       {
         return 1;
       }
     }
-    else if (element == (int)Define.Element.ElementLight)
+    else if (element == GameDefines.ElementType.Light)
     {
-      if (targetUnit.element == (int)Define.Element.ElementLight)
+      if (targetUnit.element == GameDefines.ElementType.Light)
       {
         return -1;
       }
-      else if (targetUnit.element == (int)Define.Element.ElementDark)
+      else if (targetUnit.element == GameDefines.ElementType.Dark)
       {
         return 1;
       }
     }
-    else if (element == (int)Define.Element.ElementDark)
+    else if (element == GameDefines.ElementType.Dark)
     {
-      if (targetUnit.element == (int)Define.Element.ElementDark)
+      if (targetUnit.element == GameDefines.ElementType.Dark)
       {
         return -1;
       }
-      else if (targetUnit.element == (int)Define.Element.ElementLight)
+      else if (targetUnit.element == GameDefines.ElementType.Light)
       {
         return 1;
       }

@@ -77,7 +77,7 @@ namespace Battle
 				// of 10 (read as 0.1) on 1000 HP heals 300. It is passed as negative damage.
 				if(ps.effectType == 3) // 残存HP回復
 				{
-					float rate = ps.CalcValue + (unit.GetPassiveValue((int)CommandSkillModel.AbilityType.PANELSKILL_EFFECT_UP_HP_RATE_HEAL) * 0.01f);
+					float rate = ps.CalcValue + (unit.GetPassiveValue((int)BattleConst.Effect.PANEL_HP_ADD) * 0.01f);
 					int val = (int)(rate * unit.hp);
 					unit.ExecuteDamageHp(-val, null, true);
 					GameBattle.ActionForHeal(unit, val);
@@ -85,7 +85,7 @@ namespace Battle
 				else if(ps.effectType == 4) // MP増減
 				{
 					// Effect 4 adds MP, passed as negative damage.
-					int val = ps.value + unit.GetPassiveValue((int)CommandSkillModel.AbilityType.PANELSKILL_EFFECT_UP_MP_RECOVER);
+					int val = ps.value + unit.GetPassiveValue((int)BattleConst.Effect.PANEL_SP_ADD);
 					unit.ExecuteDamageMp(-val);
 				}
 			}

@@ -103,21 +103,21 @@ namespace Battle
                     continue;
                 }
                 var skill = unit.GameBattleData.GetSelectPanelSkill;
-                if (skill.effectType == (int)PanelSkill.Param.effectType.base_hp_recovery)
+                if (skill.effectType == MasterPanelSkillModel.EffectType.Hp)
                 {
                     // CalcValue is a fraction of max HP and the passive is a percentage, so it is
                     // scaled by 0.01. For example 0.1 + 20 * 0.01 = 0.3, and with hp 1000 that
                     // heals 300.
-                    float value = skill.CalcValue + unit.GetPassiveValue((int)SkillEffect.EffectType.powerHealHp) * 0.01f;
+                    float value = skill.CalcValue + unit.GetPassiveValue((int)BattleConst.Effect.PANEL_HP_ADD) * 0.01f;
                     int healHp = (int)(value * unit.hp);
                     // Heals are passed as negative damage; isBuffResist keeps buffs from reducing
                     // the heal.
                     unit.ExecuteDamageHp(-healHp, isBuffResist: true);
                     GameBattle.ActionForHeal(unit, healHp);
                 }
-                else if (skill.effectType == (int)PanelSkill.Param.effectType.mp_recovery)
+                else if (skill.effectType == MasterPanelSkillModel.EffectType.Sp)
                 {
-                    int healMp = skill.value + unit.GetPassiveValue((int)SkillEffect.EffectType.powerHealMp);
+                    int healMp = skill.value + unit.GetPassiveValue((int)BattleConst.Effect.PANEL_SP_ADD);
                     unit.ExecuteDamageMp(-healMp);
                 }
             }

@@ -118,14 +118,14 @@ namespace Battle
                     {
                         // Same calculation as in arena: for example (0.1 + 20 * 0.01) * hp 1000
                         // heals 300.
-                        float value = skill.CalcValue + unit.GetPassiveValue((int)SkillEffect.EffectType.powerHealHp) * 0.01f;
+                        float value = skill.CalcValue + unit.GetPassiveValue((int)BattleConst.Effect.PANEL_HP_ADD) * 0.01f;
                         int healHp = (int)(value * unit.hp);
                         unit.ExecuteDamageHp(-healHp, isBuffResist: true);
                         GameBattle.ActionForHeal(unit, healHp);
                     }
                     else if (skill.effectType == 4)
                     {
-                        int healMp = skill.value + unit.GetPassiveValue((int)SkillEffect.EffectType.powerHealMp);
+                        int healMp = skill.value + unit.GetPassiveValue((int)BattleConst.Effect.PANEL_SP_ADD);
                         unit.ExecuteDamageMp(-healMp);
                     }
 

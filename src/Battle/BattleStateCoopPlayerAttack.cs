@@ -110,13 +110,13 @@ namespace Battle
 					// Effect type 3 heals a share of HP; with CalcValue 0.1 and a passive of 10,
 					// the share is 0.2, so 20% of hp.
 					if(panelSkill2.effectType == 3){
-						var per = panelSkill2.CalcValue + battleUnit.GetPassiveValue((int)PassiveSkillEffectTypeId.field_heal_hp_per_up)*0.01f;
+						var per = panelSkill2.CalcValue + battleUnit.GetPassiveValue((int)BattleConst.Effect.PANEL_HP_ADD)*0.01f;
 						int hpValue = (int)(per * battleUnit.hp);
 						// A negative damage value heals.
 						battleUnit.ExecuteDamageHp(-hpValue);
 						GameBattle.ActionForHeal(battleUnit, hpValue);
 					}else if(panelSkill2.effectType == 4){
-						var val = panelSkill2.value + battleUnit.GetPassiveValue((int)PassiveSkillEffectTypeId.field_heal_mp_up);
+						var val = panelSkill2.value + battleUnit.GetPassiveValue((int)BattleConst.Effect.PANEL_SP_ADD);
 						battleUnit.ExecuteDamageMp(-val);
 					}
 				}

@@ -844,14 +844,14 @@ namespace Battle
 			{
 				return;
 			}
-			if (panelSkill.effectType == EffectPanelType.None)
+			if (panelSkill.effectType == MasterPanelSkillModel.EffectType.None)
 			{
 				return;
 			}
 
 			switch (panelSkill.effectType)
 			{
-				case EffectPanelType.Attack:
+				case MasterPanelSkillModel.EffectType.Atk:
 					if (view.panelSkillAtkLabel != null)
 					{
 						// The attack boost shows 1 + CalcValue as a multiplier, while the defence
@@ -860,7 +860,7 @@ namespace Battle
 					}
 					break;
 
-				case EffectPanelType.Defence:
+				case MasterPanelSkillModel.EffectType.Def:
 					if (view.panelSkillDefLabel != null)
 						view.panelSkillDefLabel.text = CustomString.Formats(Localization.Get("BattleQuiz_PanelBoost2_Name"), panelSkill.value);
 					break;
