@@ -505,6 +505,7 @@ namespace UnityEngine.Headless
             Resources.ResetCache();
             PlayerPrefs.ResetCache();
             Time.Reset();
+            Random.Reset();
         }
     }
 }

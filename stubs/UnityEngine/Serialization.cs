@@ -222,6 +222,7 @@ namespace UnityEngine.Headless
                     }
                 }
                 else if (typeof(UnityEventBase).IsAssignableFrom(ft) && !ft.IsAbstract) v = Serialized.NewInstance(ft);
+                else if (ft == typeof(Audio.AudioMixer)) v = new Audio.AudioMixer { name = fi.Name };   // its callers index its groups
                 else if (!ft.IsValueType && Serialized.IsSerializableClass(ft) && s_depth <= MaxDepth)
                 {
                     v = Serialized.NewInstance(ft);
