@@ -72,7 +72,17 @@ namespace UnityEngine
             public float simulationSpeed { get => m_ps.m_speed; set => m_ps.m_speed = value; }
             public float startLifetimeMultiplier { get => m_ps.m_lifetime; set => m_ps.m_lifetime = value; }
             public bool playOnAwake { get; set; }
+            public MinMaxGradient startColor { get => m_ps.m_startColor; set => m_ps.m_startColor = value; }
         }
+
+        public struct MinMaxGradient
+        {
+            public Color color { get; set; }
+            public MinMaxGradient(Color color) { this.color = color; }
+            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+        }
+
+        internal MinMaxGradient m_startColor = Color.white;
 
         internal float m_duration = 5f, m_speed = 1f, m_lifetime = 5f;
 
@@ -109,6 +119,7 @@ namespace UnityEngine
     {
         public float length { get; set; }
         public WrapMode wrapMode { get; set; }
+        public void ClearCurves() { }
     }
 
     // Playing lasts one frame: the clips hold no keys here.
