@@ -45,11 +45,8 @@ namespace UnityEngine
         public static bool runInBackground { get; set; }
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        public static string LastOpenedURL { get; private set; }
-        public static void OpenURL(string url) { LastOpenedURL = url; Debug.Log("Application.OpenURL: " + url); }
-        public static bool QuitRequested { get; private set; }
-        public static void Quit() { QuitRequested = true; Debug.Log("Application.Quit"); }
-        public static void Quit(int exitCode) => Quit();
+        public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
+        public static void Quit() => Debug.Log("Application.Quit");
     }
 
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
