@@ -1,5 +1,4 @@
 using UnityEngine;
-using SaveData;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Battle;
