@@ -90,7 +90,7 @@ public class DungeonButtonAction : MonoBehaviour {
 		
 		// 夜ステージ.
 		if (_view.Bg != null) {
-			if(masterDungeon.MasterWorld.IsType(MasterWorldType.EX)) {
+			if(masterDungeon.MasterWorld.IsType(MasterWorldModel.DefineType.NORMAL_EX)) {
 				// Appends to the current sprite name, so calling UpdateUI twice on one button
 				// would append the suffix again.
 				_view.Bg.spriteName += "_night";

@@ -36,7 +36,7 @@ public class DungeonButtonReviewAction : DungeonButtonAction {
     public override void Action()
     {
         // 復習場の場合はここでチェック
-        if(masterDungeon.MasterWorld.IsType(MasterWorldType.REVIEW))
+        if(masterDungeon.MasterWorld.IsType(MasterWorldModel.DefineType.REVIEW))
         {
             int count = UserModel.myUser.UserStatus.ReviewCount;
             // At or above the cap the warning is shown and the start is never reached.

@@ -94,7 +94,7 @@ public class DungeonController : CommonController
 		bool isMultiBattle = false;
 		if (dungeon != null && dungeon.MasterWorld != null)
 		{
-			isMultiBattle = dungeon.MasterWorld.IsType(MasterWorldModel.Type.MULTI);
+			isMultiBattle = dungeon.MasterWorld.IsType(MasterWorldModel.DefineType.MULTI);
 		}
 
 		// Bonus score is read and the result dictionary taken before AllClear wipes the challenge
@@ -244,7 +244,7 @@ public class DungeonController : CommonController
 					//チャレンジ系からきた場合はチャレンジ系へ戻る
 					GameCore.instance.StartCoroutine(GameCore.instance.LoadC<WorldController>().DungeonTower());
 				}
-				else if (world != null && world.IsType(MasterWorldModel.Type.REVIEW))
+				else if (world != null && world.IsType(MasterWorldModel.DefineType.REVIEW))
 				{
 					//復習系
 					GameCore.instance.StartCoroutine(GameCore.instance.LoadC<WorldController>().ReviewWorld());
@@ -252,11 +252,11 @@ public class DungeonController : CommonController
 				else if (prevSelectWorld != null && prevSelectWorld.id != world.id)
 				{
 					//選択を忘れる場合がある
-					if(prevSelectWorld.type == MasterWorldModel.Type.NORMAL)
+					if(prevSelectWorld.type == MasterWorldModel.DefineType.NORMAL)
 					{
 						GameCore.instance.StartCoroutine(GameCore.instance.LoadC<WorldController>().NormalWorld());
 					}
-					else if(prevSelectWorld.type == MasterWorldModel.Type.EX)
+					else if(prevSelectWorld.type == MasterWorldModel.DefineType.NORMAL_EX)
 					{
 						GameCore.instance.StartCoroutine(GameCore.instance.LoadC<WorldController>().NormalExWorld());
 					}
@@ -352,7 +352,7 @@ public class DungeonController : CommonController
 		//ダンジョンが解放されてない場合はだめ
 		if (!dungeon.IsOpen) retryFlag = false;
 		//レビューダンジョンの場合はだめ
-		if (dungeon.MasterWorld != null && dungeon.MasterWorld.IsType(MasterWorldModel.Type.REVIEW)) retryFlag = false;
+		if (dungeon.MasterWorld != null && dungeon.MasterWorld.IsType(MasterWorldModel.DefineType.REVIEW)) retryFlag = false;
 		//助っ人が消える可能性ある場合はだめ
 		if (retryFlag)
 		{

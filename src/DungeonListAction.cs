@@ -56,10 +56,10 @@ public class DungeonListAction : CommonUIAction {
 		
 		onHeaderBacked = delegate {
 			// Back goes to the normal map, the EX map, or otherwise the event map.
-			if (masterWorld.IsType(MasterWorldType.NORMAL)) {
+			if (masterWorld.IsType(MasterWorldModel.DefineType.NORMAL)) {
 				GameCore.instance.StartCoroutine (GameCore.instance.LoadC<WorldController>().NormalWorld ());
 			}
-			else if(masterWorld.IsType(MasterWorldType.EX)) {
+			else if(masterWorld.IsType(MasterWorldModel.DefineType.NORMAL_EX)) {
 				GameCore.instance.StartCoroutine (GameCore.instance.LoadC<WorldController>().NormalExWorld ());
 			}
 			else {

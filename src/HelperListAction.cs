@@ -26,7 +26,7 @@ public class HelperListAction : CommonUIAction {
 			if (_dungeon == null) { _dungeon = MasterDungeonModels.Instance.FindId(masterDungeonId); }
 			return _dungeon; }
 	}
-	private int worldType = (int)MasterWorldModel.WorldType.NORMAL;
+	private int worldType = (int)MasterWorldModel.DefineType.NORMAL;
 	
 	protected override void StartInit()
 	{
@@ -52,13 +52,13 @@ public class HelperListAction : CommonUIAction {
 		}
 		
 		onHeaderBacked = () => {
-			if (worldType == (int)MasterWorldModel.WorldType.TOWER)
+			if (worldType == (int)MasterWorldModel.DefineType.TOWER)
 			{
 				// Back goes to the tower list, the review world or the dungeon's own world
 				// depending on the world type.
 				GameCore.instance.StartCoroutine(GameCore.instance.LoadC<WorldController>().DungeonTower());
 			}
-			else if (worldType == (int)MasterWorldModel.WorldType.REVIEW)
+			else if (worldType == (int)MasterWorldModel.DefineType.REVIEW)
 			{
 				GameCore.instance.StartCoroutine(GameCore.instance.LoadC<WorldController>().ReviewWorld());
 			}

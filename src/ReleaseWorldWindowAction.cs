@@ -75,11 +75,11 @@ public class ReleaseWorldWindowAction : CommonWindowAction {
 			}
 			text += CustomString.Formats (Localization.Get("WorldReleaseWindow_Window_Detail_2"), item.name);
 			temp.Add (text);
-			if(item.MasterWorld.IsType(MasterWorldModel.World_types.TOWER)){
+			if(item.MasterWorld.IsType(MasterWorldModel.DefineType.TOWER)){
 				idList.Add (ReleaseType.Tower);
-			}else if(item.MasterWorld.IsType(MasterWorldModel.World_types.EVENT)){
+			}else if(item.MasterWorld.IsType(MasterWorldModel.DefineType.SPECIAL)){
 				idList.Add(ReleaseType.Event);
-			}else if(item.MasterWorld.IsType(MasterWorldModel.World_types.HELL)){
+			}else if(item.MasterWorld.IsType(MasterWorldModel.DefineType.NORMAL_EX)){
 				idList.Add (ReleaseType.Ex);
 			}else{
 				idList.Add(ReleaseType.Normal);
@@ -89,17 +89,17 @@ public class ReleaseWorldWindowAction : CommonWindowAction {
 		// unlocks are skipped.
 		if (prevUserLv != -1 && prevUserLv != UserModel.myUser.level) {
 			foreach (var item in MasterWorldModels.Instance.List()) {
-				if (item.conditionType == (int)MasterWorldModel.Condition_types.OverallRank
-					|| item.conditionType == (int)MasterWorldModel.Condition_types.BeforeRank) {
+				if (item.conditionType == (int)MasterWorldModel.ConditionType.PLAYER_RANK
+					|| item.conditionType == (int)MasterWorldModel.ConditionType.PLAYER_RANK_SHOW) {
 					// This matches only the exact new level, so a jump of several levels at once
 					// announces only the unlocks set for the final level.
 					if (item.conditionId == UserModel.myUser.level) {
 						var text = string.Empty;
 						text += CustomString.Formats (Localization.Get("WorldReleaseWindow_Window_Detail_3"), item.name);
 						temp.Add (text);
-						if(item.IsType(MasterWorldModel.World_types.TOWER)){
+						if(item.IsType(MasterWorldModel.DefineType.TOWER)){
 							idList.Add(ReleaseType.Tower);
-						}else if(item.IsType(MasterWorldModel.World_types.EVENT)){
+						}else if(item.IsType(MasterWorldModel.DefineType.SPECIAL)){
 							idList.Add (ReleaseType.Event);
 						}else{
 							idList.Add(ReleaseType.Normal);
@@ -142,7 +142,7 @@ public class ReleaseWorldWindowAction : CommonWindowAction {
 
 	private static bool IsCheckOpenPlayerRank(int type, int value, int pLv, int nowLv){
 		var result = false;
-		if(type == (int)MasterWorldModel.Condition_types.OverallRank || type == (int)MasterWorldModel.Condition_types.BeforeRank){
+		if(type == (int)MasterWorldModel.ConditionType.PLAYER_RANK || type == (int)MasterWorldModel.ConditionType.PLAYER_RANK_SHOW){
 			if(pLv != -1 && pLv != nowLv && value == nowLv){
 				result = true;
 			}

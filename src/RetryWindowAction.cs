@@ -148,7 +148,7 @@ public class RetryWindowAction : CommonWindowAction {
 				WarningBackTitleAction.Create(WarningBackTitleAction.PrefabDepth.Indicator, string.Empty);
 			}
 		}else if (GameRetry.retryStatus == GameRetry.RetryStatus.WorldExecute) {
-			int type = (int)MasterWorldModel.DungeonParameterType.Normal;
+			int type = GameValue.selectParty;
 			int masterDungeonId = 0;
 			GameRetry.ExecuteDungeonRetryData data = GameRetry.retryData as GameRetry.ExecuteDungeonRetryData;
 			if (data != null) {
