@@ -358,7 +358,7 @@ public class DungeonController : CommonController
 		{
 			int apMax = UserModel.myUser.maxAp;
 			//クエストの消耗APキャンペーンも今は使える
-			int apCampaignCalc = InfoCampaignMultiModels.Instance.GetOpenCampaignValue(MasterDefineCampaignConstant.TypeID.AP_CONSUMPTION, dungeon.MasterWorld);
+			int apCampaignCalc = InfoCampaignMultiModels.Instance.GetOpenCampaignValue(InfoCampaignMultiType.ApRate, dungeon.MasterWorld);
 			int dungeonApNeeds = dungeon.ApNumCalc(apCampaignCalc);
 			//全体APの確認
 			if (apMax < dungeonApNeeds) retryFlag = false;

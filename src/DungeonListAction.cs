@@ -85,7 +85,7 @@ public class DungeonListAction : CommonUIAction {
 		// Waits one frame before building so the scene setup finishes first.
 		yield return null;
 		var detailList = masterWorld.CampaignData;
-		var apRate = InfoCampaignMultiModels.Instance.GetOpenCampaignValue (InfoCampaignType.DUNGEON_AP_REDUCE, masterWorld);
+		var apRate = InfoCampaignMultiModels.Instance.GetOpenCampaignValue (InfoCampaignMultiType.ApRate, masterWorld);
 		GameObject parent = _view._scrollObjects;
 		bool isOnce = false;
 		foreach (MasterDungeonModel dungoen in opens) {

@@ -138,7 +138,7 @@ public class DungeonReviewListAction : CommonUIAction
 	{
 		yield return null;
 		var detailList = masterWorld.CampaignData;
-		var apRate = InfoCampaignMultiModels.Instance.GetOpenCampaignValue (InfoCampaignType.DUNGEON_AP_REDUCE, masterWorld);
+		var apRate = InfoCampaignMultiModels.Instance.GetOpenCampaignValue (InfoCampaignMultiType.ApRate, masterWorld);
 		GameObject parent = _view._scrollObjects;
 		foreach (MasterDungeonModel dungoen in opens) {
             DungeonButtonReviewAction.Create(parent, dungoen, apRate, detailList);

@@ -3,6 +3,15 @@
 /// </summary>
 public class InfoCampaignMultiModel : BaseModel
 {
+	/// <summary>
+	/// Campaign types of the tower screens (InfoCampaignMultiType leaves 20 to 50 free).
+	/// </summary>
+	public enum TowerType
+	{
+		/// <summary> 塔のエントランス: its value is the floor the tower list opens on </summary>
+		ENTRANCE = 20,
+	}
+
 	private int _type;
 	private int _conditionType;
 	private int _conditionId;

@@ -124,33 +124,33 @@ public class InfoCampaignUnitModel : BaseModel
 
 		switch (conditionType) {
 		case 14:
-			if (masterWorld.IsType (MasterEnum.WorldType.SEASONEX)) {
+			if (masterWorld.IsType (MasterWorldModel.DefineType.NORMAL)) {
 				result = true;
 			}
 			break;
 		case 15:
-			if (masterWorld.IsType (MasterEnum.WorldType.SEASONLIMITED)) {
+			if (masterWorld.IsType (MasterWorldModel.DefineType.SPECIAL)) {
 				result = true;
 			}
 			break;
 		case 16:
-			if (masterWorld.IsType (MasterEnum.WorldType.SEASONLIMITED_SPECIAL)) {
+			if (masterWorld.IsType (MasterWorldModel.DefineType.TOWER)) {
 				result = true;
 			}
 			break;
 		case 17:
-			if (masterWorld.IsType (MasterEnum.WorldType.SEASONSR)) {
+			if (masterWorld.IsType (MasterWorldModel.DefineType.LONG)) {
 				result = true;
 			}
 			break;
 		case 18:
-			if (masterWorld.IsType (MasterEnum.WorldType.SEASONSR_SPECIAL)) {
+			if (masterWorld.IsType (MasterWorldModel.DefineType.MULTI)) {
 				result = true;
 			}
 			break;
 
 		case 19:
-			if (masterWorld.IsType (MasterEnum.WorldType.SEASONSRLEILIA)) {
+			if (masterWorld.IsType (MasterWorldModel.DefineType.NORMAL_EX)) {
 				result = true;
 			}
 			break;

@@ -89,15 +89,15 @@ public class InfoHomeBannerModel : BaseModel
 		get{
 
 			// NONE placement is never open, whatever its type or dates.
-			if( this.placeType == MasterEnum.HomeBannerPlaceType.NONE ){
+			if( this.placeType == InfoHomeBannerPlaceType.None ){
 				return false;
 			}
 
 			// ALWAYS shows on every platform; ANDROID and IOS banners show only when
 			// GameDefine.mode equals that exact string.
-			bool bTypeOk = (type == MasterEnum.HomeBannerType.ALWAYS)
-				|| (GameDefine.mode == "Android" && type == MasterEnum.HomeBannerType.ANDROID)
-				|| (GameDefine.mode == "iOS" && type == MasterEnum.HomeBannerType.IOS ) ;
+			bool bTypeOk = (type == GameDefine.OSIdOther)
+				|| (GameDefine.mode == "Android" && type == GameDefine.OSIdAndroid)
+				|| (GameDefine.mode == "iOS" && type == GameDefine.OSIdIphone ) ;
 			bool bOpenTimeOk = XDate.IsOpen (startDateUnixTime,endDateUnixTime);
 			return ( bTypeOk && bOpenTimeOk );
 		}

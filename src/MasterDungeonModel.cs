@@ -161,7 +161,7 @@ public class MasterDungeonModel : BaseModel, IQuizQuestionData
 	/// </summary>
 	public int ApNumCalc()
 	{
-		var openCampaignValue = InfoCampaignMultiModels.Instance.GetOpenCampaignValue (InfoCampaignMultiModels.CampaignType.Ap, MasterWorld);
+		var openCampaignValue = InfoCampaignMultiModels.Instance.GetOpenCampaignValue (InfoCampaignMultiType.ApRate, MasterWorld);
 
 		return ApNumCalc (openCampaignValue);	
 	}
