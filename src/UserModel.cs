@@ -69,6 +69,23 @@ public class UserModel : BaseModel
 		All = 65535
 	}
 
+	/// <summary>
+	/// Sort keys of the unit and book lists (GetSortForUnit / GetSortForBook), as UnitCommonAction
+	/// numbers them.
+	/// </summary>
+	public enum Sort
+	{
+		HP = 2,
+		MP = 3,
+		Atk = 4,
+		Def = 5,
+		Int = 6,
+		Res = 7,
+		Rare = 10,
+		Element = 11,
+		Num = 14,
+	}
+
 	private static UserModel _myUser = null;
 
 	private UserStatusModel userStatus = new UserStatusModel();
