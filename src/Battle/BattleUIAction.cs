@@ -1187,10 +1187,10 @@ namespace Battle
 				{
 					switch (question.question.questionType)
 					{
-						case CommonQuestionType.MULTI:
+						case GameDefines.QuestionType.FourSelect:
 							break;
 
-						case CommonQuestionType.SORT:
+						case GameDefines.QuestionType.Hearing:
 							string anser = question.question.Translate2En(question.question.anser); TTSUtil.SelectAnswer(question.question.sentence, question.question.anser, anser, question.question.masterQuestionTemplateId);
 							// Sort questions clear the text here, so the label and typewriter get
 							// an empty string.
