@@ -125,7 +125,7 @@ public class DungeonTowerListAction : CommonUIAction {
 	}
 
 	public override int GetFooterType() {
-		return (int)FooterType.WORLD_DUNGEON;
+		return (int)FooterType.Quest;
 	}
 
 	/// <summary>

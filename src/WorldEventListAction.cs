@@ -76,6 +76,6 @@ public class WorldEventListAction : CommonUIAction {
 	}
 
 	public override int GetFooterType() {
-		return (int)FooterType.WORLD_DUNGEON;
+		return (int)FooterType.Quest;
 	}
 }

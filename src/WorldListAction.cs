@@ -134,6 +134,6 @@ public class WorldListAction : CommonUIAction {
 	}
 
 	public override int GetFooterType() {
-		return (int)FooterType.WORLD_DUNGEON;
+		return (int)FooterType.Quest;
 	}
 }

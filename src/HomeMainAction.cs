@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UniRx;
+
+/// <summary>
+/// The home screen (scene Home): the party leader's card, the quest entrances (normal, event,
+/// tower, arena, co-op, guild), missions, mail and the menu, and the home message and badges the
+/// server reports (HomeController.GetShowMessage, AsyncGetActiveData2).
+/// </summary>
+public class HomeMainAction : CommonUIAction
+{
+	[Serializable]
+	public class View
+	{
+		public HomeUnitInfo unitInfo;
+		public UILabel message;
+		public GameObject btnQuest;
+		public GameObject btnEvent;
+		public GameObject btnTower;
+		public GameObject btnArena;
+		public GameObject btnCoop;
+		public GameObject btnGuild;
+		public GameObject btnMission;
+		public GameObject btnMail;
+		public GameObject btnMenu;
+		public GameObject coopHelpBadge;
+		public GameObject guildChatBadge;
+	}
+	[SerializeField]
+	private View view;
+
+	protected override void StartInit()
+	{
+		base.StartInit();
+		UpdateUI();
+
+		var home = GameCore.instance.LoadC<HomeController>();
+		home.OnGetMessage.AsObservable().Subscribe(UpdateMessage).AddTo(gameObject);
+		home.OnActiveData.AsObservable().Subscribe(UpdateActiveData).AddTo(gameObject);
+	}
+
+	protected override void StartTrasitionEnd()
+	{
+		base.StartTrasitionEnd();
+		var home = GameCore.instance.LoadC<HomeController>();
+		GameCore.instance.StartCoroutine(home.AsyncGetActiveData2());
+	}
+
+	public void UpdateUI()
+	{
+		if (view.unitInfo != null)
+		{
+			view.unitInfo.UpdateUnitInfo(0);
+		}
+		if (view.coopHelpBadge != null) view.coopHelpBadge.SetActive(false);
+		if (view.guildChatBadge != null) view.guildChatBadge.SetActive(UserModel.myUser.GetSaveDataTable<bool>("IS_GUILD_CHAT", false));
+
+		GameView.UpdateButtonAction(view.btnQuest, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<WorldController>().NormalWorld()));
+		GameView.UpdateButtonAction(view.btnEvent, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<WorldController>().EventWorld()));
+		GameView.UpdateButtonAction(view.btnTower, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<WorldController>().DungeonTower()));
+		GameView.UpdateButtonAction(view.btnArena, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<ArenaController>().Top()));
+		GameView.UpdateButtonAction(view.btnCoop, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<CoopController>().DataLoadAndTop()));
+		GameView.UpdateButtonAction(view.btnGuild, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<GuildController>().GuildTop()));
+		GameView.UpdateButtonAction(view.btnMission, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<MissionController>().SceneLoadMission()));
+		GameView.UpdateButtonAction(view.btnMail, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<MailController>().List()));
+		GameView.UpdateButtonAction(view.btnMenu, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<MenuController>().List()));
+	}
+
+	private void UpdateMessage(List<string> messages)
+	{
+		if (view.message != null)
+		{
+			view.message.text = string.Join("\n", messages.ToArray());
+		}
+	}
+
+	private void UpdateActiveData(HomeController.HomeActiveData data)
+	{
+		if (view.coopHelpBadge != null) view.coopHelpBadge.SetActive(data.IsCoopHelp);
+		if (view.guildChatBadge != null) view.guildChatBadge.SetActive(data.IsGuildChatUnread);
+	}
+
+	public override string GetTitleName()
+	{
+		return string.Empty;
+	}
+
+	public override int GetFooterType()
+	{
+		return FooterType.Home;
+	}
+}
