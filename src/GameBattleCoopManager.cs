@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Battle;
-using UnitStatus;
 using UniRx;
 
 /// <summary>
