@@ -56,10 +56,10 @@ public class DungeonListAction : CommonUIAction {
 		
 		onHeaderBacked = delegate {
 			// Back goes to the normal map, the EX map, or otherwise the event map.
-			if (masterWorld.IsType(MasterWorldType.NORMAL)) {
+			if (masterWorld.IsType(MasterWorldModel.DefineType.NORMAL)) {
 				GameCore.instance.StartCoroutine (GameCore.instance.LoadC<WorldController>().NormalWorld ());
 			}
-			else if(masterWorld.IsType(MasterWorldType.EX)) {
+			else if(masterWorld.IsType(MasterWorldModel.DefineType.NORMAL_EX)) {
 				GameCore.instance.StartCoroutine (GameCore.instance.LoadC<WorldController>().NormalExWorld ());
 			}
 			else {
@@ -85,7 +85,7 @@ public class DungeonListAction : CommonUIAction {
 		// Waits one frame before building so the scene setup finishes first.
 		yield return null;
 		var detailList = masterWorld.CampaignData;
-		var apRate = InfoCampaignMultiModels.Instance.GetOpenCampaignValue (InfoCampaignType.DUNGEON_AP_REDUCE, masterWorld);
+		var apRate = InfoCampaignMultiModels.Instance.GetOpenCampaignValue (InfoCampaignMultiType.ApRate, masterWorld);
 		GameObject parent = _view._scrollObjects;
 		bool isOnce = false;
 		foreach (MasterDungeonModel dungoen in opens) {

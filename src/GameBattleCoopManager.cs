@@ -1,9 +1,7 @@
 using UnityEngine;
-using SaveData;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Battle;
-using UnitStatus;
 using UniRx;
 
 /// <summary>
