@@ -452,7 +452,7 @@ public class ArenaTopAction : CommonUIAction
 		}
 
         //Rewardが13は個人エリア限定
-        List<MasterArenaRewardModel> arenaRewardList = MasterArenaRewardModels.Instance.FindRewardList(GameReward.KIND_TYPE_ARENA, nowEvent.id);
+        List<MasterArenaRewardModel> arenaRewardList = MasterArenaRewardModels.Instance.FindRewardList(MasterArenaRewardModel.RewardType.INDIVIDUAL_EVENT, nowEvent.id);
 
         //rewardのValue低い順にソート
         arenaRewardList.Sort ((MasterArenaRewardModel x, MasterArenaRewardModel y) =>
@@ -541,7 +541,7 @@ public class ArenaTopAction : CommonUIAction
 		}
 
         //Rewardが3はグループ限定
-        List<MasterArenaRewardModel> arenaRewardList = MasterArenaRewardModels.Instance.FindRewardList(GameReward.KIND_TYPE_ARENA_GUILD, nowEvent.id);
+        List<MasterArenaRewardModel> arenaRewardList = MasterArenaRewardModels.Instance.FindRewardList(MasterArenaRewardModel.RewardType.GUILD_EVENT, nowEvent.id);
 
         //rewardのValue低い順にソート
         arenaRewardList.Sort ((MasterArenaRewardModel x, MasterArenaRewardModel y) =>

@@ -66,7 +66,7 @@ using UnityEngine;
 			var unit = afterUserUnit;
 			if (unit != null)
 			{
-				MasterUnitVoiceModels.Instance.PlayVoice(unit.masterUnitId, EnumVoice.Voice.ComposeOk);
+				MasterUnitVoiceModels.Instance.PlayVoice(unit.masterUnitId, MasterUnitVoice.VoiceID.LevelUp);
 			}
 		}
 

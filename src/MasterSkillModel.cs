@@ -67,6 +67,15 @@ public class MasterSkillModel : BaseSkillModel
 	public int    consume         { get { return _counsume; } }
 	public int    cutInType       { get { return _cutinType; } }
 
+	/// <summary>
+	/// cut_in_type: 1 the full special cut-in, 2 the short one.
+	/// </summary>
+	public enum SkillCutinType
+	{
+		SPECIAL = 1,
+		NORMAL = 2,
+	}
+
 	// 消費ターンゲッタ
 	public int    ConsumeTurn     { get{
 							if(consume <= 0){

@@ -377,7 +377,7 @@ public class QuestResultAction : CommonUIAction
             // Only the first unit that levels up plays a voice line, and only if that voice
             // actually played.
             if (!isPlayVoice) {
-                isPlayVoice = MasterUnitVoiceModels.Instance.PlayVoice(unit.masterUnitId, MasterUnitVoiceModel.SituationEnum.NowPartyLevelUp);
+                isPlayVoice = MasterUnitVoiceModels.Instance.PlayVoice(unit.masterUnitId, MasterUnitVoice.VoiceID.LevelUp);
             }
         }
     }

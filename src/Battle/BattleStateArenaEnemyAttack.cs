@@ -117,9 +117,9 @@ namespace Battle
 		public IEnumerator CorSkillcutin(GameSkillModel gameSkill, GameBattleUnit gameBattleUnit)
 		{
 			if(gameSkill.IsSp1){
-				MasterUnitVoiceModels.Instance.PlayVoice(gameBattleUnit.masterUnitId, (int)MasterUnitVoiceModel.VoiceTypeEnum.BtSp1);
+				MasterUnitVoiceModels.Instance.PlayVoice(gameBattleUnit.masterUnitId, MasterUnitVoice.VoiceID.Sp1Skill);
 			}else{
-				MasterUnitVoiceModels.Instance.PlayVoice(gameBattleUnit.masterUnitId, (int)MasterUnitVoiceModel.VoiceTypeEnum.BtSp2);
+				MasterUnitVoiceModels.Instance.PlayVoice(gameBattleUnit.masterUnitId, MasterUnitVoice.VoiceID.Sp2Skill);
 			}
 			bool isEnd = false;
 			BattleSpecialSkillAction act=null;
@@ -229,10 +229,10 @@ namespace Battle
 					
 					if(type == 1)
 					{
-						GameBattleEvent.AddPlayVoice(unit.masterUnitId, (int)MasterUnitVoiceModel.VoiceTypeEnum.BtStrike);
+						GameBattleEvent.AddPlayVoice(unit.masterUnitId, MasterUnitVoice.VoiceID.AnswerSkill);
 					}else
 					{
-						GameBattleEvent.AddPlayVoice(unit.masterUnitId, (int)MasterUnitVoiceModel.VoiceTypeEnum.BtNormalAttack);
+						GameBattleEvent.AddPlayVoice(unit.masterUnitId, MasterUnitVoice.VoiceID.BattleAttack);
 					}
 					GameBattle.ExecuteBattleUnitAction(unit, type);
 

@@ -100,12 +100,12 @@ namespace Battle
                 Observable.Timer(System.TimeSpan.FromSeconds(0.15f), Scheduler.MainThreadIgnoreTimeScale)
                     .Subscribe(_ => { isEnd = true; });
             }
-            else if (this.gameSkill.masterSkill.cutInType == (int) MasterSkill.SkillCutinType.SPECIAL)
+            else if (this.gameSkill.masterSkill.cutInType == (int) MasterSkillModel.SkillCutinType.SPECIAL)
             {
                 act = BattleSpecialSkillAction.Create(parent, gameSkill, gameBattleUnit);
                 act.EndEvent.AsObservable().Subscribe(_ => { isEnd = true; });
             }
-            else if (this.gameSkill.masterSkill.cutInType == (int) MasterSkill.SkillCutinType.NORMAL)
+            else if (this.gameSkill.masterSkill.cutInType == (int) MasterSkillModel.SkillCutinType.NORMAL)
             {
                 act = BattleSpecialSkillAction.Create2(parent, gameSkill, gameBattleUnit);
                 Observable.Timer(System.TimeSpan.FromSeconds(0.15f), Scheduler.MainThreadIgnoreTimeScale)

@@ -582,7 +582,7 @@ namespace Battle
 						Instance.SetNextState(new BattleStateCoopSpecialAttack(this, unit, skill));
 					}
 				};
-                MasterUnitVoiceModels.Instance.PlayVoice(UserPartyModels.Instance.GetNowSelect(), (int)VoiceName.BATTLE_START);
+                MasterUnitVoiceModels.Instance.PlayVoice(UserPartyModels.Instance.GetNowSelect(), MasterUnitVoice.VoiceID.BattleBegin);
                 this.SetNextState(new BattleStateCoopStart(this));
             }
 			else
@@ -598,7 +598,7 @@ namespace Battle
 				{
 					view.getsAction.UpdateGetUI();
 				}
-				MasterUnitVoiceModels.Instance.PlayVoice(UserPartyModels.Instance.GetNowSelect(), (int)VoiceName.BATTLE_START);
+				MasterUnitVoiceModels.Instance.PlayVoice(UserPartyModels.Instance.GetNowSelect(), MasterUnitVoice.VoiceID.BattleBegin);
 				this.SetNextState(new BattleStateStandby(this, true, true));
 			}
 		}
