@@ -53,7 +53,7 @@ public class ComposeLimitBasePageAction : UnitPageCommonAction
 
 	public override GameObject CreateData(int id, int index)
 	{
-		GameObject obj = ComposeBaseDollAction.Create (GetUnitPanel(index), id, GameWebAPI.RespDataMA_CharaProperty.Param.ListType.FUSION_BASE);
+		GameObject obj = ComposeBaseDollAction.Create (GetUnitPanel(index), id, 1);
 		// Cells are named by slot, using the index modulo panelCount, because panels are recycled
 		// while paging.
 		obj.name = (index % panelCount).ToString ();

@@ -105,7 +105,7 @@ public class DebugEffectEditAction : CommonUIAction
         if (view.battleUI != null)
         {
             view.battleUI.GenerateUnitsForEnemies(0);
-            view.battleUI.UpdateUnit(TargetType.Enemy);
+            view.battleUI.UpdateUnit((int)BattleConst.TargetType.ENEMY);
         }
 
         UpdateUI();

@@ -496,7 +496,7 @@ namespace Battle
 				{
 					this.onUseSkill(skill, unit);
 					// SE
-					SoundManager.Instance.PlaySE(SEName.ENFORCEMENT, false);
+					SoundManager.Instance.PlaySE(SoundSE.Enforcement, false);
 				}
 			}).AddTo(gameObject);
 
