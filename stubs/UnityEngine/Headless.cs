@@ -269,7 +269,7 @@ namespace UnityEngine.Headless
                         foreach (var c in g.m_components.ToArray())
                             if (c is MonoBehaviour mb && !mb.m_destroyed && mb.m_awoken) Call(mb, "OnDestroy");
                     var parent = go.transform.m_parent;
-                    if (parent != null) parent.m_children.Remove(go.transform);
+                    if (parent != null) parent.m_children.RemoveAll(t => ReferenceEquals(t, go.transform));
                     foreach (var g in all)
                     {
                         foreach (var c in g.m_components) c.m_destroyed = true;
@@ -290,7 +290,7 @@ namespace UnityEngine.Headless
                         if (mb.m_awoken) Call(mb, "OnDestroy");
                     }
                     c.m_destroyed = true;
-                    c.m_gameObject?.m_components.Remove(c);
+                    c.m_gameObject?.m_components.RemoveAll(x => ReferenceEquals(x, c));
                     break;
                 }
                 default:

@@ -51,7 +51,7 @@ namespace UnityEngine
             bool was = go.IsLive;
             var wpos = position; var wrot = rotation;
             var oldScene = go.scene;
-            if (m_parent != null) m_parent.m_children.Remove(this);
+            if (m_parent != null) m_parent.m_children.RemoveAll(t => ReferenceEquals(t, this));
             m_parent = p;
             if (p != null) p.m_children.Add(this);
             else go.m_scene = oldScene;
@@ -65,7 +65,7 @@ namespace UnityEngine
         {
             if (m_parent == null) return;
             var l = m_parent.m_children;
-            l.Remove(this);
+            l.RemoveAll(t => ReferenceEquals(t, this));
             l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
         }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
