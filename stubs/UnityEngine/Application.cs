@@ -6,7 +6,6 @@ using UnityEngine.Headless;
 namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum SystemLanguage { Japanese = 22, English = 10, Unknown = 42 }
 
     public static class Application
     {
@@ -33,21 +32,13 @@ namespace UnityEngine
         public static string dataPath => Engine.DataPath;
 
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => false;
         public static string version => "1.0.0";
         public static string identifier => "com.example.game";
         public static string productName => "Game";
-        public static string unityVersion => "headless";
-        public static SystemLanguage systemLanguage => SystemLanguage.Japanese;
         public static int targetFrameRate { get; set; } = 30;
-        public static bool runInBackground { get; set; }
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
         public static void Quit() => Debug.Log("Application.Quit");
     }
-
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 }

@@ -43,7 +43,6 @@ namespace UnityEngine
         public int samples { get; internal set; }
         public int channels { get; internal set; } = 1;
         public int frequency { get; internal set; } = 44100;
-        public bool LoadAudioData() => true;
         public bool UnloadAudioData() => true;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
             new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
@@ -76,7 +75,6 @@ namespace UnityEngine
     }
 
     public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
 
     public class Texture : Object
@@ -85,7 +83,6 @@ namespace UnityEngine
         public virtual int height { get; set; }
         public int anisoLevel { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public sealed class Texture2D : Texture
@@ -94,8 +91,6 @@ namespace UnityEngine
         internal byte[] m_data;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) { this.width = width; this.height = height; this.format = format; }
-        public static Texture2D whiteTexture => new Texture2D(4, 4) { name = "white" };
-        public static Texture2D blackTexture => new Texture2D(4, 4) { name = "black" };
 
         // PNG or JPEG: keeps the bytes and reads the picture's size from its header.
         public bool LoadImage(byte[] data)
@@ -123,11 +118,8 @@ namespace UnityEngine
             }
             return false;
         }
-        public byte[] EncodeToPNG() => m_data ?? new byte[0];
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
-        public Color GetPixel(int x, int y) => Color.white;
-        public void SetPixel(int x, int y, Color color) { }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
     }
@@ -146,7 +138,6 @@ namespace UnityEngine
     {
         public static Shader Find(string name) => new Shader { name = name };
         public static int PropertyToID(string name) => name.GetHashCode();
-        public bool isSupported => true;
     }
 
     public class Material : Object
@@ -157,21 +148,13 @@ namespace UnityEngine
         public Material(Material source) { shader = source.shader; name = source.name; foreach (var kv in source.m_props) m_props[kv.Key] = kv.Value; mainTexture = source.mainTexture; color = source.color; }
         public Texture mainTexture { get; set; }
         public Color color { get; set; } = Color.white;
-        public int renderQueue { get; set; } = 2000;
-        public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
         public void SetFloat(string name, float value) => m_props[name] = value;
         public float GetFloat(string name) => m_props.TryGetValue(name, out var v) && v is float f ? f : 0f;
         public void SetInt(string name, int value) => m_props[name] = value;
         public void SetColor(string name, Color value) => m_props[name] = value;
-        public Color GetColor(string name) => m_props.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
         public void SetTexture(string name, Texture value) => m_props[name] = value;
         public Texture GetTexture(string name) => m_props.TryGetValue(name, out var v) ? v as Texture : null;
-        public void SetVector(string name, Vector4 value) => m_props[name] = value;
         public void SetTextureOffset(string name, Vector2 value) => m_props[name + "_ST_offset"] = value;
-        public bool HasProperty(string name) => true;
-        public void EnableKeyword(string keyword) { }
-        public void DisableKeyword(string keyword) { }
     }
 
     internal static class Assets

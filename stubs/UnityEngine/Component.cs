@@ -73,7 +73,6 @@ namespace UnityEngine
         internal bool m_startQueued;
         internal readonly List<Loop.InvokeEntry> m_invokes = new List<Loop.InvokeEntry>();
 
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Loop.StartCoroutine(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -93,7 +92,6 @@ namespace UnityEngine
         public void StopAllCoroutines() => Loop.StopCoroutines(this, c => true);
 
         public void Invoke(string methodName, float time) => Loop.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Loop.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => m_invokes.Clear();
         public void CancelInvoke(string methodName) => m_invokes.RemoveAll(i => i.method == methodName);
         public bool IsInvoking() => m_invokes.Count > 0;

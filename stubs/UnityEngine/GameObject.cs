@@ -37,7 +37,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public Scene scene => transform.root.gameObject.m_scene;
 
         public bool activeSelf => m_activeSelf;
@@ -206,15 +205,11 @@ namespace UnityEngine
                 if (go.activeInHierarchy && go.name == name) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Loop.AllLiveObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
 
-        public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
     }
-
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     // Message dispatch by name on public or private methods (with 0 or 1 parameter).
     internal static class Messages

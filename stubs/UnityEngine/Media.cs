@@ -29,7 +29,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c, float volumeScale) { }
         public void Stop() { m_started = -1; m_pausedAt = -1; }
         public void Pause() { if (isPlaying) m_pausedAt = Time.s_unscaledTime; }
-        public void UnPause() => Play();
 
         // Plays for the clip's length (one frame when the length is unknown), or until stopped when looping.
         public bool isPlaying
@@ -88,7 +87,6 @@ namespace UnityEngine
 
         public MainModule main => new MainModule(this);
         public bool isPlaying => m_playing && (m_loop || time < m_duration + m_lifetime);
-        public bool isStopped => !isPlaying;
         public float time => m_playing ? (float)((Time.s_time - m_started) * m_speed) : 0f;
         public void Play() { m_playing = true; m_started = Time.s_time; }
         public void Play(bool withChildren) => Play();
@@ -98,7 +96,6 @@ namespace UnityEngine
         public void Clear() { }
         public bool IsAlive() => isPlaying;
         public bool IsAlive(bool withChildren) => isPlaying;
-        public void Simulate(float t) { }
     }
 
     public sealed class AnimationState
@@ -106,14 +103,12 @@ namespace UnityEngine
         public string name { get; set; }
         public float speed { get; set; } = 1f;
         public float time { get; set; }
-        public float normalizedTime { get; set; }
         public float length { get; set; }
         public bool enabled { get; set; }
         public WrapMode wrapMode { get; set; }
     }
 
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
     public sealed class AnimationClip : Object
     {
@@ -129,16 +124,11 @@ namespace UnityEngine
         int m_playFrame = -1;
 
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         public bool isPlaying => m_current != null && Time.frameCount == m_playFrame;
-        public bool IsPlaying(string name) => isPlaying && m_current == name;
         public AnimationState this[string name] => new AnimationState { name = name };
         public bool Play() { m_current = clip != null ? clip.name : ""; m_playFrame = Time.frameCount; return true; }
         public bool Play(string animation) { m_current = animation; m_playFrame = Time.frameCount; return true; }
-        public bool Play(PlayMode mode) => Play();
-        public bool Play(string animation, PlayMode mode) => Play(animation);
-        public void CrossFade(string animation) => Play(animation);
         public void Stop() { m_current = null; }
         public void Stop(string name) { if (m_current == name) m_current = null; }
         public void Rewind() { }
@@ -147,23 +137,13 @@ namespace UnityEngine
         public System.Collections.IEnumerator GetEnumerator() { yield break; }
     }
 
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public sealed class Camera : Behaviour
     {
         public static Camera main => Object.FindObjectOfType<Camera>();
         public float orthographicSize { get; set; } = 1f;
         public bool orthographic { get; set; } = true;
-        public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; }
-        public RenderTexture targetTexture { get; set; }
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public float aspect => (float)Screen.width / Screen.height;
 
         // An orthographic view of orthographicSize half-height around the camera, as NGUI's UI camera uses.
         public Vector3 WorldToScreenPoint(Vector3 p)
@@ -178,11 +158,7 @@ namespace UnityEngine
             float scale = 2f * orthographicSize / Screen.height;
             return new Vector3((s.x - Screen.width / 2f) * scale + c.x, (s.y - Screen.height / 2f) * scale + c.y, s.z + c.z);
         }
-        public Vector3 WorldToViewportPoint(Vector3 p) { var s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-        public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z));
-        public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
         public Ray ScreenPointToRay(Vector3 s) => new Ray(ScreenToWorldPoint(s), transform.forward);
-        public void Render() { }
     }
 
     public class Renderer : Component
@@ -190,12 +166,7 @@ namespace UnityEngine
         Material m_material;
         public bool enabled { get; set; } = true;
         public Material material { get => m_material ??= new Material((Shader)null); set => m_material = value; }
-        public Material sharedMaterial { get => material; set => material = value; }
         public Material[] materials { get => new[] { material }; set { if (value != null && value.Length > 0) m_material = value[0]; } }
-        public Material[] sharedMaterials { get => materials; set => materials = value; }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
     }
 
     public sealed class MeshRenderer : Renderer { }
@@ -204,14 +175,11 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
 
     public sealed class BoxCollider : Collider
@@ -226,12 +194,9 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
         public float maxAngularVelocity { get; set; } = 7f;
         public void AddForce(Vector3 force) { }
         public void AddForce(Vector3 force, ForceMode mode) { }
-        public void AddTorque(Vector3 torque, ForceMode mode) { }
         public void AddRelativeTorque(Vector3 torque) { }
         public void AddRelativeTorque(Vector3 torque, ForceMode mode) { }
     }
@@ -241,7 +206,6 @@ namespace UnityEngine
         public Vector3 origin { get; set; }
         public Vector3 direction { get; set; }
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 
     public struct RaycastHit
@@ -286,6 +250,5 @@ namespace UnityEngine.Audio
         }
         public bool SetFloat(string name, float value) { m_params[name] = value; return true; }
         public bool GetFloat(string name, out float value) => m_params.TryGetValue(name, out value);
-        public bool ClearFloat(string name) => m_params.Remove(name);
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         static System.Random s_rng = new System.Random(0);
         internal static void Reset() { s_rng = new System.Random(0); }
-        public static void InitState(int seed) { s_rng = new System.Random(seed); }
         public static float value => (float)s_rng.NextDouble();
         public static float Range(float min, float max) => min + (float)s_rng.NextDouble() * (max - min);
         public static int Range(int min, int max) => max <= min ? min : s_rng.Next(min, max);
@@ -42,11 +41,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323 }
@@ -58,14 +54,8 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
         public static Touch[] touches => new Touch[0];
         public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool GetMouseButton(int button) => false;
         public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
         public static Vector3 mousePosition => Vector3.zero;
-        public static bool anyKeyDown => false;
-        public static bool multiTouchEnabled { get; set; }
     }
 
     public struct Resolution
@@ -81,35 +71,23 @@ namespace UnityEngine
         public const int SystemSetting = -2;
     }
 
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
-
     // A 640x1136 portrait phone.
     public static class Screen
     {
         public static int width { get; set; } = 640;
         public static int height { get; set; } = 1136;
-        public static float dpi => 326f;
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-        public static bool fullScreen { get; set; } = true;
-        public static Rect safeArea => new Rect(0, 0, width, height);
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
     }
 
     public static class SystemInfo
     {
         public static string deviceName => "headless";
-        public static string deviceModel => "headless";
-        public static string deviceUniqueIdentifier => "headless-device";
-        public static string operatingSystem => Environment.OSVersion.ToString();
-        public static int systemMemorySize => 4096;
     }
 
     public static class Caching
     {
         public static bool CleanCache() => true;
-        public static bool ClearCache() => true;
     }
 
     public static class ColorUtility
@@ -146,8 +124,6 @@ namespace UnityEngine
             color = new Color32((byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v);
             return true;
         }
-        public static string ToHtmlStringRGB(Color color) { Color32 c = color; return $"{c.r:X2}{c.g:X2}{c.b:X2}"; }
-        public static string ToHtmlStringRGBA(Color color) { Color32 c = color; return $"{c.r:X2}{c.g:X2}{c.b:X2}{c.a:X2}"; }
     }
 
     public sealed class RenderTexture : Texture
@@ -157,8 +133,6 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
         public bool Create() => true;
         public void Release() { }
-        public static RenderTexture GetTemporary(int width, int height) => new RenderTexture(width, height, 0);
-        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
     public static class Graphics

@@ -103,6 +103,5 @@ namespace UnityEngine
             Loop.NextFrame(op.Finish);
             return op;
         }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine.SceneManagement
         public string path => Data == null ? null : "Assets/Scenes/" + Data.name + ".unity";
         public int buildIndex => Data == null ? -1 : SceneRegistry.BuildIndex(Data.name);
         public bool isLoaded => Data != null && Data.loaded;
-        public int rootCount => GetRootGameObjects().Length;
         public bool IsValid() => Data != null;
         public GameObject[] GetRootGameObjects()
         {
@@ -71,7 +70,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static int sceneCount => s_loaded.Count;
-        public static int sceneCountInBuildSettings => SceneRegistry.s_order.Count;
 
         public static Scene GetActiveScene()
         {
@@ -93,7 +91,6 @@ namespace UnityEngine.SceneManagement
             return true;
         }
 
-        public static Scene GetSceneAt(int index) => new Scene(s_loaded[index]);
         public static Scene GetSceneByName(string name)
         {
             foreach (var h in s_loaded) if (s_scenes[h].name == name) return new Scene(h);

@@ -12,17 +12,12 @@ namespace UnityEngine
         public static float timeScale { get => s_timeScale; set => s_timeScale = value < 0f ? 0f : value; }
         public static float deltaTime => s_deltaTime;
         public static float unscaledDeltaTime => FrameLength;
-        public static float smoothDeltaTime => s_deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float time => (float)s_time;
         public static float unscaledTime => (float)s_unscaledTime;
-        public static float fixedTime => (float)s_time;
         public static float realtimeSinceStartup => (float)s_unscaledTime;
         public static float timeSinceLevelLoad => (float)(s_time - s_levelLoadTime);
         public static int frameCount { get; internal set; }
-        public static int captureFramerate { get; set; }
 
         internal static void Reset()
         {

@@ -99,10 +99,8 @@ namespace UnityEngine
 
         public bool isDone => m_done;
         public float progress => m_done ? 1f : 0f;
-        public float uploadProgress => m_done ? 1f : 0f;
         public string error => m_error;
         public byte[] bytes => m_done ? m_bytes : new byte[0];
-        public int bytesDownloaded => bytes.Length;
         public string text
         {
             get
@@ -113,7 +111,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(b, skip, b.Length - skip);
             }
         }
-        public Dictionary<string, string> responseHeaders => m_headers;
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
         public AssetBundle assetBundle => AssetBundle.LoadFromMemory(bytes);
         public override bool keepWaiting => !m_done;
