@@ -259,4 +259,6 @@ public class CommonController : MonoBehaviour
 		
 		GameCore.instance.ActiveNowLoad (hold ? GameCore.instance.IsActiveNowLoad() : false);
 	}
+
+	protected T LoadC<T> () where T : Component { return GameCore.instance.LoadC<T> (); }
 }

@@ -10,7 +10,7 @@ public static class CustomGameObject
 	/// <summary>
 	/// パス ("A/B/C") で子を探す. なければ null.
 	/// </summary>
-	public static GameObject FindChild(GameObject parent, string path)
+	public static GameObject FindChild(this GameObject parent, string path)
 	{
 		if (parent == null) return null;
 		Transform child = parent.transform.Find(path);
@@ -20,7 +20,7 @@ public static class CustomGameObject
 	/// <summary>
 	/// パスで子を探してそのコンポーネントを返す. なければ null.
 	/// </summary>
-	public static T FindComponent<T>(GameObject parent, string path) where T : Component
+	public static T FindComponent<T>(this GameObject parent, string path) where T : Component
 	{
 		GameObject child = FindChild(parent, path);
 		return child != null ? child.GetComponent<T>() : null;
@@ -38,7 +38,7 @@ public static class CustomGameObject
 		return component;
 	}
 
-	public static GameObject Parent(GameObject gameObject)
+	public static GameObject Parent(this GameObject gameObject)
 	{
 		Transform parent = gameObject.transform.parent;
 		return parent != null ? parent.gameObject : null;
@@ -47,12 +47,12 @@ public static class CustomGameObject
 	/// <summary>
 	/// ローカル値を保ったまま親を付け替える.
 	/// </summary>
-	public static void SetParent(GameObject gameObject, GameObject parent)
+	public static void SetParent(this GameObject gameObject, GameObject parent)
 	{
 		gameObject.transform.SetParent(parent != null ? parent.transform : null, false);
 	}
 
-	public static int GetChildCount(GameObject gameObject)
+	public static int GetChildCount(this GameObject gameObject)
 	{
 		return gameObject.transform.childCount;
 	}
@@ -60,7 +60,7 @@ public static class CustomGameObject
 	/// <summary>
 	/// 直下の子すべて.
 	/// </summary>
-	public static GameObject[] GetChilds(GameObject gameObject)
+	public static GameObject[] GetChilds(this GameObject gameObject)
 	{
 		return GetChildren(gameObject, true);
 	}
@@ -68,7 +68,7 @@ public static class CustomGameObject
 	/// <summary>
 	/// 直下の子. includeInactive が false なら表示中の子だけ.
 	/// </summary>
-	public static GameObject[] GetChildren(GameObject gameObject, bool includeInactive)
+	public static GameObject[] GetChildren(this GameObject gameObject, bool includeInactive)
 	{
 		var list = new List<GameObject>();
 		Transform t = gameObject.transform;
@@ -84,7 +84,7 @@ public static class CustomGameObject
 	/// <summary>
 	/// 子をすべて (フレームの終わりに) 削除.
 	/// </summary>
-	public static void AllClearChild(GameObject gameObject)
+	public static void AllClearChild(this GameObject gameObject)
 	{
 		foreach (GameObject child in GetChilds(gameObject)) {
 			Object.Destroy(child);
@@ -94,61 +94,74 @@ public static class CustomGameObject
 	/// <summary>
 	/// 子をすべてすぐに削除.
 	/// </summary>
-	public static void AllClearChildImmediate(GameObject gameObject)
+	public static void AllClearChildImmediate(this GameObject gameObject)
 	{
 		foreach (GameObject child in GetChilds(gameObject)) {
 			Object.DestroyImmediate(child);
 		}
 	}
 
-	public static Vector3 LocalPosition(GameObject gameObject)
+	/// <summary>
+	/// 下の UIPanel すべての depth を depth から順に振り直す (GameView.SetUIPanelDepthAll).
+	/// </summary>
+	public static void SetUIPanelDepthAll(this GameObject gameObject, int depth)
+	{
+		GameView.SetUIPanelDepthAll(gameObject, depth);
+	}
+
+	public static Vector3 LocalPosition(this GameObject gameObject)
 	{
 		return gameObject.transform.localPosition;
 	}
 
-	public static void SetPosition(GameObject gameObject, float x, float y, float z)
+	public static void SetPosition(this GameObject gameObject, float x, float y, float z)
 	{
 		gameObject.transform.localPosition = new Vector3(x, y, z);
 	}
 
-	public static void SetPosition(GameObject gameObject, ref Vector3 position)
+	public static void SetPosition(this GameObject gameObject, ref Vector3 position)
 	{
 		gameObject.transform.localPosition = position;
 	}
 
-	public static void SetPositionX(GameObject gameObject, float x)
+	public static void SetPositionX(this GameObject gameObject, float x)
 	{
 		Vector3 p = gameObject.transform.localPosition;
 		p.x = x;
 		gameObject.transform.localPosition = p;
 	}
 
-	public static void SetPositionY(GameObject gameObject, float y)
+	public static void SetPositionY(this GameObject gameObject, float y)
 	{
 		Vector3 p = gameObject.transform.localPosition;
 		p.y = y;
 		gameObject.transform.localPosition = p;
 	}
 
-	public static void AddPosition(GameObject gameObject, float x, float y, float z)
+	public static void AddPosition(this GameObject gameObject, float x, float y, float z)
 	{
 		gameObject.transform.localPosition += new Vector3(x, y, z);
 	}
 
-	public static Vector3 GetScale(GameObject gameObject)
+	public static Vector3 GetScale(this GameObject gameObject)
 	{
 		return gameObject.transform.localScale;
 	}
 
-	public static void SetScale(GameObject gameObject, float scale)
+	public static void SetScale(this GameObject gameObject, float scale)
 	{
 		gameObject.transform.localScale = new Vector3(scale, scale, scale);
+	}
+
+	public static void SetScale(this GameObject gameObject, ref Vector3 scale)
+	{
+		gameObject.transform.localScale = scale;
 	}
 
 	/// <summary>
 	/// 画面上の回転 (z 軸, 度).
 	/// </summary>
-	public static void SetRocation(GameObject gameObject, float z)
+	public static void SetRocation(this GameObject gameObject, float z)
 	{
 		gameObject.transform.localEulerAngles = new Vector3(0f, 0f, z);
 	}

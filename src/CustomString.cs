@@ -17,12 +17,12 @@ public static class CustomString
 		return string.Format(format, args);
 	}
 
-	public static bool IsNullOrEmpty(string text)
+	public static bool IsNullOrEmpty(this string text)
 	{
 		return string.IsNullOrEmpty(text);
 	}
 
-	public static bool IsNullOrWhiteSpece(string text)
+	public static bool IsNullOrWhiteSpece(this string text)
 	{
 		return string.IsNullOrWhiteSpace(text);
 	}
@@ -39,7 +39,7 @@ public static class CustomString
 	/// <summary>
 	/// 行数 (空文字は0行).
 	/// </summary>
-	public static int LineNum(string text)
+	public static int LineNum(this string text)
 	{
 		if (string.IsNullOrEmpty(text)) return 0;
 		return text.Split('\n').Length;
@@ -48,7 +48,7 @@ public static class CustomString
 	/// <summary>
 	/// サロゲートペアの文字 (絵文字など) を取り除く.
 	/// </summary>
-	public static string DeleteSurrogate(string text)
+	public static string DeleteSurrogate(this string text)
 	{
 		if (text == null) return text;
 		var sb = new StringBuilder(text.Length);
@@ -58,17 +58,17 @@ public static class CustomString
 		return sb.ToString();
 	}
 
-	public static string ToYellow(string text)
+	public static string ToYellow(this string text)
 	{
 		return "[ffff00]" + text + "[-]";
 	}
 
-	public static string ToRed(string text)
+	public static string ToRed(this string text)
 	{
 		return "[ff0000]" + text + "[-]";
 	}
 
-	public static string ToItalic(string text)
+	public static string ToItalic(this string text)
 	{
 		return "[i]" + text + "[/i]";
 	}
@@ -78,7 +78,7 @@ public static class CustomString
 	/// <summary>
 	/// NGUI の BBCode ([ff0000], [-], [b] など) を取り除く.
 	/// </summary>
-	public static string RemoveBBCode(string text)
+	public static string RemoveBBCode(this string text)
 	{
 		if (text == null) return text;
 		return BBCode.Replace(text, string.Empty);
@@ -87,7 +87,7 @@ public static class CustomString
 	/// <summary>
 	/// UTF8 にして GZip 圧縮する.
 	/// </summary>
-	public static byte[] Compress(string text)
+	public static byte[] Compress(this string text)
 	{
 		byte[] src = Encoding.UTF8.GetBytes(text);
 		using (var ms = new MemoryStream()) {
@@ -101,7 +101,7 @@ public static class CustomString
 	/// <summary>
 	/// サーバへ送る文字列, ファイル名の暗号化 (AESCryption).
 	/// </summary>
-	public static string EncryptString(string text)
+	public static string EncryptString(this string text)
 	{
 		return AESCryption.Encrypt(text);
 	}
@@ -109,7 +109,7 @@ public static class CustomString
 	/// <summary>
 	/// サーバからの文字列の復号. uncompress のときは復号した Base64 を GZip 展開する.
 	/// </summary>
-	public static string DecryptString(string text, bool uncompress = true)
+	public static string DecryptString(this string text, bool uncompress = true)
 	{
 		string plain = AESCryption.Decrypt(text);
 		if (!uncompress) return plain;

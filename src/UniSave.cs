@@ -68,9 +68,9 @@ public static class UniSave
 	}
 
 	/// <summary>
-	/// path のファイルの key に data を書く.
+	/// path のファイルの key に data (T として) を書く.
 	/// </summary>
-	public static void Save<T>(string key, T data, string path)
+	public static void Save<T>(string key, object data, string path)
 	{
 		var table = LoadTable(path);
 		table[key] = (data is string) ? (object)data : JsonUtility.ToJson(data);
