@@ -1,6 +1,5 @@
 using System.Collections;
 using Transition;
-using WarningResult = Model.WarningResult;
 using GameDefine;
 using System.Collections.Generic;
 using GameDefine.Delegate;

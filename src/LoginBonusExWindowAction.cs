@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using UniRx;
 
 public class LoginBonusExWindowAction : CommonWindowAction {
 	[SerializeField] List<BonusIconView> bonusIconList;

@@ -3,7 +3,8 @@
 // anew when the old one is gone (Engine.Reset destroys it, and with it whatever was waiting).
 // At each Update it runs the work posted since the last one, then fires each timer that is due:
 // time timers by the engine's virtual clocks (Time.time, or Time.unscaledTime when they ignore the
-// time scale), frame timers by frames counted from the frame they were made in.
+// time scale), frame timers by the engine's frame count (Time.frameCount) from the frame they were
+// made in.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,9 +18,6 @@ namespace UniRx
 
         [NonSerialized] List<Action> posted = new List<Action>();
         [NonSerialized] List<TimerItem> timers = new List<TimerItem>();
-        [NonSerialized] long tick;
-        [NonSerialized] bool ticked;
-        [NonSerialized] float lastTickTime;
 
         static MainThreadDispatcher Instance
         {
@@ -34,9 +32,6 @@ namespace UniRx
                 return instance;
             }
         }
-
-        /// <summary>The frame loop's Update this frame, counted from the dispatcher's first Update.</summary>
-        long CurrentFrame => ticked && lastTickTime == Time.unscaledTime ? tick : tick + 1;
 
         internal static void Post(Action action)
         {
@@ -71,7 +66,7 @@ namespace UniRx
             {
                 observer = observer,
                 frames = true,
-                dueFrame = d.CurrentFrame + Math.Max(0, dueFrames),
+                dueFrame = Time.frameCount + Math.Max(0, dueFrames),
                 periodFrames = periodFrames,
             };
             d.timers.Add(item);
@@ -85,10 +80,6 @@ namespace UniRx
 
         void Update()
         {
-            tick++;
-            ticked = true;
-            lastTickTime = Time.unscaledTime;
-
             var work = posted;
             posted = new List<Action>();
             foreach (var action in work)
@@ -97,7 +88,7 @@ namespace UniRx
             foreach (var item in timers.ToArray())
             {
                 if (item.disposed) continue;
-                if (item.IsDue(this)) Run(() => item.Fire(this));
+                if (item.IsDue()) Run(item.Fire);
             }
             timers.RemoveAll(t => t.disposed);
         }
@@ -110,7 +101,7 @@ namespace UniRx
             }
             catch (Exception e)
             {
-                Debug.LogError(e.ToString());
+                Debug.LogException(e);
             }
         }
 
@@ -128,18 +119,18 @@ namespace UniRx
             public long count;
             public bool disposed;
 
-            public bool IsDue(MainThreadDispatcher d)
+            public bool IsDue()
             {
-                return frames ? d.tick >= dueFrame : Now(unscaled) + Epsilon >= due;
+                return frames ? Time.frameCount >= dueFrame : Now(unscaled) + Epsilon >= due;
             }
 
             /// <summary>Fires once (at most once a frame); a one-shot timer then ends.</summary>
-            public void Fire(MainThreadDispatcher d)
+            public void Fire()
             {
                 bool repeats = frames ? periodFrames.HasValue : period.HasValue;
                 if (repeats)
                 {
-                    if (frames) dueFrame = d.tick + Math.Max(1, periodFrames.Value);
+                    if (frames) dueFrame = Time.frameCount + Math.Max(1, periodFrames.Value);
                     else due += Math.Max(0, period.Value);
                 }
                 else
