@@ -123,6 +123,6 @@ public class DungeonListAction : CommonUIAction {
 
 	public override int GetFooterType ()
 	{
-		return FooterButtonContainer.TYPE_NONE;
+		return FooterType.Quest;
 	}
 }

@@ -159,6 +159,6 @@ public class DungeonReviewListAction : CommonUIAction
 
 	public override int GetFooterType ()
 	{
-		return FooterButtonContainer.TYPE_NONE;
+		return FooterType.Quest;
 	}
 }

@@ -82,6 +82,6 @@ public class UIArenaRankRankingAction : CommonUIAction {
 		return Localization.Get("ArenaRankRanking_Header_Title");
 	}
 	public override int GetFooterType() {
-		return (int)FooterWindowAction.FooterType.ReleaseMapButton;
+		return (int)FooterType.Quest;
 	}
 }
