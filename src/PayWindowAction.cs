@@ -7,6 +7,17 @@ using System.Collections.Generic;
 
 public class PayWindowAction : CommonWindowAction
 {	
+	/// <summary>
+	/// payment_type of a purchase: 1 stones from the shop's buttons, 2 a package, 3 stones bought
+	/// from a web page.
+	/// </summary>
+	public enum PaymentType
+	{
+		Stone = 1,
+		Package = 2,
+		SubStone = 3,
+	}
+
 	[SerializeField]
 	private UIGrid grid;
 	[SerializeField]

@@ -262,7 +262,7 @@ public class WarningAction : CommonWindowAction
 			Debug.Log(masterPackage.storeCode);
 			// The closecb argument is null, so no purchase result reaches this dialog, which
 			// closes straight away.
-			ActionPay((int)PaymentType.CONSUMABLE, masterPackage.id, null);
+			ActionPay((int)PayWindowAction.PaymentType.Package, masterPackage.id, null);
 			act.ActionClose();
 		});
 
