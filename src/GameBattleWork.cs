@@ -9,6 +9,11 @@ using Battle;
 /// ゲーム専用バトルデータのメモリ
 /// </summary>
 public class GameBattle : BaseGameBattle {
+	/// <summary> ExecuteBattleUnitAction's type: the attack answered right (an answer skill). </summary>
+	public const int JUDGE_CORRECT = 1;
+	/// <summary> ExecuteBattleUnitAction's type: a plain attack. </summary>
+	public const int JUDGE_NG = 0;
+
 	public static int DEFAULT_GET_QUIZ_NUM = 30;
 	static List<INGUIAtlas> atlasHoldList = new List<INGUIAtlas>();
 	/// <summary>

@@ -141,7 +141,7 @@ namespace Battle
             }
 
             // Each answer button has its own animation, offset from A_DF_SEL1 by the button index.
-            BattleUIAction.BattleAnimationData data = ba.PlayStartAnim((int)BattleUIAction.BattleAnimType.A_DF_SEL1 + rightIndex);
+            BattleUIAction.BattleAnimationData data = ba.PlayStartAnim(BattleUIAnimDefine.AnswerSelectRight1 + rightIndex);
 
             yield return new WaitForSecondsRealtime(data.endTime);
 

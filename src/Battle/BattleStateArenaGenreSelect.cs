@@ -98,7 +98,7 @@ namespace Battle
 				GameBattle.ArenaManager.PushGenre(question.Clone(), false);//使った問題リストには入れない
 
 				//次の選択肢を表示
-				ba.SetNextState(new BattleStateArenaQuestionSelect(ba, (int)BattleUIAction.BattleAnimType.A_GENRE_SEL4 + index, question));
+				ba.SetNextState(new BattleStateArenaQuestionSelect(ba, BattleUIAnimDefine.GenreSelect1 + index, question));
 			});
 
 			var enemyList = ba.GetEnemyUnitButtons();

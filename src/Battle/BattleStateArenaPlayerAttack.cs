@@ -165,11 +165,11 @@ namespace Battle
                     if (mainJudgeType == GameBattle.JUDGE_CORRECT)
                     {
                         GameBattleEvent.AddPlayVoice(unit.masterUnitId,
-                            (int)GameBattle.VoiceData.VoiceKind.COMBO_SUCCESS);
+                            MasterUnitVoice.VoiceID.AnswerSkill);
                     }
                     else
                     {
-                        GameBattleEvent.AddPlayVoice(unit.masterUnitId, (int)GameBattle.VoiceData.VoiceKind.COMBO_NG);
+                        GameBattleEvent.AddPlayVoice(unit.masterUnitId, MasterUnitVoice.VoiceID.BattleAttack);
                     }
 
                     GameBattle.ExecuteBattleUnitAction(unit, mainJudgeType);

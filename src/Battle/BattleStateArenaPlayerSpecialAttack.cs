@@ -78,12 +78,12 @@ namespace Battle
             if (gameSkill.IsSp1)
             {
                 MasterUnitVoiceModels.Instance.PlayVoice(gameBattleUnit.masterUnitId,
-                    (int) GameBattle.VoiceData.VoiceKind.SKILL);
+                    MasterUnitVoice.VoiceID.Sp1Skill);
             }
             else
             {
                 MasterUnitVoiceModels.Instance.PlayVoice(gameBattleUnit.masterUnitId,
-                    (int) GameBattle.VoiceData.VoiceKind.COMBO_SP_SKILL);
+                    MasterUnitVoice.VoiceID.Sp2Skill);
             }
 
             bool isEnd = false;

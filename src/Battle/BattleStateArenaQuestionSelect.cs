@@ -117,7 +117,7 @@ namespace Battle
                         GameBattle.SystemManager.PushAnser(isRight: btn.IsRight);
                         if (!SoundManager.Instance.isTtsSendAll)
                         {
-                            MasterUnitVoiceModels.Instance.PlayVoice(BaseGameBattle.userParty, (int)GameBattle.VoiceData.VoiceKind.BE_CORRECT);
+                            MasterUnitVoiceModels.Instance.PlayVoice(BaseGameBattle.userParty, MasterUnitVoice.VoiceID.QuizRight);
                         }
                         SetNextState(new BattleStateArenaCheckAnswer(ba, gameQuestion, btn.IsRight, btn.Index));
                     }

@@ -157,14 +157,14 @@ namespace Battle
                 if (SoundManager.Instance.isTtsMute() || !SoundManager.Instance.IsPlayingTTS())
                 {
                     MasterUnitVoiceModels.Instance.PlayVoice(UserPartyModels.Instance.GetNowSelect(),
-                        (int)GameBattle.VoiceData.VoiceKind.BE_CORRECT);
+                        MasterUnitVoice.VoiceID.QuizRight);
                 }
 
             }
             else
             {
                 MasterUnitVoiceModels.Instance.PlayVoice(UserPartyModels.Instance.GetNowSelect(),
-                    (int)GameBattle.VoiceData.VoiceKind.MAIN_NG);
+                    MasterUnitVoice.VoiceID.QuizWrong);
             }
 
             data = ba.PlayAnswerAnim(GameBattle.SystemManager.PlayerGameBattleData.AnswerType);
@@ -238,11 +238,11 @@ namespace Battle
                 if (mainJudgeType == GameBattle.JUDGE_CORRECT)
                 {
                     GameBattleEvent.AddPlayVoice(unit.masterUnitId,
-                        (int)GameBattle.VoiceData.VoiceKind.COMBO_SUCCESS);
+                        MasterUnitVoice.VoiceID.AnswerSkill);
                 }
                 else
                 {
-                    GameBattleEvent.AddPlayVoice(unit.masterUnitId, (int)GameBattle.VoiceData.VoiceKind.COMBO_NG);
+                    GameBattleEvent.AddPlayVoice(unit.masterUnitId, MasterUnitVoice.VoiceID.BattleAttack);
                 }
                 GameBattle.ExecuteBattleUnitAction(unit, mainJudgeType);
 

@@ -51,6 +51,21 @@ namespace Battle
             public const int TURN_CUTIN = 11;
         };
 
+        /// <summary>
+        /// The arena's answer-check animations, numbered on from AnimId (indices into the same
+        /// animation list).
+        /// </summary>
+        public enum ArenaAnimType
+        {
+            A_PLAYER_PLATE = 12,
+            A_FRIEND_PLATE = 13,
+            A_DRAW = 14,
+            A_HP_UPDATE = 15,
+            A_PRIORITY_PLAYER = 16,
+            A_PRIORITY_ENEMY = 17,
+            A_ENABLE_TURN_END = 18,
+        }
+
         [System.Serializable]
         public class ViewAnimation
         {
