@@ -27,14 +27,14 @@ public static class NGUIInput
         return Tap(Find(path));
     }
 
-    /// <summary>Taps go: refused (false) when input is off, go is missing or inactive, or all its
-    /// colliders are disabled; else OnPress(true), OnPress(false) and OnClick go to its
+    /// <summary>Taps go: refused (false) when input is off, go is missing or inactive, its widget
+    /// is not drawn (alpha 0, its own or a parent's), or all its colliders are disabled; else OnPress(true), OnPress(false) and OnClick go to its
     /// components and the answer is true.</summary>
     public static bool Tap(GameObject go)
     {
         if (go == null || !go.activeInHierarchy) return false;
         if (!Accepting) return false;
-        if (!CollidersAllow(go)) return false;
+        if (!CollidersAllow(go) || !Drawn(go)) return false;
         Send(go, "OnPress", true);
         Send(go, "OnPress", false);
         Send(go, "OnClick", null);
@@ -48,6 +48,16 @@ public static class NGUIInput
         if (cols == null || cols.Length == 0) return true;
         foreach (var c in cols)
             if (c != null && c.enabled) return true;
+        return false;
+    }
+
+    // False when go has widgets and none is drawn: NGUI's rays skip a widget that shows nothing.
+    internal static bool Drawn(GameObject go)
+    {
+        var widgets = go.GetComponents<UIWidget>();
+        if (widgets.Length == 0) return true;
+        foreach (var w in widgets)
+            if (w.finalAlpha > 0.001f) return true;
         return false;
     }
 

@@ -205,7 +205,7 @@ public static class NGUIScreen
                       NGUIInput.FindMethod(comp.GetType(), "OnPress", true) != null))
                 receiver = true;
         }
-        if (!receiver) return null;
+        if (!receiver || !NGUIInput.Drawn(go)) return null;
         return disabled ? "[disabled]" : "[tap]";
     }
 

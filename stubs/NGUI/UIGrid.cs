@@ -69,8 +69,8 @@ public class UIGrid : MonoBehaviour
         {
             Vector3 p = t.localPosition;
             p = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, p.z)
-                : new Vector3(cellWidth * y, -cellHeight * x, p.z);
+                ? new Vector3(cellWidth * x, 0f - cellHeight * y, p.z)
+                : new Vector3(cellWidth * y, 0f - cellHeight * x, p.z);
             t.localPosition = p;
             if (++x >= maxPerLine && maxPerLine > 0)
             {
