@@ -6,6 +6,13 @@ using System.Collections.Generic;
 
 public class CoinController : CommonController
 {
+	/// <summary>Where the stone shop was opened from (LoadAndList's type, PayWindowAction's type).</summary>
+	public static class OPEN_TYPE
+	{
+		/// <summary>From a battle: closing the shop goes back to the revive confirmation.</summary>
+		public const int GACHA = 1;
+	}
+
 	/// <summary>
 	/// 支払い完了イベント
 	/// </summary>

@@ -337,7 +337,7 @@ public class EquipController : CommonController
 			//お知らせ
 			WarningAction.CreateSingle(Localization.Get("CONFIRMATION"), Localization.Get("Warning_AutoPartyDetail_End"), Localization.Get("CLOSE"), () => {
 				//チュートリアルチェックポイント
-				if (UserModel.myUser.tutorialPoint == MasterDefineTutorialConstant.Point.PARTY_COMPLETE)
+				if (UserModel.myUser.tutorialPoint == 7)
 				{
 					GameCore.instance.StartCoroutine(GameCore.instance.LoadC<TutorialController>().TutorialPartyEditConfirm());
 				}

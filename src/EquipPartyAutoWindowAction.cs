@@ -37,11 +37,11 @@ public class EquipPartyAutoWindowAction : CommonWindowAction
 		int mode = 0;
 		// Later checks overwrite earlier ones, so if several toggles are on the last checked wins
 		// (MDF over DEF over MAT over ATK over HP); with none on, mode stays 0.
-		if(btnHp != null) mode = btnHp.value ? (int)EquipController.EquipPartyAutoMode.HP : mode;
-		if(btnAtk != null) mode = btnAtk.value ? (int)EquipController.EquipPartyAutoMode.ATK : mode;
-		if(btnMat != null) mode = btnMat.value ? (int)EquipController.EquipPartyAutoMode.MAT : mode;
-		if(btnDef != null) mode = btnDef.value ? (int)EquipController.EquipPartyAutoMode.DEF : mode;
-		if(btnMdf != null) mode = btnMdf.value ? (int)EquipController.EquipPartyAutoMode.MDF : mode;
+		if(btnHp != null) mode = btnHp.value ? EquipController.AutoEquipType.Hp : mode;
+		if(btnAtk != null) mode = btnAtk.value ? EquipController.AutoEquipType.Atk : mode;
+		if(btnMat != null) mode = btnMat.value ? EquipController.AutoEquipType.Mat : mode;
+		if(btnDef != null) mode = btnDef.value ? EquipController.AutoEquipType.Def : mode;
+		if(btnMdf != null) mode = btnMdf.value ? EquipController.AutoEquipType.Mdf : mode;
 
 		UserPartyModel party = UserPartyModels.Instance.GetNowSelect();
 		// Runs on GameCore so the coroutine outlives this window, which is destroyed on the next

@@ -5,6 +5,18 @@ using System;
 
 public class GameView : object
 {
+	/// <summary>The sound (SE id) a button plays when tapped.</summary>
+	public static class ButtonSE
+	{
+		public const int Decide = 1;
+	}
+
+	/// <summary>Kinds of button, by the sound (SE id) they play; a button that speaks plays none.</summary>
+	public enum ButtonType
+	{
+		Navigation = 0,
+	}
+
 	// object instantiate
 	public static GameObject CreateObject(string path, GameObject parent)
 	{

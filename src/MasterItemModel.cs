@@ -58,6 +58,13 @@ public class ItemCategory
 
 public class MasterItemModel : BaseSkillModel
 {
+	/// <summary>Values of sell (the sale price) with a meaning of their own.</summary>
+	public static class SellType
+	{
+		/// <summary>No price: the item cannot be sold.</summary>
+		public const int FORBID = 0;
+	}
+
 	// Get
 	protected int			_id;
 	protected string		_name;

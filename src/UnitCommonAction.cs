@@ -343,5 +343,5 @@ public class UnitCommonAction : CommonUIAction {
 
   protected virtual void ActionNextPage() { }
 
-  public override int GetFooterType() { return (int)CommonUIAction.AnchorFooterType.REFRESH; }
+  public override int GetFooterType() { return (int)FooterType.Unit; }
 }

@@ -6,6 +6,9 @@ using System.Collections.Generic;
 /// </summary>
 public class UserUnitModel : BaseUnitModel 
 {
+	/// <summary>The level an evolved unit starts at.</summary>
+	public const int EVOLUTION_LEVEL_1 = 1;
+
 	public UserUnitModel(object jsonString)
 	{
 		SetData(jsonString);
