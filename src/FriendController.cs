@@ -31,7 +31,7 @@ public class FriendController : CommonController
 		{
 			if(gameApi.IsShowWindow == false )
 			{
-				GameCore.instance.StartCoroutine( LoadC<DungeonController>().Route( masterDungeon ) );
+				GameCore.instance.StartCoroutine( GameCore.instance.LoadC<DungeonController>().Route( masterDungeon ) );
 			}
 			yield break;
 		}
@@ -52,7 +52,7 @@ public class FriendController : CommonController
 		}
 		else
 		{
-			GameCore.instance.StartCoroutine( LoadC<DungeonController>().Route( masterDungeon ) );
+			GameCore.instance.StartCoroutine( GameCore.instance.LoadC<DungeonController>().Route( masterDungeon ) );
 			yield break;
 		}
 
@@ -78,7 +78,7 @@ public class FriendController : CommonController
 		{
 			if(gameApi.IsShowWindow == false )
 			{
-				GameCore.instance.StartCoroutine( LoadC<DungeonController>().Route( masterDungeon ) );
+				GameCore.instance.StartCoroutine( GameCore.instance.LoadC<DungeonController>().Route( masterDungeon ) );
 			}
 			yield break;
 		}
@@ -106,7 +106,7 @@ public class FriendController : CommonController
 
 		// Input is locked again for the scene change; the dungeon route is expected to unlock it.
 		GameCore.instance.ActiveClick( false );
-		GameCore.instance.StartCoroutine( LoadC<DungeonController>().Route( masterDungeon ) );
+		GameCore.instance.StartCoroutine( GameCore.instance.LoadC<DungeonController>().Route( masterDungeon ) );
 	}
 
 	public IEnumerator Top( byte enterFriendMode )

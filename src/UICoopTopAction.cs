@@ -229,7 +229,7 @@ public class UICoopTopAction : CommonUIAction
                     if (view.tab1.value)
                     {
                         ActionButton(TabType.Challenge);
-                        SoundManager.Instance.PlaySE(AudioCanvas.CueSheet.Boost, false);
+                        SoundManager.Instance.PlaySE(SoundSE.Boost, false);
                     }
                 });
             }
@@ -241,7 +241,7 @@ public class UICoopTopAction : CommonUIAction
                     if (view.tab2.value)
                     {
                         ActionButton(TabType.Help);
-                        SoundManager.Instance.PlaySE(AudioCanvas.CueSheet.Boost, false);
+                        SoundManager.Instance.PlaySE(SoundSE.Boost, false);
                     }
                 });
             }
@@ -253,7 +253,7 @@ public class UICoopTopAction : CommonUIAction
                     if (view.tab3.value)
                     {
                         ActionButton(TabType.History);
-                        SoundManager.Instance.PlaySE(AudioCanvas.CueSheet.Boost, false);
+                        SoundManager.Instance.PlaySE(SoundSE.Boost, false);
                     }
                 });
             }
