@@ -166,6 +166,18 @@ public class GameDefine {
         SUCCESS = 1,
     }
 
+    /// <summary>Kinds of user mail (UserMailModel.type; UserMailModels lists 2 as requests).</summary>
+    public enum UserMailType
+    {
+        FRIEND = 2,
+    }
+
+    /// <summary>States of a user mail: SENDING, sent and not yet read.</summary>
+    public enum UserMailStatus
+    {
+        SENDING = 0,
+    }
+
     /// <summary>Depth of the unmet-condition window (WarningCondintionAction).</summary>
     public const int WARNING_WINDOW_TYPE_CONDITION = 1000;
 

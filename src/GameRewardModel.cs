@@ -4,7 +4,8 @@ using System.Collections.Generic;
 /// <summary>
 /// One reward (or cost): a type, the id of what is given (a master item or master unit id) and an
 /// amount. 1 is an item, 2 gold, 3 free stones, 4 paid stones, 5 a unit, 8 friend points; the
-/// numbers follow MailListType, the gacha cost checks and GachaConsumePayRewardModel.
+/// numbers follow MailListType, the gacha cost checks and GachaConsumePayRewardModel; 9 is a title
+/// (a mission reward).
 /// </summary>
 public class GameRewardModel
 {
@@ -12,6 +13,7 @@ public class GameRewardModel
 	protected const int TYPE_MONEY = 2;
 	protected const int TYPE_UNIT = 5;
 	protected const int TYPE_FRIEND_POINT = 8;
+	protected const int TYPE_TITLE = 9;
 
 	int _type;
 	int _id;
@@ -75,6 +77,12 @@ public class GameRewardModel
 		get { return IsUnitReward ? MasterUnitModels.Instance.FindId(id) : null; }
 	}
 
+	/// <summary>The title given, or null for any other type.</summary>
+	public MasterTitleModel MasterTitle
+	{
+		get { return type == TYPE_TITLE ? MasterTitleModels.Instance.FindId(id) : null; }
+	}
+
 	public virtual string name { get { return DisplayNormalName; } }
 
 	public string DisplayNormalName
@@ -89,6 +97,7 @@ public class GameRewardModel
 				case GameRewardType.Stone: return Localization.Get("STONE");
 				case GameRewardType.PayStone: return Localization.Get("PAY_STONE");
 				case TYPE_FRIEND_POINT: return Localization.Get("FRIEND_POINT");
+				case TYPE_TITLE: return MasterTitle != null ? MasterTitle.name : string.Empty;
 			}
 			return string.Empty;
 		}

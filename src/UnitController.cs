@@ -7,6 +7,13 @@ using UniRx;
 
 public class UnitController : CommonController {
 	public FavoriteEvent onFavariteChange = new FavoriteEvent();
+	/// <summary>Detail's partyTargetBit for units shown outside a party.</summary>
+	public static class DetailParam
+	{
+		/// <summary>An assisting unit: no party passives count.</summary>
+		public const int AssitsUnit = 0;
+	}
+
 
 	public IEnumerator Top() {
 		GameCore.instance.ActiveClick(false);

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 
 using UniRx;
 
-using UI.Menu;
 
 namespace Battle
 {
@@ -240,8 +239,8 @@ namespace Battle
 		public IEnumerator ResultUI(int type, CoopResultModel result) {
 			GameCore.instance.ActiveClick(false);
 
-			UI.MyPage.UICoopResultAction.CoopResultSceneDataPack dataPack = 
-				new UI.MyPage.UICoopResultAction.CoopResultSceneDataPack(result, type);
+			UICoopResultAction.CoopResultSceneDataPack dataPack = 
+				new UICoopResultAction.CoopResultSceneDataPack(result, type);
 			// Wins and all other types load different result scenes with the same data pack.
 			if (type == (int)QuizBattleController.ResultType.Win) {
 				Transition.SceneLoader.LoadScene ("CoopBattleResult", dataPack, null, true);
