@@ -12,6 +12,8 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
 
+        internal static void ResetLog() => logMessageReceived = null;
+
         internal static void RaiseLog(string condition, string stack, LogType type)
         {
             var h = logMessageReceived;

@@ -15,7 +15,15 @@
 //   PendingOperations   async operations and web requests under way.
 //   RootObjects         every live root object (scenes + DontDestroyOnLoad).
 // UnityEngine.Headless.SceneRegistry.Register(name, build): build() makes the scene's root objects when it loads;
-//   Awake/OnEnable of what build() makes run after build() returns, then sceneLoaded fires.
+//   Awake/OnEnable of what build() makes run after build() returns, then sceneLoaded fires. An unregistered scene
+//   loads empty (with an error logged). LoadScene/LoadSceneAsync take effect at the start of the next frame.
+// Decisions worth knowing:
+//   - Serialized state (what Instantiate copies): public or [SerializeField] fields of serializable types, and in the
+//     stand-ins (stubs assembly) also the backing fields of auto-properties. UnityEvents are copied empty.
+//   - Placeholder filling of null serialized fields happens on AddComponent for fields declared in the game's own
+//     types only (not in stand-in types such as NGUI's).
+//   - Exceptions thrown by lifecycle methods, coroutines and SendMessage are logged (Debug.LogException), as in Unity.
+//   - Asset bundles are zip files (see AssetBundle.cs); Resources files are looked up as ResourcesPath/<path>.<any ext>.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -506,6 +514,7 @@ namespace UnityEngine.Headless
             PlayerPrefs.ResetCache();
             Time.Reset();
             Random.Reset();
+            Application.ResetLog();
         }
     }
 }

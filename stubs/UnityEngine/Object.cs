@@ -78,19 +78,19 @@ namespace UnityEngine
 
         // ---- Find ----
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
+        public static Object FindObjectOfType(Type type) => FindAll(type).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type)
+        public static Object[] FindObjectsOfType(Type type) => FindAll(type).ToArray();
+
+        static IEnumerable<Object> FindAll(Type type)
         {
-            var result = new List<Object>();
             foreach (var go in Loop.AllLiveObjects())
             {
                 if (!go.activeInHierarchy) continue;
-                if (type.IsAssignableFrom(typeof(GameObject))) { result.Add(go); continue; }
-                foreach (var c in go.m_components)
-                    if (!c.m_destroyed && type.IsInstanceOfType(c)) result.Add(c);
+                if (type.IsAssignableFrom(typeof(GameObject))) { yield return go; continue; }
+                foreach (var c in go.m_components.ToArray())
+                    if (!c.m_destroyed && type.IsInstanceOfType(c)) yield return c;
             }
-            return result.ToArray();
         }
     }
 
