@@ -47,7 +47,7 @@ namespace UnityEngine
 
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(100) };
+        static readonly HttpClient s_client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(100) };
 
         bool m_done;
         byte[] m_bytes;
