@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Transform): the hierarchy, with positions as plain values.
-// World values are the parent's world value plus/times the local one (no rotation of offsets).
+// World values: position = parent position + parent lossyScale * localPosition (rotation does not turn offsets).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,8 +21,8 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get => m_parent == null ? localPosition : m_parent.position + localPosition;
-            set => localPosition = m_parent == null ? value : value - m_parent.position;
+            get => m_parent == null ? localPosition : m_parent.TransformPoint(localPosition);
+            set => localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value);
         }
         public Quaternion rotation
         {
