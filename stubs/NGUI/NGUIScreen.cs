@@ -5,7 +5,6 @@
 // can be tapped, each with the path that NGUIInput.Tap takes, indented by depth.
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -200,13 +199,24 @@ public static class NGUIScreen
                 if (!button.isEnabled) disabled = true;
             }
             else if (comp is UIToggle) receiver = true;
-            else if (comp.GetType().Assembly != typeof(NGUIScreen).Assembly &&
-                     (NGUIInput.FindMethod(comp.GetType(), "OnClick", null) != null ||
-                      NGUIInput.FindMethod(comp.GetType(), "OnPress", true) != null))
-                receiver = true;
+            else if (TakesTaps(comp.GetType())) receiver = true;
         }
         if (!receiver || !NGUIInput.Drawn(go)) return null;
         return disabled ? "[disabled]" : "[tap]";
+    }
+
+    static readonly Dictionary<System.Type, bool> s_takesTaps = new Dictionary<System.Type, bool>();
+
+    // A game component with an OnClick or OnPress method takes taps.
+    static bool TakesTaps(System.Type type)
+    {
+        if (!s_takesTaps.TryGetValue(type, out bool takes))
+        {
+            takes = type.Assembly != typeof(NGUIScreen).Assembly &&
+                    (NGUIInput.FindMethod(type, "OnClick", null) != null || NGUIInput.FindMethod(type, "OnPress", true) != null);
+            s_takesTaps[type] = takes;
+        }
+        return takes;
     }
 
     static string Quote(string s)
