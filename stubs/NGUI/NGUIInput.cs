@@ -28,8 +28,8 @@ public static class NGUIInput
     }
 
     /// <summary>Taps go: refused (false) when input is off, go is missing or inactive, its widget
-    /// is not drawn (alpha 0, its own or a parent's), or all its colliders are disabled; else OnPress(true), OnPress(false) and OnClick go to its
-    /// components and the answer is true.</summary>
+    /// is not drawn (alpha 0, its own or a parent's) or all its colliders are disabled; else
+    /// OnPress(true), OnPress(false) and OnClick go to its components and the answer is true.</summary>
     public static bool Tap(GameObject go)
     {
         if (go == null || !go.activeInHierarchy) return false;
