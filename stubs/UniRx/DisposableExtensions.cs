@@ -1,7 +1,6 @@
 // Stand-in for UniRx (UniRx.DisposableExtensions): AddTo ties a subscription to a GameObject (or a
-// component's GameObject), which disposes it when destroyed, or adds it to a collection.
+// component's GameObject), which disposes it when destroyed.
 using System;
-using System.Collections.Generic;
 using UniRx.Triggers;
 using UnityEngine;
 
@@ -9,12 +8,6 @@ namespace UniRx
 {
     public static class DisposableExtensions
     {
-        public static T AddTo<T>(this T disposable, ICollection<IDisposable> container) where T : IDisposable
-        {
-            container.Add(disposable);
-            return disposable;
-        }
-
         /// <summary>Disposes it when gameObject is destroyed; at once if it already is.</summary>
         public static T AddTo<T>(this T disposable, GameObject gameObject) where T : IDisposable
         {

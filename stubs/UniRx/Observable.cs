@@ -72,7 +72,7 @@ namespace UniRx
             return Start(() =>
             {
                 action();
-                return Unit.Default;
+                return default(Unit);
             });
         }
 
@@ -126,11 +126,11 @@ namespace UniRx
                     observer.OnError(e);
                     yield break;
                 }
-                if (publishEveryYield) observer.OnNext(Unit.Default);
+                if (publishEveryYield) observer.OnNext(default);
                 yield return current;
             }
             if (flag.IsCancelled) yield break;
-            if (!publishEveryYield) observer.OnNext(Unit.Default);
+            if (!publishEveryYield) observer.OnNext(default);
             observer.OnCompleted();
         }
 
@@ -149,7 +149,7 @@ namespace UniRx
             return Create<T>(o =>
             {
                 var flag = new CancellationFlag();
-                MainThreadDispatcher.StartCoroutineOnDispatcher(RunCoroutineValue(coroutine(new CancellationToken(flag)), o, flag, nullAsNextUpdate));
+                MainThreadDispatcher.StartCoroutineOnDispatcher(RunCoroutineValue(coroutine(default), o, flag, nullAsNextUpdate));
                 return flag;
             });
         }

@@ -1,5 +1,5 @@
-// Stand-in for UniRx (UniRx.ObservableExtensions): Subscribe with handlers. An error with no error
-// handler is thrown, as UniRx does.
+// Stand-in for UniRx (UniRx.ObservableExtensions): Subscribe with handlers for the values and the
+// end. An error is thrown, as UniRx does when no error handler is given.
 using System;
 
 namespace UniRx
@@ -11,19 +11,9 @@ namespace UniRx
             return source.Subscribe(new AnonymousObserver<T>(onNext, null, null));
         }
 
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError)
-        {
-            return source.Subscribe(new AnonymousObserver<T>(onNext, onError, null));
-        }
-
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted)
         {
             return source.Subscribe(new AnonymousObserver<T>(onNext, null, onCompleted));
-        }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted)
-        {
-            return source.Subscribe(new AnonymousObserver<T>(onNext, onError, onCompleted));
         }
     }
 }

@@ -12,7 +12,7 @@ namespace UniRx
         {
             return Observable.Create<Unit>(o =>
             {
-                UnityAction listener = () => o.OnNext(Unit.Default);
+                UnityAction listener = () => o.OnNext(default);
                 unityEvent.AddListener(listener);
                 return Disposable.Create(() => unityEvent.RemoveListener(listener));
             });

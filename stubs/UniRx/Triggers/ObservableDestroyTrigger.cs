@@ -7,11 +7,11 @@ using UnityEngine;
 
 namespace UniRx.Triggers
 {
-    public class ObservableDestroyTrigger : MonoBehaviour
+    internal sealed class ObservableDestroyTrigger : MonoBehaviour
     {
         [NonSerialized] bool destroyed;
-        [NonSerialized] Subject<Unit> onDestroy;
-        [NonSerialized] CompositeDisposable disposables;
+        [NonSerialized] List<IObserver<Unit>> observers;
+        [NonSerialized] List<IDisposable> disposables;
 
         internal static ObservableDestroyTrigger Of(GameObject gameObject)
         {
@@ -24,9 +24,14 @@ namespace UniRx.Triggers
         {
             if (destroyed) return;
             destroyed = true;
-            onDestroy?.OnNext(Unit.Default);
-            onDestroy?.OnCompleted();
-            disposables?.Dispose();
+            if (observers != null)
+                foreach (var o in observers.ToArray())
+                {
+                    o.OnNext(default);
+                    o.OnCompleted();
+                }
+            if (disposables != null)
+                foreach (var d in disposables) d.Dispose();
         }
 
         internal void AddDisposableOnDestroy(IDisposable disposable)
@@ -36,13 +41,23 @@ namespace UniRx.Triggers
                 disposable.Dispose();
                 return;
             }
-            (disposables ??= new CompositeDisposable()).Add(disposable);
+            (disposables ??= new List<IDisposable>()).Add(disposable);
         }
 
+        /// <summary>Unit when the object is destroyed (at once if it already is), then the end.</summary>
         internal IObservable<Unit> OnDestroyAsObservable()
         {
-            if (destroyed) return Observable.Create<Unit>(o => { o.OnNext(Unit.Default); o.OnCompleted(); return Disposable.Empty; });
-            return onDestroy ??= new Subject<Unit>();
+            return Observable.Create<Unit>(o =>
+            {
+                if (destroyed)
+                {
+                    o.OnNext(default);
+                    o.OnCompleted();
+                    return Disposable.Empty;
+                }
+                (observers ??= new List<IObserver<Unit>>()).Add(o);
+                return Disposable.Create(() => observers.Remove(o));
+            });
         }
     }
 }

@@ -10,7 +10,7 @@ namespace UniRx.Triggers
         public static IObservable<Unit> OnDestroyAsObservable(this Component component)
         {
             if (component == null || component.gameObject == null)
-                return Observable.Create<Unit>(o => { o.OnNext(Unit.Default); o.OnCompleted(); return Disposable.Empty; });
+                return Observable.Create<Unit>(o => { o.OnNext(default); o.OnCompleted(); return Disposable.Empty; });
             return ObservableDestroyTrigger.Of(component.gameObject).OnDestroyAsObservable();
         }
     }
