@@ -39,9 +39,4 @@ public class NEJSONObject
     {
         return MiniJSON.Json.Serialize(values);
     }
-
-    public override string ToString()
-    {
-        return toString();
-    }
 }

@@ -8,13 +8,14 @@ namespace NendUnityPlugin.AD.Video
     {
         public event Action<NendAdVideo, NendAdRewardedItem> Rewarded;
 
-        NendAdRewardedVideo(string spotId, string apiKey) : base(spotId, apiKey)
+        NendAdRewardedVideo()
         {
         }
 
+        /// <summary>A rewarded video ad for the ad spot; with no ad service, the spot and key only name it.</summary>
         public static NendAdRewardedVideo NewVideoAd(string spotId, string apiKey)
         {
-            return new NendAdRewardedVideo(spotId, apiKey);
+            return new NendAdRewardedVideo();
         }
 
         protected override void OnWatched()

@@ -13,16 +13,8 @@ namespace NendUnityPlugin.AD.Video
         public event Action<NendAdVideo> AdStarted;
         public event Action<NendAdVideo> AdClosed;
 
-        protected readonly string spotId;
-        protected readonly string apiKey;
         bool loaded;
         bool released;
-
-        protected NendAdVideo(string spotId, string apiKey)
-        {
-            this.spotId = spotId;
-            this.apiKey = apiKey;
-        }
 
         public bool IsLoaded()
         {
