@@ -190,12 +190,12 @@ public class BattleUnitButton : BaseBattleUnitButton
             GameView.UpdateButtonAction(view.button, () =>
             {
                 if (buttonEvent != null)
-                    buttonEvent();
+                    buttonEvent.Invoke();
             }, 0);
             GameView.UpdateLongButtonAction(view.button, (object _) =>
             {
                 if (buttonLongEvent != null)
-                    buttonLongEvent();
+                    buttonLongEvent.Invoke();
             }, 1, 1);
         }
     }

@@ -175,7 +175,7 @@ public class CoinShopController : CommonController
 
 		string titlebody = masterShop.detail + "\n" + Localization.Get ("Warning_RewardListStoneDetail_2");
 		WarningAction.CreateSingle (Localization.Get ("CONFIRMATION"), titlebody, Localization.Get ("CLOSE"), 1000); 
-		MasterItemShopModel.callbackItemExecuteEnd ();
+		MasterItemShopModel.callbackItemExecuteEnd.Invoke ();
 
 		yield return null;
 		GameCore.instance.ActiveClick (true);

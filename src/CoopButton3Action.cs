@@ -213,7 +213,7 @@ public class CoopButton3Action : MonoBehaviour
 
                 WarningAction.CreateForConfirm(Localization.Get("Warning_CoopRetryTitle"), str, delegate {
                     GameCore.instance.StartCoroutine(GameCore.instance.LoadC<CoopController>().CoopBattleConfirm(this.history));
-                });
+                }, () => { });
             }
             //回復アイテム操作へ誘導
             else {

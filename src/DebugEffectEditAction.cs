@@ -371,21 +371,21 @@ public class DebugEffectEditAction : CommonUIAction
             // ダメージイベントを発行
             if (unit1 != null)
             {
-                GameBattle.ActionForDamage(unit1, null, this.damageNum, false, false, false, false, 1.0f, false);
+                GameBattle.ActionForDamage(unit1, null, this.damageNum, false, false, false, false, 1, false);
             }
             if (unit2 != null)
             {
-                GameBattle.ActionForDamage(unit2, null, this.damageNum, false, false, false, false, 1.0f, false);
+                GameBattle.ActionForDamage(unit2, null, this.damageNum, false, false, false, false, 1, false);
             }
             if (unit3 != null)
             {
-                GameBattle.ActionForDamage(unit3, null, this.damageNum, false, false, false, false, 1.0f, false);
+                GameBattle.ActionForDamage(unit3, null, this.damageNum, false, false, false, false, 1, false);
             }
         }
         else
         {
             // ダメージイベントを発行
-            GameBattle.ActionForDamage(target, null, this.damageNum, false, false, false, false, 1.0f, false);
+            GameBattle.ActionForDamage(target, null, this.damageNum, false, false, false, false, 1, false);
         }
 
         // イベント実行
@@ -437,7 +437,7 @@ public class DebugEffectEditAction : CommonUIAction
         //戦闘イベントを受け取る為にリセットします
         GameBattle.ResetBattleEvent();
 
-        GameBattle.ActionForDamage(plUnit, null, this.damageNum, false, false, false, false, 1.0f, false);
+        GameBattle.ActionForDamage(plUnit, null, this.damageNum, false, false, false, false, 1, false);
 
         // イベント実行
         BattleEventProcess process = new BattleEventProcess();

@@ -217,7 +217,7 @@ public class DungeonInfoWindowAction : CommonWindowAction {
 					// this window is destroyed.
 					GameCore.instance.StartCoroutine(GameCore.instance.LoadC<DungeonController>().ScoreRewardList(masterDungeonId));
 					}, 
-					redLineTime:1);
+					1);
 			} else {
 				view.scoreRewardBtn.isEnabled = false;
 			}

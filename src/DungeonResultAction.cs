@@ -223,7 +223,7 @@ public class DungeonResultAction : CommonUIAction
             GameCore.instance.LoadC<DungeonController>().SetRetry(view.retryButton, false, dungeonModel);
         }
 
-        GameCore.instance.LoadC<DungeonController>().SetAnswerList(view.answerListBtn);
+        GameCore.instance.LoadC<DungeonController>().SetAnswerList(view.answerListBtn, true);
 
         // View2
         SetView2();

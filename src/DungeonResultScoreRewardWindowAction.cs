@@ -45,7 +45,7 @@ public class DungeonResultScoreRewardWindowAction : CommonWindowAction
         }
         if (view.iconPos != null)
         {
-            ItemIconAction.Create(view.iconPos, challengeReward.Reward, isItemGot: true);
+            ItemIconAction.Create(view.iconPos, challengeReward.Reward);
         }
         if (view.rewardName != null)
         {

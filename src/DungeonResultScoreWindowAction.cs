@@ -185,7 +185,7 @@ public class DungeonResultScoreWindowAction : CommonWindowAction
 
         if (view.nextIconPos != null)
         {
-            ItemIconAction.Create(view.nextIconPos, gameReward, isItemGot: true);
+            ItemIconAction.Create(view.nextIconPos, gameReward);
         }
         if (view.nextRewardName != null)
         {

@@ -1449,12 +1449,12 @@ public class GameBattleUnit : ISerializationCallbackReceiver
             // stats with every start-of-battle change already in place.
             foreach (MasterEffectStatusModel estatus in iniEffectStatusList)
             {
-                GameBattleEffect.ExcuteEffectUnitStatus(this, this, estatus);
+                GameBattleEffect.ExcuteEffectUnitStatus(this, this, estatus, 0);
             }
 
             foreach (MasterEffectStatusModel estatus in iniEffectStatusList)
             {
-                GameBattleEffect.ExcuteEffect(this, this, estatus);
+                GameBattleEffect.ExcuteEffect(this, this, estatus, 0);
             }
 
             buEffect.ShowEffectName();

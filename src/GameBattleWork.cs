@@ -310,7 +310,7 @@ public class GameBattle : BaseGameBattle {
 
 		// Managers are reset and SystemManager reloaded before the saved parts, so those parts
 		// load onto a clean state.
-		SystemManager = GameBattleSystemManager.Load();
+		SystemManager = SystemManager.Load();
 
 		//=============================
 		//パートのデータを読みます
@@ -390,7 +390,7 @@ public class GameBattle : BaseGameBattle {
 		//ユニット関連の再開
 		BaseGameBattle.UnitManager.Reset();
 
-		SystemManager = GameBattleSystemManager.Load();
+		SystemManager = SystemManager.Load();
 
 		//=============================
 		//パートのデータを読みます
@@ -644,7 +644,7 @@ public class GameBattle : BaseGameBattle {
 		foreach(GameBattleUnit battleUnit in list) {
 			if (battleUnit == null || battleUnit.reference == null) continue;
 			if (battleUnit.IsDead) {
-				battleUnit.reference.UpdateDeadUnit();
+				battleUnit.reference.UpdateDeadUnit(true);
 			}
 			battleUnit.reference.SetHp(battleUnit.nowHp);
 		}

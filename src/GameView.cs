@@ -197,7 +197,7 @@ public class GameView : object
 	/// Wires the long-press callback and its parameter; it also overwrites the sound effect shared
 	/// with the normal tap.
 	/// </summary>
-	public static void UpdateLongButtonAction(GameObject gameObject, GameCore.CallbackAndParam callback, object param, int se = 1)
+	public static void UpdateLongButtonAction(GameObject gameObject, GameCore.CallbackAndParam callback, object param = null, int se = 1)
 	{
 		if(gameObject == null){return;}
 

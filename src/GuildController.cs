@@ -896,7 +896,7 @@ public class GuildController : CommonController {
 		// locked here because the tutorial takes over.
 		if (UserFlagModels.Instance.IsFindFirstKey(107))
 		{
-			GameCore.instance.StartCoroutine(GameCore.instance.LoadC<UserController>().SetUserFlag(107));
+			GameCore.instance.StartCoroutine(GameCore.instance.LoadC<UserController>().SetUserFlag(107, true));
 			GameCore.instance.StartCoroutine(GameCore.instance.LoadC<TutorialController>().FirstAccess("tutorial_guild"));
 		}
 		else
@@ -914,7 +914,7 @@ public class GuildController : CommonController {
 		// once, whichever guild screen is opened first.
 		if (UserFlagModels.Instance.IsFindFirstKey(107))
 		{
-			GameCore.instance.StartCoroutine(GameCore.instance.LoadC<UserController>().SetUserFlag(107));
+			GameCore.instance.StartCoroutine(GameCore.instance.LoadC<UserController>().SetUserFlag(107, true));
 			GameCore.instance.StartCoroutine(GameCore.instance.LoadC<TutorialController>().FirstAccess("tutorial_guild"));
 		}
 		else

@@ -34,7 +34,7 @@ public class ItemController : CommonController
 		yield return ExecuteAndNowLoad (gameApi, true);
 		// Retry data is set before the error check so that a retry reuses the same item id.
 		GameRetry.retryData = new GameRetry.TypeRetryData (itemId);
-		JsonObject result = CheckErrorForJson (gameApi, GameRetry.RetryStatus.ItemUserForUser, isRetry:false);
+		JsonObject result = CheckErrorForJson (gameApi, GameRetry.RetryStatus.ItemUserForUser);
 		if (result == null) {
 			GameCore.instance.ActiveClick (true);
 			yield break;
@@ -71,7 +71,7 @@ public class ItemController : CommonController
 		gameApi.AddParam ("user_item_count_hash_json", jsonText);
 		yield return ExecuteAndNowLoad (gameApi, true);
 
-		JsonObject result = CheckErrorForJson (gameApi, isRetry:false);
+		JsonObject result = CheckErrorForJson (gameApi);
 		if (result == null) {
 			yield return -1;
 			yield break;

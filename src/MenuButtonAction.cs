@@ -91,7 +91,7 @@ public class MenuButtonAction : MonoBehaviour
                 break;
             case "friend":
 
-                GameCore.instance.StartCoroutine(GameCore.instance.LoadC<FriendController>().Top());
+                GameCore.instance.StartCoroutine(GameCore.instance.LoadC<FriendController>().Top(0));
 
                 break;
             case "coin":

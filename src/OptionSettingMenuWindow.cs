@@ -179,13 +179,13 @@ public class OptionSettingMenuWindow : CommonWindowAction
 		}
 		// The button is wired even outside battle, where it is hidden; with no onReturn the press
 		// does nothing.
-		GameView.UpdateButtonAction(action: new GameCore.Callback(delegate
+		GameView.UpdateButtonAction(callback: new GameCore.Callback(delegate
 		{
 			if (onReturn != null)
 			{
 				onReturn();
 			}
-		}), obj: view.frontReturnButton);
+		}), gameObject: view.frontReturnButton);
 		UILabel frontReturnButtonLabel = view.frontReturnButtonLabel;
 		if (frontReturnButtonLabel != null && !CustomString.IsNullOrEmpty(returnLabelName))
 		{

@@ -95,7 +95,7 @@ public class OrderButtonAction : MonoBehaviour
 					rewardInfo2.ShowRewardDetailWindow(1205);
 				}
 			}
-		}, obj: view.Button.gameObject);
+		}, gameObject: view.Button.gameObject);
 	}
 
 	public void OnPush()

@@ -142,7 +142,7 @@ public class PartyController : CommonController {
 		foreach(var party in partyList) {
 			
 			//tempはこの時のみ使う。送信後外す。
-			var tParty = party.DeepClone<UserPartyModel>();
+			var tParty = party.DeepClone();
 			
 			var removeCount = tParty.userItemIdList.RemoveAll(x=>userItemIdList.Contains(x));
 			if(removeCount <= 0) {

@@ -15,7 +15,10 @@ public class TapNavigator : MonoBehaviour
 	private GameCore.Callback originalCallback;
 	private Action onTap;
 
-	public static TapNavigator Create(GameObject target, Action onTap)
+	/// <summary>
+	/// isLast marks the tutorial's last pointer, whose onTap ends the tutorial.
+	/// </summary>
+	public static TapNavigator Create(GameObject target, Action onTap, bool isLast = false)
 	{
 		GameObject obj = GameView.CreateObject("UI/Tutorial/TapNavigator", GameCore.instance.Front);
 		var act = CustomGameObject.AddComponentSafe<TapNavigator>(obj);

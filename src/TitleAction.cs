@@ -282,7 +282,7 @@ public class TitleAction : CommonUIAction {
 
 	//-- デバッグ用　通知テスト。 --//
 	public void DebugSetLocalNotification() {
-		SingletonMonoBehaviour<GameManager>.Instance.SetLocalNotification(0, "Notification debug");
+		SingletonMonoBehaviour<GameManager>.Instance.SetLocalNotification(0, "Notification debug", 10);
 	}
 
 	public void DebugGameKeyAtion() {

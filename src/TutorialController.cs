@@ -606,7 +606,7 @@ public class TutorialController : CommonController {
 			() => {
 				// Choosing NG skips the convert step and moves the tutorial on.
 				GameCore.instance.StartCoroutine(Next());
-			}, yShowOffset: 220
+			}, 220
 		);
 	}
 

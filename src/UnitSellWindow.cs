@@ -172,7 +172,7 @@ public class UnitSellWindow : CommonWindowAction
 					}
 					view.grid.Reposition();
 					GameCore.instance.LoadC<UnitController>().onFavariteChange.Invoke(null);
-				});
+				}, null);
 			
 			++i;
 			yield return null;

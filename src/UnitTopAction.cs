@@ -74,7 +74,7 @@ public class UnitTopAction : CommonUIAction {
 		UpdateButtons();
 
 		// キャンペーン
-		string showCampaignDetail = InfoCampaignMultiModels.Instance.GetOpenCampaignDetail(InfoCampaignMultiType.ArenaManualBattle).Detail;
+		string showCampaignDetail = InfoCampaignMultiModels.Instance.GetOpenCampaignDetail(InfoCampaignMultiType.ArenaManualBattle, null).Detail;
 		// The campaign label is only shown here and never hidden, so it stays visible when a later
 		// detail is blank.
 		if(!CustomString.IsNullOrWhiteSpece(showCampaignDetail)) {

@@ -994,6 +994,11 @@ public class UserModel : BaseModel
 		CustomDictionary.AddOrReplase<string, object>(this.saveDataTable, key, obj);
 	}
 
+	public void SetSaveDataTable<T>(string key, T obj)
+	{
+		this.SetSaveDataTable(key, (object)obj);
+	}
+
 	public object GetSaveDataTable(string key)
 	{
 		object result = null;
@@ -1005,7 +1010,7 @@ public class UserModel : BaseModel
 	/// The stored object is cast straight to T. A value stored under the key with a different type
 	/// will not convert, and a missing or null entry returns defVal.
 	/// </summary>
-	public T GetSaveDataTable<T>(string key, T defVal)
+	public T GetSaveDataTable<T>(string key, T defVal = default(T))
 	{
 		object saveDataTable = this.GetSaveDataTable(key);
 		if (saveDataTable != null)

@@ -34,7 +34,7 @@ public class WebViewWindowAction : CommonWindowAction
 	string tmpTitle = string.Empty;
 	string tURL = string.Empty;
 
-	public static GameObject Create(GameObject parent, string title, string url, int depth)
+	public static GameObject Create(GameObject parent, string title, string url, int depth = 30000)
 	{
 		// The URL gets game keys appended with "&" and no "?", so the caller's URL must already
 		// contain a query string.
@@ -252,7 +252,7 @@ public class WebViewWindowAction : CommonWindowAction
 	public IEnumerator LoadPurchaseData(int goodsId, Action succcb = null, Action failcb = null)
 	{
 		//アイテム一覧取得
-		IEnumerator coroutine = GameCore.instance.LoadC<CoinController>().VipBounsDataLoad(goodsId);
+		IEnumerator coroutine = GameCore.instance.LoadC<CoinController>().VipBounsDataLoad(goodsId, 0);
 		yield return coroutine;
 		// The loader's last yielded value must be positive. A value of 0 or below runs failcb and
 		// skips succcb.

@@ -112,7 +112,7 @@ namespace Battle
                     int healHp = (int)(value * unit.hp);
                     // Heals are passed as negative damage; isBuffResist keeps buffs from reducing
                     // the heal.
-                    unit.ExecuteDamageHp(-healHp, isBuffResist: true);
+                    unit.ExecuteDamageHp(-healHp);
                     GameBattle.ActionForHeal(unit, healHp);
                 }
                 else if (skill.effectType == MasterPanelSkillModel.EffectType.Sp)
@@ -212,7 +212,7 @@ namespace Battle
         {
             yield return null;
 
-            GameBattle.BattleTurnEndProcess();
+            GameBattle.BattleTurnEndProcess(true);
             yield return ba.BattleEndCorutine();
             GameBattle.BattleProcessDeadUnit();
             GameCore.instance.ActiveClick(true);

@@ -114,7 +114,7 @@ namespace Battle
                     if (btn.IsRight)
                     {
                         ba.StopAnserTimer();
-                        GameBattle.SystemManager.PushAnser(isRight: btn.IsRight);
+                        GameBattle.SystemManager.PushAnser(btn.IsRight);
                         if (!SoundManager.Instance.isTtsSendAll)
                         {
                             MasterUnitVoiceModels.Instance.PlayVoice(BaseGameBattle.userParty, MasterUnitVoice.VoiceID.QuizRight);
@@ -129,7 +129,7 @@ namespace Battle
                             // A wrong button is disabled so it cannot be chosen again.
                             image.isEnabled = false;
                         }
-                        GameBattle.SystemManager.PushAnser(isRight: btn.IsRight);
+                        GameBattle.SystemManager.PushAnser(btn.IsRight);
                         // Wrong answers go to answer checking only once IsCheckWrongToNextQuestion
                         // holds; otherwise the player keeps choosing.
                         if (GameBattle.IsCheckWrongToNextQuestion(btnList))
@@ -183,7 +183,7 @@ namespace Battle
             ba.PlayAnserSelect(gameQuestion, SingletonMonoBehaviour<GameManager>.Instance.IsQuestionShowFast, () =>
             {
                 // Timeout counts as a wrong answer with index -1.
-                GameBattle.SystemManager.PushAnser(isRight: false);
+                GameBattle.SystemManager.PushAnser(false);
                 SetNextState(new BattleStateArenaCheckAnswer(ba, false, -1));
             });
 

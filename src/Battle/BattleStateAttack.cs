@@ -96,7 +96,7 @@ namespace Battle
             BattleUIAction.BattleAnimationData data = null;
             if (isRight)
             {
-                var rate = GameBattle.PushDamageRate(isAttacker: true);
+                var rate = GameBattle.PushDamageRate(true);
                 this.ba.SetDamageRate(rate);
 
                 MasterPanelSkillModel panelSkillAfterTurn = GameBattle.SystemManager.PlayerGameBattleData.GetSelectPanelSkill;
@@ -120,7 +120,7 @@ namespace Battle
                         // heals 300.
                         float value = skill.CalcValue + unit.GetPassiveValue((int)BattleConst.Effect.PANEL_HP_ADD) * 0.01f;
                         int healHp = (int)(value * unit.hp);
-                        unit.ExecuteDamageHp(-healHp, isBuffResist: true);
+                        unit.ExecuteDamageHp(-healHp);
                         GameBattle.ActionForHeal(unit, healHp);
                     }
                     else if (skill.effectType == 4)
@@ -282,7 +282,7 @@ namespace Battle
         {
             // The turn ends before pending effects are awaited, which is the reverse of the arena
             // order.
-            GameBattle.BattleTurnEndProcess();
+            GameBattle.BattleTurnEndProcess(true);
             yield return null;
             yield return ba.BattleEndCorutine();
             GameBattle.BattleProcessDeadUnit();

@@ -94,10 +94,10 @@ namespace Battle
 			if(isRight){
 				//敵にダメージ
 
-				var damageRate = GameBattle.PushDamageRate();
+				var damageRate = GameBattle.PushDamageRate(true);
 				ba.SetDamageRate(damageRate);
 				var panelSkill = GameBattle.SystemManager.PlayerGameBattleData.GetSelectPanelSkill;
-				ba.PlayPanelSkillAnim(panelSkill);
+				ba.PlayPanelSkillAnim(panelSkill, false);
 
 				GameBattle.ResetBattleEvent();
 				//プレイヤーのHP回復
