@@ -5,6 +5,18 @@ using System;
 
 public class GameView : object
 {
+	/// <summary>The sound (SE id) a button plays when tapped.</summary>
+	public static class ButtonSE
+	{
+		public const int Decide = 1;
+	}
+
+	/// <summary>Kinds of button, by the sound (SE id) they play; a button that speaks plays none.</summary>
+	public enum ButtonType
+	{
+		Navigation = 0,
+	}
+
 	// object instantiate
 	public static GameObject CreateObject(string path, GameObject parent)
 	{
@@ -185,7 +197,7 @@ public class GameView : object
 	/// Wires the long-press callback and its parameter; it also overwrites the sound effect shared
 	/// with the normal tap.
 	/// </summary>
-	public static void UpdateLongButtonAction(GameObject gameObject, GameCore.CallbackAndParam callback, object param, int se = 1)
+	public static void UpdateLongButtonAction(GameObject gameObject, GameCore.CallbackAndParam callback, object param = null, int se = 1)
 	{
 		if(gameObject == null){return;}
 
