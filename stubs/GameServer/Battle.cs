@@ -1,0 +1,192 @@
+// Stand-in for the game's server: quests and dungeons. battle/execute starts a quest (a dungeon
+// is one quest per section; its AP is paid at the first section), battle/get_quiz_data hands out
+// the dungeon's questions, battle/result adds exp and the quest's drops, dungeon/end clears it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using JArr = System.Text.Json.Nodes.JsonArray;
+using JObj = System.Text.Json.Nodes.JsonObject;
+
+namespace GameServerStandIn
+{
+	public partial class GameServer
+	{
+		JObj QuestAction => Obj("user_quest_action");
+		JObj DungeonAction => Obj("user_dungeon_action");
+
+		JObj BattleExecute(Req r)
+		{
+			var quest = MasterRow("master_quest", r.I("master_quest_id"));
+			if (quest == null) return Error(500, "No such quest.");
+			int dungeonId = Int(quest, "master_dungeon_id");
+			var dungeon = MasterRow("master_dungeon", dungeonId);
+			int party = r.I("select_number", 1);
+			if (Int(DungeonAction, "master_dungeon_id") != dungeonId)
+			{
+				// a new dungeon: pay its AP
+				if (!PayStatus("now_ap", Int(dungeon, "ap"))) return Error(501, "Not enough AP.");
+				Status["last_ap_heal"] = Now();
+				U["user_dungeon_action"] = new JObj
+				{
+					["master_dungeon_id"] = dungeonId, ["party_number"] = party, ["quest_clear_count"] = 0, ["continue_count"] = 0,
+					["reserve_continue_status"] = 0, ["stone_rate"] = 0, ["is_all_right"] = 0,
+				};
+			}
+			// one enemy per phase (the quest's master_enemy_id); the last phase drops the quest's item and unit
+			int phases = Math.Max(1, Int(quest, "battle_count", 1));
+			var enemy = MasterRow("master_enemy", Int(quest, "master_enemy_id"));
+			int money = 10 * Math.Max(1, Int(enemy, "level", 1));
+			var troops = new List<string>(); var moneys = new List<string>(); var items = new List<string>(); var units = new List<string>();
+			for (int i = 1; i <= phases; i++)
+			{
+				bool last = i == phases;
+				troops.Add(Int(quest, "master_enemy_id").ToString());
+				moneys.Add(money.ToString());
+				items.Add(last && Str(quest, "drop_item") != "" ? Str(quest, "drop_item") : "0:0");
+				units.Add(last && Int(quest, "drop_unit") > 0 ? Int(quest, "drop_unit") + ":1" : "0");
+			}
+			U["user_quest_action"] = new JObj
+			{
+				["master_quest_id"] = Int(quest, "id"), ["token"] = "quest-" + Int(quest, "id") + "-" + rng.Next(100000, 999999),
+				["party_number"] = party, ["troops"] = string.Join(",", troops), ["moneys"] = string.Join(",", moneys),
+				["items"] = string.Join(",", items), ["units"] = string.Join(",", units),
+			};
+			Touch("user_quest_action", "user_dungeon_action", "user_status");
+			return Ok();
+		}
+
+		/// <summary>The questions of the current dungeon's categories (quiz.json dungeon_category), shuffled; all of them when none match.</summary>
+		JObj BattleGetQuizData(Req r)
+		{
+			int dungeonId = Int(DungeonAction, "master_dungeon_id");
+			var cats = Rows(Q["dungeon_category"] as JArr ?? new JArr(), "master_dungeon_id", dungeonId).Select(x => Int(x, "master_question_category_id")).ToList();
+			var all = (Q["master_question"] as JArr ?? new JArr()).OfType<JObj>().ToList();
+			var pick = all.Where(x => cats.Contains(Int(x, "master_question_category_id"))).ToList();
+			if (pick.Count == 0) pick = all;
+			var list = new JArr();
+			foreach (var q in pick.OrderBy(x => rng.Next())) list.Add(Copy(q));
+			var reply = Ok();
+			reply["master_question"] = list;
+			return reply;
+		}
+
+		JObj BattleResult(Req r)
+		{
+			var reply = Ok();
+			bool clear = false;
+			try
+			{
+				var data = JsonNode.Parse(AESCryption.Decrypt(r.S("r_data")));
+				clear = Int(data, "is_clear") == 1;
+			}
+			catch (Exception) { }
+			var quest = MasterRow("master_quest", Int(QuestAction, "master_quest_id"));
+			var addUnits = new JArr();
+			int userExp = 0, unitExp = 0;
+			if (clear && quest != null)
+			{
+				int phases = Math.Max(1, Int(quest, "battle_count", 1));
+				userExp = 10 * phases;
+				unitExp = 20 * phases;
+				AddUserExp(userExp);
+				var party = Row(Sec("user_party"), "number", Int(QuestAction, "party_number", 1));
+				for (int m = 1; m <= 4; m++)
+				{
+					var unit = ById(Sec("user_unit"), Int(party, "member_" + m));
+					if (unit != null) AddUnitExp(reply, unit, unitExp);
+				}
+				// drops: moneys per phase, items "id:count", units "id:n"
+				foreach (var phase in Str(QuestAction, "moneys").Split(','))
+					foreach (var m in phase.Split('_'))
+						if (int.TryParse(m, out var g)) AddStatus("game_money", g);
+				foreach (var phase in Str(QuestAction, "items").Split(','))
+					foreach (var it in phase.Split('_'))
+					{
+						var col = it.Split(':');
+						if (col.Length == 2 && int.TryParse(col[0], out var id) && id > 0 && int.TryParse(col[1], out var n)) GiveItem(reply, id, n);
+					}
+				foreach (var phase in Str(QuestAction, "units").Split(','))
+					foreach (var u in phase.Split('_'))
+						if (int.TryParse(u.Split(':')[0], out var uid) && uid > 0) addUnits.Add(Int(GiveUnit(reply, uid), "id"));
+				var uq = Row(Sec("user_quest"), "master_quest_id", Int(quest, "id")) ?? AddRow("user_quest", new JObj { ["master_quest_id"] = Int(quest, "id") });
+				uq["clear"] = 1;
+				Changed(reply, "user_quest", uq);
+				DungeonAction["quest_clear_count"] = Int(DungeonAction, "quest_clear_count") + 1;
+				MissionProgress(reply, 2, 1);
+			}
+			Touch("user_dungeon_action", "user_status");
+			reply["add_user_exp"] = userExp;
+			reply["add_unit_exp"] = unitExp;
+			reply["add_user_unit_id"] = addUnits;
+			reply["info_tips"] = null;
+			return reply;
+		}
+
+		/// <summary>Ends the dungeon: cleared when every section was won; first clear gives master_dungeon_option's reward.</summary>
+		JObj DungeonEnd(Req r)
+		{
+			var reply = Ok();
+			int dungeonId = Int(DungeonAction, "master_dungeon_id");
+			var dungeon = MasterRow("master_dungeon", dungeonId);
+			int sections = Rows(Master("master_quest"), "master_dungeon_id", dungeonId).Count;
+			bool clear = dungeon != null && sections > 0 && Int(DungeonAction, "quest_clear_count") >= sections;
+			bool first = false;
+			var firstRewards = new JArr();
+			if (clear)
+			{
+				var ud = Row(Sec("user_dungeon"), "master_dungeon_id", dungeonId);
+				first = ud == null || Int(ud, "clear") == 0;
+				if (ud == null) ud = AddRow("user_dungeon", new JObj { ["master_dungeon_id"] = dungeonId, ["clear"] = 0, ["s_clear"] = 0, ["score"] = 0 });
+				ud["clear"] = 1;
+				ud["score"] = Math.Max(Int(ud, "score"), r.I("score"));
+				Changed(reply, "user_dungeon", ud);
+				if (first)
+				{
+					var opt = Row(Master("master_dungeon_option"), "master_dungeon_id", dungeonId);
+					if (opt != null && Int(opt, "clear_reward_type") > 0)
+					{
+						Give(reply, Int(opt, "clear_reward_type"), Int(opt, "clear_reward_id"), Int(opt, "clear_reward_value"));
+						firstRewards.Add(Reward(Int(opt, "clear_reward_type"), Int(opt, "clear_reward_id"), Int(opt, "clear_reward_value")));
+					}
+				}
+				MissionProgress(reply, 1, 1);
+			}
+			reply["clear_flag"] = clear;
+			reply["first_clear_flag"] = first;
+			reply["first_clear_reward"] = firstRewards;
+			reply["first_clear_stone"] = 0;
+			reply["normal_add_stone"] = 0;
+			reply["s_clear_flag"] = false;
+			reply["a_clear_flag"] = false;
+			reply["s_clear_reward"] = new JArr();
+			reply["s_clear_reward_first"] = false;
+			reply["treasure_reward"] = new JArr();
+			reply["use_ap"] = Int(dungeon, "ap");
+			reply["info_tips"] = null;
+			if (reply["replace-user_dungeon"] == null) reply["replace-user_dungeon"] = new JArr();
+			U["user_quest_action"] = new JObj { ["master_quest_id"] = -1, ["token"] = "", ["party_number"] = -1, ["troops"] = "", ["moneys"] = "", ["items"] = "", ["units"] = "" };
+			U["user_dungeon_action"] = new JObj { ["master_dungeon_id"] = -1, ["party_number"] = -1, ["quest_clear_count"] = 0, ["continue_count"] = 0, ["reserve_continue_status"] = -1, ["stone_rate"] = 0, ["is_all_right"] = 0 };
+			Touch("user_quest_action", "user_dungeon_action", "user_status");
+			return reply;
+		}
+
+		/// <summary>Continuing after a loss costs CONSUME_REVIVE_BATTLE stones.</summary>
+		JObj BattleRevive(Req r)
+		{
+			var reply = Ok();
+			if (!Pay(reply, 3, 1, DefineInt("CONSUME_REVIVE_BATTLE", 1))) return Error(502, "Not enough stones.");
+			DungeonAction["continue_count"] = Int(DungeonAction, "continue_count") + 1;
+			DungeonAction["reserve_continue_status"] = 0;
+			Touch("user_dungeon_action");
+			return reply;
+		}
+
+		JObj BattleReserveRevive(Req r)
+		{
+			DungeonAction["reserve_continue_status"] = 1;
+			Touch("user_dungeon_action");
+			return Ok();
+		}
+	}
+}

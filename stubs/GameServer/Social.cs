@@ -1,0 +1,151 @@
+// Stand-in for the game's server: mail, missions, friends (one player: no one else to find) and the
+// stone shop (payments always fail as unpaid).
+using System.Collections.Generic;
+using System.Linq;
+using JArr = System.Text.Json.Nodes.JsonArray;
+using JObj = System.Text.Json.Nodes.JsonObject;
+
+namespace GameServerStandIn
+{
+	public partial class GameServer
+	{
+		JObj MailReload(Req r)
+		{
+			Touch("user_mail");
+			return Ok();
+		}
+
+		JObj MailOpen(Req r)
+		{
+			var mail = ById(Sec("user_mail"), r.I("user_mail_id"));
+			if (mail == null) return Error(900, "No such mail.");
+			var reply = Ok();
+			mail["mail_status"] = 1;
+			Changed(reply, "user_mail", mail);
+			return reply;
+		}
+
+		/// <summary>Receives the present of one mail (user_mail_id) or of every mail, and deletes those mails.</summary>
+		JObj MailReceive(Req r)
+		{
+			var reply = Ok();
+			var mails = r.Has("user_mail_id")
+				? Sec("user_mail").OfType<JObj>().Where(m => Int(m, "id") == r.I("user_mail_id")).ToList()
+				: Sec("user_mail").OfType<JObj>().Where(m => Int(m, "temp_type") > 0).ToList();
+			if (mails.Count == 0) return Error(901, "No such mail.");
+			var ok = new JArr();
+			var rewards = new JArr();
+			foreach (var m in mails)
+			{
+				if (Int(m, "temp_type") > 0 && Int(m, "temp_status") == 0)
+				{
+					Give(reply, Int(m, "temp_type"), Int(m, "temp_id"), Int(m, "temp_value"));
+					rewards.Add(Reward(Int(m, "temp_type"), Int(m, "temp_id"), Int(m, "temp_value")));
+				}
+				ok.Add(Int(m, "id"));
+				Changed(reply, "user_mail", RemoveRow("user_mail", m));
+			}
+			reply["success_user_mail_id_list"] = ok;
+			reply["failure_user_mail_id_list"] = new JArr();
+			reply["reward_list"] = rewards;
+			return reply;
+		}
+
+		JObj MissionDataLoad(Req r)
+		{
+			// the login mission is done by being here
+			var reply = Ok();
+			MissionProgress(reply, 3, 1);
+			Touch("user_mission");
+			return reply;
+		}
+
+		/// <summary>Gives a cleared mission's reward once.</summary>
+		JObj MissionReceive(Req r)
+		{
+			var mission = ById(Sec("user_mission"), r.I("user_mission_id"));
+			if (mission == null) return Error(910, "No such mission.");
+			if (Int(mission, "clear") != 1 || Int(mission, "receive_flag") == 1) return Error(911, "This mission's reward can't be received.");
+			var master = MasterRow("master_mission", Int(mission, "master_mission_id"));
+			var reply = Ok();
+			Give(reply, Int(master, "reward_type"), Int(master, "reward_id"), Int(master, "reward_value"));
+			mission["receive_flag"] = 1;
+			Changed(reply, "user_mission", mission);
+			return reply;
+		}
+
+		JObj FriendRecommend(Req r)
+		{
+			var reply = Ok();
+			reply["recommend_list"] = new JArr();
+			return reply;
+		}
+
+		/// <summary>failure_type 4: the player's own id; 1: nobody (the stand-in has one player).</summary>
+		JObj FriendSearch(Req r)
+		{
+			var reply = Ok();
+			reply["failure_type"] = r.S("friend_id") == Str(U["user"], "friend_id") ? 4 : 1;
+			return reply;
+		}
+
+		JObj FriendApply(Req r)
+		{
+			var reply = Ok();
+			reply["recieved"] = false;
+			Touch("user_friend");
+			return reply;
+		}
+
+		JObj FriendRemove(Req r)
+		{
+			var reply = Ok();
+			foreach (var f in Sec("user_friend").OfType<JObj>().Where(f => Int(f, "friend_user_id") == r.I("friend_user_id")).ToList())
+				Changed(reply, "user_friend", RemoveRow("user_friend", f));
+			Touch("user_friend");
+			return reply;
+		}
+
+		JObj FriendBattle(Req r) => Error(920, "That player was not found.");
+
+		JObj ShopStoneData(Req r)
+		{
+			var reply = Ok();
+			reply["master_stone"] = Copy(Master("master_stone"));
+			reply["master_payment_bonus"] = Copy(Master("master_payment_bonus"));
+			Touch("user_stone", "user_status");
+			return reply;
+		}
+
+		JObj ShopPackageData(Req r)
+		{
+			var reply = Ok();
+			reply["master_package"] = Copy(Master("master_package"));
+			reply["master_package_reward"] = Copy(Master("master_package_reward"));
+			Touch("user_package");
+			return reply;
+		}
+
+		JObj ShopBonusData(Req r)
+		{
+			var reply = Ok();
+			reply["master_payment_bonus"] = Copy(Master("master_payment_bonus"));
+			Touch("user_status");
+			return reply;
+		}
+
+		int orders;
+
+		JObj ShopGenerateOrder(Req r)
+		{
+			var reply = Ok();
+			reply["order_id"] = ++orders;
+			return reply;
+		}
+
+		/// <summary>Payments always fail: the stand-in takes no money.</summary>
+		JObj ShopPayment(Req r) => Error(407, "The payment was not completed.");
+
+		JObj ShopReceivePackage(Req r) => Error(408, "There is no package to receive.");
+	}
+}
