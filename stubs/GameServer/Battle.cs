@@ -115,7 +115,12 @@ namespace GameServerStandIn
 				DungeonAction["quest_clear_count"] = Int(DungeonAction, "quest_clear_count") + 1;
 				MissionProgress(reply, 2, 1);
 			}
-			Touch("user_dungeon_action", "user_status");
+			else
+			{
+				// a lost quest ends the dungeon (the client goes straight home)
+				EndActions();
+			}
+			Touch("user_quest_action", "user_dungeon_action", "user_status");
 			reply["add_user_exp"] = userExp;
 			reply["add_unit_exp"] = unitExp;
 			reply["add_user_unit_id"] = addUnits;
@@ -165,10 +170,16 @@ namespace GameServerStandIn
 			reply["use_ap"] = Int(dungeon, "ap");
 			reply["info_tips"] = null;
 			if (reply["replace-user_dungeon"] == null) reply["replace-user_dungeon"] = new JArr();
-			U["user_quest_action"] = new JObj { ["master_quest_id"] = -1, ["token"] = "", ["party_number"] = -1, ["troops"] = "", ["moneys"] = "", ["items"] = "", ["units"] = "" };
-			U["user_dungeon_action"] = new JObj { ["master_dungeon_id"] = -1, ["party_number"] = -1, ["quest_clear_count"] = 0, ["continue_count"] = 0, ["reserve_continue_status"] = -1, ["stone_rate"] = 0, ["is_all_right"] = 0 };
+			EndActions();
 			Touch("user_quest_action", "user_dungeon_action", "user_status");
 			return reply;
+		}
+
+		/// <summary>No quest and no dungeon under way.</summary>
+		void EndActions()
+		{
+			U["user_quest_action"] = new JObj { ["master_quest_id"] = -1, ["token"] = "", ["party_number"] = -1, ["troops"] = "", ["moneys"] = "", ["items"] = "", ["units"] = "" };
+			U["user_dungeon_action"] = new JObj { ["master_dungeon_id"] = -1, ["party_number"] = -1, ["quest_clear_count"] = 0, ["continue_count"] = 0, ["reserve_continue_status"] = -1, ["stone_rate"] = 0, ["is_all_right"] = 0 };
 		}
 
 		/// <summary>Continuing after a loss costs CONSUME_REVIVE_BATTLE stones.</summary>

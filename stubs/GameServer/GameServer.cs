@@ -104,7 +104,7 @@ namespace GameServerStandIn
 			}
 			else
 			{
-				lock (gate) body = Download(Uri.UnescapeDataString(path));
+				lock (gate) body = Download(Uri.UnescapeDataString(path), ParseForm(ctx.Request.Url.Query.TrimStart('?')));
 				if (body == null)
 				{
 					ctx.Response.StatusCode = 404;

@@ -13,7 +13,20 @@ namespace GameServerStandIn
 		Dictionary<string, Func<Req, JObj>> handlers;
 
 		/// <summary>One handler per scene.</summary>
-		Dictionary<string, Func<Req, JObj>> Handlers => handlers ??= new Dictionary<string, Func<Req, JObj>>
+		Dictionary<string, Func<Req, JObj>> Handlers
+		{
+			get
+			{
+				if (handlers == null)
+				{
+					handlers = Scenes();
+					AddClosedScenes(handlers);
+				}
+				return handlers;
+			}
+		}
+
+		Dictionary<string, Func<Req, JObj>> Scenes() => new Dictionary<string, Func<Req, JObj>>
 		{
 			// title to Home
 			["user/create"] = UserCreate,

@@ -46,7 +46,9 @@ namespace GameServerStandIn
 			foreach (var kv in I) reply[kv.Key] = Copy(kv.Value);
 			reply["info_table_version"] = versions;
 			PutUser(reply);
-			reply["version_status"] = 0;
+			// version_status as AppVersionWindowAction reads it: 0 forced update, 2 optional, 1 up to date
+			reply["version_status"] = 1;
+			reply["app_version"] = "1.2.4";
 			reply["app_url"] = "";
 			return reply;
 		}
@@ -82,6 +84,7 @@ namespace GameServerStandIn
 			reply["helper_count"] = 0;
 			reply["is_reset_arena_status"] = 0;
 			reply["news_version"] = 1;
+			reply["now_date"] = Now();
 			return reply;
 		}
 

@@ -142,8 +142,12 @@ namespace GameServerStandIn
 		// ---- downloads ----
 
 		/// <summary>GET dl/MODE.crc, dl/MODE.list, dl/MODE/CATEGORY/KEY.EXT (files under data/download).</summary>
-		byte[] Download(string path)
+		byte[] Download(string path, Dictionary<string, string> query)
 		{
+			if (path == "gift") return Encoding.UTF8.GetBytes(GiftCode(query.TryGetValue("code", out var code) ? code : "").ToJsonString(JsonOptions));
+			// the pages the master_define URLs name (news, help, rules...): a plain page each
+			if (path.StartsWith("page/"))
+				return Encoding.UTF8.GetBytes("<html><body><p>" + path.Substring(5) + "</p></body></html>");
 			if (!path.StartsWith("dl/")) return null;
 			path = path.Substring(3);
 			string root = Path.Combine(DataPath, "download");
@@ -153,6 +157,26 @@ namespace GameServerStandIn
 			string file = Path.GetFullPath(Path.Combine(root, path));
 			if (!file.StartsWith(Path.GetFullPath(root)) || !File.Exists(file)) return null;
 			return File.ReadAllBytes(file);
+		}
+
+		/// <summary>
+		/// The gift code page (GIFT_CODE_URL): code 0 and the rewards when server.json gift_codes has the
+		/// code (each reward then waits in a mail), else code 1 and a message. A code works once.
+		/// </summary>
+		JObj GiftCode(string code)
+		{
+			var codes = S["gift_codes"] as JObj;
+			var used = Sec("used_gift_code");
+			if (codes?[code] is not JArr rewards || used.Any(x => x?.ToString() == code))
+				return new JObj { ["code"] = 1, ["msg"] = "This code is not valid." };
+			used.Add(code);
+			foreach (var rw in rewards.OfType<JObj>())
+				AddRow("user_mail", new JObj
+				{
+					["type"] = 1, ["name"] = "Gift code", ["text"] = "A present for the code " + code + ".", ["create"] = Now(), ["date"] = Now(),
+					["mail_status"] = 0, ["temp_type"] = Int(rw, "reward_type"), ["temp_id"] = Int(rw, "reward_id"), ["temp_value"] = Int(rw, "reward_value"), ["temp_status"] = 0,
+				});
+			return new JObj { ["code"] = 0, ["msg"] = "", ["extra"] = new JObj { ["add_reward_list"] = rewards.DeepClone() } };
 		}
 
 		/// <summary>One line per file: category,key,ext,crc,size (MasterDownloadModels.SetCrcList).</summary>
