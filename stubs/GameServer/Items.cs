@@ -92,7 +92,6 @@ namespace GameServerStandIn
 		{
 			var reply = Ok();
 			reply["master_item_shop"] = Copy(Master("master_item_shop"));
-			reply["replace-master_item_shop"] = Copy(Master("master_item_shop"));
 			Replace(reply, "user_item_shop", Sec("user_item_shop").OfType<JObj>());
 			return reply;
 		}
