@@ -22,17 +22,7 @@ namespace GameServerStandIn
 			int dungeonId = Int(quest, "master_dungeon_id");
 			var dungeon = MasterRow("master_dungeon", dungeonId);
 			int party = r.I("select_number", 1);
-			if (Int(DungeonAction, "master_dungeon_id") != dungeonId)
-			{
-				// a new dungeon: pay its AP
-				if (!PayStatus("now_ap", Int(dungeon, "ap"))) return Error(501, "Not enough AP.");
-				Status["last_ap_heal"] = Now();
-				U["user_dungeon_action"] = new JObj
-				{
-					["master_dungeon_id"] = dungeonId, ["party_number"] = party, ["quest_clear_count"] = 0, ["continue_count"] = 0,
-					["reserve_continue_status"] = 0, ["stone_rate"] = 0, ["is_all_right"] = 0,
-				};
-			}
+			if (Int(DungeonAction, "master_dungeon_id") != dungeonId && !StartDungeon(dungeon, party)) return Error(501, "Not enough AP.");
 			// one enemy per phase (the quest's master_enemy_id); the last phase drops the quest's item and unit
 			int phases = Math.Max(1, Int(quest, "battle_count", 1));
 			var enemy = MasterRow("master_enemy", Int(quest, "master_enemy_id"));
@@ -54,6 +44,37 @@ namespace GameServerStandIn
 			};
 			Touch("user_quest_action", "user_dungeon_action", "user_status");
 			return Ok();
+		}
+
+		/// <summary>Starts a dungeon: pays its AP; its sections are then played with battle/execute.</summary>
+		bool StartDungeon(JObj dungeon, int party)
+		{
+			if (!PayStatus("now_ap", Int(dungeon, "ap"))) return false;
+			Status["last_ap_heal"] = Now();
+			U["user_dungeon_action"] = new JObj
+			{
+				["master_dungeon_id"] = Int(dungeon, "id"), ["party_number"] = party, ["quest_clear_count"] = 0, ["continue_count"] = 0,
+				["reserve_continue_status"] = 0, ["stone_rate"] = 0, ["is_all_right"] = 0,
+			};
+			EndQuest();
+			Touch("user_quest_action", "user_dungeon_action", "user_status");
+			return true;
+		}
+
+		JObj DungeonExecute(Req r)
+		{
+			var dungeon = MasterRow("master_dungeon", r.I("master_dungeon_id"));
+			if (dungeon == null) return Error(503, "No such dungeon.");
+			if (!StartDungeon(dungeon, r.I("select_number", 1))) return Error(501, "Not enough AP.");
+			return Ok();
+		}
+
+		/// <summary>The helpers (NPC units of helpers.json) offered for a dungeon.</summary>
+		JObj DungeonGetHelper(Req r)
+		{
+			var reply = Ok();
+			reply["helper_list"] = Copy(H["helper_list"] as JArr ?? new JArr());
+			return reply;
 		}
 
 		/// <summary>The questions of the current dungeon's categories (quiz.json dungeon_category), shuffled; all of them when none match.</summary>
@@ -175,10 +196,15 @@ namespace GameServerStandIn
 			return reply;
 		}
 
+		void EndQuest()
+		{
+			U["user_quest_action"] = new JObj { ["master_quest_id"] = -1, ["token"] = "", ["party_number"] = -1, ["troops"] = "", ["moneys"] = "", ["items"] = "", ["units"] = "" };
+		}
+
 		/// <summary>No quest and no dungeon under way.</summary>
 		void EndActions()
 		{
-			U["user_quest_action"] = new JObj { ["master_quest_id"] = -1, ["token"] = "", ["party_number"] = -1, ["troops"] = "", ["moneys"] = "", ["items"] = "", ["units"] = "" };
+			EndQuest();
 			U["user_dungeon_action"] = new JObj { ["master_dungeon_id"] = -1, ["party_number"] = -1, ["quest_clear_count"] = 0, ["continue_count"] = 0, ["reserve_continue_status"] = -1, ["stone_rate"] = 0, ["is_all_right"] = 0 };
 		}
 

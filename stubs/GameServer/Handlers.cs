@@ -52,6 +52,8 @@ namespace GameServerStandIn
 			["battle/reserve_revive"] = BattleReserveRevive,
 			["battle/revive"] = BattleRevive,
 			["dungeon/end"] = DungeonEnd,
+			["dungeon/execute"] = DungeonExecute,
+			["dungeon/get_helper"] = DungeonGetHelper,
 			// gacha
 			["gacha/info_data"] = GachaInfoData,
 			["gacha/get_goods_data"] = GachaGoodsData,

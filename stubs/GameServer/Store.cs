@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the one player's state in memory, seeded from the JSON files in
-// data/ (server.json settings, master.json tables, info.json, user.json, quiz.json, gacha.json),
-// and the files the client downloads (data/download).
+// data/ (server.json settings, master.json tables, info.json, user.json, quiz.json, gacha.json,
+// helpers.json), and the files the client downloads (data/download).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,6 +26,8 @@ namespace GameServerStandIn
 		JObj Q;
 		/// <summary>Gacha goods by info_gacha id (data/gacha.json).</summary>
 		JObj G;
+		/// <summary>NPC helpers (data/helpers.json).</summary>
+		JObj H;
 		Random rng;
 
 		void Load()
@@ -36,6 +38,7 @@ namespace GameServerStandIn
 			U = Read("user.json");
 			Q = Read("quiz.json");
 			G = Read("gacha.json");
+			H = Read("helpers.json");
 			rng = new Random((int?)S["seed"] ?? 1);
 			if (TutorialDone || ((bool?)S["tutorial_done"] ?? false))
 			{
