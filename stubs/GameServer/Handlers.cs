@@ -128,7 +128,7 @@ namespace GameServerStandIn
 			Touch("user_status");
 		}
 
-		/// <summary>Reward types as the client reads them: 1 item, 2 gold, 3 stone, 4 paid stone, 5 unit, 6 friend points, 7 arena medals.</summary>
+		/// <summary>Reward types as the client reads them: 1 item, 2 gold, 3 stone, 4 paid stone, 5 unit, 7 arena medals, 8 friend points.</summary>
 		void Give(JObj reply, int type, int id, int value)
 		{
 			switch (type)
@@ -138,7 +138,7 @@ namespace GameServerStandIn
 				case 3: AddStatus("free_stone", value); break;
 				case 4: AddStatus("pay_stone", value); break;
 				case 5: for (int i = 0; i < Math.Max(1, value); i++) GiveUnit(reply, id); break;
-				case 6: AddStatus("friend_point", value); break;
+				case 8: AddStatus("friend_point", value); break;
 				case 7: AddStatus("arena_medal", value); break;
 			}
 		}
@@ -203,7 +203,7 @@ namespace GameServerStandIn
 					AddStatus("pay_stone", -(value - fromFree));
 					return true;
 				case 4: return PayStatus("pay_stone", value);
-				case 6: return PayStatus("friend_point", value);
+				case 8: return PayStatus("friend_point", value);
 				case 7: return PayStatus("arena_medal", value);
 			}
 			return false;
