@@ -77,7 +77,7 @@ namespace GameServerStandIn
 			["mail/open"] = MailOpen,
 			["mail/receive_mail_reward_and_delete_mail"] = MailReceive,
 			["mail/send"] = r => Ok(),
-			["mail/friend"] = r => Ok(),
+			["mail/friend"] = MailFriend,
 			["mission/data_load"] = MissionDataLoad,
 			["mission/receive_reward"] = MissionReceive,
 			// friends

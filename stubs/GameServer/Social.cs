@@ -51,6 +51,15 @@ namespace GameServerStandIn
 			return reply;
 		}
 
+		/// <summary>A friend request: param 1 (sent) to an NPC helper's player, -1 (failed) to anyone else.</summary>
+		JObj MailFriend(Req r)
+		{
+			var reply = Ok();
+			bool npc = (H["helper_list"] as JArr ?? new JArr()).OfType<JObj>().Any(h => Int(h, "user_id") == r.I("to_user_id"));
+			reply["param"] = npc ? 1 : -1;
+			return reply;
+		}
+
 		JObj MissionDataLoad(Req r)
 		{
 			// the login mission is done by being here
