@@ -92,6 +92,24 @@ namespace GameServerStandIn
 			return reply;
 		}
 
+		JObj AdminAnimations(Req r)
+		{
+			var reply = Ok();
+			reply["master_animation"] = Copy(Master("master_animation"));
+			return reply;
+		}
+
+		/// <summary>The questions named in master_question_id_list_json.</summary>
+		JObj AdminQuizData(Req r)
+		{
+			var ids = r.Ints("master_question_id_list_json");
+			var list = new JArr();
+			foreach (var q in (Q["master_question"] as JArr ?? new JArr()).OfType<JObj>().Where(x => ids.Contains(Int(x, "id")))) list.Add(Copy(q));
+			var reply = Ok();
+			reply["master_question"] = list;
+			return reply;
+		}
+
 		JObj BattleResult(Req r)
 		{
 			var reply = Ok();

@@ -101,6 +101,9 @@ namespace GameServerStandIn
 			["campaign/recieve_code"] = r => Error(300, "This code is not valid."),
 			["convert/game_convert"] = r => Error(400, "No account to take over on this server."),
 			["convert/update_password"] = r => Ok(),
+			// debug screens
+			["admin/get_master_animation_list"] = AdminAnimations,
+			["admin/get_quiz_data"] = AdminQuizData,
 		};
 
 		/// <summary>The user sections a request changed; Api copies each whole into the reply.</summary>
