@@ -26,6 +26,7 @@ namespace GameServerStandIn
 			var user = (JObj)Copy(U["user"]);
 			user["game_key"] = Str(S, "game_key");
 			reply["user"] = user;
+			reply["user_token"] = Str(S, "user_token");
 			reply["is_new"] = created ? 0 : 1;
 			created = true;
 			return reply;
@@ -74,7 +75,8 @@ namespace GameServerStandIn
 				foreach (var b in Sec("user_login_bonus").OfType<JObj>())
 					b["day_count"] = Int(b, "day_count") % interval + 1;
 			}
-			login["last_login_date"] = Str(login, "dayfirst_date") == "" ? Now() : Str(login, "dayfirst_date");
+			// the day's first login has dayfirst_date == last_login_date (UserLoginModel.isDayFirst)
+			login["last_login_date"] = Now();
 			PutUser(reply);
 			PutLoginBonus(reply);
 			reply["pay_callback_url"] = BaseUrl + "pay";
