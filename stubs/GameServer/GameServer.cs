@@ -24,6 +24,8 @@ namespace GameServerStandIn
 		public string DataPath { get; }
 		/// <summary>When true the player starts with the tutorial done (else data/server.json decides).</summary>
 		public bool TutorialDone { get; set; }
+		/// <summary>When false there is no login bonus and no news to show on the way to Home (else data/server.json login_bonus decides).</summary>
+		public bool? LoginBonus { get; set; }
 		public int Port { get; private set; }
 		/// <summary>http://127.0.0.1:PORT/ once started.</summary>
 		public string BaseUrl { get; private set; }
@@ -34,6 +36,7 @@ namespace GameServerStandIn
 		{
 			DataPath = dataPath ?? Path.Combine(AppContext.BaseDirectory, "GameServerData");
 			TutorialDone = Environment.GetEnvironmentVariable("GAME_SERVER_TUTORIAL_DONE") == "1";
+			if (Environment.GetEnvironmentVariable("GAME_SERVER_LOGIN_BONUS") == "0") LoginBonus = false;
 		}
 
 		/// <summary>Binds a free loopback port, loads the seed data and starts answering. Returns the base URL.</summary>

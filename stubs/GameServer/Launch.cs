@@ -85,7 +85,7 @@ namespace GameServerStandIn
 			reply["helper_friend_point"] = 0;
 			reply["helper_count"] = 0;
 			reply["is_reset_arena_status"] = 0;
-			reply["news_version"] = 1;
+			reply["news_version"] = (int?)S["news_version"] ?? 1;
 			reply["now_date"] = Now();
 			return reply;
 		}

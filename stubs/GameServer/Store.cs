@@ -45,6 +45,13 @@ namespace GameServerStandIn
 				U["user_status"]["tutorial"] = 0;
 				if ((string)U["user_status"]["name"] == "") U["user_status"]["name"] = "Player";
 			}
+			if (!(LoginBonus ?? (bool?)S["login_bonus"] ?? true))
+			{
+				M.Remove("master_login_bonus");
+				M.Remove("master_login_bonus_reward");
+				U.Remove("user_login_bonus");
+				S["news_version"] = -1;
+			}
 		}
 
 		JObj Read(string name)
