@@ -67,12 +67,13 @@ namespace GameServerStandIn
 				{
 					var unit = GiveUnit(reply, id);
 					unitIds.Add(Int(unit, "id"));
-					effects.Add(Math.Min(3, Math.Max(1, Int(MasterRow("master_unit", id), "rare") - 1)));
+					// 1: the result screen gives this reward a cut-in (rare 4 and up)
+					effects.Add(Int(MasterRow("master_unit", id), "rare") >= 4 ? 1 : 0);
 				}
 				else
 				{
 					Give(reply, type, id, value);
-					effects.Add(1);
+					effects.Add(0);
 				}
 			}
 			ug["count"] = Int(ug, "count") + 1;
