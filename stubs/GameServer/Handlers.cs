@@ -77,7 +77,7 @@ namespace GameServerStandIn
 			["mail/open"] = MailOpen,
 			["mail/receive_mail_reward_and_delete_mail"] = MailReceive,
 			["mail/send"] = r => Ok(),
-			["mail/friend"] = r => Ok(),
+			["mail/friend"] = MailFriend,
 			["mission/data_load"] = MissionDataLoad,
 			["mission/receive_reward"] = MissionReceive,
 			// friends
@@ -101,6 +101,9 @@ namespace GameServerStandIn
 			["campaign/recieve_code"] = r => Error(300, "This code is not valid."),
 			["convert/game_convert"] = r => Error(400, "No account to take over on this server."),
 			["convert/update_password"] = r => Ok(),
+			// debug screens
+			["admin/get_master_animation_list"] = AdminAnimations,
+			["admin/get_quiz_data"] = AdminQuizData,
 		};
 
 		/// <summary>The user sections a request changed; Api copies each whole into the reply.</summary>
@@ -128,7 +131,7 @@ namespace GameServerStandIn
 			Touch("user_status");
 		}
 
-		/// <summary>Reward types as the client reads them: 1 item, 2 gold, 3 stone, 4 paid stone, 5 unit, 6 friend points, 7 arena medals.</summary>
+		/// <summary>Reward types as the client reads them: 1 item, 2 gold, 3 stone, 4 paid stone, 5 unit, 7 arena medals, 8 friend points.</summary>
 		void Give(JObj reply, int type, int id, int value)
 		{
 			switch (type)
@@ -138,7 +141,7 @@ namespace GameServerStandIn
 				case 3: AddStatus("free_stone", value); break;
 				case 4: AddStatus("pay_stone", value); break;
 				case 5: for (int i = 0; i < Math.Max(1, value); i++) GiveUnit(reply, id); break;
-				case 6: AddStatus("friend_point", value); break;
+				case 8: AddStatus("friend_point", value); break;
 				case 7: AddStatus("arena_medal", value); break;
 			}
 		}
@@ -203,7 +206,7 @@ namespace GameServerStandIn
 					AddStatus("pay_stone", -(value - fromFree));
 					return true;
 				case 4: return PayStatus("pay_stone", value);
-				case 6: return PayStatus("friend_point", value);
+				case 8: return PayStatus("friend_point", value);
 				case 7: return PayStatus("arena_medal", value);
 			}
 			return false;
