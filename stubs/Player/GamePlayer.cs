@@ -1,0 +1,217 @@
+// Stand-in for the Unity player (the engine's runtime that loads the first scene and runs frames) and
+// for a person's fingers: boots the game headless against the server stand-in and drives it with
+// taps and typing, in virtual time. It does nothing of the game's own part.
+//
+// Reusable in-process (tests):
+//   using var p = new GamePlayer();
+//   p.Boot();                        // server on a free loopback port, fresh data folder, scene Start, run until idle
+//   p.Tap("GameCore/Main/Title/...");  // as NGUIScreen.Dump prints paths; runs until idle
+//   string screen = p.Screen();
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using GameServerStandIn;
+using UnityEngine;
+using UnityEngine.Headless;
+using UnityEngine.SceneManagement;
+
+namespace GamePlayerHost
+{
+    public sealed class GamePlayer : IDisposable
+    {
+        /// <summary>Virtual seconds the game must stay quiet (nothing under way, the screen unchanged)
+        /// to count as waiting for input.</summary>
+        public float SettleSeconds = 5f;
+        /// <summary>At most this much virtual time per command.</summary>
+        public float MaxSecondsPerCommand = 30f;
+        /// <summary>At most this much virtual time for the boot (splash, title confirm, title).</summary>
+        public float MaxSecondsBoot = 60f;
+
+        public GameServer Server { get; private set; }
+        public string DataDir { get; private set; }
+        /// <summary>Set when the last RunUntilIdle hit its bound instead of settling.</summary>
+        public bool TimedOut { get; private set; }
+
+        bool ownsDataDir;
+
+        /// <summary>
+        /// Starts the server stand-in on a free loopback port, points the game's settings at it
+        /// (GAME_API_URL, GAME_WS_URL) and the engine's data folder at dataDir (a fresh temp folder
+        /// when null), registers the scenes, loads scene Start and runs until the game waits for input.
+        /// tutorialDone: the server's player starts past the tutorial; loginBonus false: no login bonus
+        /// nor news on the way to Home (null: the server's own settings). serverDataDir: the server's
+        /// seed data (null: its own).
+        /// </summary>
+        public void Boot(string dataDir = null, bool? tutorialDone = null, bool? loginBonus = null, string serverDataDir = null)
+        {
+            Engine.Reset();
+            Server = new GameServer(serverDataDir);
+            if (tutorialDone.HasValue) Server.TutorialDone = tutorialDone.Value;
+            if (loginBonus.HasValue) Server.LoginBonus = loginBonus.Value;
+            Server.Start();
+            Environment.SetEnvironmentVariable("GAME_API_URL", Server.ApiUrl);
+            Environment.SetEnvironmentVariable("GAME_WS_URL", "ws://127.0.0.1:" + Server.Port + "/");
+
+            if (dataDir == null)
+            {
+                dataDir = Path.Combine(Path.GetTempPath(), "game-player-" + Guid.NewGuid().ToString("N"));
+                ownsDataDir = true;
+            }
+            Directory.CreateDirectory(dataDir);
+            DataDir = Path.GetFullPath(dataDir);
+            Engine.DataPath = DataDir;
+
+            Scenes.RegisterAll();
+            SceneManager.LoadScene(SceneNameDefine.Start);
+            RunUntilIdle(MaxSecondsBoot);
+        }
+
+        /// <summary>Taps the object at path (as the screen prints it), then runs until idle.
+        /// False when the tap was refused (no such object, inactive, or input held off).</summary>
+        public bool Tap(string path)
+        {
+            bool ok = NGUIInput.Tap(path);
+            RunUntilIdle();
+            return ok;
+        }
+
+        /// <summary>Sets the text of the UIInput at path and submits it, then runs until idle.
+        /// False when there is no UIInput there or input is held off.</summary>
+        public bool Type(string path, string text)
+        {
+            var go = NGUIInput.Find(path);
+            UIInput input = go != null && go.activeInHierarchy ? FindInput(go) : null;
+            bool ok = input != null && NGUIInput.Accepting;
+            if (ok)
+            {
+                input.value = text ?? "";
+                Submit(input);
+            }
+            RunUntilIdle();
+            return ok;
+        }
+
+        /// <summary>Lets seconds of virtual time pass, then runs until idle.</summary>
+        public void Wait(float seconds)
+        {
+            if (seconds > 0f) Engine.Run(seconds);
+            RunUntilIdle();
+        }
+
+        /// <summary>The screen as text (NGUIScreen.Dump: one line per shown or tappable object, with its path).</summary>
+        public string Screen()
+        {
+            return NGUIScreen.Dump();
+        }
+
+        /// <summary>The name of the active scene.</summary>
+        public string SceneName => SceneManager.GetActiveScene().name;
+
+        /// <summary>
+        /// Runs frames until the game is idle: no request or load under way, no scene transition, no
+        /// communication indicator, no tween playing, input not held off, and the screen unchanged,
+        /// all for SettleSeconds of virtual time; at most maxSeconds (default MaxSecondsPerCommand).
+        /// Returns true when it settled.
+        /// </summary>
+        public bool RunUntilIdle(float maxSeconds = -1f)
+        {
+            if (maxSeconds < 0f) maxSeconds = MaxSecondsPerCommand;
+            double start = Time.unscaledTime;
+            double quietSince = -1;
+            string last = null;
+            while (true)
+            {
+                Engine.Frame();
+                double now = Time.unscaledTime;
+                string fingerprint = Busy() ? null : SceneName + "\n" + Screen();
+                if (fingerprint == null || fingerprint != last) quietSince = fingerprint == null ? -1 : now;
+                last = fingerprint;
+                if (quietSince >= 0 && now - quietSince >= SettleSeconds - 1e-4)
+                {
+                    TimedOut = false;
+                    return true;
+                }
+                if (now - start >= maxSeconds)
+                {
+                    TimedOut = true;
+                    return false;
+                }
+            }
+        }
+
+        /// <summary>Something is under way that a person would wait for.</summary>
+        public bool Busy()
+        {
+            if (Engine.PendingOperations > 0) return true;
+            if (GameFlag("Transition.SceneLoader", "IsShowTransiton", null)) return true;
+            object core = CoreInstance();
+            if (core != null)
+            {
+                if (GameFlag(core.GetType(), "IsActiveNowLoad", core)) return true;
+                if (HasMember(core.GetType(), "IsActiveClick") && !GameFlag(core.GetType(), "IsActiveClick", core)) return true;
+            }
+            foreach (UITweener tw in UnityEngine.Object.FindObjectsOfType<UITweener>())
+                if (tw.enabled && tw.gameObject.activeInHierarchy && tw.style == UITweener.Style.Once) return true;
+            return false;
+        }
+
+        /// <summary>GameCore.instance, when the game's GameCore is built and awake.</summary>
+        public static object CoreInstance()
+        {
+            var t = Scenes.GameType("GameCore");
+            var f = t?.GetField("instance", BindingFlags.Public | BindingFlags.Static);
+            var v = f?.GetValue(null) as UnityEngine.Object;
+            return v ? v : null;
+        }
+
+        static bool HasMember(System.Type t, string name) =>
+            t.GetMethod(name, BindingFlags.Public | BindingFlags.Instance, null, System.Type.EmptyTypes, null) != null
+            || t.GetProperty(name, BindingFlags.Public | BindingFlags.Instance) != null;
+
+        static bool GameFlag(string typeName, string member, object target)
+        {
+            var t = Scenes.GameType(typeName);
+            return t != null && GameFlag(t, member, target);
+        }
+
+        // A bool property or no-argument method of the game (read, as the game's own code would).
+        static bool GameFlag(System.Type t, string member, object target)
+        {
+            var flags = BindingFlags.Public | (target == null ? BindingFlags.Static : BindingFlags.Instance);
+            var p = t.GetProperty(member, flags);
+            if (p != null && p.PropertyType == typeof(bool)) return (bool)p.GetValue(target);
+            var m = t.GetMethod(member, flags, null, System.Type.EmptyTypes, null);
+            if (m != null && m.ReturnType == typeof(bool)) return (bool)m.Invoke(target, null);
+            return false;
+        }
+
+        static UIInput FindInput(GameObject go)
+        {
+            var own = go.GetComponents<UIInput>();
+            if (own.Length > 0) return own[0];
+            var inChildren = go.GetComponentsInChildren<UIInput>();
+            return inChildren.Length > 0 ? inChildren[0] : null;
+        }
+
+        // What NGUI does when the field is submitted: its onSubmit delegates run (when it has any).
+        static void Submit(UIInput input)
+        {
+            var f = typeof(UIInput).GetField("onSubmit", BindingFlags.Public | BindingFlags.Instance);
+            if (f?.GetValue(input) is List<EventDelegate> list) EventDelegate.Execute(list);
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            Server?.Stop();
+            Server = null;
+            if (ownsDataDir && DataDir != null)
+            {
+                try { Directory.Delete(DataDir, true); } catch (Exception) { }
+                ownsDataDir = false;
+            }
+        }
+    }
+}

@@ -1,0 +1,197 @@
+// Stand-in for the Unity player's scene files (Assets/Scenes/*.unity): what each scene holds, as the
+// code that loads it and the screens that run in it expect. No scene files are written: each scene
+// is a build() registered with the engine stand-in's SceneRegistry, in build order (SceneDefineIndex).
+//
+// Start: the objects that live through every later load (GameCore under a UIRoot, and the managers
+// whose Start calls DontDestroyOnLoad). Every other scene: one root object named after the scene
+// with a UIPanel and the scene's one root screen component (the `...Action` that
+// SceneLoader.GetRootUIComponent<T>() or the scene's flow finds); the engine stand-in fills its
+// serialized fields with placeholders when it is added. Screen types are looked up by name in the
+// game's assembly, so a screen that is not written (or not built) yet leaves the scene with its
+// root only (see Missing).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Headless;
+
+namespace GamePlayerHost
+{
+    public static class Scenes
+    {
+        /// <summary>Scene name (in build order, as SceneDefineIndex numbers them) -> root screen
+        /// component type names, first one found wins.</summary>
+        public static readonly (string scene, string[] screen)[] Table =
+        {
+            (SceneNameDefine.Start, new string[0]),
+            ("ArenaGuildRanking", new[] { "UIArenaGuildRankingAction" }),
+            ("ArenaRanking", new[] { "UIArenaRankingAction" }),
+            ("ArenaRankRanking", new[] { "UIArenaRankRankingAction" }),
+            ("ArenaResult", new[] { "ArenaResultAction" }),
+            ("ArenaTop", new[] { "ArenaTopAction" }),
+            ("Battle", new[] { "Battle.BattleUIAction", "BattleUIAction" }),
+            ("BattleArena", new[] { "Battle.BattleUIArenaAction", "BattleUIArenaAction" }),
+            ("BookTop", new[] { "BookListAction" }),
+            ("CoinShopTop", new[] { "CoinShopTopAction" }),
+            ("CoinShopTradeList", new[] { "CoinShopTradeListAction" }),
+            ("ComposeBasePageList", new[] { "ComposeBasePageAction" }),
+            ("ComposeExecute", new[] { "ComposeExecuteAction" }),
+            ("ComposeInfo", new[] { "ComposeInfoAction" }),
+            ("ComposeItemList", new[] { "ComposeItemListAction" }),
+            ("ComposeLimitBasePageList", new[] { "ComposeLimitBasePageAction" }),
+            ("ComposeLimitExecute", new[] { "ComposeExecuteAction" }),
+            ("ComposeLimitInfoNew", new[] { "ComposeLimitInfoNewAction" }),
+            ("ComposeLimitResult", new[] { "ComposeResultAction" }),
+            ("ComposeMaterialPageList", new[] { "ComposeMaterialPageAction" }),
+            ("ComposeResult", new[] { "ComposeResultAction" }),
+            ("CoopBattle", new[] { "Battle.BattleUICoopAction", "BattleUICoopAction" }),
+            ("CoopBattleResult", new[] { "UICoopResultAction" }),
+            ("CoopBattleResultFailed", new[] { "UICoopResultFailedAction" }),
+            ("CoopTop", new[] { "UICoopTopAction" }),
+            ("Debug", new[] { "DebugTopAction", "DebugAction" }),
+            ("DebugEffectEdit", new[] { "DebugEffectEditAction" }),
+            ("DebugPlaySound", new[] { "DebugPlaySoundAction" }),
+            ("DebugQuestion", new[] { "DebugQuestionAction" }),
+            ("DebugViewer", new[] { "DebugViewer" }),
+            ("DownLoad", new[] { "UINetworkDownloadAction" }),
+            ("DungeonExList", new[] { "DungeonListAction" }),
+            ("DungeonList", new[] { "DungeonListAction" }),
+            ("DungeonResult", new[] { "DungeonResultAction" }),
+            ("DungeonResultFailed", new[] { "UIDungeonResultFailedAction" }),
+            ("DungeonTowerList", new[] { "DungeonTowerListAction" }),
+            ("EasyStory", new[] { "EasyStoryAction", "EasyStoryManager" }),
+            ("EasyStoryLoader", new[] { "EasyStoryLoader" }),
+            ("EvolutionBasePageList", new[] { "EvolutionBasePageAction" }),
+            ("EvolutionExecute", new[] { "EvolutionExecuteAction" }),
+            ("EvolutionInfo", new[] { "EvolutionInfoAction" }),
+            ("EvolutionResult", new[] { "EvolutionResultAction" }),
+            ("FriendList", new[] { "FriendListPageAction" }),
+            ("GachaEx", new[] { "GachaExecuteActionEx" }),
+            ("GachaExecuteResultEx", new[] { "GachaExecuteResultActionEx" }),
+            ("GachaSelectList", new[] { "GachaSelectListAction" }),
+            ("GachaTop", new[] { "GachaUITopAction" }),
+            ("GachaTopTicket", new[] { "GachaUITopTicketAction" }),
+            ("GuildApplyList", new[] { "GuildApplyListAction" }),
+            ("GuildCreate", new[] { "GuildCreateAction" }),
+            ("GuildInviteList", new[] { "GuildInviteListAction" }),
+            ("GuildMemberList", new[] { "GuildMemberListAction" }),
+            ("GuildSearchInviteResult", new[] { "SearchInviteResultAction" }),
+            ("GuildSearchResult", new[] { "SearchGuildResultAction" }),
+            ("GuildSelfApplyList", new[] { "GuildSelfApplyListAction" }),
+            ("GuildSelfInviteList", new[] { "GuildSelfInviteListAction" }),
+            ("GuildSetting", new[] { "GuildSettingAction" }),
+            ("GuildTop", new[] { "GuildTopAction" }),
+            ("GuildTopPre", new[] { "GuildTopPreAction" }),
+            ("HelperList", new[] { "HelperListAction" }),
+            ("Home", new[] { "HomeMainAction" }),
+            ("ItemHavePage", new[] { "ItemHavePageAction" }),
+            ("ItemSellPage", new[] { "ItemSellPageAction" }),
+            ("MailList", new[] { "MailListAction" }),
+            ("MissionList", new[] { "OrderListAction" }),
+            ("OtherMenuList", new[] { "MenuListAction" }),
+            ("QuestResult", new[] { "QuestResultAction" }),
+            ("ReviewList", new[] { "DungeonReviewListAction" }),
+            ("Splash", new[] { "SplashAction" }),
+            ("TapNavigator", new[] { "TapNavigator" }),
+            ("Title", new[] { "TitleAction" }),
+            ("TitleConfirm", new[] { "TitleConfirmAction" }),
+            ("TownTop", new[] { "TownTopAction" }),
+            ("TutorialName", new[] { "TutorialNameAction" }),
+            ("UnitEditPageList", new[] { "PartyEditPageListAction" }),
+            ("UnitEquipPage", new[] { "UnitEquipPageAction", "UnitPartyEquipAction" }),
+            ("UnitPageList", new[] { "UnitPageListAction" }),
+            ("UnitSellPageList", new[] { "UnitSellPageAction" }),
+            ("UnitTop", new[] { "UnitTopAction" }),
+            ("VideoPlayer", new[] { "VideoPlayerEx" }),
+            ("WorldEventList", new[] { "WorldEventListAction" }),
+            ("WorldExList", new[] { "WorldListAction" }),
+            ("WorldList", new[] { "WorldListAction" }),
+        };
+
+        /// <summary>The objects of scene Start, in the order they are made: GameCore first (its Awake
+        /// sets GameCore.instance, which the others read), then the managers.</summary>
+        public static readonly string[] StartObjects =
+        {
+            "GameCore",
+            "GameManager",
+            "SoundManager",
+            "ClickManager",
+            "CacheTextureManager",
+            "Transition.TransitionManager",
+            "GameInputSupportDataManager",
+            "WSManager",
+        };
+
+        /// <summary>The splash images that SplashAction fades through (its children's UITextures).</summary>
+        public const int SplashImages = 1;
+
+        /// <summary>Registers every scene with the engine stand-in (again after Engine.Reset()).</summary>
+        public static void RegisterAll()
+        {
+            foreach (var (scene, screen) in Table)
+            {
+                if (scene == SceneNameDefine.Start) SceneRegistry.Register(scene, BuildStart);
+                else
+                {
+                    var names = screen;
+                    var name = scene;
+                    SceneRegistry.Register(scene, () => BuildScreen(name, names));
+                }
+            }
+        }
+
+        /// <summary>A type of the game (or of the stand-ins) by its full name; null when it is not built.</summary>
+        public static Type GameType(string fullName)
+        {
+            return typeof(SceneNameDefine).Assembly.GetType(fullName)
+                ?? typeof(GameObject).Assembly.GetType(fullName);
+        }
+
+        /// <summary>The screen type a scene gets, or null when none of its names is built yet.</summary>
+        public static Type ScreenType(string scene)
+        {
+            foreach (var (s, names) in Table)
+                if (s == scene)
+                    return names.Select(GameType).FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t));
+            return null;
+        }
+
+        /// <summary>Scenes whose root screen component is not in the game's build (yet).</summary>
+        public static IEnumerable<string> Missing()
+        {
+            foreach (var (scene, names) in Table)
+                if (names.Length > 0 && ScreenType(scene) == null) yield return scene + " (" + string.Join(" or ", names) + ")";
+            foreach (var name in StartObjects)
+                if (GameType(name) == null) yield return SceneNameDefine.Start + " (" + name + ")";
+        }
+
+        static void BuildStart()
+        {
+            foreach (var name in StartObjects)
+            {
+                var type = GameType(name);
+                if (type == null) continue;
+                var go = new GameObject(type.Name);
+                if (type.Name == "GameCore") go.AddComponent<UIRoot>();
+                go.AddComponent(type);
+            }
+        }
+
+        static void BuildScreen(string scene, string[] names)
+        {
+            var root = new GameObject(scene);
+            root.AddComponent<UIPanel>();
+            if (scene == "Splash")
+            {
+                for (int i = 1; i <= SplashImages; i++)
+                {
+                    var image = new GameObject("Image" + i);
+                    image.transform.SetParent(root.transform, false);
+                    image.AddComponent<UITexture>();
+                }
+            }
+            var type = ScreenType(scene);
+            if (type != null) root.AddComponent(type);
+        }
+    }
+}
