@@ -149,6 +149,7 @@ namespace UnityEngine
         public Texture mainTexture { get; set; }
         public Color color { get; set; } = Color.white;
         public void SetFloat(string name, float value) => m_props[name] = value;
+        public void SetFloat(int nameID, float value) => m_props["#" + nameID] = value;
         public float GetFloat(string name) => m_props.TryGetValue(name, out var v) && v is float f ? f : 0f;
         public void SetInt(string name, int value) => m_props[name] = value;
         public void SetColor(string name, Color value) => m_props[name] = value;
