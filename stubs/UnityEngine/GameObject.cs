@@ -17,6 +17,7 @@ namespace UnityEngine
         internal Scene m_scene;              // meaningful on roots
         internal bool m_asset;               // a prefab asset (Resources.Load): no lifecycle
         internal bool m_placeholder;         // missing art: GetComponent<T> adds, Transform.Find makes children
+        internal int m_fillDepth;            // how many placeholder fields deep this object was made
         Transform m_transform;
 
         public GameObject() : this("New Game Object") { }
@@ -26,6 +27,7 @@ namespace UnityEngine
             this.name = name;
             m_scene = SceneManager.SceneForNewObjects;
             m_asset = Loop.CreatingAsset;
+            m_placeholder = SceneManager.IsBuilding;   // a scene's contents are missing art too
             m_transform = new Transform();
             m_transform.m_gameObject = this;
             m_components.Add(m_transform);
@@ -125,6 +127,7 @@ namespace UnityEngine
                 var c = t.gameObject.FindComp(type);
                 if (c != null) return c;
             }
+            if (m_placeholder && !m_destroyed && CanAutoAdd(type)) return AddComponent(type);
             return null;
         }
         public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);

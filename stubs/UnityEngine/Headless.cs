@@ -17,6 +17,8 @@
 // UnityEngine.Headless.SceneRegistry.Register(name, build): build() makes the scene's root objects when it loads;
 //   Awake/OnEnable of what build() makes run after build() returns, then sceneLoaded fires. An unregistered scene
 //   loads empty (with an error logged). LoadScene/LoadSceneAsync take effect at the start of the next frame.
+//   Objects that build() creates are placeholders, as missing prefabs are (GetComponent<T> adds T, Transform.Find
+//   makes a missing child): the scene would have held them.
 // Decisions worth knowing:
 //   - Serialized state (what Instantiate copies): public or [SerializeField] fields of serializable types, and in the
 //     stand-ins (stubs assembly) also the backing fields of auto-properties. UnityEvents are copied empty.

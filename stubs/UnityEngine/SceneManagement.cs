@@ -48,6 +48,8 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
+        internal static bool IsBuilding => s_building != 0;
+
         internal static SceneData Get(int handle) => s_scenes.TryGetValue(handle, out var d) ? d : null;
 
         internal static Scene DontDestroyScene

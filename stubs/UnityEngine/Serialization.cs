@@ -99,6 +99,7 @@ namespace UnityEngine.Headless
             go.tag = src.tag;
             go.layer = src.layer;
             go.m_placeholder = src.m_placeholder;
+            go.m_fillDepth = src.m_fillDepth;
             map[src] = go;
             var st = src.transform; var t = go.transform;
             map[st] = t;
@@ -183,6 +184,7 @@ namespace UnityEngine.Headless
             try { go = new GameObject(name); }
             finally { Loop.CreatingAsset = wasAsset; }
             go.m_placeholder = true;
+            go.m_fillDepth = parent.m_fillDepth;
             go.transform.m_parent = parent.transform;
             parent.transform.m_children.Add(go.transform);
             return go;
@@ -211,11 +213,14 @@ namespace UnityEngine.Headless
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
                 else if (ft == typeof(GameObject))
                 {
-                    if (s_depth <= MaxDepth) v = ChildFor(owner, fi.Name);
+                    if (CanMakeChild(owner)) v = ChildFor(owner, fi.Name);
                 }
                 else if (typeof(Component).IsAssignableFrom(ft))
                 {
-                    if (s_depth <= MaxDepth && (ft == typeof(Transform) || GameObject.CanAutoAdd(ft)) && !s_filling.Any(f => ft.IsAssignableFrom(f)))
+                    // no placeholder for a field of a game type that an object above already has: such a field
+                    // points up the hierarchy (making one would make the same thing again, without end)
+                    if (CanMakeChild(owner) && (ft == typeof(Transform) || GameObject.CanAutoAdd(ft))
+                        && !s_filling.Any(f => ft.IsAssignableFrom(f)) && !HeldAbove(owner, ft))
                     {
                         var child = ChildFor(owner, fi.Name);
                         v = ft == typeof(Transform) ? child.transform : (child.FindComp(ft) ?? child.AddComponent(ft));
@@ -233,10 +238,24 @@ namespace UnityEngine.Headless
             }
         }
 
+        static bool CanMakeChild(GameObject owner) => s_depth <= MaxDepth && owner.m_fillDepth < MaxDepth;
+
+        // a game component type (not a stand-in's) that a parent or one above it has
+        static bool HeldAbove(GameObject owner, Type ft)
+        {
+            if (ft == typeof(Transform) || ft.Assembly == s_stubs) return false;
+            for (var t = owner.transform.parent; t != null; t = t.parent)
+                if (t.gameObject.FindComp(ft) != null) return true;
+            return false;
+        }
+
         static GameObject ChildFor(GameObject owner, string fieldName)
         {
             var t = owner.transform.FindExisting(fieldName);
-            return t != null ? t.gameObject : MakeChild(owner, fieldName);
+            if (t != null) return t.gameObject;
+            var go = MakeChild(owner, fieldName);
+            go.m_fillDepth = owner.m_fillDepth + 1;
+            return go;
         }
     }
 }
