@@ -35,7 +35,8 @@ namespace UnityEngine.Headless
             bool marked = fi.IsPublic || fi.IsDefined(typeof(SerializeField), true);
             // the stand-ins keep their state in public auto-properties: their backing fields count too
             if (!marked && fi.DeclaringType.Assembly == s_stubs && fi.Name.EndsWith(">k__BackingField")) marked = true;
-            return marked && IsSerializableType(fi.FieldType, 0);
+            // a stand-in's interface-typed reference (NGUI's INGUIAtlas) is kept as Unity keeps the object behind it
+            return marked && (IsSerializableType(fi.FieldType, 0) || (fi.DeclaringType.Assembly == s_stubs && fi.FieldType.IsInterface));
         }
 
         internal static bool IsSerializableClass(Type t) =>
