@@ -1,8 +1,6 @@
 using System.Collections;
 using Transition;
-using GameDefine;
 using System.Collections.Generic;
-using GameDefine.Delegate;
 using UnityEngine.Events;
 using System;
 using UniRx;

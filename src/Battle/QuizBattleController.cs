@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 using UniRx;
 
-using UI.Menu;
-using UI.MyPage;
 
 namespace Battle
 {
