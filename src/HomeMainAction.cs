@@ -4,7 +4,7 @@ using UnityEngine;
 using UniRx;
 
 /// <summary>
-/// The home screen (scene Home): the party leader's card, the quest entrances (normal, event,
+/// The home screen (scene Home): the party leader's card (member 1), the quest entrances (normal, event,
 /// tower, arena, co-op, guild), missions, mail and the menu, and the home message and badges the
 /// server reports (HomeController.GetShowMessage, AsyncGetActiveData2).
 /// </summary>
@@ -51,7 +51,7 @@ public class HomeMainAction : CommonUIAction
 	{
 		if (view.unitInfo != null)
 		{
-			view.unitInfo.UpdateUnitInfo(0);
+			view.unitInfo.UpdateUnitInfo(1);
 		}
 		if (view.coopHelpBadge != null) view.coopHelpBadge.SetActive(false);
 		if (view.guildChatBadge != null) view.guildChatBadge.SetActive(UserModel.myUser.GetSaveDataTable<bool>("IS_GUILD_CHAT", false));
