@@ -1,12 +1,11 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UniRx;
 
 /// <summary>
 /// The home screen (scene Home): the party leader's card (member 1), the quest entrances (normal, event,
-/// tower, arena, co-op, guild), missions, mail and the menu, and the home message and badges the
-/// server reports (HomeController.GetShowMessage, AsyncGetActiveData2).
+/// tower, arena, co-op, guild), missions, mail and the menu, and the co-op help and guild chat
+/// badges the server reports (HomeController.AsyncGetActiveData2).
 /// </summary>
 public class HomeMainAction : CommonUIAction
 {
@@ -14,7 +13,6 @@ public class HomeMainAction : CommonUIAction
 	public class View
 	{
 		public HomeUnitInfo unitInfo;
-		public UILabel message;
 		public GameObject btnQuest;
 		public GameObject btnEvent;
 		public GameObject btnTower;
@@ -36,7 +34,6 @@ public class HomeMainAction : CommonUIAction
 		UpdateUI();
 
 		var home = GameCore.instance.LoadC<HomeController>();
-		home.OnGetMessage.AsObservable().Subscribe(UpdateMessage).AddTo(gameObject);
 		home.OnActiveData.AsObservable().Subscribe(UpdateActiveData).AddTo(gameObject);
 	}
 
@@ -65,14 +62,6 @@ public class HomeMainAction : CommonUIAction
 		GameView.UpdateButtonAction(view.btnMission, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<MissionController>().SceneLoadMission()));
 		GameView.UpdateButtonAction(view.btnMail, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<MailController>().List()));
 		GameView.UpdateButtonAction(view.btnMenu, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<MenuController>().List()));
-	}
-
-	private void UpdateMessage(List<string> messages)
-	{
-		if (view.message != null)
-		{
-			view.message.text = string.Join("\n", messages.ToArray());
-		}
 	}
 
 	private void UpdateActiveData(HomeController.HomeActiveData data)
