@@ -31,10 +31,10 @@ public class HomeMainAction : CommonUIAction
 	protected override void StartInit()
 	{
 		base.StartInit();
-		UpdateUI();
-
 		var home = GameCore.instance.LoadC<HomeController>();
 		home.OnActiveData.AsObservable().Subscribe(UpdateActiveData).AddTo(gameObject);
+
+		UpdateUI();
 	}
 
 	protected override void StartTrasitionEnd()
@@ -46,10 +46,6 @@ public class HomeMainAction : CommonUIAction
 
 	public void UpdateUI()
 	{
-		if (view.unitInfo != null)
-		{
-			view.unitInfo.UpdateUnitInfo(1);
-		}
 		if (view.coopHelpBadge != null) view.coopHelpBadge.SetActive(false);
 		if (view.guildChatBadge != null) view.guildChatBadge.SetActive(UserModel.myUser.GetSaveDataTable<bool>("IS_GUILD_CHAT", false));
 
@@ -62,6 +58,11 @@ public class HomeMainAction : CommonUIAction
 		GameView.UpdateButtonAction(view.btnMission, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<MissionController>().SceneLoadMission()));
 		GameView.UpdateButtonAction(view.btnMail, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<MailController>().List()));
 		GameView.UpdateButtonAction(view.btnMenu, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<MenuController>().List()));
+
+		if (view.unitInfo != null)
+		{
+			view.unitInfo.UpdateUnitInfo(1);
+		}
 	}
 
 	private void UpdateActiveData(HomeController.HomeActiveData data)
