@@ -9,8 +9,6 @@ public class EventDelegate
 
     public EventDelegate(Callback call) { mCallback = call; }
 
-    public bool isValid => mCallback != null;
-
     public void Execute()
     {
         if (mCallback != null) mCallback();
@@ -25,7 +23,6 @@ public class EventDelegate
             if (mCallback == null || other.mCallback == null) return ReferenceEquals(mCallback, other.mCallback);
             return mCallback.Equals(other.mCallback);
         }
-        if (obj is Callback cb) return mCallback != null && mCallback.Equals(cb);
         return false;
     }
 

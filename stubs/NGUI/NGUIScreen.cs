@@ -90,7 +90,7 @@ public static class NGUIScreen
     }
 
     /// <summary>The path of go, as Tap(path) takes it.</summary>
-    public static string PathOf(GameObject go)
+    internal static string PathOf(GameObject go)
     {
         var parts = new List<string>();
         for (Transform t = go.transform; t != null; t = t.parent)

@@ -4,8 +4,8 @@ using UnityEngine;
 
 public interface INGUIAtlas
 {
-    Material spriteMaterial { get; set; }
-    List<UISpriteData> spriteList { get; set; }
+    Material spriteMaterial { get; }
+    List<UISpriteData> spriteList { get; }
     UISpriteData GetSprite(string name);
 }
 
@@ -20,11 +20,7 @@ public class UIAtlas : MonoBehaviour, INGUIAtlas
         set => material = value;
     }
 
-    public List<UISpriteData> spriteList
-    {
-        get => mSprites;
-        set => mSprites = value ?? new List<UISpriteData>();
-    }
+    public List<UISpriteData> spriteList => mSprites;
 
     /// <summary>The sprite of that name, or null.</summary>
     public UISpriteData GetSprite(string name)

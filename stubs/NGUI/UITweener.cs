@@ -21,15 +21,8 @@ public abstract class UITweener : MonoBehaviour
     float mAmountPerDelta = 1000f;
     float mFactor;
 
-    /// <summary>How far the tween is, 0 (from) to 1 (to).</summary>
-    public float tweenFactor
-    {
-        get => mFactor;
-        set => mFactor = Mathf.Clamp01(value);
-    }
-
-    /// <summary>1 or -1 times the factor's change per second.</summary>
-    public float amountPerDelta
+    // The factor's change per second, negative when playing in reverse.
+    float amountPerDelta
     {
         get
         {
