@@ -14,7 +14,7 @@ namespace UniRx
         bool done;
         Exception error;
 
-        public ObservableYieldInstruction(IObservable<T> source)
+        internal ObservableYieldInstruction(IObservable<T> source)
         {
             subscription = source.Subscribe(new AnonymousObserver<T>(
                 x => { },
