@@ -48,10 +48,8 @@ public class GameCore : MonoBehaviour
 	/// </summary>
 	public int EnterFriendMode = 0;
 
-	const string NOW_LOAD_PATH = "UI/Network/NwetworkNowLoad";
-
 	bool isActiveClick = true;
-	GameObject nowLoad;
+	NetworkNowloadAction nowLoad;
 
 	void Awake()
 	{
@@ -132,26 +130,24 @@ public class GameCore : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 通信中表示 (Front の上) を出す, 消す. text は出す文言 (null なら既定の文言).
+	/// 通信中表示 (Front の上の NetworkNowloadAction) を出す, 消す. text は出す文言 (null なら既定の文言).
 	/// </summary>
 	public void ActiveNowLoad(bool active = true, string text = null)
 	{
 		if (nowLoad == null) {
 			if (!active) return;
-			nowLoad = GameView.CreateObject(NOW_LOAD_PATH, Front);
+			nowLoad = GameView.CreateObject(PrefabPath.UINetworkNwetworkNowLoad, Front).AddComponentSafe<NetworkNowloadAction>();
 		}
 		if (active) {
-			UILabel label = nowLoad.GetComponentInChildren<UILabel>(true);
-			if (label != null) {
-				label.text = text ?? Localization.Get("NwetworkNowLoad_NwetworkNowLoad_Label_Load");
-			}
+			nowLoad.Play(true, text ?? Localization.Get("NwetworkNowLoad_NwetworkNowLoad_Label_Load"));
+		} else {
+			nowLoad.Play(false);
 		}
-		nowLoad.SetActive(active);
 	}
 
 	public bool IsActiveNowLoad()
 	{
-		return nowLoad != null && nowLoad.activeSelf;
+		return nowLoad != null && nowLoad.IsPlay();
 	}
 
 	/// <summary>
