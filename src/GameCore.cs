@@ -84,11 +84,13 @@ public class GameCore : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 後から読み込んだシーンの UICamera にも入力の可否を揃える.
+	/// 入力を切っている間に読み込んだシーンの UICamera も止める.
 	/// </summary>
 	void LateUpdate()
 	{
-		ApplyActiveClick();
+		if (!isActiveClick) {
+			ApplyActiveClick();
+		}
 	}
 
 	void OnDestroy()
