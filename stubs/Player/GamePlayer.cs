@@ -34,7 +34,11 @@ namespace GamePlayerHost
         /// <summary>Set when the last RunUntilIdle hit its bound instead of settling.</summary>
         public bool TimedOut { get; private set; }
 
+        /// <summary>Errors, exceptions and failed assertions the game logged since Boot (type: text).</summary>
+        public readonly List<string> Errors = new List<string>();
+
         bool ownsDataDir;
+        bool listening;
 
         /// <summary>
         /// Starts the server stand-in on a free loopback port, points the game's settings at it
@@ -47,6 +51,8 @@ namespace GamePlayerHost
         public void Boot(string dataDir = null, bool? tutorialDone = null, bool? loginBonus = null, string serverDataDir = null)
         {
             Engine.Reset();
+            Errors.Clear();
+            if (!listening) { Application.logMessageReceived += OnLog; listening = true; }
             Server = new GameServer(serverDataDir);
             if (tutorialDone.HasValue) Server.TutorialDone = tutorialDone.Value;
             if (loginBonus.HasValue) Server.LoginBonus = loginBonus.Value;
@@ -202,8 +208,15 @@ namespace GamePlayerHost
             if (f?.GetValue(input) is List<EventDelegate> list) EventDelegate.Execute(list);
         }
 
+        void OnLog(string text, string stack, LogType type)
+        {
+            if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
+                lock (Errors) Errors.Add(type + ": " + text);
+        }
+
         public void Dispose()
         {
+            if (listening) { Application.logMessageReceived -= OnLog; listening = false; }
             Engine.Reset();
             Server?.Stop();
             Server = null;
