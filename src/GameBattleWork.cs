@@ -9,6 +9,11 @@ using Battle;
 /// ゲーム専用バトルデータのメモリ
 /// </summary>
 public class GameBattle : BaseGameBattle {
+	/// <summary> ExecuteBattleUnitAction's type: the attack answered right (an answer skill). </summary>
+	public const int JUDGE_CORRECT = 1;
+	/// <summary> ExecuteBattleUnitAction's type: a plain attack. </summary>
+	public const int JUDGE_NG = 0;
+
 	public static int DEFAULT_GET_QUIZ_NUM = 30;
 	static List<INGUIAtlas> atlasHoldList = new List<INGUIAtlas>();
 	/// <summary>
@@ -305,7 +310,7 @@ public class GameBattle : BaseGameBattle {
 
 		// Managers are reset and SystemManager reloaded before the saved parts, so those parts
 		// load onto a clean state.
-		SystemManager = GameBattleSystemManager.Load();
+		SystemManager = SystemManager.Load();
 
 		//=============================
 		//パートのデータを読みます
@@ -385,7 +390,7 @@ public class GameBattle : BaseGameBattle {
 		//ユニット関連の再開
 		BaseGameBattle.UnitManager.Reset();
 
-		SystemManager = GameBattleSystemManager.Load();
+		SystemManager = SystemManager.Load();
 
 		//=============================
 		//パートのデータを読みます
@@ -639,7 +644,7 @@ public class GameBattle : BaseGameBattle {
 		foreach(GameBattleUnit battleUnit in list) {
 			if (battleUnit == null || battleUnit.reference == null) continue;
 			if (battleUnit.IsDead) {
-				battleUnit.reference.UpdateDeadUnit();
+				battleUnit.reference.UpdateDeadUnit(true);
 			}
 			battleUnit.reference.SetHp(battleUnit.nowHp);
 		}

@@ -96,7 +96,7 @@ namespace Battle
             BattleUIAction.BattleAnimationData data = null;
             if (isRight)
             {
-                var rate = GameBattle.PushDamageRate(isAttacker: true);
+                var rate = GameBattle.PushDamageRate(true);
                 this.ba.SetDamageRate(rate);
 
                 MasterPanelSkillModel panelSkillAfterTurn = GameBattle.SystemManager.PlayerGameBattleData.GetSelectPanelSkill;
@@ -120,7 +120,7 @@ namespace Battle
                         // heals 300.
                         float value = skill.CalcValue + unit.GetPassiveValue((int)BattleConst.Effect.PANEL_HP_ADD) * 0.01f;
                         int healHp = (int)(value * unit.hp);
-                        unit.ExecuteDamageHp(-healHp, isBuffResist: true);
+                        unit.ExecuteDamageHp(-healHp);
                         GameBattle.ActionForHeal(unit, healHp);
                     }
                     else if (skill.effectType == 4)
@@ -157,14 +157,14 @@ namespace Battle
                 if (SoundManager.Instance.isTtsMute() || !SoundManager.Instance.IsPlayingTTS())
                 {
                     MasterUnitVoiceModels.Instance.PlayVoice(UserPartyModels.Instance.GetNowSelect(),
-                        (int)GameBattle.VoiceData.VoiceKind.BE_CORRECT);
+                        MasterUnitVoice.VoiceID.QuizRight);
                 }
 
             }
             else
             {
                 MasterUnitVoiceModels.Instance.PlayVoice(UserPartyModels.Instance.GetNowSelect(),
-                    (int)GameBattle.VoiceData.VoiceKind.MAIN_NG);
+                    MasterUnitVoice.VoiceID.QuizWrong);
             }
 
             data = ba.PlayAnswerAnim(GameBattle.SystemManager.PlayerGameBattleData.AnswerType);
@@ -238,11 +238,11 @@ namespace Battle
                 if (mainJudgeType == GameBattle.JUDGE_CORRECT)
                 {
                     GameBattleEvent.AddPlayVoice(unit.masterUnitId,
-                        (int)GameBattle.VoiceData.VoiceKind.COMBO_SUCCESS);
+                        MasterUnitVoice.VoiceID.AnswerSkill);
                 }
                 else
                 {
-                    GameBattleEvent.AddPlayVoice(unit.masterUnitId, (int)GameBattle.VoiceData.VoiceKind.COMBO_NG);
+                    GameBattleEvent.AddPlayVoice(unit.masterUnitId, MasterUnitVoice.VoiceID.BattleAttack);
                 }
                 GameBattle.ExecuteBattleUnitAction(unit, mainJudgeType);
 
@@ -282,7 +282,7 @@ namespace Battle
         {
             // The turn ends before pending effects are awaited, which is the reverse of the arena
             // order.
-            GameBattle.BattleTurnEndProcess();
+            GameBattle.BattleTurnEndProcess(true);
             yield return null;
             yield return ba.BattleEndCorutine();
             GameBattle.BattleProcessDeadUnit();
