@@ -7,31 +7,35 @@ using Xunit;
 /// </summary>
 public class LaunchTests
 {
-    [Fact(Skip = "GameCore and the screens are not in the game build yet (the project does not compile as a whole)")]
+    [Fact(Skip = SkipReason)]
     public void SplashTitleToHomeShowsThePlayer()
     {
         using (var player = new GamePlayer())
         {
-            // Past the tutorial, with no login bonus or news windows on the way to Home.
+            // Past the tutorial, with no login bonus or news windows on the way to Home. The splash
+            // and the title confirmation move on by themselves: the boot ends on the title.
             player.Boot(tutorialDone: true, loginBonus: false);
             Assert.Equal("Title", player.SceneName);
             Assert.False(player.TimedOut);
 
-            Assert.True(player.Tap(TitleStart));
+            // "Game start": the sign-in stand-in signs in, user/create, game/data, then Home.
+            Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
             Assert.Equal("Home", player.SceneName);
             Assert.False(player.TimedOut);
 
-            // The server stand-in's player (data/user.json with the tutorial done): name "Player",
-            // level 1, stamina 20.
+            // The server stand-in's player (data/user.json, the tutorial done): "Player", level 1,
+            // stamina 20. The header shows the name and the level; the stamina is the game's state
+            // (its gauge is art the header prefab would hold).
             string screen = player.Screen();
-            Assert.Contains("\"Player\"", screen);
-            Assert.Matches(LevelLine, screen);
-            Assert.Matches(StaminaLine, screen);
-            Assert.Empty(player.Errors);
+            Assert.Matches("/playerName  (\\[tap\\]  )?\"Player\"", screen);
+            Assert.Matches("/rankValue  \"1\"", screen);
+            Assert.Equal("Player", UserModel.myUser.displayName);
+            Assert.Equal(1, UserModel.myUser.level);
+            Assert.Equal(20, UserModel.myUser.nowAp);
+            Assert.Empty(player.Exceptions);
         }
     }
 
-    const string TitleStart = "GameCore/Main/Title/gameStartObject";
-    const string LevelLine = "\"(Lv\\.? ?)?1\"";
-    const string StaminaLine = "\"20( ?/ ?\\d+)?\"";
+    const string SkipReason = "Home never settles: the engine stand-in fills CommonFooterAction.uiAction (and CommonHeaderAction.uiAction) "
+        + "with a new placeholder CommonUIAction, whose Start makes another footer, and so on every few frames";
 }

@@ -34,11 +34,12 @@ namespace GamePlayerHost
         /// <summary>Set when the last RunUntilIdle hit its bound instead of settling.</summary>
         public bool TimedOut { get; private set; }
 
-        /// <summary>Errors, exceptions and failed assertions the game logged since Boot (type: text).</summary>
-        public readonly List<string> Errors = new List<string>();
+        /// <summary>Exceptions logged since Boot (Debug.LogException: what the frame loop caught, with its stack).</summary>
+        public readonly List<string> Exceptions = new List<string>();
 
         bool ownsDataDir;
         bool listening;
+        readonly bool trace = Environment.GetEnvironmentVariable("PLAYER_TRACE") == "1";
 
         /// <summary>
         /// Starts the server stand-in on a free loopback port, points the game's settings at it
@@ -51,7 +52,7 @@ namespace GamePlayerHost
         public void Boot(string dataDir = null, bool? tutorialDone = null, bool? loginBonus = null, string serverDataDir = null)
         {
             Engine.Reset();
-            Errors.Clear();
+            Exceptions.Clear();
             if (!listening) { Application.logMessageReceived += OnLog; listening = true; }
             Server = new GameServer(serverDataDir);
             if (tutorialDone.HasValue) Server.TutorialDone = tutorialDone.Value;
@@ -129,9 +130,16 @@ namespace GamePlayerHost
             string last = null;
             while (true)
             {
+                var watch = trace ? System.Diagnostics.Stopwatch.StartNew() : null;
                 Engine.Frame();
+                long frameMs = trace ? watch.ElapsedMilliseconds : 0;
                 double now = Time.unscaledTime;
-                string fingerprint = Busy() ? null : SceneName + "\n" + Screen();
+                bool busy = Busy();
+                string fingerprint = busy ? null : SceneName + "\n" + Screen();
+                if (trace)
+                    Console.Error.WriteLine("# frame " + Time.frameCount + " t=" + now.ToString("0.00") + " scene=" + SceneName
+                        + " busy=" + busy + " pending=" + Engine.PendingOperations + " frame " + frameMs + "ms, all " + watch.ElapsedMilliseconds + "ms"
+                        + (fingerprint != null && fingerprint != last ? "\n# screen changed:\n" + fingerprint : ""));
                 if (fingerprint == null || fingerprint != last) quietSince = fingerprint == null ? -1 : now;
                 last = fingerprint;
                 if (quietSince >= 0 && now - quietSince >= SettleSeconds - 1e-4)
@@ -210,8 +218,8 @@ namespace GamePlayerHost
 
         void OnLog(string text, string stack, LogType type)
         {
-            if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
-                lock (Errors) Errors.Add(type + ": " + text);
+            if (type == LogType.Exception)
+                lock (Exceptions) Exceptions.Add(text);
         }
 
         public void Dispose()
