@@ -113,6 +113,28 @@ namespace GamePlayerHost
             return NGUIScreen.Dump();
         }
 
+        /// <summary>The objects under path (every root when null), active or not, with their components:
+        /// what the screen leaves out, for finding one's way.</summary>
+        public string Tree(string path = null)
+        {
+            var sb = new StringBuilder();
+            void Walk(GameObject go, int depth)
+            {
+                sb.Append(' ', depth * 2).Append(go.name).Append(go.activeSelf ? "" : " (inactive)");
+                foreach (var c in go.GetComponents<Component>())
+                    if (!(c is Transform)) sb.Append(' ').Append(c.GetType().Name);
+                sb.Append('\n');
+                for (int i = 0; i < go.transform.childCount; i++) Walk(go.transform.GetChild(i).gameObject, depth + 1);
+            }
+            if (string.IsNullOrEmpty(path)) foreach (var root in Engine.RootObjects) Walk(root, 0);
+            else
+            {
+                var go = NGUIInput.Find(path);
+                if (go != null) Walk(go, 0);
+            }
+            return sb.ToString();
+        }
+
         /// <summary>The name of the active scene.</summary>
         public string SceneName => SceneManager.GetActiveScene().name;
 

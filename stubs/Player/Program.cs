@@ -4,6 +4,7 @@
 //   type PATH TEXT      set the UIInput at PATH to TEXT and submit it
 //   wait SECONDS        let SECONDS of virtual time pass
 //   screen              print the screen again
+//   tree [PATH]         print the objects under PATH (all when none), hidden ones too, with their components
 //   quit                stop (end of input too)
 // After each command it runs frames until the game is idle and prints the screen.
 // Options: --data DIR (data folder; default: a fresh temp folder, or env GAME_DATA_DIR),
@@ -69,8 +70,11 @@ namespace GamePlayerHost
                             break;
                         case "screen":
                             break;
+                        case "tree":
+                            Console.Write(player.Tree(rest));
+                            continue;
                         default:
-                            Console.WriteLine("# commands: tap PATH | type PATH TEXT | wait SECONDS | screen | quit");
+                            Console.WriteLine("# commands: tap PATH | type PATH TEXT | wait SECONDS | screen | tree [PATH] | quit");
                             continue;
                     }
                     Print(player);
