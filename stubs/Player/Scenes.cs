@@ -106,7 +106,7 @@ namespace GamePlayerHost
             ("UnitPageList", new[] { "UnitPageListAction" }),
             ("UnitSellPageList", new[] { "UnitSellPageAction" }),
             ("UnitTop", new[] { "UnitTopAction" }),
-            ("VideoPlayer", new[] { "VideoPlayerEx" }),
+            ("VideoPlayer", new[] { "VideoLoader" }),
             ("WorldEventList", new[] { "WorldEventListAction" }),
             ("WorldExList", new[] { "WorldListAction" }),
             ("WorldList", new[] { "WorldListAction" }),
@@ -227,6 +227,32 @@ namespace GamePlayerHost
             }
             var type = ScreenType(scene);
             if (type != null) root.AddComponent(type);
+            if (scene == "VideoPlayer") WireMovieEnd(root);
+        }
+
+        // The tutorial's movie (TutorialController.PlayMovie loads this scene): its end is wired in
+        // the scene, as nothing in the code listens to it, to the step that follows the movie,
+        // TutorialController.TutorialManga (which nothing in the code calls).
+        static void WireMovieEnd(GameObject root)
+        {
+            var playerType = GameType("VideoPlayerEx");
+            var field = playerType?.GetField("OnVideoFinished");
+            if (field == null) return;
+            foreach (var player in root.GetComponentsInChildren(playerType, true))
+                if (field.GetValue(player) is UnityEngine.Events.UnityEvent finished)
+                    finished.AddListener(() => StartOnCore("TutorialController", "TutorialManga"));
+        }
+
+        // GameCore.instance.StartCoroutine(GameCore.instance.LoadC<controller>().method()).
+        static void StartOnCore(string controller, string method)
+        {
+            var core = GamePlayer.CoreInstance() as MonoBehaviour;
+            var type = GameType(controller);
+            if (core == null || type == null) return;
+            var load = core.GetType().GetMethod("LoadC")?.MakeGenericMethod(type);
+            var target = load?.Invoke(core, null);
+            var routine = type.GetMethod(method, System.Type.EmptyTypes)?.Invoke(target, null) as System.Collections.IEnumerator;
+            if (routine != null) core.StartCoroutine(routine);
         }
 
         // The children along path under root, each a blank placeholder (missing art) named after its part.
