@@ -34,7 +34,12 @@ namespace GamePlayerHost
         /// <summary>Set when the last RunUntilIdle hit its bound instead of settling.</summary>
         public bool TimedOut { get; private set; }
 
+        /// <summary>Exceptions logged since Boot (Debug.LogException: what the frame loop caught, with its stack).</summary>
+        public readonly List<string> Exceptions = new List<string>();
+
         bool ownsDataDir;
+        bool listening;
+        readonly bool trace = Environment.GetEnvironmentVariable("PLAYER_TRACE") == "1";
 
         /// <summary>
         /// Starts the server stand-in on a free loopback port, points the game's settings at it
@@ -47,6 +52,8 @@ namespace GamePlayerHost
         public void Boot(string dataDir = null, bool? tutorialDone = null, bool? loginBonus = null, string serverDataDir = null)
         {
             Engine.Reset();
+            Exceptions.Clear();
+            if (!listening) { Application.logMessageReceived += OnLog; listening = true; }
             Server = new GameServer(serverDataDir);
             if (tutorialDone.HasValue) Server.TutorialDone = tutorialDone.Value;
             if (loginBonus.HasValue) Server.LoginBonus = loginBonus.Value;
@@ -106,6 +113,28 @@ namespace GamePlayerHost
             return NGUIScreen.Dump();
         }
 
+        /// <summary>The objects under path (every root when null), active or not, with their components:
+        /// what the screen leaves out, for finding one's way.</summary>
+        public string Tree(string path = null)
+        {
+            var sb = new StringBuilder();
+            void Walk(GameObject go, int depth)
+            {
+                sb.Append(' ', depth * 2).Append(go.name).Append(go.activeSelf ? "" : " (inactive)");
+                foreach (var c in go.GetComponents<Component>())
+                    if (!(c is Transform)) sb.Append(' ').Append(c.GetType().Name);
+                sb.Append('\n');
+                for (int i = 0; i < go.transform.childCount; i++) Walk(go.transform.GetChild(i).gameObject, depth + 1);
+            }
+            if (string.IsNullOrEmpty(path)) foreach (var root in Engine.RootObjects) Walk(root, 0);
+            else
+            {
+                var go = NGUIInput.Find(path);
+                if (go != null) Walk(go, 0);
+            }
+            return sb.ToString();
+        }
+
         /// <summary>The name of the active scene.</summary>
         public string SceneName => SceneManager.GetActiveScene().name;
 
@@ -123,9 +152,16 @@ namespace GamePlayerHost
             string last = null;
             while (true)
             {
+                var watch = trace ? System.Diagnostics.Stopwatch.StartNew() : null;
                 Engine.Frame();
+                long frameMs = trace ? watch.ElapsedMilliseconds : 0;
                 double now = Time.unscaledTime;
-                string fingerprint = Busy() ? null : SceneName + "\n" + Screen();
+                bool busy = Busy();
+                string fingerprint = busy ? null : SceneName + "\n" + Screen();
+                if (trace)
+                    Console.Error.WriteLine("# frame " + Time.frameCount + " t=" + now.ToString("0.00") + " scene=" + SceneName
+                        + " busy=" + busy + " pending=" + Engine.PendingOperations + " frame " + frameMs + "ms, all " + watch.ElapsedMilliseconds + "ms"
+                        + (fingerprint != null && fingerprint != last ? "\n# screen changed:\n" + fingerprint : ""));
                 if (fingerprint == null || fingerprint != last) quietSince = fingerprint == null ? -1 : now;
                 last = fingerprint;
                 if (quietSince >= 0 && now - quietSince >= SettleSeconds - 1e-4)
@@ -202,8 +238,15 @@ namespace GamePlayerHost
             if (f?.GetValue(input) is List<EventDelegate> list) EventDelegate.Execute(list);
         }
 
+        void OnLog(string text, string stack, LogType type)
+        {
+            if (type == LogType.Exception)
+                lock (Exceptions) Exceptions.Add(text);
+        }
+
         public void Dispose()
         {
+            if (listening) { Application.logMessageReceived -= OnLog; listening = false; }
             Engine.Reset();
             Server?.Stop();
             Server = null;

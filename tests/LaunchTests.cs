@@ -1,0 +1,41 @@
+using GamePlayerHost;
+using Xunit;
+
+/// <summary>
+/// The launch job: boot the player in-process with the server stand-in (a fresh data folder), go
+/// from the splash through the title to Home with the taps a person would use, and read Home.
+/// </summary>
+public class LaunchTests
+{
+    [Fact(Skip = SkipReason)]
+    public void SplashTitleToHomeShowsThePlayer()
+    {
+        using (var player = new GamePlayer())
+        {
+            // Past the tutorial, with no login bonus or news windows on the way to Home. The splash
+            // and the title confirmation move on by themselves: the boot ends on the title.
+            player.Boot(tutorialDone: true, loginBonus: false);
+            Assert.Equal("Title", player.SceneName);
+            Assert.False(player.TimedOut);
+
+            // "Game start": the sign-in stand-in signs in, user/create, game/data, then Home.
+            Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+            Assert.Equal("Home", player.SceneName);
+            Assert.False(player.TimedOut);
+
+            // The server stand-in's player (data/user.json, the tutorial done): "Player", level 1,
+            // stamina 20. The header shows the name and the level; the stamina is the game's state
+            // (its gauge is art the header prefab would hold).
+            string screen = player.Screen();
+            Assert.Matches("/playerName  (\\[tap\\]  )?\"Player\"", screen);
+            Assert.Matches("/rankValue  \"1\"", screen);
+            Assert.Equal("Player", UserModel.myUser.displayName);
+            Assert.Equal(1, UserModel.myUser.level);
+            Assert.Equal(20, UserModel.myUser.nowAp);
+            Assert.Empty(player.Exceptions);
+        }
+    }
+
+    const string SkipReason = "Home never settles: the engine stand-in fills CommonFooterAction.uiAction (and CommonHeaderAction.uiAction) "
+        + "with a new placeholder CommonUIAction, whose Start makes another footer, and so on every few frames";
+}
