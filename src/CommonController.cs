@@ -259,6 +259,4 @@ public class CommonController : MonoBehaviour
 		
 		GameCore.instance.ActiveNowLoad (hold ? GameCore.instance.IsActiveNowLoad() : false);
 	}
-
-	protected T LoadC<T> () where T : Component { return GameCore.instance.LoadC<T> (); }
 }
