@@ -1,4 +1,4 @@
-// Stand-in for NGUI (UIScrollView): a scrolled area; headless it only goes back to its start.
+// Stand-in for NGUI (UIScrollView): a scrolled area, moved as plain positions (scroll, back to its start).
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
