@@ -24,7 +24,11 @@
 //     stand-ins (stubs assembly) also the backing fields of auto-properties. UnityEvents are copied empty.
 //   - Placeholder filling of null serialized fields happens on AddComponent for fields declared in the game's own
 //     types only (not in stand-in types such as NGUI's).
+//     Placeholder children nest at most 3 deep, and none is made for a field of a game component type that an
+//     object above already has (such a field points up, e.g. a footer's owner screen).
+//   - Coroutines stop when their GameObject is deactivated or their behaviour destroyed (not when disabled).
 //   - Exceptions thrown by lifecycle methods, coroutines and SendMessage are logged (Debug.LogException), as in Unity.
+//   - UnityEngine.Random is seeded with 0 at start and at Reset, so runs repeat.
 //   - Asset bundles are zip files (see AssetBundle.cs); Resources files are looked up as ResourcesPath/<path>.<any ext>.
 using System;
 using System.Collections;
