@@ -174,7 +174,8 @@ namespace UnityEngine.Headless
     {
         static readonly Assembly s_stubs = typeof(Object).Assembly;
         static int s_depth;
-        const int MaxDepth = 3;
+        const int MaxDepth = 10;          // nesting of fills and [Serializable] classes (Unity's serialization depth)
+        const int MaxObjectDepth = 3;     // placeholder children made by fields, counted down from the first owner
         static readonly List<Type> s_filling = new List<Type>();   // types being filled: no placeholder cycles
 
         internal static GameObject MakeChild(GameObject parent, string name)
@@ -239,7 +240,7 @@ namespace UnityEngine.Headless
             }
         }
 
-        static bool CanMakeChild(GameObject owner) => s_depth <= MaxDepth && owner.m_fillDepth < MaxDepth;
+        static bool CanMakeChild(GameObject owner) => s_depth <= MaxDepth && owner.m_fillDepth < MaxObjectDepth;
 
         // a game component type (not a stand-in's) that a parent or one above it has
         static bool HeldAbove(GameObject owner, Type ft)
