@@ -5,12 +5,9 @@
 // Start: the objects that live through every later load (GameCore under a UIRoot, and the managers
 // whose Start calls DontDestroyOnLoad). Every other scene: one root object named after the scene
 // with a UIPanel and the scene's one root screen component (the `...Action` that
-// SceneLoader.GetRootUIComponent<T>() or the scene's flow finds), and the children the screen looks
-// up by path (its layout: Layout). The art is missing, so each of those children is a blank
-// placeholder (a copy of a missing prefab) that makes what is asked of it below; the root itself is
-// not, so a lookup the scene has no answer for (a Header anchor on the title, say) finds nothing,
-// as it would in the real scene. The engine stand-in fills the screen's serialized fields with
-// placeholders when it is added. Screen types are looked up by name in the
+// SceneLoader.GetRootUIComponent<T>() or the scene's flow finds). The scene's art is missing: the
+// engine stand-in makes what build() creates blank placeholders (the children a screen looks up by
+// path are made when asked for) and fills the screen's serialized fields when it is added. Screen types are looked up by name in the
 // game's assembly, so a screen that is not written (or not built) yet leaves the scene with its
 // root only (see Missing).
 using System;
@@ -112,35 +109,6 @@ namespace GamePlayerHost
             ("WorldList", new[] { "WorldListAction" }),
         };
 
-        /// <summary>The layout of a screen of the common kind (CommonUIAction): its main panel with the
-        /// top and bottom anchors, and the anchors the header and footer are made under.</summary>
-        public static readonly string[] CommonLayout = { "Main/TopAnchor", "Main/BottomAnchor", "HeaderAnchor", "FooterAnchor" };
-
-        /// <summary>Scene -> the child paths its screen looks up (CommonLayout when not listed).</summary>
-        public static readonly Dictionary<string, string[]> Layout = new Dictionary<string, string[]>
-        {
-            // SplashAction fades through its children's UITextures (see BuildScreen).
-            ["Splash"] = new string[0],
-            // TitleConfirmAction works on its serialized animObj only.
-            ["TitleConfirm"] = new string[0],
-            // TitleAction: no header or footer; the bottom anchor's ID, version, buttons and the
-            // debug buttons it shows or hides by path.
-            ["Title"] = new[]
-            {
-                "GameStart", "BottomAnchor/ID", "BottomAnchor/RightHead/Label", "BottomAnchor/Button", "BottomAnchor/Debug",
-                "BottomAnchor/DebugCashe", "BottomAnchor/DebugAssetBundle", "BottomAnchor/DebugLocalNotification", "BottomAnchor/DebugGameKey",
-            },
-            // The battles are whole-screen: no header or footer.
-            ["Battle"] = new[] { "Main/TopAnchor", "Main/BottomAnchor" },
-            ["BattleArena"] = new[] { "Main/TopAnchor", "Main/BottomAnchor" },
-            ["CoopBattle"] = new[] { "Main/TopAnchor", "Main/BottomAnchor" },
-            ["VideoPlayer"] = new string[0],
-            ["EasyStory"] = new string[0],
-            ["EasyStoryLoader"] = new string[0],
-            ["TapNavigator"] = new string[0],
-            ["Debug"] = new string[0],
-        };
-
         /// <summary>The objects of scene Start, in the order they are made: GameCore first (its Awake
         /// sets GameCore.instance, which the others read), then the managers.</summary>
         public static readonly string[] StartObjects =
@@ -214,8 +182,6 @@ namespace GamePlayerHost
         {
             var root = new GameObject(scene);
             root.AddComponent<UIPanel>();
-            if (!Layout.TryGetValue(scene, out var layout)) layout = CommonLayout;
-            foreach (var path in layout) MakePath(root, scene, path);
             if (scene == "Splash")
             {
                 for (int i = 1; i <= SplashImages; i++)
@@ -253,28 +219,6 @@ namespace GamePlayerHost
             var target = load?.Invoke(core, null);
             var routine = type.GetMethod(method, System.Type.EmptyTypes)?.Invoke(target, null) as System.Collections.IEnumerator;
             if (routine != null) core.StartCoroutine(routine);
-        }
-
-        // The children along path under root, each a blank placeholder (missing art) named after its part.
-        static void MakePath(GameObject root, string scene, string path)
-        {
-            Transform cur = root.transform;
-            string sofar = scene;
-            foreach (var part in path.Split('/'))
-            {
-                sofar += "/" + part;
-                Transform next = null;
-                for (int i = 0; i < cur.childCount; i++)
-                    if (cur.GetChild(i).name == part) { next = cur.GetChild(i); break; }
-                if (next == null)
-                {
-                    var go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/" + sofar));
-                    go.name = part;
-                    go.transform.SetParent(cur, false);
-                    next = go.transform;
-                }
-                cur = next;
-            }
         }
     }
 }
