@@ -49,7 +49,7 @@ namespace GamePlayerHost
             ("CoopBattleResult", new[] { "UICoopResultAction" }),
             ("CoopBattleResultFailed", new[] { "UICoopResultFailedAction" }),
             ("CoopTop", new[] { "UICoopTopAction" }),
-            ("Debug", new[] { "DebugTopAction", "DebugAction" }),
+            ("Debug", new[] { "DebugWindowAction" }),
             ("DebugEffectEdit", new[] { "DebugEffectEditAction" }),
             ("DebugPlaySound", new[] { "DebugPlaySoundAction" }),
             ("DebugQuestion", new[] { "DebugQuestionAction" }),
