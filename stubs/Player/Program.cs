@@ -1,7 +1,7 @@
 // Stand-in for the Unity player's executable: `dotnet run --project stubs/Player [-- options]`.
 // Boots the game (GamePlayer.Boot), prints the screen, then reads commands, one a line, from stdin:
 //   tap PATH            tap the object at PATH (the paths the screen prints)
-//   type PATH TEXT      set the UIInput at PATH to TEXT and submit it
+//   type PATH TEXT      set the UIInput at PATH to TEXT and submit it (PATH in "quotes" when it holds a space)
 //   wait SECONDS        let SECONDS of virtual time pass
 //   screen              print the screen again
 //   tree [PATH]         print the objects under PATH (all when none), hidden ones too, with their components
@@ -60,8 +60,17 @@ namespace GamePlayerHost
                             break;
                         case "type":
                         {
-                            string[] pt = rest.Split(' ', 2);
-                            if (!player.Type(pt[0], pt.Length > 1 ? pt[1] : "")) Console.WriteLine("# type refused: " + pt[0]);
+                            // PATH may be quoted when it holds a space: type "UI Root/Input" some text
+                            string path, text;
+                            int close = rest.StartsWith("\"") ? rest.IndexOf('"', 1) : -1;
+                            if (close > 0) { path = rest.Substring(1, close - 1); text = rest.Substring(close + 1).TrimStart(); }
+                            else
+                            {
+                                string[] pt = rest.Split(' ', 2);
+                                path = pt[0];
+                                text = pt.Length > 1 ? pt[1] : "";
+                            }
+                            if (!player.Type(path, text)) Console.WriteLine("# type refused: " + path);
                             break;
                         }
                         case "wait":
