@@ -13,6 +13,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Headless;
 
@@ -194,7 +195,60 @@ namespace GamePlayerHost
             var type = ScreenType(scene);
             if (type != null) root.AddComponent(type);
             if (scene == "VideoPlayer") WireMovieEnd(root);
+            if (scene == "Battle") LayoutBattle(root);
         }
+
+        /// <summary>The quiz battle's screen holds its buttons in lists and arrays, which the scene fills,
+        /// in this order (owner component, its field, the element's type, how many): the party's five
+        /// slots (four members and the helper), the four answers, the four genre panels and each panel's
+        /// element band (up to four element sprites).</summary>
+        public static readonly (string owner, string field, string type, int count)[] BattleLayout =
+        {
+            ("Battle.BattleUIAction", "view.unitButtons", "BattleUnitButton", 5),
+            ("Battle.BattleUIAction", "view.anserButtons", "Battle.BattleAnserButton", 4),
+            ("Battle.BattleUIAction", "genreSelAct.genreButtons", "Battle.BattleGenreButton", 4),
+            ("Battle.BattleGenreElementButton", "view.elements", "UISprite", 4),
+        };
+
+        static void LayoutBattle(GameObject root)
+        {
+            foreach (var (ownerName, path, typeName, count) in BattleLayout)
+            {
+                var type = GameType(typeName) ?? typeof(GameObject).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
+                var ownerType = GameType(ownerName);
+                if (type == null || ownerType == null) continue;
+                foreach (var component in root.GetComponentsInChildren(ownerType, true))
+                {
+                    object owner = component;
+                    var names = path.Split('.');
+                    for (int i = 0; i < names.Length - 1 && owner != null; i++) owner = Field(owner, names[i]);
+                    var field = owner?.GetType().GetField(names[^1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                    if (field == null) continue;
+                    var items = new List<Component>();
+                    for (int i = 0; i < count; i++)
+                    {
+                        var child = new GameObject(type.Name + (i + 1));
+                        child.transform.SetParent(((Component)component).transform, false);
+                        items.Add(child.AddComponent(type));
+                    }
+                    if (field.FieldType.IsArray)
+                    {
+                        var array = Array.CreateInstance(field.FieldType.GetElementType(), count);
+                        for (int i = 0; i < count; i++) array.SetValue(items[i], i);
+                        field.SetValue(owner, array);
+                    }
+                    else
+                    {
+                        if (field.GetValue(owner) == null) field.SetValue(owner, Activator.CreateInstance(field.FieldType));
+                        var list = (System.Collections.IList)field.GetValue(owner);
+                        foreach (var item in items) list.Add(item);
+                    }
+                }
+            }
+        }
+
+        static object Field(object owner, string name) =>
+            owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(owner);
 
         // The tutorial's movie (TutorialController.PlayMovie loads this scene): its end is wired in
         // the scene, as nothing in the code listens to it, to the step that follows the movie,
