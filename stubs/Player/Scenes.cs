@@ -201,13 +201,16 @@ namespace GamePlayerHost
         /// <summary>The quiz battle's screen holds its buttons in lists and arrays, which the scene fills,
         /// in this order (owner component, its field, the element's type, how many): the party's five
         /// slots (four members and the helper), the four answers, the four genre panels and each panel's
-        /// element band (up to four element sprites).</summary>
+        /// element band (up to four element sprites); a component field gets its one object (the question's labels).</summary>
         public static readonly (string owner, string field, string type, int count)[] BattleLayout =
         {
             ("Battle.BattleUIAction", "view.unitButtons", "BattleUnitButton", 5),
             ("Battle.BattleUIAction", "view.anserButtons", "Battle.BattleAnserButton", 4),
             ("Battle.BattleUIAction", "genreSelAct.genreButtons", "Battle.BattleGenreButton", 4),
             ("Battle.BattleGenreElementButton", "view.elements", "UISprite", 4),
+            ("Battle.BattleUIAction", "qustionAct.questionLabel", "UILabel", 1),
+            ("Battle.BattleUIAction", "qustionAct.questionInfoLabel", "UILabel", 1),
+            ("Battle.BattleUIAction", "qustionAct.questionHeader", "UILabel", 1),
         };
 
         static void LayoutBattle(GameObject root)
@@ -224,6 +227,14 @@ namespace GamePlayerHost
                     for (int i = 0; i < names.Length - 1 && owner != null; i++) owner = Field(owner, names[i]);
                     var field = owner?.GetType().GetField(names[^1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
                     if (field == null) continue;
+                    if (typeof(Component).IsAssignableFrom(field.FieldType))
+                    {
+                        if (field.GetValue(owner) as Component) continue;
+                        var single = new GameObject(names[^1]);
+                        single.transform.SetParent(((Component)component).transform, false);
+                        field.SetValue(owner, single.AddComponent(type));
+                        continue;
+                    }
                     var items = new List<Component>();
                     for (int i = 0; i < count; i++)
                     {
