@@ -38,7 +38,6 @@ public class LaunchTests
 
     const string SkipReason = "Home's header is made but hidden: CommonHeaderAction.SetHomeHeader (line 232) switches off "
         + "vipRankName's parent, and the engine stand-in puts that placeholder label right under the header, so the "
-        + "player's name and level never show; Home also logs HomeUnitInfo.UpdateUnitInfo (line 42) NullReferenceException "
-        + "(unitInfo's View fields are not filled) and BannerActionEx line 54 FormatException (UICenterOnChild centers "
-        + "on the placeholder _BtnLeftArrow)";
+        + "player's name and level never show; Home also logs BannerActionEx line 54 FormatException (NGUI's "
+        + "UICenterOnChild centers on the placeholder _BtnLeftArrow, not on a banner)";
 }
