@@ -21,7 +21,7 @@ namespace GamePlayerHost
 {
     public sealed class GamePlayer : IDisposable
     {
-        /// <summary>Virtual seconds the game must stay quiet (nothing under way, the screen unchanged)
+        /// <summary>Virtual seconds the game must stay quiet (nothing under way, the same objects on screen)
         /// to count as waiting for input.</summary>
         public float SettleSeconds = 5f;
         /// <summary>At most this much virtual time per command.</summary>
@@ -140,8 +140,9 @@ namespace GamePlayerHost
 
         /// <summary>
         /// Runs frames until the game is idle: no request or load under way, no scene transition, no
-        /// communication indicator, no tween playing, input not held off, and the screen unchanged,
-        /// all for SettleSeconds of virtual time; at most maxSeconds (default MaxSecondsPerCommand).
+        /// communication indicator, no tween playing, input not held off, and the same objects on the
+        /// screen (texts may change), all for SettleSeconds of virtual time; at most maxSeconds
+        /// (default MaxSecondsPerCommand).
         /// Returns true when it settled.
         /// </summary>
         public bool RunUntilIdle(float maxSeconds = -1f)
@@ -157,7 +158,7 @@ namespace GamePlayerHost
                 long frameMs = trace ? watch.ElapsedMilliseconds : 0;
                 double now = Time.unscaledTime;
                 bool busy = Busy();
-                string fingerprint = busy ? null : SceneName + "\n" + Screen();
+                string fingerprint = busy ? null : Layout();
                 if (trace)
                     Console.Error.WriteLine("# frame " + Time.frameCount + " t=" + now.ToString("0.00") + " scene=" + SceneName
                         + " busy=" + busy + " pending=" + Engine.PendingOperations + " frame " + frameMs + "ms, all " + watch.ElapsedMilliseconds + "ms"
@@ -175,6 +176,23 @@ namespace GamePlayerHost
                     return false;
                 }
             }
+        }
+
+        // What is on the screen and what takes taps, without the texts and values: a changing text
+        // (a countdown, say) is no activity; a new screen, window or button is.
+        string Layout()
+        {
+            var sb = new StringBuilder(SceneName).Append('\n');
+            foreach (var line in Screen().Split('\n'))
+            {
+                string t = line.TrimStart();
+                int cut = t.IndexOf("  ", StringComparison.Ordinal);
+                sb.Append(cut < 0 ? t : t.Substring(0, cut));
+                if (t.Contains("[tap]")) sb.Append(" [tap]");
+                if (t.Contains("[disabled]")) sb.Append(" [disabled]");
+                sb.Append('\n');
+            }
+            return sb.ToString();
         }
 
         /// <summary>Something is under way that a person would wait for.</summary>
