@@ -52,6 +52,7 @@ namespace GamePlayerHost
         public void Boot(string dataDir = null, bool? tutorialDone = null, bool? loginBonus = null, string serverDataDir = null)
         {
             Engine.Reset();
+            Server?.Stop();
             Exceptions.Clear();
             if (!listening) { Application.logMessageReceived += OnLog; listening = true; }
             Server = new GameServer(serverDataDir);
