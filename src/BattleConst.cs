@@ -65,13 +65,13 @@ public static class BattleConst
 		PANEL_HP_ADD = 223,			// Effect_PassivePanelHpAdd
 	}
 
-	/// <summary>Keys of one command (GameBattleUnit.commands[i]).</summary>
+	/// <summary>Keys of one command (GameBattleUnit.commands[i]): BattleCommandProcess reads the action, target and action id at 1, 2 and 3.</summary>
 	public enum UnitCommand
 	{
-		COMMAND_IN_ACTION = 0,
-		COMMAND_IN_TARGET = 1,
-		COMMAND_IN_ACTION_ID = 2,
-		COMMAND_IN_PRIORITY = 3,
+		COMMAND_IN_ACTION = 1,
+		COMMAND_IN_TARGET = 2,
+		COMMAND_IN_ACTION_ID = 3,
+		COMMAND_IN_PRIORITY = 4,
 	}
 
 	/// <summary>Index into GameBattleUnit.commands.</summary>

@@ -72,6 +72,7 @@ namespace GamePlayerHost
             Engine.DataPath = DataDir;
 
             Scenes.RegisterAll();
+            Prefabs.RegisterAll();
             SceneManager.LoadScene(SceneNameDefine.Start);
             RunUntilIdle(MaxSecondsBoot);
         }

@@ -76,6 +76,15 @@ namespace UnityEngine.Headless
         public static IEnumerable<GameObject> RootObjects => Loop.LiveRoots().ToList();
     }
 
+    /// <summary>What a prefab holds beyond a blank placeholder (Resources.Load path -> build of its
+    /// content on the placeholder), as the player's assets would: filled by the player.</summary>
+    public static class PrefabRegistry
+    {
+        internal static readonly Dictionary<string, Action<GameObject>> s_prefabs = new Dictionary<string, Action<GameObject>>();
+
+        public static void Register(string path, Action<GameObject> build) => s_prefabs[path] = build;
+    }
+
     public static class SceneRegistry
     {
         internal static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Resources, ResourceRequest): assets come from Engine.ResourcesPath
-// when a file is there; a GameObject (prefab) that is missing is a blank placeholder named after the path's last part.
+// when a file is there; a GameObject (prefab) that is missing is a blank placeholder named after the path's last part, holding what PrefabRegistry builds on it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -69,6 +69,12 @@ namespace UnityEngine
             finally { Loop.CreatingAsset = was; }
             go.m_placeholder = true;
             s_cache[key] = go;
+            if (Headless.PrefabRegistry.s_prefabs.TryGetValue(path, out var build))
+            {
+                Loop.CreatingAsset = true;
+                try { build(go); }
+                finally { Loop.CreatingAsset = was; }
+            }
             return go;
         }
 
