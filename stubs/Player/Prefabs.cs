@@ -48,7 +48,7 @@ namespace GamePlayerHost
         }
     }
 
-    /// <summary>A tween's onFinished entry set in a prefab: target.method() when the tween ends.</summary>
+    /// <summary>A tween's onFinished entry set in a prefab or a scene: target.method() when the tween ends.</summary>
     public class PrefabEvent : MonoBehaviour
     {
         public UITweener tween;
