@@ -2,7 +2,6 @@ using System.Linq;
 using Battle;
 using GamePlayerHost;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>
 /// The quest job: from Home through the world and dungeon lists, the helper and the party confirm,
@@ -11,9 +10,6 @@ using Xunit.Abstractions;
 /// </summary>
 public class QuestTests
 {
-    readonly ITestOutputHelper output;
-    public QuestTests(ITestOutputHelper output) { this.output = output; }
-
     const string Battle = "GameCore/Main/Battle/";
 
     [Fact]
@@ -24,43 +20,68 @@ public class QuestTests
             player.Boot(tutorialDone: true, loginBonus: false);
             Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
             Assert.Equal("Home", player.SceneName);
-            int goldBefore = UserModel.myUser.money;
+            int goldBefore = UserModel.myUser.money, stoneBefore = UserModel.myUser.freeStone;
+            int potionsBefore = UserItemModels.Instance.GetItemsCount(1);
 
+            // Quest: the first world, its first dungeon (1 AP, two battles, the enemy drops 10 gold
+            // each and the last one a potion), the helper Alice, start.
             Assert.True(player.Tap("GameCore/Main/Home/btnQuest"));
             Assert.Equal("WorldList", player.SceneName);
-            Assert.Contains("\"Green Forest\"", player.Screen());
+            Assert.Contains("_nameLabel  \"Green Forest\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/WorldList/_view/_scrollObjects/ButtonWorld"));
             Assert.Equal("DungeonList", player.SceneName);
-            Assert.Contains("\"Forest Path\"", player.Screen());
+            Assert.Contains("_nameLabel  \"Forest Path\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/DungeonList/_view/_scrollObjects/ButtonDungeon"));
             Assert.Equal("HelperList", player.SceneName);
-            Assert.Contains("\"Alice\"", player.Screen());
+            Assert.Contains("playerName  \"Alice\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/HelperList/_view/_scrollObjects/ButtonHelper"));
             Assert.True(player.Tap("GameCore/Main/DungeonConfirm/MainPanel/Window/Buttons/ButtonOK"));
             Assert.Equal("Battle", player.SceneName);
+            Assert.Equal(19, UserModel.myUser.nowAp);
 
-            // Rounds: a genre panel, then the answer that is right (a person who knows the words).
-            for (int round = 0; round < 30 && player.SceneName == "Battle"; round++)
+            // Rounds: a genre panel, then the right answer (as one who knows the words would), until
+            // both battles are won and the result shows.
+            int rounds = 0, enemyHpBefore = -1;
+            for (; rounds < 20 && player.SceneName == "Battle"; rounds++)
             {
                 string screen = player.Screen();
-                output.WriteLine("round " + round + "\n" + screen);
-                var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p));
-                if (genre == null || !player.Tap(genre)) { player.Wait(1); continue; }
-                var answers = BattleUIAction.Instance.GetAnswerButtonList();
-                int right = answers.FindIndex(b => b.IsRight);
-                Assert.True(right >= 0);
-                Assert.Contains(Battle + "questionLabel", player.Screen());
+                var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
+                Assert.NotNull(genre);
+                var enemy = BaseGameBattle.GetUnitByAliveEnemies().FirstOrDefault();
+                if (enemyHpBefore < 0 && enemy != null) enemyHpBefore = enemy.nowHp;
+                Assert.True(player.Tap(genre));
+
+                string question = player.Screen();
+                Assert.Matches("questionLabel  \"What does .+ mean\\?\"", question);
+                int right = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => b.IsRight);
+                Assert.InRange(right, 0, 3);
+                Assert.Contains(Battle + "BattleAnserButton" + (right + 1) + "/button  [tap]", question);
                 Assert.True(player.Tap(Battle + "BattleAnserButton" + (right + 1) + "/button"));
-                foreach (var u in BaseGameBattle.UnitManager.UnitList) output.WriteLine("unit " + u.id + " player=" + u.IsPlayer + " member=" + u.partyMember + " hp=" + u.nowHp + "/" + u.hp + " action=" + u.IsAction + " atk=" + u.atk);
+                // the first right answer hurts the first enemy
+                if (rounds == 0 && enemy != null) Assert.True(enemy.nowHp < enemyHpBefore);
             }
-            output.WriteLine(player.SceneName + "\n" + player.Screen());
-            foreach (var e in player.Exceptions) output.WriteLine(e);
             Assert.Equal("QuestResult", player.SceneName);
-            output.WriteLine("RESULT\n" + player.Screen());
+
+            // The result: the dropped potion and the two battles' gold; the server stand-in has added
+            // the exp, the gold and the potion.
+            string result = player.Screen();
+            Assert.Contains("nameLabel  \"Potion\"", result);
+            Assert.Contains("goldNum  \"20\"", result);
+            Assert.Equal(20, UserModel.myUser.exp);
+            Assert.Equal(goldBefore + 20, UserModel.myUser.money);
+            Assert.Equal(potionsBefore + 1, UserItemModels.Instance.GetItemsCount(1));
+
+            // Next: the dungeon ends (dungeon/end), first clear: 5 stones; then back to the dungeons,
+            // the next one now open.
             Assert.True(player.Tap("GameCore/Main/QuestResult/mainPanelObject/Button2"));
-            output.WriteLine("AFTER " + player.SceneName + "\n" + player.Screen());
+            Assert.Equal("DungeonResult", player.SceneName);
+            Assert.Contains("valueLabel  \"×5\"", player.Screen());
+            Assert.Equal(stoneBefore + 5, UserModel.myUser.freeStone);
+            Assert.True(UserDungeonModels.Instance.FindDungeonId(1).IsClear);
             Assert.True(player.Tap("GameCore/Main/DungeonResult/button"));
-            output.WriteLine("AFTER2 " + player.SceneName + "\n" + player.Screen());
+            Assert.Equal("DungeonList", player.SceneName);
+            Assert.Contains("_nameLabel  \"Old Tree\"", player.Screen());
+            Assert.False(player.TimedOut);
         }
     }
 }
