@@ -1,26 +1,7 @@
-using UnityEngine;
-
 /// <summary>
-/// Fits a sprite (a label's background) to the label's printed size plus a margin.
+/// Fits a sprite (a label's background) to the label's printed size plus a margin: the same job
+/// as UISpriteSize, under the name the debug warning window uses.
 /// </summary>
-public class FitSpriteLabel : MonoBehaviour
+public class FitSpriteLabel : UISpriteSize
 {
-	[SerializeField]
-	private UISprite sprite;
-	[SerializeField]
-	private UILabel label;
-	[SerializeField]
-	private int marginWidth = 0;
-	[SerializeField]
-	private int marginHeight = 0;
-
-	public void SetFit()
-	{
-		if (sprite == null || label == null)
-		{
-			return;
-		}
-		sprite.width = Mathf.CeilToInt(label.localSize.x) + marginWidth;
-		sprite.height = Mathf.CeilToInt(label.localSize.y) + marginHeight;
-	}
 }
