@@ -129,6 +129,7 @@ namespace GamePlayerHost
         /// <summary>Registers every scene with the engine stand-in (again after Engine.Reset()).</summary>
         public static void RegisterAll()
         {
+            Prefabs.RegisterAll();
             foreach (var (scene, screen) in Table)
             {
                 if (scene == SceneNameDefine.Start) SceneRegistry.Register(scene, BuildStart);

@@ -19,6 +19,8 @@
 //   loads empty (with an error logged). LoadScene/LoadSceneAsync take effect at the start of the next frame.
 //   Objects that build() creates are placeholders, as missing prefabs are (GetComponent<T> adds T, Transform.Find
 //   makes a missing child): the scene would have held them.
+// UnityEngine.Headless.PrefabContent.Register<T>(fill): what the missing art holds in a component's arrays and lists,
+//   which no placeholder can guess: fill(c) runs right after a T's null fields are filled as a placeholder's.
 // Decisions worth knowing:
 //   - Serialized state (what Instantiate copies): public or [SerializeField] fields of serializable types, and in the
 //     stand-ins (stubs assembly) also the backing fields of auto-properties. UnityEvents are copied empty.
@@ -89,6 +91,15 @@ namespace UnityEngine.Headless
 
         internal static int BuildIndex(string name) => s_order.IndexOf(name);
         internal static void Clear() { s_scenes.Clear(); s_order.Clear(); }
+    }
+
+    public static class PrefabContent
+    {
+        internal static readonly Dictionary<Type, Action<Component>> s_fills = new Dictionary<Type, Action<Component>>();
+
+        public static void Register<T>(Action<T> fill) where T : Component => s_fills[typeof(T)] = c => fill((T)c);
+
+        internal static void Clear() => s_fills.Clear();
     }
 
     // The frame loop and object bookkeeping behind the UnityEngine types.
@@ -515,6 +526,7 @@ namespace UnityEngine.Headless
             s_suspend = 0;
             CreatingAsset = false;
             SceneRegistry.Clear();
+            PrefabContent.Clear();
             SceneManager.ResetState();
             Resources.ResetCache();
             PlayerPrefs.ResetCache();

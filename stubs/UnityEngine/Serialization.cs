@@ -198,7 +198,11 @@ namespace UnityEngine.Headless
             if (c.GetType().Assembly == s_stubs) return;
             s_depth++;
             s_filling.Add(c.GetType());
-            try { FillObject(c, c.gameObject); }
+            try
+            {
+                FillObject(c, c.gameObject);
+                if (PrefabContent.s_fills.TryGetValue(c.GetType(), out var fill)) fill(c);
+            }
             finally { s_depth--; s_filling.RemoveAt(s_filling.Count - 1); }
         }
 
