@@ -22,6 +22,8 @@ namespace GameServerStandIn
 		JObj I;
 		/// <summary>The player's sections (data/user.json), changed by the requests.</summary>
 		JObj U;
+		/// <summary>The player's sections as they stand now (tests read them).</summary>
+		public JObj UserData => U;
 		/// <summary>Quiz questions (data/quiz.json).</summary>
 		JObj Q;
 		/// <summary>Gacha goods by info_gacha id (data/gacha.json).</summary>
