@@ -246,7 +246,8 @@ namespace GameServerStandIn
 			unit["exp"] = Int(unit, "exp") + exp;
 			while (Int(unit, "lv") < maxLv)
 			{
-				var row = Master("master_level_unit").OfType<JObj>().FirstOrDefault(x => Int(x, "rare") == rare && Int(x, "level") == Int(unit, "lv"));
+				// the exp from lv to lv + 1 is level lv + 1's need_exp, as the client reads it (BaseUnitModel.nextLevel)
+				var row = Master("master_level_unit").OfType<JObj>().FirstOrDefault(x => Int(x, "rare") == rare && Int(x, "level") == Int(unit, "lv") + 1);
 				if (row == null || Int(unit, "exp") < Int(row, "need_exp")) break;
 				unit["exp"] = Int(unit, "exp") - Int(row, "need_exp");
 				unit["lv"] = Int(unit, "lv") + 1;

@@ -46,7 +46,7 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		/// <summary>Feeds units to a base: FUSION_UNIT_EXP_rare each (x FUSION_SAME_ELEMENT_EXP_MAG% when elements match), for exp * COMPOSE_UNIT_CONSUME% gold.</summary>
+		/// <summary>Feeds units to a base: (a fifth of its total exp + FUSION_UNIT_EXP_rare + bonus_exp) each (x FUSION_SAME_ELEMENT_EXP_MAG% when elements match), for exp * COMPOSE_UNIT_CONSUME% gold.</summary>
 		JObj UnitCompose(Req r)
 		{
 			var baseUnit = ById(Sec("user_unit"), r.I("user_unit_id"));
@@ -57,9 +57,12 @@ namespace GameServerStandIn
 			int exp = 0;
 			foreach (var m in mats)
 			{
-				int mag = Int(MasterRow("master_unit", Int(m, "master_unit_id")), "element") == element
+				var mu = MasterRow("master_unit", Int(m, "master_unit_id"));
+				int mag = Int(mu, "element") == element
 					? DefineInt("FUSION_SAME_ELEMENT_EXP_MAG", 100) : DefineInt("FUSION_DIFFERENT_ELEMENT_EXP_MAG", 100);
-				exp += DefineInt("FUSION_UNIT_EXP_" + Rare(m), 0) * mag / 100;
+				// as the client shows it (UserUnitModel.GetFusionExp): a fifth of the material's total exp is kept
+				int total = Master("master_level_unit").OfType<JObj>().Where(x => Int(x, "rare") == Rare(m) && Int(x, "level") <= Int(m, "lv")).Sum(x => Int(x, "need_exp")) + Int(m, "exp");
+				exp += (int)Math.Floor((Math.Floor(total * 0.2) + DefineInt("FUSION_UNIT_EXP_" + Rare(m), 0) + Int(mu, "bonus_exp")) * (mag / 100.0));
 			}
 			var reply = Ok();
 			if (!PayStatus("game_money", exp * DefineInt("COMPOSE_UNIT_CONSUME", 100) / 100)) return Error(712, "Not enough gold.");

@@ -3,6 +3,7 @@
 // fills one component type's arrays with placeholder children (Transform.Find on a placeholder makes them), as
 // many as the code that reads them expects.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Headless;
 
@@ -23,10 +24,52 @@ namespace GamePlayerHost
             {
                 int n = UserPartyModel.MaxMember;
                 v.unitPosList = Numbered(v, "UnitPos/Pos", n);
-                v.unitLabelList = Array.ConvertAll(Numbered(v, "UnitPos/Power", n), g => g.GetComponent<UILabel>());
+                v.unitLabelList = Labels(v, "UnitPos/Power", n);
                 v.campaignUnitIconLIst = Numbered(v, "UnitPos/Campaign", n);
             });
+            // The compose animation's material units (ComposeMaterialPageAction takes at most 10).
+            PrefabContent.Register<ComposeExecuteAction>(c => Set(c, "materialUnits", Numbered(c, "Materials/Material", 10)));
+            // Status rows (UnitStatusValueView: before, after, arrow), as many as each screen indexes; the compose
+            // result's messages, one per success type (2, 1, 3).
+            PrefabContent.Register<ComposeInfoView>(v => v.unitStatus = StatusRows(v, "Status/Row", 10));
+            PrefabContent.Register<ComposeResultView>(v =>
+            {
+                v.unitStatus = StatusRows(v, "Status/Row", 9);
+                v.animTexts = Numbered(v, "AnimTexts/Text", 3);
+            });
+            // The evolution's status rows and four item slots, and its animation's after-unit pictures.
+            PrefabContent.Register<EvolutionInfoAction>(c =>
+            {
+                Set(Get(c, "view"), "unitStatus", StatusRows(c, "Status/Row", 6));
+                Set(Get(c, "view"), "materialItemList", new List<UILabel>(Labels(c, "Items/Item", 4)));
+            });
+            PrefabContent.Register<EvolutionExecuteAction>(c => Set(c, "afterUnitSprites",
+                Array.ConvertAll(Numbered(c, "AfterUnit/Sprite", 2), g => g.GetComponent<UISprite>())));
+            PrefabContent.Register<BookUnitWindowAction>(c =>
+            {
+                Set(Get(c, "view"), "unitStatus", StatusRows(c, "Status/Row", 8));
+                Set(Get(c, "view"), "unitStatusLimit", StatusRows(c, "StatusLimit/Row", 8));
+            });
         }
+
+        static UnitStatusValueView[] StatusRows(Component c, string prefix, int count)
+        {
+            var rows = new UnitStatusValueView[count];
+            for (int i = 0; i < count; i++)
+            {
+                var row = c.transform.Find(prefix + i);
+                rows[i] = new UnitStatusValueView
+                {
+                    beforeLabel = row.Find("before").GetComponent<UILabel>(),
+                    afterLabel = row.Find("after").GetComponent<UILabel>(),
+                    st1 = row.Find("st1").gameObject,
+                };
+            }
+            return rows;
+        }
+
+        static UILabel[] Labels(Component c, string prefix, int count) =>
+            Array.ConvertAll(Numbered(c, prefix, count), g => g.GetComponent<UILabel>());
 
         static GameObject[] Children(Component c, params string[] names) =>
             Array.ConvertAll(names, n => c.transform.Find(n).gameObject);
@@ -38,8 +81,11 @@ namespace GamePlayerHost
             return list;
         }
 
-        static void Set(object target, string field, object value) =>
-            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic
-                | System.Reflection.BindingFlags.Public).SetValue(target, value);
+        const System.Reflection.BindingFlags AnyField = System.Reflection.BindingFlags.Instance
+            | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+
+        static void Set(object target, string field, object value) => target.GetType().GetField(field, AnyField).SetValue(target, value);
+
+        static object Get(object target, string field) => target.GetType().GetField(field, AnyField).GetValue(target);
     }
 }
