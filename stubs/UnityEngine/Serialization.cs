@@ -234,7 +234,10 @@ namespace UnityEngine.Headless
                 {
                     v = Serialized.NewInstance(ft);
                     s_depth++;
-                    try { FillObject(v, owner); } finally { s_depth--; }
+                    // one inside another [Serializable] class is a part of its own (a view's buttons, each with
+                    // its own label): its objects go under a child named after the field, not beside its siblings'
+                    var partOwner = target is Component || !CanMakeChild(owner) ? owner : ChildFor(owner, fi.Name);
+                    try { FillObject(v, partOwner); } finally { s_depth--; }
                 }
                 if (v != null) fi.SetValue(target, v);
             }
