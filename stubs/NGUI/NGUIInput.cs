@@ -35,6 +35,7 @@ public static class NGUIInput
         if (go == null || !go.activeInHierarchy) return false;
         if (!Accepting) return false;
         if (!CollidersAllow(go) || !Drawn(go)) return false;
+        UnityEngine.Input.Press(go);
         Send(go, "OnPress", true);
         Send(go, "OnPress", false);
         Send(go, "OnClick", null);

@@ -123,7 +123,7 @@ namespace UnityEngine
         string m_current;
         int m_playFrame = -1;
 
-        public AnimationClip clip { get; set; }
+        public AnimationClip clip { get; set; } = new AnimationClip();   // a prefab's Animation holds its clip
         public WrapMode wrapMode { get; set; }
         public bool isPlaying => m_current != null && Time.frameCount == m_playFrame;
         public AnimationState this[string name] => new AnimationState { name = name };
@@ -216,13 +216,21 @@ namespace UnityEngine
         public Transform transform => collider != null ? collider.transform : null;
     }
 
-    // No physics: rays hit nothing.
+    // No physics: rays hit nothing, but in the frame of a tap (Input) one hits the tapped object's collider.
     public static class Physics
     {
         public static bool Raycast(Ray ray) { return false; }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default;
+            var go = Input.s_pressed;
+            var col = Input.Down && go != null && go.activeInHierarchy ? Array.Find(go.GetComponents<Collider>(), c => c.enabled) : null;
+            if (col == null) return false;
+            hitInfo = new RaycastHit { collider = col, point = go.transform.position };
+            return true;
+        }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
         public static RaycastHit[] RaycastAll(Ray ray) => new RaycastHit[0];
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => new RaycastHit[0];

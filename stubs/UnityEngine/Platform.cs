@@ -47,14 +47,21 @@ namespace UnityEngine
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323 }
 
-    // No fingers and no keys: the player taps through the UI stand-in, not through Input.
+    // No fingers and no keys: the player taps through the UI stand-in, not through Input. A tap
+    // (Press) is the mouse button going down in the next frame, on the tapped object.
     public static class Input
     {
+        static int s_downFrame = -1;
+        internal static GameObject s_pressed;
+
+        internal static void Press(GameObject go) { s_pressed = go; s_downFrame = Time.frameCount + 1; }
+        internal static bool Down => Time.frameCount == s_downFrame;
+
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
         public static Touch[] touches => new Touch[0];
         public static bool GetKey(KeyCode key) => false;
-        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButtonDown(int button) => button == 0 && Down;
         public static Vector3 mousePosition => Vector3.zero;
     }
 
