@@ -194,6 +194,49 @@ namespace GamePlayerHost
             var type = ScreenType(scene);
             if (type != null) root.AddComponent(type);
             if (scene == "VideoPlayer") WireMovieEnd(root);
+            if (scene == "GachaEx" || scene == "GachaExecuteResultEx") GachaLayout(root, type);
+        }
+
+        // What the gacha scenes hold that no placeholder can guess: the draw's 3D camera, the effects'
+        // two particle children, the colliders its taps are told apart by (btn_skip, skip_animation),
+        // and the result's slots (10 draws and a bonus one). The result's root is GachaNewResultEx,
+        // which the draw finds, hides while it plays and shows at its end.
+        const int GachaSlots = 11;
+        static void GachaLayout(GameObject root, Type type)
+        {
+            if (type == null) return;
+            var screen = root.GetComponent(type);
+            GameObject Field(string name) => type.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(screen) as GameObject;
+            void SetArray<T>(string name, Func<int, T> make, int n) =>
+                type.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.SetValue(screen, Enumerable.Range(0, n).Select(make).ToArray());
+            GameObject Child(GameObject parent, string name)
+            {
+                var go = new GameObject(name);
+                go.transform.SetParent(parent.transform, false);
+                return go;
+            }
+            if (root.name == "GachaEx")
+            {
+                Child(root, "MainCamera").AddComponent<Camera>();
+                Child(root, "skip_animation").AddComponent<BoxCollider>();
+                Child(Field("btnAllSkip"), "btn_skip").AddComponent<BoxCollider>();
+                foreach (var name in new[] { "effectImpactFlash", "cubeEffectConverge", "cubeEffectBurst", "cubeEffectNormal" })
+                    for (int i = 0; i < 2; i++) Child(Field(name), "Particle" + i).AddComponent<ParticleSystem>();
+                SetArray("unitBackEffects", i => Child(root, "unitBackEffect" + i).AddComponent<ParticleSystem>(), 2);
+            }
+            else
+            {
+                root.name = "GachaNewResultEx";
+                GameObject Slot(string name)
+                {
+                    var slot = Child(root, name);
+                    Child(slot, "flame_efect_00001").AddComponent<SpriteRenderer>();
+                    slot.SetActive(false);
+                    return slot;
+                }
+                SetArray("UnitDolls", i => Slot("UnitDoll" + i), GachaSlots);
+                SetArray("ItemIcons", i => Slot("ItemIcon" + i), GachaSlots);
+            }
         }
 
         // The tutorial's movie (TutorialController.PlayMovie loads this scene): its end is wired in
