@@ -1,0 +1,57 @@
+using GamePlayerHost;
+using Xunit;
+
+/// <summary>
+/// The shop jobs (gacha, coin shop, trade shops, items), driven from Home with the taps a person
+/// would use, and the rules they rest on (costs, prices, sale values).
+/// </summary>
+public class ShopTests
+{
+    const string Footer = "GameCore/Main/Home/FooterAnchor/footerPrefab/";
+
+    static GamePlayer ToHome()
+    {
+        var player = new GamePlayer();
+        player.Boot(tutorialDone: true, loginBonus: false);
+        Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+        Assert.Equal("Home", player.SceneName);
+        return player;
+    }
+
+    [Fact]
+    public void GachaDrawPaysItsCostAndShowsTheDrawnUnit()
+    {
+        using (var player = ToHome())
+        {
+            Assert.True(player.Tap(Footer + "block5"));
+            Assert.Equal("GachaTop", player.SceneName);
+            // The first visit explains the gacha; close it.
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            // The hero gacha (data/info.json) draws once for 5 stones; the player has 50.
+            string top = player.Screen();
+            Assert.Contains("GameCore/Main/GachaTop/formAct/btnFree1/num  \"5\"", top);
+            Assert.Equal(50, UserModel.myUser.freeStone);
+            int units = UserUnitModels.Instance.List().Count;
+
+            Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree1/btn"));
+            Assert.Contains("GameCore/Main/WarningFit/MainPanel/Window/Title  \"Hero Gacha\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Equal("GachaEx", player.SceneName);
+
+            // Touch to start the draw, then skip it all.
+            Assert.True(player.Tap("GameCore/Main/GachaEx/skip_animation"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/btnAllSkip/btn_skip"));
+            string result = player.Screen();
+            Assert.Contains("GameCore/Main/GachaNewResultEx/LabelCost  \"5\"", result);
+            Assert.Contains("GameCore/Main/GachaNewResultEx/BtnBack  [tap]", result);
+
+            // The drawn unit is the player's now, and its icon is on the result.
+            Assert.Equal(45, UserModel.myUser.freeStone);
+            var owned = UserUnitModels.Instance.List();
+            Assert.Equal(units + 1, owned.Count);
+            var drawn = owned[owned.Count - 1];
+            Assert.Contains("GachaNewResultEx/UnitDoll0/UnitFrame/view/unitIcon  sprite:unit_" + drawn.masterUnitId, result);
+            Assert.False(player.TimedOut);
+        }
+    }
+}
