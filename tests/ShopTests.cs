@@ -54,4 +54,32 @@ public class ShopTests
             Assert.False(player.TimedOut);
         }
     }
+    [Fact]
+    public void TradeShopBuysAnApDrinkForGold()
+    {
+        using (var player = ToHome())
+        {
+            Assert.True(player.Tap(Footer + "block4"));
+            Assert.Equal("CoinShopTop", player.SceneName);
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            Assert.Contains("GameCore/Main/CoinShopTop/infoStoneAllLabel  \"50\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/CoinShopTop/itemShopBtn"));
+            Assert.Equal("CoinShopTradeList", player.SceneName);
+
+            // data/master.json: an AP drink (item 9) for 500 gold; the player has 3000 gold and 2 drinks.
+            const string drink = "GameCore/Main/CoinShopTradeList/grid/ButtonTradeItem#2";
+            Assert.Contains(drink + "/view/_goldLabel  \"500\"", player.Screen());
+            Assert.Equal(3000, UserModel.myUser.money);
+            Assert.Equal(2, UserItemModels.Instance.GetItemsCount(9));
+
+            Assert.True(player.Tap(drink));
+            Assert.Contains("Window/Detail  \"An AP drink for gold.", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Title  \"CONFIRMATION\"", player.Screen());
+
+            Assert.Equal(2500, UserModel.myUser.money);
+            Assert.Equal(3, UserItemModels.Instance.GetItemsCount(9));
+            Assert.False(player.TimedOut);
+        }
+    }
 }
