@@ -37,7 +37,7 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		/// <summary>Sells items: user_item_count_hash_json maps user item ids (or master item ids) to counts; each gives master_item.sell gold.</summary>
+		/// <summary>Sells items: user_item_count_hash_json maps user item ids (or master item ids) to counts; each gives half its master_item.sell in gold (the price the client shows).</summary>
 		JObj ItemSell(Req r)
 		{
 			JsonNode hash;
@@ -51,7 +51,7 @@ namespace GameServerStandIn
 				int count = int.TryParse(kv.Value?.ToString(), out var c) ? c : 0;
 				var row = ById(Sec("user_item"), key) ?? Row(Sec("user_item"), "master_item_id", key);
 				if (row == null || count <= 0 || Int(row, "count") < count) return Error(811, "You don't have that many.");
-				gold += Int(MasterRow("master_item", Int(row, "master_item_id")), "sell") * count;
+				gold += Int(MasterRow("master_item", Int(row, "master_item_id")), "sell") / 2 * count;
 				GiveItem(reply, Int(row, "master_item_id"), -count);
 			}
 			AddStatus("game_money", gold);
