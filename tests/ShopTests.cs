@@ -82,4 +82,33 @@ public class ShopTests
             Assert.False(player.TimedOut);
         }
     }
+    [Fact]
+    public void ItemSaleSellsTheSelectionForHalfItsPrice()
+    {
+        using (var player = ToHome())
+        {
+            Assert.True(player.Tap(Footer + "block3"));
+            Assert.Equal("TownTop", player.SceneName);
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            Assert.True(player.Tap("GameCore/Main/TownTop/btnSell"));
+            Assert.Equal("ItemSellPage", player.SceneName);
+
+            // 4 Iron Ore (data: sell 80) sell for 40 each.
+            const string list = "GameCore/Main/ItemSellPage/topAnchorObject/ScrollPanel/Objects/";
+            const string bottom = "GameCore/Main/ItemSellPage/bottomAnchorObject/BottomPanel/";
+            Assert.Contains(list + "GoodsButton#4/view/nameLabel  \"Iron Ore\"", player.Screen());
+            Assert.True(player.Tap(list + "GoodsButton#4"));
+            Assert.Contains(bottom + "Window2/Count2  \"160\"", player.Screen());
+            Assert.True(player.Tap(bottom + "Right"));
+            Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+
+            // The ore is gone from the list and the player has the gold the screen promised.
+            string screen = player.Screen();
+            Assert.DoesNotContain("\"Iron Ore\"", screen);
+            Assert.Contains(bottom + "Window2/Count2  \"0\"", screen);
+            Assert.Equal(0, UserItemModels.Instance.GetItemsCount(8));
+            Assert.Equal(3000 + 160, UserModel.myUser.money);
+            Assert.False(player.TimedOut);
+        }
+    }
 }
