@@ -111,4 +111,29 @@ public class ShopTests
             Assert.False(player.TimedOut);
         }
     }
+    [Fact]
+    public void TownWorkshopCraftsACharmFromIronOre()
+    {
+        using (var player = ToHome())
+        {
+            Assert.True(player.Tap(Footer + "block3"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            Assert.Contains("GameCore/Main/TownTop/grid/1/Label  \"Workshop\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/TownTop/grid/1"));
+            Assert.Equal("ComposeItemList", player.SceneName);
+
+            // data/master.json: a Charm (item 12) from 2 Iron Ore (item 8) and 100 gold.
+            const string charm = "GameCore/Main/ComposeItemList/topAnchorObject/ScrollPanel/Objects/ComposeItemButton/_view/";
+            Assert.Contains(charm + "_nameLabel  \"Charm\"", player.Screen());
+            Assert.True(player.Tap(charm + "button"));
+            Assert.Contains("GameCore/Main/ComposeConfirm/_input  input:\"1\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/ComposeConfirm/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Title  \"CONFIRMATION\"", player.Screen());
+
+            Assert.Equal(1, UserItemModels.Instance.GetItemsCount(12));
+            Assert.Equal(2, UserItemModels.Instance.GetItemsCount(8));
+            Assert.Equal(3000 - 100, UserModel.myUser.money);
+            Assert.False(player.TimedOut);
+        }
+    }
 }
