@@ -1,5 +1,6 @@
 using GamePlayerHost;
 using Xunit;
+using UnityEngine;
 
 /// <summary>
 /// The shop jobs (gacha, coin shop, trade shops, items), driven from Home with the taps a person
@@ -135,5 +136,113 @@ public class ShopTests
             Assert.Equal(3000 - 100, UserModel.myUser.money);
             Assert.False(player.TimedOut);
         }
+    }
+    // ---- the rules the jobs rest on ----
+
+    static string Date(System.DateTime d) => d.ToString("yyyy-MM-dd HH:mm:ss");
+
+    static void SetStones(int free, int pay)
+    {
+        UserModel.myUser.SetUserStatus(new JsonObject("{\"free_stone\": " + free + ", \"pay_stone\": " + pay + ", \"game_money\": 0, \"level\": 1}").GetDictionary());
+    }
+
+    static InfoGachaModel Gacha(int id, string fields)
+    {
+        return new InfoGachaModel(new JsonObject("{\"id\": " + id + ", \"consume_reward_type\": 3, \"consume_reward_id\": 1, \"consume_reward_value\": 5, "
+            + "\"start_date\": \"2020-01-01 00:00:00\", \"end_date\": \"2099-12-31 23:59:59\", " + fields + "}").GetDictionary());
+    }
+
+    [Fact]
+    public void GachaCostsAndTheirChecks()
+    {
+        UserGachaModels.Instance.Set(new JsonObject("[]"));
+        SetStones(40, 0);
+
+        // A stone gacha: one draw costs 5, ten draws 50; 40 stones pay for one and not for ten.
+        var stones = Gacha(901, "\"is_multi\": 1");
+        Assert.Equal(5, stones.ConsumeSingle.value);
+        Assert.Equal(50, stones.ConsumeMulti.value);
+        Assert.True(stones.ConsumeSingle.CheckConsume());
+        Assert.False(stones.ConsumeMulti.CheckConsume());
+        Assert.False(stones.ConsumeSingle.IsFree || stones.ConsumeSingle.IsPay);
+        Assert.Null(Gacha(902, "\"is_multi\": 0").ConsumeMulti);
+
+        // A daily free draw costs nothing until today's free draws are used up.
+        var free = Gacha(903, "\"free_count\": 1");
+        Assert.True(free.ConsumeSingle.IsFree);
+        Assert.Equal(0, free.ConsumeSingle.value);
+        Assert.True(free.ConsumeSingle.CheckConsume());
+        UserGachaModels.Instance.Set(new JsonObject("[{\"id\": 1, \"info_gacha_id\": 903, \"count\": 1, \"free_count\": 1, \"pay_count\": 1, "
+            + "\"draw_date\": \"" + Date(XDate.NowDate) + "\"}, {\"id\": 2, \"info_gacha_id\": 904, \"count\": 1, \"pay_count\": 1, \"draw_date\": \"" + Date(XDate.NowDate) + "\"}]"));
+        Assert.False(free.ConsumeSingle.IsFree);
+        Assert.Equal(5, free.ConsumeSingle.value);
+
+        // A paid draw takes paid stones only, and only pay_count times a day.
+        var paid = Gacha(904, "\"pay_count\": 2, \"consume_pay_stone\": 30");
+        Assert.True(paid.ConsumePay.IsPay);
+        Assert.Equal(30, paid.ConsumePay.value);
+        Assert.False(paid.ConsumePay.CheckConsume());
+        SetStones(0, 30);
+        Assert.True(paid.ConsumePay.CheckConsume());
+        Assert.True(paid.ConsumePay.IsBtnEnabled);
+        var once = Gacha(904, "\"pay_count\": 1, \"consume_pay_stone\": 30");
+        Assert.False(once.ConsumePay.CheckConsume());
+        Assert.False(once.ConsumePay.IsBtnEnabled);
+
+        // A capped gacha is open until the player's draws reach its count.
+        Assert.True(Gacha(905, "\"count\": 1").IsOpen);
+        Assert.False(Gacha(903, "\"count\": 1").IsOpen);
+        UserGachaModels.Instance.Set(new JsonObject("[]"));
+    }
+
+    [Fact]
+    public void TradeShopLimitsResetWithTheirPeriod()
+    {
+        MasterItemShopModels.Instance.Set(new JsonObject("[{\"id\": 1, \"count\": 0, \"period_type\": 0, \"consume_reward_type\": 2, \"consume_reward_id\": 1, \"consume_reward_value\": 500},"
+            + "{\"id\": 2, \"count\": 5, \"period_type\": 1, \"consume_reward_type\": 8, \"consume_reward_id\": 1, \"consume_reward_value\": 10},"
+            + "{\"id\": 3, \"count\": 1, \"period_type\": 2}]"));
+        var unlimited = MasterItemShopModels.Instance.Find(x => x.id == 1);
+        var daily = MasterItemShopModels.Instance.Find(x => x.id == 2);
+        var monthly = MasterItemShopModels.Instance.Find(x => x.id == 3);
+        Assert.Equal(500, unlimited.consumeReward.value);
+
+        // Nothing bought yet: every goods can be bought.
+        UserItemShopModels.Instance.Set(new JsonObject("[]"));
+        Assert.True(unlimited.CheckEnableSell && daily.CheckEnableSell && monthly.CheckEnableSell);
+
+        // 5 of 5 bought today: the daily goods is sold out, the unlimited one never is.
+        var now = XDate.NowDate;
+        UserItemShopModels.Instance.Set(new JsonObject("[{\"id\": 7, \"master_item_shop_id\": 2, \"count\": 5, \"lastdate\": \"" + Date(now) + "\"},"
+            + "{\"id\": 8, \"master_item_shop_id\": 1, \"count\": 99, \"lastdate\": \"" + Date(now) + "\"},"
+            + "{\"id\": 9, \"master_item_shop_id\": 3, \"count\": 1, \"lastdate\": \"" + Date(now.AddMonths(-1)) + "\"}]"));
+        Assert.False(daily.CheckEnableSell);
+        Assert.True(unlimited.CheckEnableSell);
+        // Bought last month: the monthly limit has started again.
+        Assert.True(monthly.CheckEnableSell);
+
+        // 4 of 5 bought today, or 5 bought yesterday: one more can be bought.
+        UserItemShopModels.Instance.Set(new JsonObject("[{\"id\": 7, \"master_item_shop_id\": 2, \"count\": 4, \"lastdate\": \"" + Date(now) + "\"}]"));
+        Assert.True(daily.CheckEnableSell);
+        UserItemShopModels.Instance.Set(new JsonObject("[{\"id\": 7, \"master_item_shop_id\": 2, \"count\": 5, \"lastdate\": \"" + Date(now.AddDays(-1)) + "\"}]"));
+        Assert.True(daily.CheckEnableSell);
+        UserItemShopModels.Instance.Set(new JsonObject("[]"));
+    }
+
+    [Fact]
+    public void ItemSaleValuesAreHalfThePriceAndForbiddenItemsStay()
+    {
+        MasterItemModels.Instance.Set(new JsonObject("[{\"id\": 1, \"name\": \"A\", \"sell\": 101}, {\"id\": 2, \"name\": \"B\", \"sell\": 80}, {\"id\": 3, \"name\": \"Key\", \"sell\": 0}]"));
+        UserItemModels.Instance.Set(new JsonObject("[{\"id\": 11, \"master_item_id\": 2, \"count\": 4}, {\"id\": 10, \"master_item_id\": 1, \"count\": 3},"
+            + "{\"id\": 12, \"master_item_id\": 3, \"count\": 1}, {\"id\": 13, \"master_item_id\": 2, \"count\": 0}]"));
+
+        // Held, sellable items only, by master id: the key item (no price) and the empty stack stay out.
+        var sellable = UserItemModels.Instance.GetSellList();
+        Assert.Equal(new[] { 10, 11 }, sellable.ConvertAll(x => x.id).ToArray());
+
+        // Each piece sells for half its price, rounded down: 50 * 3 + 40 * 4.
+        var page = new GameObject("ItemSellPage").AddComponent<BaseTownPageAction>();
+        page.selects.AddRange(sellable);
+        Assert.Equal(310, page.totalSell);
+        UnityEngine.Headless.Engine.Reset();
     }
 }
