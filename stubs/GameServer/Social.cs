@@ -43,7 +43,8 @@ namespace GameServerStandIn
 					rewards.Add(Reward(Int(m, "temp_type"), Int(m, "temp_id"), Int(m, "temp_value")));
 				}
 				ok.Add(Int(m, "id"));
-				Changed(reply, "user_mail", RemoveRow("user_mail", m));
+				// only the diff: the client looks the received mails up in its list before JunctionForUser deletes them
+				Replace(reply, "user_mail", RemoveRow("user_mail", m));
 			}
 			reply["success_user_mail_id_list"] = ok;
 			reply["failure_user_mail_id_list"] = new JArr();
