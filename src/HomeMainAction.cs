@@ -55,7 +55,7 @@ public class HomeMainAction : CommonUIAction
 		GameView.UpdateButtonAction(view.btnArena, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<ArenaController>().Top()));
 		GameView.UpdateButtonAction(view.btnCoop, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<CoopController>().DataLoadAndTop()));
 		GameView.UpdateButtonAction(view.btnGuild, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<GuildController>().GuildTop()));
-		GameView.UpdateButtonAction(view.btnMission, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<MissionController>().SceneLoadMission()));
+		GameView.UpdateButtonAction(view.btnMission, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<MissionController>().MissionDataLoad()));
 		GameView.UpdateButtonAction(view.btnMail, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<MailController>().List()));
 		GameView.UpdateButtonAction(view.btnMenu, () => GameCore.instance.StartCoroutine(GameCore.instance.LoadC<MenuController>().List()));
 

@@ -56,7 +56,7 @@ namespace GameServerStandIn
 		JObj MailFriend(Req r)
 		{
 			var reply = Ok();
-			bool npc = (H["helper_list"] as JArr ?? new JArr()).OfType<JObj>().Any(h => Int(h, "user_id") == r.I("to_user_id"));
+			bool npc = Helpers.OfType<JObj>().Any(h => Int(h, "user_id") == r.I("to_user_id"));
 			reply["param"] = npc ? 1 : -1;
 			return reply;
 		}
@@ -84,10 +84,20 @@ namespace GameServerStandIn
 			return reply;
 		}
 
+		JArr Helpers => H["helper_list"] as JArr ?? new JArr();
+
+		/// <summary>The NPC helpers' players that are not friends yet.</summary>
 		JObj FriendRecommend(Req r)
 		{
 			var reply = Ok();
-			reply["recommend_list"] = new JArr();
+			var list = new JArr();
+			foreach (var h in Helpers.OfType<JObj>().Where(h => Row(Sec("user_friend"), "user_id", Int(h, "user_id")) == null))
+				list.Add(new JObj
+				{
+					["user_id"] = Int(h, "user_id"), ["name"] = Str(h, "player_name"), ["user_level"] = Int(h, "lv"), ["last_login"] = Now(),
+					["front_master_title_id"] = Int(h, "front_master_title_id"), ["back_master_title_id"] = Int(h, "back_master_title_id"), ["unit"] = Copy(h),
+				});
+			reply["recommend_list"] = list;
 			return reply;
 		}
 
@@ -99,17 +109,34 @@ namespace GameServerStandIn
 			return reply;
 		}
 
+		/// <summary>Friend requests: the type 2 mails from friend_user_id.</summary>
+		List<JObj> Requests(Req r) => Sec("user_mail").OfType<JObj>().Where(m => Int(m, "type") == 2 && Int(m, "user_id") == r.I("friend_user_id")).ToList();
+
+		/// <summary>Accepts a friend request: its sender becomes a friend and the request mail goes.</summary>
 		JObj FriendApply(Req r)
 		{
 			var reply = Ok();
-			reply["recieved"] = false;
-			Touch("user_friend");
+			var requests = Requests(r);
+			reply["recieved"] = requests.Count > 0;
+			foreach (var m in requests)
+			{
+				var friend = (JObj)m.DeepClone();
+				friend.Remove("id");
+				friend["friend_user_id"] = Int(m, "user_id");
+				friend["friend_status"] = 1;
+				AddRow("user_friend", friend);
+				RemoveRow("user_mail", m);
+			}
+			Touch("user_friend", "user_mail");
 			return reply;
 		}
 
+		/// <summary>Removes a friend, or refuses a friend request (its mail goes).</summary>
 		JObj FriendRemove(Req r)
 		{
 			var reply = Ok();
+			foreach (var m in Requests(r)) RemoveRow("user_mail", m);
+			Touch("user_mail");
 			foreach (var f in Sec("user_friend").OfType<JObj>().Where(f => Int(f, "friend_user_id") == r.I("friend_user_id")).ToList())
 				Changed(reply, "user_friend", RemoveRow("user_friend", f));
 			Touch("user_friend");
