@@ -1,0 +1,101 @@
+using System.Linq;
+using GamePlayerHost;
+using Xunit;
+
+/// <summary>
+/// The social jobs, driven from the start with the taps a person would use: mail, missions, the login
+/// bonus on the way to Home, friends, the menu (rename, options, gift code) and the closed features
+/// (arena, coop, guild). The server stand-in's seed (stubs/GameServer/data): mail 1 holds 10 stones,
+/// mail 2 a unit, mail 3 is a friend request from Bob (an NPC helper's player); the mission "Log in
+/// today" clears when the missions load; the login bonus gives 1000 gold on day 1.
+/// </summary>
+public class SocialTests
+{
+    const string Home = "GameCore/Main/Home/";
+    const string Menu = "GameCore/Main/OtherMenuList/topAnchorObject/ScrollPanel/Objects/";
+
+    static GamePlayer ToHome(bool loginBonus = false)
+    {
+        var player = new GamePlayer();
+        player.Boot(tutorialDone: true, loginBonus: loginBonus);
+        Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+        Assert.Equal("Home", player.SceneName);
+        return player;
+    }
+
+    static void Tap(GamePlayer player, string path)
+    {
+        Assert.True(player.Tap(path), "tap refused: " + path + "\n" + player.Screen());
+    }
+
+    [Fact]
+    public void MailListOpenAndReceiveGivesTheStones()
+    {
+        using (var player = ToHome())
+        {
+            int stones = UserModel.myUser.freeStone;
+            Tap(player, Home + "btnMail");
+            Assert.Equal("MailList", player.SceneName);
+            // the stone tab shows first: the welcome mail and its 10 stones
+            const string row = "GameCore/Main/MailList/topAnchorObject/ScrollPanel/Objects/ButtonMail";
+            Assert.Contains(row + "/nameLabel  \"STONE×10\"", player.Screen());
+
+            Tap(player, row);
+            Assert.Contains("GameCore/Main/MailDetail/_detail  \"Thank you for playing. Here are some stones.\"", player.Screen());
+            Assert.True(UserMailModels.Instance.Find(m => m.id == 1).IsOpen);
+
+            // OK receives the present: the reward window shows it, the mail is gone, the stones are added
+            Tap(player, "GameCore/Main/MailDetail/MainPanel/Window/Buttons/ButtonOK");
+            string screen = player.Screen();
+            Assert.Contains("GameCore/Main/ItemGetWindow/grid/ButtonDrop/view/nameLabel  \"STONE×10\"", screen);
+            Assert.DoesNotContain(row + "/nameLabel", screen);
+            Assert.Null(UserMailModels.Instance.Find(m => m.id == 1));
+            Assert.Equal(stones + 10, UserModel.myUser.freeStone);
+            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("_BtnLeftArrow"));
+        }
+    }
+
+    [Fact]
+    public void MissionListReceivesTheClearedLoginMission()
+    {
+        using (var player = ToHome())
+        {
+            int drinks = UserItemModels.Instance.Find(i => i.masterItemId == 9).count;
+            // mission/data_load clears "Log in today" (daily): the list opens on its category and
+            // the mission-clear window tells of it
+            Tap(player, Home + "btnMission");
+            Assert.Equal("MissionList", player.SceneName);
+            const string row = "GameCore/Main/MissionList/grid/ButtonOrder/view";
+            string screen = player.Screen();
+            Assert.Contains(row + "/nameLabel  \"Log in today\"", screen);
+            Assert.Contains(row + "/rewardLabel  \"AP Drink×1\"", screen);
+            Assert.Contains("GameCore/Front/OrderDetailWindow/missionDetail", screen);
+            Tap(player, "GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG");
+
+            // the row is the button: the reward is received once and the daily mission leaves the list
+            Tap(player, row);
+            Assert.Equal(drinks + 1, UserItemModels.Instance.Find(i => i.masterItemId == 9).count);
+            Assert.True(UserMissionModels.Instance.FindId(3).IsReceive);
+            Assert.Contains("GameCore/Main/MissionList/missionNumLabel  \"0/0\"", player.Screen());
+        }
+    }
+
+    [Fact]
+    public void LoginBonusWindowOnTheWayToHomeGivesTheDaysBonus()
+    {
+        using (var player = ToHome(loginBonus: true))
+        {
+            // day 1 of the daily bonus (7 rewards: the four-a-row window): 1000 gold, read once
+            const string window = "GameCore/Main/LoginBonusWindowRow4/";
+            Assert.Contains(window + "MainPanel/Window/Buttons/ButtonNG", player.Screen());
+            Assert.Equal(3000 + 1000, UserModel.myUser.money);
+            Assert.Equal(1, UserModel.myUser.UserLogin.loginTotalCount);
+            Assert.Equal(1, UserModel.myUser.UserLogin.loginReadCount);
+
+            Tap(player, window + "MainPanel/Window/Buttons/ButtonNG");
+            Assert.DoesNotContain(window, player.Screen());
+            Assert.Equal("Home", player.SceneName);
+            Assert.Contains(Home + "btnMail  [tap]", player.Screen());
+        }
+    }
+}
