@@ -98,4 +98,54 @@ public class SocialTests
             Assert.Contains(Home + "btnMail  [tap]", player.Screen());
         }
     }
+
+    [Fact]
+    public void FriendsSearchRequestAndAccept()
+    {
+        using (var player = ToHome())
+        {
+            const string list = "GameCore/Main/FriendList/";
+            const string rows = list + "topAnchorObject/ScrollPanel/Objects/";
+            const string warning = "GameCore/Main/Warning/MainPanel/Window/";
+            Tap(player, Home + "btnMenu");
+            Tap(player, Menu + "List0");
+            Assert.Equal("FriendList", player.SceneName);
+            // no friends yet; one request waits (Bob's)
+            Assert.Contains(list + "maxFriendLabel  \"0 / 11\"", player.Screen());
+            Assert.Contains(list + "tab2CountLabel  \"1\"", player.Screen());
+
+            // search by id: the player's own id, then an id nobody has
+            Tap(player, list + "tab3");
+            Assert.Contains(list + "topFrindId  \"200000001\"", player.Screen());
+            Assert.True(player.Type(list + "friendIdInput", "200000001"));
+            Tap(player, list + "topButton");
+            Assert.Contains(warning + "Detail  \"Warning_FriendSearchIdDetail_Mine\"", player.Screen());
+            Tap(player, warning + "Buttons/ButtonOK");
+            Assert.True(player.Type(list + "friendIdInput", "123456789"));
+            Tap(player, list + "topButton");
+            Assert.Contains(warning + "Detail  \"Warning_FriendSearchIdDetail_None\"", player.Screen());
+            Tap(player, warning + "Buttons/ButtonOK");
+
+            // recommended: the NPC helper Alice; a request to her is sent
+            Tap(player, list + "tab4");
+            Assert.Contains(rows + "ButtonFriend/baseView/playerName  \"Alice\"", player.Screen());
+            Tap(player, rows + "ButtonFriend/actBtn");
+            Assert.Contains(warning + "Detail  \"Warning_FriendRequestDetail_End\"", player.Screen());
+            Tap(player, warning + "Buttons/ButtonOK");
+
+            // Bob's request, accepted: he is a friend and the request is gone
+            Tap(player, list + "tab2");
+            Assert.Contains(rows + "ButtonFriend/baseView/playerName  \"Bob\"", player.Screen());
+            Tap(player, rows + "ButtonFriend");
+            Tap(player, "GameCore/Main/FriendConfrimWindow/MainPanel/Window/Buttons/ButtonOK");
+            Assert.Contains(warning + "Detail  \"Warning_FriendApplyDetail_End\"", player.Screen());
+            Tap(player, warning + "Buttons/ButtonOK");
+            Assert.Equal(1, UserModel.myUser.nowFriendCount);
+            Assert.Equal("Bob", UserFriendModels.Instance.List()[0].name);
+            Assert.Empty(UserMailModels.Instance.GetRequest());
+            Tap(player, list + "tab1");
+            Assert.Contains(rows + "ButtonFriend/baseView/playerName  \"Bob\"", player.Screen());
+            Assert.Contains(list + "maxFriendLabel  \"1 / 11\"", player.Screen());
+        }
+    }
 }

@@ -86,12 +86,12 @@ namespace GameServerStandIn
 
 		JArr Helpers => H["helper_list"] as JArr ?? new JArr();
 
-		/// <summary>The NPC helpers' players that are not friends yet.</summary>
+		/// <summary>The NPC helpers' players that are not friends yet and sent no request.</summary>
 		JObj FriendRecommend(Req r)
 		{
 			var reply = Ok();
 			var list = new JArr();
-			foreach (var h in Helpers.OfType<JObj>().Where(h => Row(Sec("user_friend"), "user_id", Int(h, "user_id")) == null))
+			foreach (var h in Helpers.OfType<JObj>().Where(h => Row(Sec("user_friend"), "user_id", Int(h, "user_id")) == null && Row(Sec("user_mail"), "user_id", Int(h, "user_id")) == null))
 				list.Add(new JObj
 				{
 					["user_id"] = Int(h, "user_id"), ["name"] = Str(h, "player_name"), ["user_level"] = Int(h, "lv"), ["last_login"] = Now(),
