@@ -72,7 +72,6 @@ namespace GamePlayerHost
             Engine.DataPath = DataDir;
 
             Scenes.RegisterAll();
-            Prefabs.RegisterAll();
             SceneManager.LoadScene(SceneNameDefine.Start);
             RunUntilIdle(MaxSecondsBoot);
         }

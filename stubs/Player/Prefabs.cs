@@ -1,8 +1,12 @@
-// Stand-in for the Unity player's prefab assets (Assets/Resources/*.prefab): the few whose content the
-// code relies on beyond a blank placeholder, registered with the engine stand-in's PrefabRegistry.
+// Stand-in for the Unity player's prefab and scene art (Assets/Resources/**/*.prefab, the scenes' objects): what
+// their components hold in arrays and lists, which the engine stand-in's placeholders cannot guess. Each entry
+// fills one component type's arrays with placeholder children (Transform.Find on a placeholder makes them), as
+// many as the code that reads them expects.
+// Also the few prefabs whose content the code relies on beyond a blank placeholder (PrefabRegistry).
 // A prefab's tweens call methods of its screen when they finish (set in the prefab, as nothing in the
 // code adds them): PrefabEvent is that setting, added to the tween's onFinished on each copy.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Headless;
 
@@ -15,9 +19,46 @@ namespace GamePlayerHost
         /// EndPoint, which counts the drop and removes it.</summary>
         public static readonly string[] Drops = { "UI/Battle/Drop/ItemDrop", "UI/Battle/Drop/UnitDrop", "UI/Battle/Drop/GoldDrop" };
 
+        /// <summary>Registers every entry with the engine stand-in (again after Engine.Reset()).</summary>
         public static void RegisterAll()
         {
             foreach (var path in Drops) PrefabRegistry.Register(path, BuildDrop);
+            // UnitTopAction's buttons, in the order its getters read them (index 3 unused).
+            PrefabContent.Register<UnitTopAction>(c => Set(c, "buttons", Children(c, "ComposeButton", "EvolutionButton",
+                "SkillExtendButton", "Button3", "UnitAllListButton", "UnitSellButton", "UnitBookButton", "EditButton",
+                "LimitOverButton", "PartyEquipButton", "AutoPartyEquipButton")));
+            // A party's slots (UserPartyModel.MaxMember): positions under UnitPos (beside its StAllText), power labels
+            // and campaign marks.
+            PrefabContent.Register<UnitPartyStatusView>(v =>
+            {
+                int n = UserPartyModel.MaxMember;
+                v.unitPosList = Numbered(v, "UnitPos/Pos", n);
+                v.unitLabelList = Labels(v, "UnitPos/Power", n);
+                v.campaignUnitIconLIst = Numbered(v, "UnitPos/Campaign", n);
+            });
+            // The compose animation's material units (ComposeMaterialPageAction takes at most 10).
+            PrefabContent.Register<ComposeExecuteAction>(c => Set(c, "materialUnits", Numbered(c, "Materials/Material", 10)));
+            // Status rows (UnitStatusValueView: before, after, arrow), as many as each screen indexes; the compose
+            // result's messages, one per success type (2, 1, 3).
+            PrefabContent.Register<ComposeInfoView>(v => v.unitStatus = StatusRows(v, "Status/Row", 10));
+            PrefabContent.Register<ComposeResultView>(v =>
+            {
+                v.unitStatus = StatusRows(v, "Status/Row", 9);
+                v.animTexts = Numbered(v, "AnimTexts/Text", 3);
+            });
+            // The evolution's status rows and four item slots, and its animation's after-unit pictures.
+            PrefabContent.Register<EvolutionInfoAction>(c =>
+            {
+                Set(Get(c, "view"), "unitStatus", StatusRows(c, "Status/Row", 6));
+                Set(Get(c, "view"), "materialItemList", new List<UILabel>(Labels(c, "Items/Item", 4)));
+            });
+            PrefabContent.Register<EvolutionExecuteAction>(c => Set(c, "afterUnitSprites",
+                Array.ConvertAll(Numbered(c, "AfterUnit/Sprite", 2), g => g.GetComponent<UISprite>())));
+            PrefabContent.Register<BookUnitWindowAction>(c =>
+            {
+                Set(Get(c, "view"), "unitStatus", StatusRows(c, "Status/Row", 8));
+                Set(Get(c, "view"), "unitStatusLimit", StatusRows(c, "StatusLimit/Row", 8));
+            });
         }
 
         static void BuildDrop(GameObject go)
@@ -46,6 +87,42 @@ namespace GamePlayerHost
             e.target = target;
             e.method = method;
         }
+
+        static UnitStatusValueView[] StatusRows(Component c, string prefix, int count)
+        {
+            var rows = new UnitStatusValueView[count];
+            for (int i = 0; i < count; i++)
+            {
+                var row = c.transform.Find(prefix + i);
+                rows[i] = new UnitStatusValueView
+                {
+                    beforeLabel = row.Find("before").GetComponent<UILabel>(),
+                    afterLabel = row.Find("after").GetComponent<UILabel>(),
+                    st1 = row.Find("st1").gameObject,
+                };
+            }
+            return rows;
+        }
+
+        static UILabel[] Labels(Component c, string prefix, int count) =>
+            Array.ConvertAll(Numbered(c, prefix, count), g => g.GetComponent<UILabel>());
+
+        static GameObject[] Children(Component c, params string[] names) =>
+            Array.ConvertAll(names, n => c.transform.Find(n).gameObject);
+
+        static GameObject[] Numbered(Component c, string prefix, int count)
+        {
+            var list = new GameObject[count];
+            for (int i = 0; i < count; i++) list[i] = c.transform.Find(prefix + (i + 1)).gameObject;
+            return list;
+        }
+
+        const System.Reflection.BindingFlags AnyField = System.Reflection.BindingFlags.Instance
+            | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+
+        static void Set(object target, string field, object value) => target.GetType().GetField(field, AnyField).SetValue(target, value);
+
+        static object Get(object target, string field) => target.GetType().GetField(field, AnyField).GetValue(target);
     }
 
     /// <summary>A tween's onFinished entry set in a prefab or a scene: target.method() when the tween ends.</summary>

@@ -130,6 +130,7 @@ namespace GamePlayerHost
         /// <summary>Registers every scene with the engine stand-in (again after Engine.Reset()).</summary>
         public static void RegisterAll()
         {
+            Prefabs.RegisterAll();
             foreach (var (scene, screen) in Table)
             {
                 if (scene == SceneNameDefine.Start) SceneRegistry.Register(scene, BuildStart);
@@ -197,6 +198,49 @@ namespace GamePlayerHost
             if (scene == "VideoPlayer") WireMovieEnd(root);
             Layout(scene, root);
             if (scene == "DungeonResult") WireIntro(root, type);
+            if (scene == "GachaEx" || scene == "GachaExecuteResultEx") GachaLayout(root, type);
+        }
+
+        // What the gacha scenes hold that no placeholder can guess: the draw's 3D camera, the effects'
+        // two particle children, the colliders its taps are told apart by (btn_skip, skip_animation),
+        // and the result's slots (10 draws and a bonus one). The result's root is GachaNewResultEx,
+        // which the draw finds, hides while it plays and shows at its end.
+        const int GachaSlots = 11;
+        static void GachaLayout(GameObject root, Type type)
+        {
+            if (type == null) return;
+            var screen = root.GetComponent(type);
+            GameObject Field(string name) => type.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(screen) as GameObject;
+            void SetArray<T>(string name, Func<int, T> make, int n) =>
+                type.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.SetValue(screen, Enumerable.Range(0, n).Select(make).ToArray());
+            GameObject Child(GameObject parent, string name)
+            {
+                var go = new GameObject(name);
+                go.transform.SetParent(parent.transform, false);
+                return go;
+            }
+            if (root.name == "GachaEx")
+            {
+                Child(root, "MainCamera").AddComponent<Camera>();
+                Child(root, "skip_animation").AddComponent<BoxCollider>();
+                Child(Field("btnAllSkip"), "btn_skip").AddComponent<BoxCollider>();
+                foreach (var name in new[] { "effectImpactFlash", "cubeEffectConverge", "cubeEffectBurst", "cubeEffectNormal" })
+                    for (int i = 0; i < 2; i++) Child(Field(name), "Particle" + i).AddComponent<ParticleSystem>();
+                SetArray("unitBackEffects", i => Child(root, "unitBackEffect" + i).AddComponent<ParticleSystem>(), 2);
+            }
+            else
+            {
+                root.name = "GachaNewResultEx";
+                GameObject Slot(string name)
+                {
+                    var slot = Child(root, name);
+                    Child(slot, "flame_efect_00001").AddComponent<SpriteRenderer>();
+                    slot.SetActive(false);
+                    return slot;
+                }
+                SetArray("UnitDolls", i => Slot("UnitDoll" + i), GachaSlots);
+                SetArray("ItemIcons", i => Slot("ItemIcon" + i), GachaSlots);
+            }
         }
 
         // The dungeon result's panels come in with a tween that, at its end, starts the screen
