@@ -84,4 +84,38 @@ public class QuestTests
             Assert.False(player.TimedOut);
         }
     }
+
+    /// <summary>The tutorial job: a new player, from the title through the name entry, the opening
+    /// movie and its manga (tutorial point 10), to Home; the menu's tutorial step ends it.</summary>
+    [Fact]
+    public void NewPlayerNamesHimselfAndFinishesTheTutorial()
+    {
+        using (var player = new GamePlayer())
+        {
+            player.Boot(tutorialDone: false, loginBonus: false);
+            Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+            Assert.Equal("TutorialName", player.SceneName);
+            Assert.True(UserModel.myUser.IsTutorial);
+            Assert.True(player.Type("GameCore/Main/TutorialName/inputName", "Hero"));
+            Assert.Contains("inputName  input:\"Hero\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/TutorialName/btnDecide"));
+            Assert.Contains("WarningFit/MainPanel/Window/Buttons/ButtonOK  [tap]", player.Screen());
+            // yes: user/rename, tutorial/next, the movie; its end opens the first help pages
+            Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Equal("Hero", UserModel.myUser.displayName);
+            Assert.Equal("VideoPlayer", player.SceneName);
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            Assert.Equal("Home", player.SceneName);
+            Assert.Equal(10, UserModel.myUser.tutorialPoint);
+
+            // The last step: the menu points at its first entry; tapping it ends the tutorial.
+            Assert.True(player.Tap("GameCore/Main/Home/btnMenu"));
+            Assert.Equal("OtherMenuList", player.SceneName);
+            Assert.True(player.Tap("GameCore/Main/OtherMenuList/topAnchorObject/ScrollPanel/Objects/List0"));
+            Assert.False(UserModel.myUser.IsTutorial);
+            Assert.True(player.Tap("GameCore/Main/" + player.SceneName + "/FooterAnchor/footerPrefab/block1"));
+            Assert.Equal("Home", player.SceneName);
+            Assert.False(player.TimedOut);
+        }
+    }
 }
