@@ -119,3 +119,101 @@ public class QuestTests
         }
     }
 }
+
+/// <summary>
+/// The rules the quest battle rests on, through the first commit's own classes: the element
+/// rule of GameBattleCal (advantage, resistance, its bounds) and the answer judging of a question
+/// (GameBattleSystemManager.GameBattleData: the answer's type by tries and time, the combo, the
+/// damage rate by tries) with the result's answer counts.
+/// </summary>
+public class QuestRulesTests
+{
+    static GameBattleUnit UnitOf(int element, int fireResist = 0)
+    {
+        var unit = new GameBattleUnit();
+        unit.masterUnitId = element;
+        unit.passiveValues[100] = fireResist;
+        return unit;
+    }
+
+    [Fact]
+    public void ElementsRaiseOrLowerDamageWithinTheirBounds()
+    {
+        // one master unit per element: id = element
+        MasterUnitModels.Instance.Set("[" + string.Join(",", Enumerable.Range(1, 6).Select(e => "{\"id\":" + e + ",\"element\":" + e + "}")) + "]");
+        const int Normal = GameDefines.ElementType.Normal, Fire = GameDefines.ElementType.Fire, Water = GameDefines.ElementType.Water,
+            Wood = GameDefines.ElementType.Wood, Light = GameDefines.ElementType.Light, Dark = GameDefines.ElementType.Dark;
+
+        // fire beats wood, loses to water; light and dark beat each other and lose to themselves
+        Assert.Equal(1, GameBattleCal.GetElementRate(Fire, UnitOf(Wood)));
+        Assert.Equal(-1, GameBattleCal.GetElementRate(Fire, UnitOf(Water)));
+        Assert.Equal(1, GameBattleCal.GetElementRate(Water, UnitOf(Fire)));
+        Assert.Equal(1, GameBattleCal.GetElementRate(Wood, UnitOf(Water)));
+        Assert.Equal(1, GameBattleCal.GetElementRate(Light, UnitOf(Dark)));
+        Assert.Equal(-1, GameBattleCal.GetElementRate(Dark, UnitOf(Dark)));
+        Assert.Equal(0, GameBattleCal.GetElementRate(Fire, UnitOf(Light)));
+        Assert.Equal(0, GameBattleCal.GetElementRate(Normal, UnitOf(Fire)));
+
+        // x1.5 on advantage, x0.5 on disadvantage, rounded up; fire resistance takes its percent off
+        Assert.Equal(150, GameBattleCal.DamageLate(null, UnitOf(Wood), 100, Fire));
+        Assert.Equal(50, GameBattleCal.DamageLate(null, UnitOf(Water), 100, Fire));
+        Assert.Equal(100, GameBattleCal.DamageLate(null, UnitOf(Light), 100, Fire));
+        Assert.Equal(17, GameBattleCal.DamageLate(null, UnitOf(Wood), 11, Fire));
+        Assert.Equal(100, GameBattleCal.DamageLate(null, UnitOf(Wood, fireResist: 50), 100, Fire));
+        // the resistance is fire's only, and the rate never goes under 0.5; at least 1 is dealt
+        Assert.Equal(150, GameBattleCal.DamageLate(null, UnitOf(Water, fireResist: 30), 100, Water + 1));
+        Assert.Equal(50, GameBattleCal.DamageLate(null, UnitOf(Light, fireResist: 100), 100, Fire));
+        Assert.Equal(1, GameBattleCal.DamageLate(null, UnitOf(Water), 1, Fire));
+    }
+
+    [Fact]
+    public void AnswersAreJudgedByTriesAndTime()
+    {
+        // the battle settings as the server stand-in has them (GetBattleConfigData keeps the first it reads)
+        MasterDefineModel.Set("[{\"key\":\"BATTLE_CONFIG_JSON\",\"value\":\"{\\\"answer_count_damage_rate\\\": [1.0, 1.2, 1.5, 2.0], \\\"base_critical\\\": 5, \\\"base_block\\\": 5, \\\"normal_attack_value\\\": 70}\"},"
+            + "{\"key\":\"BATTLE_MASTER_PANEL_BOOST_JSON\",\"value\":\"{\\\"master_panel_boost\\\": []}\"}]");
+        GameBattle.AnswerManger = new GameBattleAnswerManager();
+        var none = new System.Collections.Generic.List<GameBattleUnit>();
+        var data = new GameBattleSystemManager.GameBattleData();
+        GameBattleAnswerManager.GameBattleAnswerData Question()
+        {
+            var q = new GameBattleAnswerManager.GameBattleAnswerData(null, true);
+            data.Init(10f, q, none);   // the answer skill's window: 10 seconds
+            return q;
+        }
+
+        // right at once, within the skill's window: type 1, full damage, the combo goes on
+        var q1 = Question();
+        data.PushAnswer(true, 3f);
+        Assert.Equal(1, data.AnswerType);
+        Assert.Equal(1f, data.PushDamageRate);
+        Assert.Equal(1, data.comboNum);
+
+        // right at once but late: type 2
+        Question();
+        data.PushAnswer(true, 12f);
+        Assert.Equal(2, data.AnswerType);
+        Assert.Equal(2, data.comboNum);
+
+        // wrong, then right: type 3, the combo is broken, the second try's rate
+        Question();
+        data.PushAnswer(false, 2f);
+        Assert.Equal(5, data.AnswerType);
+        data.PushAnswer(true, 4f);
+        Assert.Equal(3, data.AnswerType);
+        Assert.Equal(0, data.comboNum);
+        Assert.Equal(1.2f, data.PushDamageRate);
+
+        // right only at the fifth try: counted wrong; the rate stays at the list's last
+        Question();
+        for (int i = 0; i < 4; i++) data.PushAnswer(false, 1f + i);
+        data.PushAnswer(true, 6f);
+        Assert.Equal(5, data.AnswerType);
+        Assert.Equal(2f, data.PushDamageRate);
+
+        // each question counts once, by its type: [skill, first, later, time bonus, wrong]
+        Assert.Equal(4, GameBattle.AnswerManger.AnswerDataList.Count);
+        Assert.Equal(new[] { 1, 1, 1, 0, 1 }, GameBattle.AnswerManger.CalcAnswerCountList());
+        Assert.Same(q1, GameBattle.AnswerManger.AnswerDataList[0]);
+    }
+}
