@@ -59,7 +59,49 @@ namespace GamePlayerHost
                 Set(Get(c, "view"), "unitStatus", StatusRows(c, "Status/Row", 8));
                 Set(Get(c, "view"), "unitStatusLimit", StatusRows(c, "StatusLimit/Row", 8));
             });
+            // The quiz battle: the party's five slots (four members and the helper), the four answers, the four
+            // genre panels and each panel's element band (up to four element sprites), the question's labels.
+            PrefabContent.Register<Battle.BattleUIAction>(c =>
+            {
+                Set(Get(c, "view"), "unitButtons", Comps<BattleUnitButton>(c, "BattleUnitButton", 5));
+                Set(Get(c, "view"), "anserButtons", Comps<Battle.BattleAnserButton>(c, "BattleAnserButton", 4));
+                Set(Get(c, "genreSelAct"), "genreButtons", Comps<Battle.BattleGenreButton>(c, "BattleGenreButton", 4));
+                foreach (var name in new[] { "questionLabel", "questionInfoLabel", "questionHeader" })
+                    Set(Get(c, "qustionAct"), name, c.transform.Find(name).GetComponent<UILabel>());
+            });
+            PrefabContent.Register<Battle.BattleGenreElementButton>(c => Set(Get(c, "view"), "elements", Comps<UISprite>(c, "UISprite", 4).ToArray()));
+            // The quest result: the four party members' places, exp gauges and level-up marks.
+            PrefabContent.Register<QuestResultAction>(c =>
+            {
+                Set(Get(c, "unitExpView"), "unitsPos", new List<GameObject>(Numbered(c, "unitsPos", 4)));
+                Set(Get(c, "unitExpView"), "unitsExp", Comps<UISlider>(c, "UISlider", 4));
+                Set(Get(c, "unitExpView"), "unitsLevelup", new List<GameObject>(Numbered(c, "unitsLevelup", 4)));
+            });
+            // The dungeon result: its two clear checks, its button and the five answer counts; its panels come in
+            // with a tween that, at its end, starts the screen (Play shows the button; nothing in the code calls it).
+            PrefabContent.Register<DungeonResultAction>(c =>
+            {
+                var view = Get(c, "view");
+                foreach (var name in new[] { "sel1Check1", "sel1Check2", "button" }) Set(view, name, c.transform.Find(name).gameObject);
+                foreach (var name in new[] { "sel1Label1Tw", "sel1Label2Tw" }) Set(view, name, c.transform.Find(name).GetComponent<TweenColor>());
+                Set(view, "answerCountList", Comps<UILabel>(c, "UILabel", 5));
+                var intro = c.gameObject.AddComponent<TweenAlpha>();
+                intro.from = 0f;
+                intro.to = 1f;
+                intro.duration = 0.5f;
+                On(c.gameObject, intro, c, "Play");
+            });
+            // An item icon's sprites, where the icon sits deeper than the placeholders go (the dungeon result's rewards).
+            PrefabContent.Register<ItemIconAction>(c =>
+            {
+                var view = Get(c, "view");
+                foreach (var name in new[] { "icon", "unit", "unitFrame", "frame", "plus1", "plus2" })
+                    if (Get(view, name) as UISprite == null) Set(view, name, c.transform.Find(name).GetComponent<UISprite>());
+            });
         }
+
+        static List<T> Comps<T>(Component c, string prefix, int count) where T : Component =>
+            new List<T>(Array.ConvertAll(Numbered(c, prefix, count), g => g.GetComponent<T>()));
 
         static void BuildDrop(GameObject go)
         {

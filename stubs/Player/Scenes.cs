@@ -13,7 +13,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Headless;
 
@@ -196,8 +195,6 @@ namespace GamePlayerHost
             var type = ScreenType(scene);
             if (type != null) root.AddComponent(type);
             if (scene == "VideoPlayer") WireMovieEnd(root);
-            Layout(scene, root);
-            if (scene == "DungeonResult") WireIntro(root, type);
             if (scene == "GachaEx" || scene == "GachaExecuteResultEx") GachaLayout(root, type);
         }
 
@@ -242,105 +239,6 @@ namespace GamePlayerHost
                 SetArray("ItemIcons", i => Slot("ItemIcon" + i), GachaSlots);
             }
         }
-
-        // The dungeon result's panels come in with a tween that, at its end, starts the screen
-        // (DungeonResultAction.Play shows its button; nothing in the code calls it).
-        static void WireIntro(GameObject root, Type screen)
-        {
-            var target = screen == null ? null : root.GetComponent(screen) as MonoBehaviour;
-            if (target == null) return;
-            var intro = root.AddComponent<TweenAlpha>();
-            intro.from = 0f;
-            intro.to = 1f;
-            intro.duration = 0.5f;
-            var e = root.AddComponent<PrefabEvent>();
-            e.tween = intro;
-            e.target = target;
-            e.method = "Play";
-        }
-
-        /// <summary>What a screen holds in lists and arrays (and a few fields its code sets up itself),
-        /// which its scene fills, in this order (scene, owner component, its field, the element's type,
-        /// how many). The quiz battle: the party's five slots (four members and the helper), the four
-        /// answers, the four genre panels and each panel's element band (up to four element sprites),
-        /// the question's labels. The quest result: the four party members' places, exp gauges and
-        /// level-up marks. The dungeon result: its two clear checks, its button, the five answer counts
-        /// and the reward icons' sprites (deeper than the placeholders go).
-        /// A component or GameObject field gets its one object.</summary>
-        public static readonly (string scene, string owner, string field, string type, int count)[] Layouts =
-        {
-            ("Battle", "Battle.BattleUIAction", "view.unitButtons", "BattleUnitButton", 5),
-            ("Battle", "Battle.BattleUIAction", "view.anserButtons", "Battle.BattleAnserButton", 4),
-            ("Battle", "Battle.BattleUIAction", "genreSelAct.genreButtons", "Battle.BattleGenreButton", 4),
-            ("Battle", "Battle.BattleGenreElementButton", "view.elements", "UISprite", 4),
-            ("Battle", "Battle.BattleUIAction", "qustionAct.questionLabel", "UILabel", 1),
-            ("Battle", "Battle.BattleUIAction", "qustionAct.questionInfoLabel", "UILabel", 1),
-            ("Battle", "Battle.BattleUIAction", "qustionAct.questionHeader", "UILabel", 1),
-            ("QuestResult", "QuestResultAction", "unitExpView.unitsPos", "GameObject", 4),
-            ("QuestResult", "QuestResultAction", "unitExpView.unitsExp", "UISlider", 4),
-            ("QuestResult", "QuestResultAction", "unitExpView.unitsLevelup", "GameObject", 4),
-            ("DungeonResult", "DungeonResultAction", "view.sel1Check1", "GameObject", 1),
-            ("DungeonResult", "DungeonResultAction", "view.sel1Check2", "GameObject", 1),
-            ("DungeonResult", "DungeonResultAction", "view.sel1Label1Tw", "TweenColor", 1),
-            ("DungeonResult", "DungeonResultAction", "view.sel1Label2Tw", "TweenColor", 1),
-            ("DungeonResult", "DungeonResultAction", "view.button", "GameObject", 1),
-            ("DungeonResult", "DungeonResultAction", "view.answerCountList", "UILabel", 5),
-            ("DungeonResult", "ItemIconAction", "view.icon", "UISprite", 1),
-            ("DungeonResult", "ItemIconAction", "view.unit", "UISprite", 1),
-            ("DungeonResult", "ItemIconAction", "view.unitFrame", "UISprite", 1),
-            ("DungeonResult", "ItemIconAction", "view.frame", "UISprite", 1),
-            ("DungeonResult", "ItemIconAction", "view.plus1", "UISprite", 1),
-            ("DungeonResult", "ItemIconAction", "view.plus2", "UISprite", 1),
-        };
-
-        static void Layout(string scene, GameObject root)
-        {
-            foreach (var (layoutScene, ownerName, path, typeName, count) in Layouts)
-            {
-                if (layoutScene != scene) continue;
-                var type = typeName == "GameObject" ? typeof(GameObject) : GameType(typeName) ?? typeof(GameObject).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
-                var ownerType = GameType(ownerName);
-                if (type == null || ownerType == null) continue;
-                foreach (var component in root.GetComponentsInChildren(ownerType, true))
-                {
-                    object owner = component;
-                    var names = path.Split('.');
-                    for (int i = 0; i < names.Length - 1 && owner != null; i++) owner = Field(owner, names[i]);
-                    var field = owner?.GetType().GetField(names[^1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-                    if (field == null) continue;
-                    if (typeof(Component).IsAssignableFrom(field.FieldType) || field.FieldType == typeof(GameObject))
-                    {
-                        if (field.GetValue(owner) as UnityEngine.Object) continue;
-                        var single = new GameObject(names[^1]);
-                        single.transform.SetParent(((Component)component).transform, false);
-                        field.SetValue(owner, type == typeof(GameObject) ? single : single.AddComponent(type));
-                        continue;
-                    }
-                    var items = new List<object>();
-                    for (int i = 0; i < count; i++)
-                    {
-                        var child = new GameObject((type == typeof(GameObject) ? names[^1] : type.Name) + (i + 1));
-                        child.transform.SetParent(((Component)component).transform, false);
-                        items.Add(type == typeof(GameObject) ? child : child.AddComponent(type));
-                    }
-                    if (field.FieldType.IsArray)
-                    {
-                        var array = Array.CreateInstance(field.FieldType.GetElementType(), count);
-                        for (int i = 0; i < count; i++) array.SetValue(items[i], i);
-                        field.SetValue(owner, array);
-                    }
-                    else
-                    {
-                        if (field.GetValue(owner) == null) field.SetValue(owner, Activator.CreateInstance(field.FieldType));
-                        var list = (System.Collections.IList)field.GetValue(owner);
-                        foreach (var item in items) list.Add(item);
-                    }
-                }
-            }
-        }
-
-        static object Field(object owner, string name) =>
-            owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(owner);
 
         // The tutorial's movie (TutorialController.PlayMovie loads this scene): its end is wired in
         // the scene, as nothing in the code listens to it, to the step that follows the movie,
