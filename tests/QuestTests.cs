@@ -81,6 +81,10 @@ public class QuestTests
             Assert.True(player.Tap("GameCore/Main/DungeonResult/button"));
             Assert.Equal("DungeonList", player.SceneName);
             Assert.Contains("_nameLabel  \"Old Tree\"", player.Screen());
+            // the dungeon's mission is cleared: its window tells it, and is closed
+            Assert.Contains("OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Clear Forest Path\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG"));
+            Assert.DoesNotContain("OrderDetailWindow", player.Screen());
             Assert.False(player.TimedOut);
         }
     }
