@@ -101,7 +101,7 @@ public class UserItemModel : BaseModel {
             totalValue += item.AddHp;
             totalValue += item.AddAtk;
             totalValue += item.AddDef;
-            totalValue += item.AddDef;
+            totalValue += item.AddMat;
             totalValue += item.AddMdf;
         }
 
