@@ -88,7 +88,16 @@ namespace UnityEngine.Headless
         }
 
         internal static int BuildIndex(string name) => s_order.IndexOf(name);
-        internal static void Clear() { s_scenes.Clear(); s_order.Clear(); }
+        internal static void Clear() { s_scenes.Clear(); s_order.Clear(); PrefabRegistry.s_prefabs.Clear(); }
+    }
+
+    // What a missing prefab holds that no placeholder can guess: build(prefab) runs once on the blank
+    // placeholder prefab at a Resources path when it is first loaded (the player fills it, as it fills scenes).
+    public static class PrefabRegistry
+    {
+        internal static readonly Dictionary<string, Action<GameObject>> s_prefabs = new Dictionary<string, Action<GameObject>>();
+
+        public static void Register(string path, Action<GameObject> build) => s_prefabs[path] = build;
     }
 
     // The frame loop and object bookkeeping behind the UnityEngine types.

@@ -69,6 +69,12 @@ namespace UnityEngine
             finally { Loop.CreatingAsset = was; }
             go.m_placeholder = true;
             s_cache[key] = go;
+            if (Headless.PrefabRegistry.s_prefabs.TryGetValue(path, out var build))
+            {
+                Loop.CreatingAsset = true;
+                try { build(go); }
+                finally { Loop.CreatingAsset = was; }
+            }
             return go;
         }
 
