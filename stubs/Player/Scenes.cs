@@ -139,6 +139,27 @@ namespace GamePlayerHost
                     SceneRegistry.Register(scene, () => BuildScreen(name, names));
                 }
             }
+            // The stone buttons' view is made empty by its field's initializer, so the placeholder filling
+            // leaves it alone: the prefab holds its objects.
+            foreach (var path in new[] { "UI/CoinShop/ButtonCoinShop", "UI/CoinShop/ButtonCoinShopSale" })
+                PrefabRegistry.Register(path, prefab => FillView(prefab, "CoinButtonAction", "view"));
+        }
+
+        // Gives each null GameObject or component field of the screen's view (on prefab) an object of its own.
+        static void FillView(GameObject prefab, string screen, string viewField)
+        {
+            var type = GameType(screen);
+            if (type == null) return;
+            var comp = prefab.AddComponent(type);
+            var view = type.GetField(viewField, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(comp);
+            if (view == null) return;
+            foreach (var f in view.GetType().GetFields())
+            {
+                if (f.GetValue(view) != null || !(f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))) continue;
+                var child = new GameObject(f.Name);
+                child.transform.SetParent(prefab.transform, false);
+                f.SetValue(view, f.FieldType == typeof(GameObject) ? child : (object)child.AddComponent(f.FieldType));
+            }
         }
 
         /// <summary>A type of the game (or of the stand-ins) by its full name; null when it is not built.</summary>
