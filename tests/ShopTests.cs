@@ -137,6 +137,41 @@ public class ShopTests
             Assert.False(player.TimedOut);
         }
     }
+    [Fact]
+    public void StonePurchaseStaysUnpaidAndGivesNothing()
+    {
+        using (var player = ToHome())
+        {
+            // One draw leaves 45 stones: too few for ten draws (50), so the gacha offers the stone shop.
+            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree1/btn"));
+            Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/skip_animation"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/btnAllSkip/btn_skip"));
+            Assert.True(player.Tap("GameCore/Main/GachaNewResultEx/BtnBack"));
+            Assert.Equal(45, UserModel.myUser.totalStone);
+            Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree10/btn"));
+            Assert.Contains("Window/Detail  \"Warning_GachaConsumeDetail\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+
+            // The stone shop (data/master.json master_stone): buy 5 stones.
+            const string five = "GameCore/Main/ShopWindow/grid/ButtonCoinShop#2";
+            Assert.Contains(five + "/nameLabel  \"5 Stones\"", player.Screen());
+            Assert.True(player.Tap(five));
+            Assert.Contains("GameCore/Main/CoinShopConfirmWindow/nameLabel  \"5 Stones\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/CoinShopConfirmWindow/MainPanel/Window/Buttons/ButtonOK"));
+
+            // The billing stand-in answers unpaid: the game tells the purchase failed and gives nothing.
+            string screen = player.Screen();
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Title  \"Warning_CoinBillingTitle_Error\"", screen);
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"Warning_CoinBillingDetail_Error5\"", screen);
+            Assert.Equal(45, UserModel.myUser.totalStone);
+            Assert.Equal(0, UserModel.myUser.payStone);
+            Assert.False(player.TimedOut);
+        }
+    }
+
     // ---- the rules the jobs rest on ----
 
     static string Date(System.DateTime d) => d.ToString("yyyy-MM-dd HH:mm:ss");
