@@ -19,6 +19,8 @@
 //   loads empty (with an error logged). LoadScene/LoadSceneAsync take effect at the start of the next frame.
 //   Objects that build() creates are placeholders, as missing prefabs are (GetComponent<T> adds T, Transform.Find
 //   makes a missing child): the scene would have held them.
+// UnityEngine.Headless.PrefabContent.Register<T>(fill): what the missing art holds in a component's arrays and lists,
+//   which no placeholder can guess: fill(c) runs right after a T's null fields are filled as a placeholder's.
 // Decisions worth knowing:
 //   - Serialized state (what Instantiate copies): public or [SerializeField] fields of serializable types, and in the
 //     stand-ins (stubs assembly) also the backing fields of auto-properties. UnityEvents are copied empty.
@@ -76,6 +78,15 @@ namespace UnityEngine.Headless
         public static IEnumerable<GameObject> RootObjects => Loop.LiveRoots().ToList();
     }
 
+    /// <summary>What a prefab holds beyond a blank placeholder (Resources.Load path -> build of its
+    /// content on the placeholder), as the player's assets would: filled by the player.</summary>
+    public static class PrefabRegistry
+    {
+        internal static readonly Dictionary<string, Action<GameObject>> s_prefabs = new Dictionary<string, Action<GameObject>>();
+
+        public static void Register(string path, Action<GameObject> build) => s_prefabs[path] = build;
+    }
+
     public static class SceneRegistry
     {
         internal static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
@@ -88,16 +99,16 @@ namespace UnityEngine.Headless
         }
 
         internal static int BuildIndex(string name) => s_order.IndexOf(name);
-        internal static void Clear() { s_scenes.Clear(); s_order.Clear(); PrefabRegistry.s_prefabs.Clear(); }
+        internal static void Clear() { s_scenes.Clear(); s_order.Clear(); }
     }
 
-    // What a missing prefab holds that no placeholder can guess: build(prefab) runs once on the blank
-    // placeholder prefab at a Resources path when it is first loaded (the player fills it, as it fills scenes).
-    public static class PrefabRegistry
+    public static class PrefabContent
     {
-        internal static readonly Dictionary<string, Action<GameObject>> s_prefabs = new Dictionary<string, Action<GameObject>>();
+        internal static readonly Dictionary<Type, Action<Component>> s_fills = new Dictionary<Type, Action<Component>>();
 
-        public static void Register(string path, Action<GameObject> build) => s_prefabs[path] = build;
+        public static void Register<T>(Action<T> fill) where T : Component => s_fills[typeof(T)] = c => fill((T)c);
+
+        internal static void Clear() => s_fills.Clear();
     }
 
     // The frame loop and object bookkeeping behind the UnityEngine types.
@@ -524,6 +535,7 @@ namespace UnityEngine.Headless
             s_suspend = 0;
             CreatingAsset = false;
             SceneRegistry.Clear();
+            PrefabContent.Clear();
             SceneManager.ResetState();
             Resources.ResetCache();
             PlayerPrefs.ResetCache();

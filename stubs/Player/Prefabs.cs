@@ -1,0 +1,159 @@
+// Stand-in for the Unity player's prefab and scene art (Assets/Resources/**/*.prefab, the scenes' objects): what
+// their components hold in arrays and lists, which the engine stand-in's placeholders cannot guess. Each entry
+// fills one component type's arrays with placeholder children (Transform.Find on a placeholder makes them), as
+// many as the code that reads them expects.
+// Also the few prefabs whose content the code relies on beyond a blank placeholder (PrefabRegistry).
+// A prefab's tweens call methods of its screen when they finish (set in the prefab, as nothing in the
+// code adds them): PrefabEvent is that setting, added to the tween's onFinished on each copy.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Headless;
+
+namespace GamePlayerHost
+{
+    public static class Prefabs
+    {
+        /// <summary>The battle's drops (BattleDropAction): the icon turns (Play) and then, at its end,
+        /// StartPlayLate; the icon's flight to the counter (tween group EndDrop, PlayLate) ends in
+        /// EndPoint, which counts the drop and removes it.</summary>
+        public static readonly string[] Drops = { "UI/Battle/Drop/ItemDrop", "UI/Battle/Drop/UnitDrop", "UI/Battle/Drop/GoldDrop" };
+
+        /// <summary>Registers every entry with the engine stand-in (again after Engine.Reset()).</summary>
+        public static void RegisterAll()
+        {
+            foreach (var path in Drops) PrefabRegistry.Register(path, BuildDrop);
+            // UnitTopAction's buttons, in the order its getters read them (index 3 unused).
+            PrefabContent.Register<UnitTopAction>(c => Set(c, "buttons", Children(c, "ComposeButton", "EvolutionButton",
+                "SkillExtendButton", "Button3", "UnitAllListButton", "UnitSellButton", "UnitBookButton", "EditButton",
+                "LimitOverButton", "PartyEquipButton", "AutoPartyEquipButton")));
+            // A party's slots (UserPartyModel.MaxMember): positions under UnitPos (beside its StAllText), power labels
+            // and campaign marks.
+            PrefabContent.Register<UnitPartyStatusView>(v =>
+            {
+                int n = UserPartyModel.MaxMember;
+                v.unitPosList = Numbered(v, "UnitPos/Pos", n);
+                v.unitLabelList = Labels(v, "UnitPos/Power", n);
+                v.campaignUnitIconLIst = Numbered(v, "UnitPos/Campaign", n);
+            });
+            // The compose animation's material units (ComposeMaterialPageAction takes at most 10).
+            PrefabContent.Register<ComposeExecuteAction>(c => Set(c, "materialUnits", Numbered(c, "Materials/Material", 10)));
+            // Status rows (UnitStatusValueView: before, after, arrow), as many as each screen indexes; the compose
+            // result's messages, one per success type (2, 1, 3).
+            PrefabContent.Register<ComposeInfoView>(v => v.unitStatus = StatusRows(v, "Status/Row", 10));
+            PrefabContent.Register<ComposeResultView>(v =>
+            {
+                v.unitStatus = StatusRows(v, "Status/Row", 9);
+                v.animTexts = Numbered(v, "AnimTexts/Text", 3);
+            });
+            // The evolution's status rows and four item slots, and its animation's after-unit pictures.
+            PrefabContent.Register<EvolutionInfoAction>(c =>
+            {
+                Set(Get(c, "view"), "unitStatus", StatusRows(c, "Status/Row", 6));
+                Set(Get(c, "view"), "materialItemList", new List<UILabel>(Labels(c, "Items/Item", 4)));
+            });
+            PrefabContent.Register<EvolutionExecuteAction>(c => Set(c, "afterUnitSprites",
+                Array.ConvertAll(Numbered(c, "AfterUnit/Sprite", 2), g => g.GetComponent<UISprite>())));
+            PrefabContent.Register<BookUnitWindowAction>(c =>
+            {
+                Set(Get(c, "view"), "unitStatus", StatusRows(c, "Status/Row", 8));
+                Set(Get(c, "view"), "unitStatusLimit", StatusRows(c, "StatusLimit/Row", 8));
+            });
+            // The stone shop's buttons: their view is made empty by its field's initializer, which the
+            // placeholder filling leaves alone.
+            PrefabContent.Register<CoinButtonAction>(c => FillView(c, Get(c, "view")));
+            // An item's stat labels, in SetStatus's order: HP, ATK, MAT, DEF, MDF.
+            PrefabContent.Register<ItemStatusDetailSet>(c => Set(c, "statusLabel", Labels(c, "Status/Label", 5)));
+        }
+
+        // Each null GameObject or component field of view gets a child of c of its own.
+        static void FillView(Component c, object view)
+        {
+            foreach (var f in view.GetType().GetFields())
+            {
+                if (f.GetValue(view) != null || !(f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))) continue;
+                var child = c.transform.Find(f.Name).gameObject;
+                f.SetValue(view, f.FieldType == typeof(GameObject) ? child : (object)child.GetComponent(f.FieldType));
+            }
+        }
+
+        static void BuildDrop(GameObject go)
+        {
+            var type = Scenes.GameType("BattleDropAction");
+            if (type == null) return;
+            var drop = (MonoBehaviour)(go.GetComponent(type) ?? go.AddComponent(type));
+            var icon = new GameObject("Icon");
+            icon.transform.SetParent(go.transform, false);
+            icon.AddComponent<UISprite>();
+            var turn = icon.AddComponent<TweenRotation>();
+            turn.duration = 0.5f;
+            turn.enabled = false;
+            var fly = icon.AddComponent<TweenPosition>();
+            fly.tweenGroup = 3;
+            fly.duration = 0.3f;
+            fly.enabled = false;
+            On(icon, turn, drop, "StartPlayLate");
+            On(icon, fly, drop, "EndPoint");
+        }
+
+        static void On(GameObject go, UITweener tween, MonoBehaviour target, string method)
+        {
+            var e = go.AddComponent<PrefabEvent>();
+            e.tween = tween;
+            e.target = target;
+            e.method = method;
+        }
+
+        static UnitStatusValueView[] StatusRows(Component c, string prefix, int count)
+        {
+            var rows = new UnitStatusValueView[count];
+            for (int i = 0; i < count; i++)
+            {
+                var row = c.transform.Find(prefix + i);
+                rows[i] = new UnitStatusValueView
+                {
+                    beforeLabel = row.Find("before").GetComponent<UILabel>(),
+                    afterLabel = row.Find("after").GetComponent<UILabel>(),
+                    st1 = row.Find("st1").gameObject,
+                };
+            }
+            return rows;
+        }
+
+        static UILabel[] Labels(Component c, string prefix, int count) =>
+            Array.ConvertAll(Numbered(c, prefix, count), g => g.GetComponent<UILabel>());
+
+        static GameObject[] Children(Component c, params string[] names) =>
+            Array.ConvertAll(names, n => c.transform.Find(n).gameObject);
+
+        static GameObject[] Numbered(Component c, string prefix, int count)
+        {
+            var list = new GameObject[count];
+            for (int i = 0; i < count; i++) list[i] = c.transform.Find(prefix + (i + 1)).gameObject;
+            return list;
+        }
+
+        const System.Reflection.BindingFlags AnyField = System.Reflection.BindingFlags.Instance
+            | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+
+        static void Set(object target, string field, object value) => target.GetType().GetField(field, AnyField).SetValue(target, value);
+
+        static object Get(object target, string field) => target.GetType().GetField(field, AnyField).GetValue(target);
+    }
+
+    /// <summary>A tween's onFinished entry set in a prefab: target.method() when the tween ends.</summary>
+    public class PrefabEvent : MonoBehaviour
+    {
+        public UITweener tween;
+        public MonoBehaviour target;
+        public string method;
+
+        void Awake()
+        {
+            if (tween == null || target == null) return;
+            var m = target.GetType().GetMethod(method, Type.EmptyTypes);
+            var t = target;
+            if (m != null) tween.AddOnFinished(() => m.Invoke(t, null));
+        }
+    }
+}
