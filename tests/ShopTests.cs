@@ -172,6 +172,43 @@ public class ShopTests
         }
     }
 
+    [Fact]
+    public void AnApDrinkRestoresApWhenADungeonAsksForMore()
+    {
+        // The server's seed with the player out of AP (a copy of its data, now_ap 0).
+        string seed = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "shop-seed-" + System.Guid.NewGuid().ToString("N"));
+        System.IO.Directory.CreateDirectory(seed);
+        try
+        {
+            string data = System.IO.Path.Combine(System.AppContext.BaseDirectory, "GameServerData");
+            foreach (var file in System.IO.Directory.GetFiles(data)) System.IO.File.Copy(file, System.IO.Path.Combine(seed, System.IO.Path.GetFileName(file)));
+            string user = System.IO.Path.Combine(seed, "user.json");
+            System.IO.File.WriteAllText(user, System.IO.File.ReadAllText(user).Replace("\"now_ap\": 20", "\"now_ap\": 0"));
+
+            using (var player = new GamePlayer())
+            {
+                player.Boot(tutorialDone: true, loginBonus: false, serverDataDir: seed);
+                Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+                Assert.Equal(0, UserModel.myUser.nowAp);
+                Assert.True(player.Tap("GameCore/Main/Home/btnQuest"));
+                Assert.True(player.Tap("GameCore/Main/WorldList/_view/_scrollObjects/ButtonWorld"));
+                Assert.True(player.Tap("GameCore/Main/DungeonList/_view/_scrollObjects/ButtonDungeon"));
+
+                // The dungeon costs 1 AP: the recovery window offers the AP drink (item 9, 2 held).
+                Assert.Contains("GameCore/Main/RecoveryAp/MainPanel/Window/Buttons/ButtonOK  [tap]", player.Screen());
+                Assert.True(player.Tap("GameCore/Main/RecoveryAp/MainPanel/Window/Buttons/ButtonOK"));
+                Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"AP was restored.\"", player.Screen());
+                Assert.Equal(1, UserItemModels.Instance.GetItemsCount(9));
+                Assert.True(UserModel.myUser.nowAp >= 1);
+                Assert.False(player.TimedOut);
+            }
+        }
+        finally
+        {
+            try { System.IO.Directory.Delete(seed, true); } catch (System.IO.IOException) { }
+        }
+    }
+
     // ---- the rules the jobs rest on ----
 
     static string Date(System.DateTime d) => d.ToString("yyyy-MM-dd HH:mm:ss");
