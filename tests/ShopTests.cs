@@ -56,6 +56,35 @@ public class ShopTests
         }
     }
     [Fact]
+    public void TicketGachaTakesATicket()
+    {
+        using (var player = ToHome())
+        {
+            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeTicket"));
+            Assert.Equal("GachaTopTicket", player.SceneName);
+
+            // data: the ticket gacha takes one Gacha Ticket (item 13); the player holds one.
+            const string form = "GameCore/Main/GachaTopTicket/grid/GachaFormTicket/";
+            string top = player.Screen();
+            Assert.Contains(form + "name  \"Ticket Gacha\"", top);
+            Assert.Contains(form + "nowNum  \"1\"", top);
+            int units = UserUnitModels.Instance.List().Count;
+            Assert.True(player.Tap(form + "btn1/btn"));
+            Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/skip_animation"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/btnAllSkip/btn_skip"));
+
+            string result = player.Screen();
+            Assert.Contains("GameCore/Main/GachaNewResultEx/LabelHaveTicket  \"0\"", result);
+            Assert.Equal(0, UserItemModels.Instance.GetItemsCount(13));
+            Assert.Equal(units + 1, UserUnitModels.Instance.List().Count);
+            Assert.False(player.TimedOut);
+        }
+    }
+
+    [Fact]
     public void TradeShopBuysAnApDrinkForGold()
     {
         using (var player = ToHome())
