@@ -113,6 +113,33 @@ public class ShopTests
         }
     }
     [Fact]
+    public void ItemListShowsWhatThePlayerHoldsAndItsDetail()
+    {
+        using (var player = ToHome())
+        {
+            Assert.True(player.Tap(Footer + "block3"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            Assert.True(player.Tap("GameCore/Main/TownTop/btnHave"));
+            Assert.Equal("ItemHavePage", player.SceneName);
+
+            // data/user.json's items, by master id, with their counts.
+            const string list = "GameCore/Main/ItemHavePage/topAnchorObject/ScrollPanel/Objects/";
+            string screen = player.Screen();
+            Assert.Contains(list + "GoodsButton/view/nameLabel  \"Potion\"", screen);
+            Assert.Contains(list + "GoodsButton/view/countLabel  \"×3\"", screen);
+            Assert.Contains(list + "GoodsButton#4/view/nameLabel  \"Iron Ore\"", screen);
+            Assert.Contains(list + "GoodsButton#4/view/countLabel  \"×4\"", screen);
+            Assert.Contains(list + "GoodsButton#5/view/nameLabel  \"AP Drink\"", screen);
+
+            Assert.True(player.Tap(list + "GoodsButton#5"));
+            screen = player.Screen();
+            Assert.Contains("GameCore/Main/ItemDetail/itemName  \"AP Drink\"", screen);
+            Assert.Contains("GameCore/Main/ItemDetail/itemDetail  \"Restores AP.\"", screen);
+            Assert.False(player.TimedOut);
+        }
+    }
+
+    [Fact]
     public void ItemSaleSellsTheSelectionForHalfItsPrice()
     {
         using (var player = ToHome())
