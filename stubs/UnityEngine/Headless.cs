@@ -27,7 +27,10 @@
 //   - Placeholder filling of null serialized fields happens on AddComponent for fields declared in the game's own
 //     types only (not in stand-in types such as NGUI's).
 //     Placeholder children nest at most 3 deep, and none is made for a field of a game component type that an
-//     object above already has (such a field points up, e.g. a footer's owner screen).
+//     object above already has (such a field points up, e.g. a footer's owner screen). A [Serializable] class
+//     held by another one (a view's button part) puts its objects under a child named after its field.
+//   - A tap (NGUIInput.Tap) is also the mouse going down in the next frame (Input.GetMouseButtonDown(0)), and a
+//     Physics.Raycast in that frame hits the tapped object's collider.
 //   - Coroutines stop when their GameObject is deactivated or their behaviour destroyed (not when disabled).
 //   - Exceptions thrown by lifecycle methods, coroutines and SendMessage are logged (Debug.LogException), as in Unity.
 //   - UnityEngine.Random is seeded with 0 at start and at Reset, so runs repeat.
