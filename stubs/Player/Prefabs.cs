@@ -62,6 +62,17 @@ namespace GamePlayerHost
             // The stone shop's buttons: their view is made empty by its field's initializer, which the
             // placeholder filling leaves alone.
             PrefabContent.Register<CoinButtonAction>(c => FillView(c, Get(c, "view")));
+            // The gacha banners' slide left and right: at its end the form and the banners show the new gacha
+            // (OnChageForm, OnChangeGacha: set in the prefab, nothing in the code calls them).
+            PrefabContent.Register<GachaUITopAction>(c =>
+            {
+                foreach (var side in new[] { "animLeft", "animRight" })
+                {
+                    var slide = c.transform.Find("Slide/" + side).gameObject.GetComponent<UIPlayTween>();
+                    slide.onFinished.Add(new EventDelegate(() => { c.OnChageForm(); c.OnChangeGacha(); }));
+                    Set(Get(c, "view"), side, new List<UIPlayTween> { slide });
+                }
+            });
             // An item's stat labels, in SetStatus's order: HP, ATK, MAT, DEF, MDF.
             PrefabContent.Register<ItemStatusDetailSet>(c => Set(c, "statusLabel", Labels(c, "Status/Label", 5)));
         }
