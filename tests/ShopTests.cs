@@ -56,6 +56,34 @@ public class ShopTests
         }
     }
     [Fact]
+    public void NextBannerDrawsAnItemForGold()
+    {
+        using (var player = ToHome())
+        {
+            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            // The next banner is the item gacha: one draw for 300 gold.
+            Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeRight"));
+            Assert.Contains("GameCore/Main/GachaTop/formAct/btnFree1/num  \"300\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree1/btn"));
+            Assert.Contains("Window/Title  \"Item Gacha\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/skip_animation"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/btnAllSkip/btn_skip"));
+
+            // The drawn item's icon is on the result, and the player holds one more of it.
+            var match = System.Text.RegularExpressions.Regex.Match(player.Screen(), "GachaNewResultEx/ItemIcon0/ButtonItemIcon/icon  sprite:(\\d+)");
+            Assert.True(match.Success);
+            int item = int.Parse(match.Groups[1].Value);
+            Assert.Contains(item, new[] { 1, 4, 11, 12 });
+            int before = new System.Collections.Generic.Dictionary<int, int> { { 1, 3 }, { 4, 0 }, { 11, 0 }, { 12, 0 } }[item];
+            Assert.Equal(before + 1, UserItemModels.Instance.GetItemsCount(item));
+            Assert.Equal(3000 - 300, UserModel.myUser.money);
+            Assert.False(player.TimedOut);
+        }
+    }
+
+    [Fact]
     public void TicketGachaTakesATicket()
     {
         using (var player = ToHome())
