@@ -13,10 +13,18 @@ public class ShopTests
     static GamePlayer ToHome()
     {
         var player = new GamePlayer();
-        player.Boot(tutorialDone: true, loginBonus: false);
-        Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
-        Assert.Equal("Home", player.SceneName);
-        return player;
+        try
+        {
+            player.Boot(tutorialDone: true, loginBonus: false);
+            Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+            Assert.Equal("Home", player.SceneName);
+            return player;
+        }
+        catch
+        {
+            player.Dispose();
+            throw;
+        }
     }
 
     [Fact]
