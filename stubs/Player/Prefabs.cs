@@ -59,6 +59,33 @@ namespace GamePlayerHost
                 Set(Get(c, "view"), "unitStatus", StatusRows(c, "Status/Row", 8));
                 Set(Get(c, "view"), "unitStatusLimit", StatusRows(c, "StatusLimit/Row", 8));
             });
+            // The stone shop's buttons: their view is made empty by its field's initializer, which the
+            // placeholder filling leaves alone.
+            PrefabContent.Register<CoinButtonAction>(c => FillView(c, Get(c, "view")));
+            // The gacha banners' slide left and right: at its end the form and the banners show the new gacha
+            // (OnChageForm, OnChangeGacha: set in the prefab, nothing in the code calls them).
+            PrefabContent.Register<GachaUITopAction>(c =>
+            {
+                foreach (var side in new[] { "animLeft", "animRight" })
+                {
+                    var slide = c.transform.Find("Slide/" + side).gameObject.GetComponent<UIPlayTween>();
+                    slide.onFinished.Add(new EventDelegate(() => { c.OnChageForm(); c.OnChangeGacha(); }));
+                    Set(Get(c, "view"), side, new List<UIPlayTween> { slide });
+                }
+            });
+            // An item's stat labels, in SetStatus's order: HP, ATK, MAT, DEF, MDF.
+            PrefabContent.Register<ItemStatusDetailSet>(c => Set(c, "statusLabel", Labels(c, "Status/Label", 5)));
+        }
+
+        // Each null GameObject or component field of view gets a child of c of its own.
+        static void FillView(Component c, object view)
+        {
+            foreach (var f in view.GetType().GetFields())
+            {
+                if (f.GetValue(view) != null || !(f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))) continue;
+                var child = c.transform.Find(f.Name).gameObject;
+                f.SetValue(view, f.FieldType == typeof(GameObject) ? child : (object)child.GetComponent(f.FieldType));
+            }
         }
 
         static void BuildDrop(GameObject go)
