@@ -152,7 +152,7 @@ namespace GamePlayerHost
         static object Get(object target, string field) => target.GetType().GetField(field, AnyField).GetValue(target);
     }
 
-    /// <summary>A tween's onFinished entry set in a prefab: target.method() when the tween ends.</summary>
+    /// <summary>A tween's onFinished entry set in a prefab or a scene: target.method() when the tween ends.</summary>
     public class PrefabEvent : MonoBehaviour
     {
         public UITweener tween;
