@@ -1,3 +1,4 @@
+using System.IO;
 using GamePlayerHost;
 using Xunit;
 
@@ -9,11 +10,12 @@ public class UnitsTests
 {
     const string Footer = "GameCore/Main/Home/FooterAnchor/footerPrefab/block2";
 
-    /// <summary>Home -> the unit tab (its first-visit help closed): the unit top screen.</summary>
-    static GamePlayer BootToUnitTop()
+    /// <summary>Home -> the unit tab (its first-visit help closed): the unit top screen. serverData: the
+    /// server stand-in's seed data, or null for its own.</summary>
+    static GamePlayer BootToUnitTop(string serverData = null)
     {
         var player = new GamePlayer();
-        player.Boot(tutorialDone: true, loginBonus: false);
+        player.Boot(tutorialDone: true, loginBonus: false, serverDataDir: serverData);
         Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
         Assert.True(player.Tap(Footer));
         Assert.Equal("UnitTop", player.SceneName);
@@ -97,5 +99,65 @@ public class UnitsTests
             Assert.Equal(3, server["user_unit"].AsArray().Count);
             Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
         }
+    }
+
+    /// <summary>A copy of the server stand-in's seed data with the player's units changed.</summary>
+    static string SeedWith(System.Action<System.Text.Json.Nodes.JsonArray> units)
+    {
+        string from = Path.Combine(System.AppContext.BaseDirectory, "GameServerData");
+        string to = Path.Combine(Path.GetTempPath(), "units-seed-" + System.Guid.NewGuid().ToString("N"));
+        foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string dest = Path.Combine(to, Path.GetRelativePath(from, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(dest));
+            File.Copy(file, dest);
+        }
+        string userFile = Path.Combine(to, "user.json");
+        var user = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(userFile)).AsObject();
+        units(user["user_unit"].AsArray());
+        File.WriteAllText(userFile, user.ToJsonString());
+        return to;
+    }
+
+    [Fact]
+    public void EvolvingAUnitAtItsMaxLevel()
+    {
+        // Unit 1 (master 1, rare 1) at its max level 20 evolves into master 11 with one item 5 (held: 1), for
+        // EVOLUTION_UNIT_CONSUME_1 gold.
+        string seed = SeedWith(units => units[0]["lv"] = 20);
+        try
+        {
+            using (var player = BootToUnitTop(seed))
+            {
+                Assert.True(player.Tap("GameCore/Main/UnitTop/EvolutionButton"));
+                Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+                const string list = "GameCore/Main/EvolutionBasePageList/topAnchorObject/ScrollPanel/Objects/0/";
+                Assert.Contains(list + "0/view/unitIcon  sprite:unit_1", player.Screen());
+                Assert.True(player.Tap(list + "0/view/buttonObj"));
+                Assert.Equal("EvolutionInfo", player.SceneName);
+                Assert.Contains("EvolutionInfo/bottomDetail/goldConsumeLabel  \"1000\"", player.Screen());
+                Assert.True(player.Tap("GameCore/Main/EvolutionInfo/bottomDetail/buttonOk"));
+                Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+                Assert.Equal("EvolutionExecute", player.SceneName);
+                Assert.Contains("EvolutionExecute/AfterUnit/Sprite1  sprite:unitfull_11", player.Screen());
+                Assert.True(player.Tap("GameCore/Main/EvolutionExecute/_bgSprite"));
+                Assert.Equal("EvolutionResult", player.SceneName);
+                string result = player.Screen();
+                Assert.Contains("EvolutionResult/view/unitSprite  sprite:unitfull_11", result);
+                Assert.Contains("EvolutionResult/view/Status/Row7/before  \"1\"", result);
+
+                var unit = UserUnitModels.Instance.FindId(1);
+                Assert.Equal(11, unit.masterUnitId);
+                Assert.Equal(1, unit.lv);
+                Assert.Equal(0, UserItemModels.Instance.GetItemsCount(5));
+                Assert.Equal(2000, UserModel.myUser.money);
+                var server = player.Server.UserData;
+                Assert.Equal(2000, (int)server["user_status"]["game_money"]);
+                Assert.Contains(server["user_unit"].AsArray(), u => (int)u["id"] == 1 && (int)u["master_unit_id"] == 11);
+                Assert.Contains(server["user_unit_book"].AsArray(), b => (int)b["master_unit_id"] == 11);
+                Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+            }
+        }
+        finally { Directory.Delete(seed, true); }
     }
 }
