@@ -101,6 +101,36 @@ public class UnitsTests
         }
     }
 
+    [Fact]
+    public void PartyEditPutsAUnitIntoTheSelectedSlot()
+    {
+        using (var player = BootToUnitTop())
+        {
+            // Party 1 holds units 1, 2, 3; the edit page opens with slot 1 selected, and a tap on unit 4
+            // (master 7, in no party) puts it there.
+            Assert.True(player.Tap("GameCore/Main/UnitTop/EditButton"));
+            Assert.Equal("UnitEditPageList", player.SceneName);
+            const string slot1 = "GameCore/Main/UnitEditPageList/unitPartyStatus/view/UnitPos/Pos1/UnitFrame/unitIcon  sprite:";
+            const string first = "GameCore/Main/UnitEditPageList/topAnchorObject/ScrollPanel/Objects/0/0/view/";
+            string before = player.Screen();
+            Assert.Contains(slot1 + "unit_1", before);
+            Assert.Contains(first + "unitIcon  sprite:unit_7", before);
+            Assert.DoesNotContain(first + "centerText", before);
+            Assert.True(player.Tap(first + "buttonObj"));
+
+            string after = player.Screen();
+            Assert.Contains(slot1 + "unit_7", after);
+            Assert.Contains(first + "centerText  \"PARTY\"", after);
+            var party = UserPartyModels.Instance.GetNowSelect();
+            Assert.Equal(4, party.GetMemeber(1).id);
+            Assert.Equal(2, party.GetMemeber(2).id);
+            var server = player.Server.UserData["user_party"].AsArray()[0];
+            Assert.Equal(4, (int)server["member_1"]);
+            Assert.Equal(2, (int)server["member_2"]);
+            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+        }
+    }
+
     /// <summary>A copy of the server stand-in's seed data with the player's units changed.</summary>
     static string SeedWith(System.Action<System.Text.Json.Nodes.JsonArray> units)
     {
