@@ -1,3 +1,4 @@
+using System.Linq;
 using System.IO;
 using GamePlayerHost;
 using Xunit;
@@ -127,6 +128,36 @@ public class UnitsTests
             var server = player.Server.UserData["user_party"].AsArray()[0];
             Assert.Equal(4, (int)server["member_1"]);
             Assert.Equal(2, (int)server["member_2"]);
+            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+        }
+    }
+
+    [Fact]
+    public void TheBookListsEveryUnitAndOpensTheOwnedOnes()
+    {
+        using (var player = BootToUnitTop())
+        {
+            // 12 master units, rarest first (the book's default sort, rarity, largest first); the player
+            // has met masters 1, 3, 5 and 7 (user_unit_book).
+            Assert.True(player.Tap("GameCore/Main/UnitTop/UnitBookButton"));
+            Assert.Equal("BookTop", player.SceneName);
+            string book = player.Screen();
+            var icons = System.Text.RegularExpressions.Regex.Matches(book, @"BookTop/grid/\d+/view/unitIcon  sprite:unit_(\d+)")
+                .Select(m => int.Parse(m.Groups[1].Value)).ToList();
+            Assert.Equal(12, icons.Count);
+            Assert.Equal(new[] { 11, 12 }, icons.Take(2).OrderBy(x => x));
+            Assert.Equal(new[] { 1, 2, 3 }, icons.Skip(9).OrderBy(x => x));
+
+            // Master 11 (never met): a tap opens nothing.
+            Assert.True(player.Tap("GameCore/Main/BookTop/grid/" + icons.IndexOf(11) + "/view/buttonObj"));
+            Assert.DoesNotContain("BookUnitConfirm", player.Screen());
+            // Master 1 (met): its card, with its base stats (hp 245, atk 48).
+            Assert.True(player.Tap("GameCore/Main/BookTop/grid/" + icons.IndexOf(1) + "/view/buttonObj"));
+            string card = player.Screen();
+            Assert.Contains("BookUnitConfirm/unitFull  sprite:unitfull_1", card);
+            Assert.Contains("BookUnitConfirm/profileText  \"A brave apple knight.\"", card);
+            Assert.Contains("BookUnitConfirm/Status/Row0/before  \"245\"", card);
+            Assert.Contains("BookUnitConfirm/Status/Row2/before  \"48\"", card);
             Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
         }
     }

@@ -54,8 +54,10 @@ namespace GamePlayerHost
             });
             PrefabContent.Register<EvolutionExecuteAction>(c => Set(c, "afterUnitSprites",
                 Array.ConvertAll(Numbered(c, "AfterUnit/Sprite", 2), g => g.GetComponent<UISprite>())));
+            // The book's card: its view is made by the field's initializer, so its parts come from here.
             PrefabContent.Register<BookUnitWindowAction>(c =>
             {
+                FillParts(Get(c, "view"), c);
                 Set(Get(c, "view"), "unitStatus", StatusRows(c, "Status/Row", 8));
                 Set(Get(c, "view"), "unitStatusLimit", StatusRows(c, "StatusLimit/Row", 8));
             });
@@ -86,6 +88,26 @@ namespace GamePlayerHost
             e.tween = tween;
             e.target = target;
             e.method = method;
+        }
+
+        // The null GameObject and component fields of a [Serializable] part, as children named after them (and
+        // its nested parts likewise).
+        static void FillParts(object part, Component owner)
+        {
+            foreach (var f in part.GetType().GetFields(AnyField))
+            {
+                if (f.GetValue(part) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+                var t = f.FieldType;
+                if (t == typeof(GameObject)) f.SetValue(part, owner.transform.Find(f.Name).gameObject);
+                else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(part, owner.transform.Find(f.Name).GetComponent(t));
+                else if (t.IsClass && !t.IsArray && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute), false)
+                         && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    var nested = Activator.CreateInstance(t);
+                    FillParts(nested, owner.transform.Find(f.Name));
+                    f.SetValue(part, nested);
+                }
+            }
         }
 
         static UnitStatusValueView[] StatusRows(Component c, string prefix, int count)
