@@ -25,6 +25,51 @@ public class UnitsTests
     }
 
     [Fact]
+    public void TheUnitListSortsAndADetailLocksItsUnit()
+    {
+        using (var player = BootToUnitTop())
+        {
+            const string list = "GameCore/Main/UnitPageList/topAnchorObject/ScrollPanel/Objects/0/";
+            Assert.True(player.Tap("GameCore/Main/UnitTop/UnitAllListButton"));
+            Assert.Equal("UnitPageList", player.SceneName);
+            // Rarity first (the default sort, largest first): masters 7 (rare 3), 5 (rare 2), then 1 (lv 3) and 3 (lv 2).
+            Assert.Equal(new[] { 7, 5, 1, 3 }, Icons(player.Screen(), list));
+
+            // The header's sort: by level, lowest first; ties go by rarity, lowest first.
+            Assert.True(player.Tap("GameCore/Main/UnitPageList/HeaderAnchor/headerPrefab/sortButton"));
+            Assert.True(player.Tap("GameCore/Main/SortWindow/Sorts/Sort1"));
+            Assert.True(player.Tap("GameCore/Main/SortWindow/Order/Low"));
+            Assert.True(player.Tap("GameCore/Main/SortWindow/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.DoesNotContain("SortWindow", player.Screen());
+            Assert.Equal(new[] { 5, 7, 3, 1 }, Icons(player.Screen(), list));
+            Assert.Equal(1, UserModel.myUser.GetSortForUnit("list_unit"));
+            Assert.Equal(1, UserModel.myUser.GetSortForUnitOrder("list_unit"));
+
+            // The second unit (user unit 4, master 7): its detail, and the header's lock.
+            Assert.True(player.Tap(list + "1/view/buttonObj"));
+            const string header = "GameCore/Main/UnitDetailNew/HeaderAnchor/headerPrefab/";
+            string detail = player.Screen();
+            Assert.Contains("UnitDetailNew/unitSprite  sprite:unitfull_7", detail);
+            Assert.Contains(header + "Lock/Sprite  [tap]  sprite:unit_lock_off", detail);
+            Assert.True(player.Tap(header + "Lock"));
+            Assert.Contains(header + "Lock/Sprite  [tap]  sprite:unit_lock", player.Screen());
+            Assert.Equal(2, UserUnitModels.Instance.FindId(4).favorite);
+            Assert.Contains(player.Server.UserData["user_unit"].AsArray(), u => (int)u["id"] == 4 && (int)u["favorite"] != 0);
+
+            // Back closes the detail onto the list.
+            Assert.True(player.Tap(header + "backButton"));
+            Assert.DoesNotContain("UnitDetailNew", player.Screen());
+            Assert.Equal("UnitPageList", player.SceneName);
+            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+        }
+    }
+
+    /// <summary>The master unit ids of a list's icons, in screen order.</summary>
+    static int[] Icons(string screen, string list) =>
+        System.Text.RegularExpressions.Regex.Matches(screen, System.Text.RegularExpressions.Regex.Escape(list) + @"\d+/view/unitIcon  sprite:unit_(\d+)")
+            .Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+
+    [Fact]
     public void SellingAUnitRemovesItAndAddsGold()
     {
         using (var player = BootToUnitTop())

@@ -121,7 +121,8 @@ namespace GameServerStandIn
 			var unit = ById(Sec("user_unit"), r.I("user_unit_id"));
 			if (unit == null) return Error(740, "No such unit.");
 			var reply = Ok();
-			unit["favorite"] = Int(unit, "favorite") == 1 ? 0 : 1;
+			// as the client toggles it (UnitController.Favorite): 2 is a favourite, 0 is not
+			unit["favorite"] = Int(unit, "favorite") == 2 ? 0 : 2;
 			Changed(reply, "user_unit", unit);
 			return reply;
 		}

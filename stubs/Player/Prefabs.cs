@@ -23,6 +23,20 @@ namespace GamePlayerHost
         public static void RegisterAll()
         {
             foreach (var path in Drops) PrefabRegistry.Register(path, BuildDrop);
+            // The header's VIP rank label sits in a group of its own, which SetHomeHeader hides.
+            PrefabContent.Register<CommonHeaderAction>(c => Set(c, "vipRankName", c.transform.Find("VipRank/vipRankName").GetComponent<UILabel>()));
+            // The unit sort window: the orders (one group), the sort keys UnitCommonAction knows (1-15, one group),
+            // and the filters' toggles with the values its handlers read (rarity 1-5, element 2-6, type 1-4).
+            PrefabContent.Register<UnitSortWindowAction>(c =>
+            {
+                var view = Get(c, "view");
+                Set(view, "orderLow", Toggle(c, "Order/Low", 0, 2));
+                Set(view, "orderHigh", Toggle(c, "Order/High", 0, 2));
+                Set(view, "sorts", Toggles(c, "Sorts/Sort", 1, 15, 1));
+                Set(view, "filterRareList", Toggles(c, "Rare/Rare", 1, 5, 0));
+                Set(view, "filterElementList", Toggles(c, "Element/Element", 2, 6, 0));
+                Set(view, "filterOtherList", Toggles(c, "Type/Type", 1, 4, 0));
+            });
             // UnitTopAction's buttons, in the order its getters read them (index 3 unused).
             PrefabContent.Register<UnitTopAction>(c => Set(c, "buttons", Children(c, "ComposeButton", "EvolutionButton",
                 "SkillExtendButton", "Button3", "UnitAllListButton", "UnitSellButton", "UnitBookButton", "EditButton",
@@ -88,6 +102,20 @@ namespace GamePlayerHost
             e.tween = tween;
             e.target = target;
             e.method = method;
+        }
+
+        static UnitSortWindowAction.ToggleData Toggle(Component c, string path, int value, int group)
+        {
+            var toggle = c.transform.Find(path).GetComponent<UIToggle>();
+            toggle.group = group;
+            return new UnitSortWindowAction.ToggleData { toggle = toggle, value = value };
+        }
+
+        static UnitSortWindowAction.ToggleData[] Toggles(Component c, string prefix, int first, int last, int group)
+        {
+            var list = new UnitSortWindowAction.ToggleData[last - first + 1];
+            for (int v = first; v <= last; v++) list[v - first] = Toggle(c, prefix + v, v, group);
+            return list;
         }
 
         // The null GameObject and component fields of a [Serializable] part, as children named after them (and
