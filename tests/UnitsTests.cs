@@ -207,6 +207,30 @@ public class UnitsTests
         }
     }
 
+    [Fact]
+    public void PartyEquipmentTakesAnItem()
+    {
+        using (var player = BootToUnitTop())
+        {
+            // The player holds one Wood Sword (user item 2, master item 3, equip cost 2); party 1 has nothing on.
+            Assert.True(player.Tap("GameCore/Main/UnitTop/PartyEquipButton"));
+            Assert.Equal("UnitEquipPage", player.SceneName);
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            const string equip = "GameCore/Main/UnitEquipPage/statusPos/UnitStatus/view/partyEquip/";
+            string before = player.Screen();
+            Assert.Contains(equip + "costLabel  \"0/99\"", before);
+            Assert.Contains("UnitEquipPage/grid/ButtonItemIcon/icon  sprite:3", before);
+            Assert.True(player.Tap("GameCore/Main/UnitEquipPage/grid/ButtonItemIcon/button"));
+
+            string after = player.Screen();
+            Assert.Contains(equip + "grid/ButtonItemIcon/icon  sprite:3", after);
+            Assert.Contains(equip + "costLabel  \"2/99\"", after);
+            Assert.Equal(new[] { 2 }, UserPartyModels.Instance.GetNowSelect().userItemIdList);
+            Assert.Equal("[2]", (string)player.Server.UserData["user_party"].AsArray()[0]["user_item_id_list_json"]);
+            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+        }
+    }
+
     /// <summary>A copy of the server stand-in's seed data with the player's units changed.</summary>
     static string SeedWith(System.Action<System.Text.Json.Nodes.JsonArray> units)
     {
