@@ -290,4 +290,97 @@ public class UnitsTests
         }
         finally { Directory.Delete(seed, true); }
     }
+
+    // ---- the rules the jobs rest on (the masters and the player's units come from a boot to Home) ----
+
+    static GamePlayer BootToHome()
+    {
+        var player = new GamePlayer();
+        player.Boot(tutorialDone: true, loginBonus: false);
+        Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+        Assert.Equal("Home", player.SceneName);
+        return player;
+    }
+
+    static UserUnitModel Unit(int id, int master, int lv, int plus = 0, int exp = 0) =>
+        new UserUnitModel("{\"id\":" + id + ",\"user_id\":1,\"master_unit_id\":" + master + ",\"lv\":" + lv + ",\"exp\":" + exp
+            + ",\"plus\":" + plus + ",\"up_count\":0,\"favorite\":0,\"status\":1}");
+
+    [Fact]
+    public void SalePriceGrowsWithLevelAndPlus()
+    {
+        using (var player = BootToHome())
+        {
+            // SELL_UNIT_MONEY_rare * (1 + (lv - 1) * 5%) + plus * 500, floored.
+            Assert.Equal(300, Unit(90, 7, 1).Sell);          // rare 3
+            Assert.Equal(450, Unit(91, 7, 11).Sell);         // 300 * 1.5
+            Assert.Equal(1450, Unit(92, 7, 11, plus: 2).Sell);
+            // The seed's units 3 (master 5, rare 2, lv 1) and 4 (master 7): 200 + 300; an unknown id adds nothing.
+            Assert.Equal(500, UserUnitModels.Instance.CalcSellTotalGold(new System.Collections.Generic.List<int> { 3, 4, 99 }));
+        }
+    }
+
+    [Fact]
+    public void ComposeExpKeepsAFifthAndFavoursTheSameElement()
+    {
+        using (var player = BootToHome())
+        {
+            // UserUnitModel.GetFusionExp: (floor(total exp * 0.2) + FUSION_UNIT_EXP_rare + bonus_exp) * element magnification.
+            var material = Unit(90, 7, 1);                    // rare 3, element 2, bonus 150; total exp at lv 1: 150
+            Assert.Equal(480, material.GetFusionExp(1));      // other element: 100%
+            Assert.Equal(720, material.GetFusionExp(2));      // same element: FUSION_SAME_ELEMENT_EXP_MAG 150%
+            Assert.Equal(480, material.GetFusionGold(1));     // COMPOSE_UNIT_CONSUME 100%
+            var grown = Unit(91, 7, 3, exp: 40);              // total exp 150 + 300 + 450 + 40 = 940: keeps 188
+            Assert.Equal(940, grown.TotalExp);
+            Assert.Equal(638, grown.GetFusionExp(1));
+
+            // Levels from total exp (rare 1 needs 50, 100, 150, 200, 250 for levels 1-5): a level counts once its
+            // whole need is met.
+            var levels = MasterLevelUnitModels.Instance;
+            Assert.Equal(300, levels.GetTotalExpCastLv(3, 1));
+            Assert.Equal(5, levels.GetLvCastTotalExp(300 + 480, 1));
+            Assert.Equal(4, levels.GetLvCastTotalExp(749, 1));
+            Assert.Equal(5, levels.GetLvCastTotalExp(750, 1));
+            Assert.Equal(1000, MasterDefineModel.GetValueToInt("EVOLUTION_UNIT_CONSUME_1"));
+        }
+    }
+
+    /// <summary>The unit lists' sorting and filtering (UnitCommonAction.sortUnits), under a prefix of its own.</summary>
+    class SortProbe : UnitCommonAction
+    {
+        public const string Prefix = "units_test_sort";
+        protected override string prefix { get { return Prefix; } }
+        public int[] MasterIds { get { return sortUnits.Select(x => x.masterId).ToArray(); } }
+    }
+
+    [Fact]
+    public void UnitListsSortByTheChosenKeyThenLevelRarityElement()
+    {
+        using (var player = BootToHome())
+        {
+            // The seed's units: masters 1 (lv 3, rare 1, element 1), 3 (lv 2, rare 1, element 3),
+            // 5 (lv 1, rare 2, element 5), 7 (lv 1, rare 3, element 2).
+            var user = UserModel.myUser;
+            var probe = new UnityEngine.GameObject("SortProbe").AddComponent<SortProbe>();
+            string p = SortProbe.Prefix;
+
+            // Default: rarity (10), largest first; ties by level.
+            Assert.Equal(new[] { 7, 5, 1, 3 }, probe.MasterIds);
+            // Level (1), lowest first (order 1); ties by rarity, lowest first.
+            user.SetSortForUnit(p, 1);
+            user.SetSortForUnitOrder(p, 1);
+            Assert.Equal(new[] { 5, 7, 3, 1 }, probe.MasterIds);
+            // Element (11), high first: the lowest element first (the key is negated).
+            user.SetSortForUnit(p, 11);
+            user.SetSortForUnitOrder(p, 0);
+            Assert.Equal(new[] { 1, 7, 3, 5 }, probe.MasterIds);
+            // A rarity filter keeps the rare 1 units only, level high first.
+            user.SetSortForUnit(p, 1);
+            user.SetFilterForUnit(p, UserModel.Filter.Rare1);
+            Assert.Equal(new[] { 1, 3 }, probe.MasterIds);
+            // Element filter 2 (Element1) and rarity 3 together: master 7 only.
+            user.SetFilterForUnit(p, UserModel.Filter.Rare3 | UserModel.Filter.Element1);
+            Assert.Equal(new[] { 7 }, probe.MasterIds);
+        }
+    }
 }

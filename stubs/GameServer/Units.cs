@@ -38,7 +38,7 @@ namespace GameServerStandIn
 			int gold = 0;
 			foreach (var u in units)
 			{
-				gold += (int)Math.Floor(DefineInt("SELL_UNIT_MONEY_" + Rare(u), 0) * (1.0 + (Int(u, "lv", 1) - 1) * 0.05) + Int(u, "plus") * 500);
+				gold += (int)MathF.Floor(DefineInt("SELL_UNIT_MONEY_" + Rare(u), 0) * (1.0f + (Int(u, "lv", 1) - 1) * 0.05f) + Int(u, "plus") * 500);   // in float, as the client's UserUnitModel.Sell
 				Changed(reply, "user_unit", RemoveRow("user_unit", u));
 			}
 			AddStatus("game_money", gold);
