@@ -38,7 +38,7 @@ namespace GameServerStandIn
 			int gold = 0;
 			foreach (var u in units)
 			{
-				gold += (int)Math.Floor(DefineInt("SELL_UNIT_MONEY_" + Rare(u), 0) * (1.0 + (Int(u, "lv", 1) - 1) * 0.05) + Int(u, "plus") * 500);
+				gold += (int)MathF.Floor(DefineInt("SELL_UNIT_MONEY_" + Rare(u), 0) * (1.0f + (Int(u, "lv", 1) - 1) * 0.05f) + Int(u, "plus") * 500);   // in float, as the client's UserUnitModel.Sell
 				Changed(reply, "user_unit", RemoveRow("user_unit", u));
 			}
 			AddStatus("game_money", gold);
@@ -121,7 +121,8 @@ namespace GameServerStandIn
 			var unit = ById(Sec("user_unit"), r.I("user_unit_id"));
 			if (unit == null) return Error(740, "No such unit.");
 			var reply = Ok();
-			unit["favorite"] = Int(unit, "favorite") == 1 ? 0 : 1;
+			// as the client toggles it (UnitController.Favorite): 2 is a favourite, 0 is not
+			unit["favorite"] = Int(unit, "favorite") == 2 ? 0 : 2;
 			Changed(reply, "user_unit", unit);
 			return reply;
 		}

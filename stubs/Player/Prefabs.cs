@@ -23,6 +23,20 @@ namespace GamePlayerHost
         public static void RegisterAll()
         {
             foreach (var path in Drops) PrefabRegistry.Register(path, BuildDrop);
+            // The header's VIP rank label sits in a group of its own, which SetHomeHeader hides.
+            PrefabContent.Register<CommonHeaderAction>(c => Set(c, "vipRankName", c.transform.Find("VipRank/vipRankName").GetComponent<UILabel>()));
+            // The unit sort window: the orders (one group), the sort keys UnitCommonAction knows (1-15, one group),
+            // and the filters' toggles with the values its handlers read (rarity 1-5, element 2-6, type 1-4).
+            PrefabContent.Register<UnitSortWindowAction>(c =>
+            {
+                var view = Get(c, "view");
+                Set(view, "orderLow", Toggle(c, "Order/Low", 0, 2));
+                Set(view, "orderHigh", Toggle(c, "Order/High", 0, 2));
+                Set(view, "sorts", Toggles(c, "Sorts/Sort", 1, 15, 1));
+                Set(view, "filterRareList", Toggles(c, "Rare/Rare", 1, 5, 0));
+                Set(view, "filterElementList", Toggles(c, "Element/Element", 2, 6, 0));
+                Set(view, "filterOtherList", Toggles(c, "Type/Type", 1, 4, 0));
+            });
             // UnitTopAction's buttons, in the order its getters read them (index 3 unused).
             PrefabContent.Register<UnitTopAction>(c => Set(c, "buttons", Children(c, "ComposeButton", "EvolutionButton",
                 "SkillExtendButton", "Button3", "UnitAllListButton", "UnitSellButton", "UnitBookButton", "EditButton",
@@ -54,8 +68,10 @@ namespace GamePlayerHost
             });
             PrefabContent.Register<EvolutionExecuteAction>(c => Set(c, "afterUnitSprites",
                 Array.ConvertAll(Numbered(c, "AfterUnit/Sprite", 2), g => g.GetComponent<UISprite>())));
+            // The book's card: its view is made by the field's initializer, so its parts come from here.
             PrefabContent.Register<BookUnitWindowAction>(c =>
             {
+                FillParts(Get(c, "view"), c);
                 Set(Get(c, "view"), "unitStatus", StatusRows(c, "Status/Row", 8));
                 Set(Get(c, "view"), "unitStatusLimit", StatusRows(c, "StatusLimit/Row", 8));
             });
@@ -113,6 +129,40 @@ namespace GamePlayerHost
             e.tween = tween;
             e.target = target;
             e.method = method;
+        }
+
+        static UnitSortWindowAction.ToggleData Toggle(Component c, string path, int value, int group)
+        {
+            var toggle = c.transform.Find(path).GetComponent<UIToggle>();
+            toggle.group = group;
+            return new UnitSortWindowAction.ToggleData { toggle = toggle, value = value };
+        }
+
+        static UnitSortWindowAction.ToggleData[] Toggles(Component c, string prefix, int first, int last, int group)
+        {
+            var list = new UnitSortWindowAction.ToggleData[last - first + 1];
+            for (int v = first; v <= last; v++) list[v - first] = Toggle(c, prefix + v, v, group);
+            return list;
+        }
+
+        // The null GameObject and component fields of a [Serializable] part, as children named after them (and
+        // its nested parts likewise).
+        static void FillParts(object part, Component owner)
+        {
+            foreach (var f in part.GetType().GetFields(AnyField))
+            {
+                if (f.GetValue(part) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+                var t = f.FieldType;
+                if (t == typeof(GameObject)) f.SetValue(part, owner.transform.Find(f.Name).gameObject);
+                else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(part, owner.transform.Find(f.Name).GetComponent(t));
+                else if (t.IsClass && !t.IsArray && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute), false)
+                         && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    var nested = Activator.CreateInstance(t);
+                    FillParts(nested, owner.transform.Find(f.Name));
+                    f.SetValue(part, nested);
+                }
+            }
         }
 
         static UnitStatusValueView[] StatusRows(Component c, string prefix, int count)
