@@ -148,4 +148,84 @@ public class SocialTests
             Assert.Contains(list + "maxFriendLabel  \"1 / 11\"", player.Screen());
         }
     }
+
+    [Fact]
+    public void RenameFromTheUserInfoWindow()
+    {
+        using (var player = ToHome())
+        {
+            const string info = "GameCore/Main/UserInfoWindow/";
+            const string change = "GameCore/Main/UserInfoChangeNameWindow/";
+            Tap(player, Home + "btnMenu");
+            Tap(player, Menu + "List1");
+            Assert.Contains(info + "playerName  \"Player\"", player.Screen());
+            Tap(player, info + "changeNameBtn");
+            Assert.True(player.Type(change + "inputName", "Hero Of Words"));
+            Tap(player, change + "changeNameBtn");
+            // the game asks first; yes sends user/rename
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"Warning_PlayerNameChangeDetail\"", player.Screen());
+            Tap(player, "GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK");
+            Assert.Equal("Hero Of Words", UserModel.myUser.displayName);
+            Assert.Contains(info + "playerName  \"Hero Of Words\"", player.Screen());
+        }
+    }
+
+    [Fact]
+    public void GiftCodeGivesItsRewardByMailOnce()
+    {
+        using (var player = ToHome())
+        {
+            const string code = "GameCore/Main/CodeWindow/";
+            Tap(player, Home + "btnMenu");
+            Tap(player, Menu + "List3");
+            Assert.True(player.Type(code + "inputCode", "HELLO"));
+            Tap(player, code + "exeBtn");
+            // the reward shows, and waits in a new mail (the mail list is reloaded)
+            Assert.Contains("GameCore/Main/ItemGetWindow/grid/ButtonDrop/view/nameLabel  \"STONE×10\"", player.Screen());
+            var mail = UserMailModels.Instance.Find(m => m.name == "Gift code");
+            Assert.NotNull(mail);
+            Assert.Equal(3, mail.tempType);
+            Assert.Equal(10, mail.tempValue);
+            Tap(player, "GameCore/Main/ItemGetWindow/MainPanel/Window/Buttons/ButtonOK");
+
+            // a second try is refused with the server's message, and no second mail comes
+            Tap(player, code + "exeBtn");
+            Assert.Contains("\"This code is not valid.\"", player.Screen());
+            Assert.Single(UserMailModels.Instance.FindAll(m => m.name == "Gift code"));
+        }
+    }
+
+    [Fact]
+    public void ArenaCoopAndGuildAreClosedWithoutACrash()
+    {
+        using (var player = ToHome())
+        {
+            const string warning = "GameCore/Main/Warning/MainPanel/Window/";
+            // arena: no event is open
+            Tap(player, Home + "btnArena");
+            Assert.Contains(warning + "Detail  \"Warning_ArenaDetail_None\"", player.Screen());
+            Tap(player, warning + "Buttons/ButtonOK");
+            Assert.Equal("Home", player.SceneName);
+
+            // coop: no room is listed; the footer's first block goes back Home
+            Tap(player, Home + "btnCoop");
+            Assert.Equal("CoopTop", player.SceneName);
+            Tap(player, "GameCore/Main/FirstAccess/_closeButton");
+            Assert.Contains("GameCore/Main/CoopTop/noneLabel  \"CoopList_MainPanel_NoneText_Challenge\"", player.Screen());
+            Tap(player, "GameCore/Main/CoopTop/FooterAnchor/footerPrefab/block1");
+            Assert.Equal("Home", player.SceneName);
+
+            // guild: not in one; the search is refused by the server, which the game tells as a net error
+            Tap(player, Home + "btnGuild");
+            Assert.Equal("GuildTopPre", player.SceneName);
+            Tap(player, "GameCore/Main/FirstAccess/_closeButton");
+            Tap(player, "GameCore/Main/GuildTopPre/BtnSearch");
+            Tap(player, "GameCore/Main/SearchGuildWindow/SUBMIT");
+            Assert.Contains(warning + "Detail  \"Warning_NetErrorDetail_Update\"", player.Screen());
+            Tap(player, warning + "Buttons/ButtonOK");
+            Assert.Equal("GuildTopPre", player.SceneName);
+
+            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("_BtnLeftArrow"));
+        }
+    }
 }
