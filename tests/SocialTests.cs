@@ -228,4 +228,152 @@ public class SocialTests
             Assert.DoesNotContain(player.Exceptions, e => !e.Contains("_BtnLeftArrow"));
         }
     }
+
+    // ---- the rules the jobs rest on, through the game's own models ----
+
+    static object Json(string json) => MiniJSON.Json.Deserialize(json.Replace('\'', '"'));
+
+    const string Open = "'start_date': '2020-01-01 00:00:00', 'end_date': '2099-12-31 23:59:59'";
+
+    [Fact]
+    public void MissionListsShowReceivableFirstAndHideLockedOrReceived()
+    {
+        // 1 and 2 normal (1 cleared, not received; 2 at 5 of 3, not cleared), 4 normal but locked
+        // behind 2, 3 daily (cleared and received)
+        MasterMissionModels.Instance.Set(Json("["
+            + "{'id': 1, 'category': 1, 'type': 2, 'priority': 2, 'condition_id': 0, 'value1': '1', " + Open + "},"
+            + "{'id': 2, 'category': 1, 'type': 2, 'priority': 1, 'condition_id': 0, 'value1': '3', " + Open + "},"
+            + "{'id': 3, 'category': 3, 'type': 2, 'priority': 1, 'condition_id': 0, 'value1': '1', " + Open + "},"
+            + "{'id': 4, 'category': 1, 'type': 2, 'priority': 1, 'condition_id': 2, 'value1': '1', " + Open + "}]"));
+        UserMissionModels.Instance.Set(Json("["
+            + "{'id': 11, 'master_mission_id': 1, 'value': 1, 'clear': 1, 'receive_flag': 0, 'status': 1},"
+            + "{'id': 12, 'master_mission_id': 2, 'value': 5, 'clear': 0, 'receive_flag': 0, 'status': 1},"
+            + "{'id': 13, 'master_mission_id': 3, 'value': 1, 'clear': 1, 'receive_flag': 1, 'status': 1}]"));
+
+        var models = MasterMissionModels.Instance;
+        Assert.Equal(new[] { 1, 2 }, models.FindCategoryList(1).Select(m => m.id).OrderBy(x => x));
+        Assert.Empty(models.FindCategoryList(3));
+        Assert.True(models.IsMissionCategoryNotRecieve(1));
+        Assert.False(models.IsMissionCategoryNotRecieve(3));
+        Assert.Equal(1, models.GetShowMissionCategoryRecieve());
+        // uncleared before cleared
+        Assert.Equal(new[] { 2, 1 }, models.FindCategoryListSort(1).Select(m => m.id));
+        // progress text stops at the goal, the rate does not
+        var two = models.FindId(2);
+        Assert.Equal("3/3", two.AchivementText);
+        Assert.Equal(5f / 3f, two.AchivementRate, 3);
+        Assert.Equal(11, models.FindId(1).UserMissionToId.id);
+
+        // once 1 is received and 2 cleared, 2 is the one left to receive; 4 opens
+        UserMissionModels.Instance.Set(Json("["
+            + "{'id': 11, 'master_mission_id': 1, 'value': 1, 'clear': 1, 'receive_flag': 1, 'status': 1},"
+            + "{'id': 12, 'master_mission_id': 2, 'value': 3, 'clear': 1, 'receive_flag': 0, 'status': 1},"
+            + "{'id': 13, 'master_mission_id': 3, 'value': 1, 'clear': 1, 'receive_flag': 1, 'status': 1}]"));
+        Assert.Equal(new[] { 1, 2, 4 }, models.FindCategoryList(1).Select(m => m.id).OrderBy(x => x));
+        Assert.True(models.IsMissionCategoryNotRecieve(1));
+        UserMissionModels.Instance.Set(Json("["
+            + "{'id': 11, 'master_mission_id': 1, 'value': 1, 'clear': 1, 'receive_flag': 1, 'status': 1},"
+            + "{'id': 12, 'master_mission_id': 2, 'value': 3, 'clear': 1, 'receive_flag': 1, 'status': 1}]"));
+        Assert.False(models.IsMissionCategoryNotRecieve(1));
+        // nothing to receive: category 1 still has one not received (4), so it shows
+        Assert.Equal(1, models.GetShowMissionCategoryRecieve());
+    }
+
+    [Fact]
+    public void MailRewardsSortIntoTabsAndOperationMailsTellTheirPresent()
+    {
+        UserMailModels.Instance.Set(Json("["
+            + "{'id': 1, 'type': 3, 'name': 'n1', 'text': 'Hello.', 'mail_status': 0, 'temp_type': 3, 'temp_id': 1, 'temp_value': 10, 'temp_status': 0, 'status': 1},"
+            + "{'id': 2, 'type': 1, 'name': 'n2', 'text': 'Hi.', 'mail_status': 1, 'temp_type': 5, 'temp_id': 2, 'temp_value': 1, 'temp_status': 0, 'status': 1},"
+            + "{'id': 3, 'type': 2, 'name': 'Bob', 'text': '', 'mail_status': 0, 'temp_type': 0, 'status': 1},"
+            + "{'id': 4, 'type': 2, 'name': 'Ann', 'text': '', 'mail_status': 0, 'temp_type': 0, 'status': 1},"
+            + "{'id': 5, 'type': 3, 'name': 'n5', 'text': 'News.', 'mail_status': 0, 'temp_type': 0, 'status': 1}]"));
+        var mails = UserMailModels.Instance;
+        var stone = mails.Find(m => m.id == 1);
+        // tabs by the present's type: unit, item, stone (free or paid), the rest
+        Assert.Equal(MailListType.Stone, MailListType.GetType(stone));
+        Assert.Equal(MailListType.Unit, MailListType.GetType(mails.Find(m => m.id == 2)));
+        Assert.Equal(MailListType.Other, MailListType.GetType(mails.Find(m => m.id == 3)));
+        // an operation mail names its present, then tells that it was received
+        Assert.True(stone.IsNew);
+        Assert.Equal(stone.GameReward.DisplayName, stone.DisplayName);
+        Assert.Equal("Hello." + CustomString.Formats(Localization.Get("MailDetail_Window_Detail_1"), stone.GameReward.DisplayName), stone.DisplayText);
+        stone.tempStatus = 1;
+        Assert.True(stone.IsPresentOpen);
+        Assert.Equal("Hello." + CustomString.Formats(Localization.Get("MailDetail_Window_Detail_2"), stone.GameReward.DisplayName), stone.DisplayText);
+        // without a present: the operation title and the plain text
+        var news = mails.Find(m => m.id == 5);
+        Assert.Equal(Localization.Get("MailDetail_Window_Title_Operation"), news.DisplayName);
+        Assert.Equal("News.", news.DisplayText);
+        Assert.False(mails.Find(m => m.id == 2).IsNew);
+        // friend requests are the type 2 mails, newest (last) first
+        Assert.Equal(new[] { 4, 3 }, mails.GetRequest().Select(m => m.id));
+    }
+
+    [Fact]
+    public void LoginBonusShowsWhileDaysAreUnreadAndWithinItsRewards()
+    {
+        XDate.Init("2026-01-01 12:00:00");
+        MasterLoginBonusModels.Instance.Set(Json("["
+            + "{'id': 1, 'name': 'Daily', " + Open + "},"
+            + "{'id': 2, 'name': 'Old', 'start_date': '2020-01-01 00:00:00', 'end_date': '2020-12-31 23:59:59'},"
+            + "{'id': 3, 'name': 'Short', " + Open + "}]"));
+        var rewards = "{'master_login_bonus_id': 1, 'day_count': 2, 'reward_type': 2, 'reward_id': 1, 'reward_value': 200},"
+            + "{'master_login_bonus_id': 1, 'day_count': 1, 'reward_type': 2, 'reward_id': 1, 'reward_value': 100},";
+        for (int day = 3; day <= 5; day++)
+            rewards += "{'master_login_bonus_id': 1, 'day_count': " + day + ", 'reward_type': 3, 'reward_id': 1, 'reward_value': " + day + "},";
+        MasterLoginBonusRewardModels.Instance.Set(Json("[" + rewards
+            + "{'master_login_bonus_id': 2, 'day_count': 1, 'reward_type': 2, 'reward_id': 1, 'reward_value': 1},"
+            + "{'master_login_bonus_id': 3, 'day_count': 1, 'reward_type': 2, 'reward_id': 1, 'reward_value': 1}]"));
+        // bonus 1: day 3 counted, day 2 read; bonus 2: closed; bonus 3: one reward, day 2 counted
+        UserLoginBonusModels.Instance.Set(Json("["
+            + "{'id': 1, 'master_login_bonus_id': 1, 'day_count': 3, 'day_read_count': 2, 'status': 1},"
+            + "{'id': 2, 'master_login_bonus_id': 2, 'day_count': 3, 'day_read_count': 2, 'status': 1},"
+            + "{'id': 3, 'master_login_bonus_id': 3, 'day_count': 2, 'day_read_count': 1, 'status': 1}]"));
+
+        var masters = MasterLoginBonusModels.Instance;
+        var daily = masters.Find(m => m.id == 1);
+        // the rewards in day order; five of them take the five-a-row window, one the four-a-row
+        Assert.Equal(new[] { 100, 200, 3, 4, 5 }, daily.RewardList.Select(r => r.reward.value));
+        Assert.Equal("UI/Window/LoginBonusWindowRow5", daily.UiPrefabName);
+        Assert.Equal("UI/Window/LoginBonusWindowRow4", masters.Find(m => m.id == 3).UiPrefabName);
+        // to read: the open ones with days unread
+        Assert.Equal(new[] { 1, 3 }, masters.GetLoginReadSyncList().Select(m => m.id));
+        Assert.True(daily.IsShowLoginBonus);
+        Assert.False(masters.Find(m => m.id == 2).IsShowLoginBonus);
+        // day 2 of a one-reward bonus: nothing left to show
+        Assert.False(masters.Find(m => m.id == 3).IsShowLoginBonus);
+
+        // read up: nothing to sync
+        UserLoginBonusModels.Instance.Set(Json("[{'id': 1, 'master_login_bonus_id': 1, 'day_count': 3, 'day_read_count': 3, 'status': 1}]"));
+        Assert.Empty(masters.GetLoginReadSyncList());
+
+        // the user's login: a read is due while the total is ahead; the day's first login has equal dates
+        var login = new UserLoginModel();
+        login.SetData(Json("{'total_count': 4, 'read_count': 3, 'dayfirst_date': '2026-01-01 12:00:00', 'last_login_date': '2026-01-01 12:00:00'}"));
+        Assert.True(login.IsLoginReadSync);
+        Assert.True(login.isDayFirst);
+        login = new UserLoginModel();
+        login.SetData(Json("{'total_count': 4, 'read_count': 4, 'dayfirst_date': '2026-01-01 08:00:00', 'last_login_date': '2026-01-01 12:00:00'}"));
+        Assert.False(login.IsLoginReadSync);
+        Assert.False(login.isDayFirst);
+    }
+
+    [Fact]
+    public void LoginInfoReplyShowsOnlyForFriendPointsOrAnArenaReset()
+    {
+        var info = new GameLoginInfo();
+        info.SetData(new JsonObject(Json("{'helper_friend_point': 0, 'helper_count': 3, 'is_reset_arena_status': 0}")));
+        Assert.Equal(3, info.friendCount);
+        Assert.False(info.IsShowLoginInfo());
+        info.SetData(new JsonObject(Json("{'helper_friend_point': 20, 'helper_count': 3, 'is_reset_arena_status': 0}")));
+        Assert.Equal(20, info.addFrindPoint);
+        Assert.True(info.IsShowLoginInfo());
+        info.SetData(new JsonObject(Json("{'helper_friend_point': 0, 'helper_count': 0, 'is_reset_arena_status': 1}")));
+        Assert.True(info.isResetArenaStatus);
+        Assert.True(info.IsShowLoginInfo());
+        // no reply object: what was read stays
+        info.SetData(null);
+        Assert.True(info.isResetArenaStatus);
+    }
 }
