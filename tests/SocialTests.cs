@@ -171,6 +171,28 @@ public class SocialTests
     }
 
     [Fact]
+    public void TitleSetFromTheUserInfoWindow()
+    {
+        using (var player = ToHome())
+        {
+            const string info = "GameCore/Main/UserInfoWindow/";
+            const string degrees = "GameCore/Main/UserInfoChangeDegreeWindow/";
+            Tap(player, Home + "btnMenu");
+            Tap(player, Menu + "List1");
+            Assert.Contains(info + "beforeDegreeLabel  \"Beginner\"", player.Screen());
+            // the front titles the player has: Beginner (set) and Quiz Fan
+            Tap(player, info + "changeBeforeDegreeBtn");
+            Assert.Contains(degrees + "grid/ButtonUserInfoChangeDegree#2/degreelabel  \"Quiz Fan\"", player.Screen());
+            Tap(player, degrees + "grid/ButtonUserInfoChangeDegree#2/btn");
+            Tap(player, degrees + "MainPanel/Window/Buttons/ButtonOK");
+            Assert.Equal(3, UserModel.myUser.UserStatus.GetTitleId(1));
+            Assert.Equal(2, UserModel.myUser.UserStatus.GetTitleId(2));
+            Assert.Contains(info + "beforeDegreeLabel  \"Quiz Fan\"", player.Screen());
+            Assert.Contains(info + "afterDegreeLabel  \"Word Lover\"", player.Screen());
+        }
+    }
+
+    [Fact]
     public void GiftCodeGivesItsRewardByMailOnce()
     {
         using (var player = ToHome())
