@@ -51,6 +51,14 @@ public class SocialTests
             Assert.DoesNotContain(row + "/nameLabel", screen);
             Assert.Null(UserMailModels.Instance.Find(m => m.id == 1));
             Assert.Equal(stones + 10, UserModel.myUser.freeStone);
+            Tap(player, "GameCore/Main/ItemGetWindow/MainPanel/Window/Buttons/ButtonOK");
+
+            // "receive all" takes the rest: the unit of mail 2 joins the player's units
+            int units = UserUnitModels.Instance.List().Count;
+            Tap(player, "GameCore/Main/MailList/receiveBtn");
+            Assert.Contains("GameCore/Main/ItemGetWindow/", player.Screen());
+            Assert.Equal(units + 1, UserUnitModels.Instance.List().Count);
+            Assert.Null(UserMailModels.Instance.Find(m => m.id == 2));
             Assert.DoesNotContain(player.Exceptions, e => !e.Contains("_BtnLeftArrow"));
         }
     }
