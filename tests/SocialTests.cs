@@ -85,6 +85,7 @@ public class SocialTests
             Assert.Equal(drinks + 1, UserItemModels.Instance.Find(i => i.masterItemId == 9).count);
             Assert.True(UserMissionModels.Instance.FindId(3).IsReceive);
             Assert.Contains("GameCore/Main/MissionList/missionNumLabel  \"0/0\"", player.Screen());
+            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("_BtnLeftArrow"));
         }
     }
 
@@ -197,6 +198,34 @@ public class SocialTests
             Assert.Equal(2, UserModel.myUser.UserStatus.GetTitleId(2));
             Assert.Contains(info + "beforeDegreeLabel  \"Quiz Fan\"", player.Screen());
             Assert.Contains(info + "afterDegreeLabel  \"Word Lover\"", player.Screen());
+        }
+    }
+
+    [Fact]
+    public void OptionsSaveTheSoundVolumes()
+    {
+        using (var player = ToHome())
+        {
+            const string options = "GameCore/Main/OptionSettingMenu/";
+            const string sliders = options + "optionSetting/";
+            Tap(player, Home + "btnMenu");
+            Tap(player, Menu + "List4");
+            // the saved volumes (defaults on a fresh device)
+            Assert.Contains(sliders + "Option1/Button  slider:0.79", player.Screen());
+            Assert.Contains(sliders + "Option2/Button  slider:0.63", player.Screen());
+
+            Assert.True(player.Slide(sliders + "Option1/Button", 0.25f));
+            Assert.True(player.Slide(sliders + "Option2/Button", 0.5f));
+            Assert.Equal(0.25f, UserModel.myUser.OptionBgmVol);
+            Assert.Equal(0.5f, UserModel.myUser.OptionSeVol);
+
+            // closed and opened again, the window shows what was saved
+            Tap(player, options + "MainPanel/Window/Buttons/ButtonNG");
+            Assert.DoesNotContain(options, player.Screen());
+            Tap(player, Menu + "List4");
+            Assert.Contains(sliders + "Option1/Button  slider:0.25", player.Screen());
+            Assert.Contains(sliders + "Option2/Button  slider:0.5", player.Screen());
+            Assert.Contains(sliders + "Option9/Button  slider:0.78", player.Screen());
         }
     }
 

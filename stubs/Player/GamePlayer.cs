@@ -6,10 +6,12 @@
 //   using var p = new GamePlayer();
 //   p.Boot();                        // server on a free loopback port, fresh data folder, scene Start, run until idle
 //   p.Tap("GameCore/Main/Title/...");  // as NGUIScreen.Dump prints paths; runs until idle
+//   p.Slide(path, 0.5f);             // drags a slider
 //   string screen = p.Screen();
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using GameServerStandIn;
@@ -97,6 +99,18 @@ namespace GamePlayerHost
                 input.value = text ?? "";
                 Submit(input);
             }
+            RunUntilIdle();
+            return ok;
+        }
+
+        /// <summary>Drags the slider at path to value (0..1): its onChange runs, as under a finger; then runs until idle.
+        /// False when there is no UISlider there or input is held off.</summary>
+        public bool Slide(string path, float value)
+        {
+            var go = NGUIInput.Find(path);
+            UISlider slider = go != null && go.activeInHierarchy ? go.GetComponents<UISlider>().FirstOrDefault() ?? go.GetComponentsInChildren<UISlider>().FirstOrDefault() : null;
+            bool ok = slider != null && NGUIInput.Accepting;
+            if (ok) slider.value = value;
             RunUntilIdle();
             return ok;
         }

@@ -4,7 +4,8 @@
 // many as the code that reads them expects.
 // Also the few prefabs whose content the code relies on beyond a blank placeholder (PrefabRegistry).
 // A prefab's tweens call methods of its screen when they finish (set in the prefab, as nothing in the
-// code adds them): PrefabEvent is that setting, added to the tween's onFinished on each copy.
+// code adds them): PrefabEvent is that setting, added to the tween's onFinished on each copy; PrefabChangeEvent
+// likewise for a slider's onChange.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -54,6 +55,16 @@ namespace GamePlayerHost
             });
             PrefabContent.Register<EvolutionExecuteAction>(c => Set(c, "afterUnitSprites",
                 Array.ConvertAll(Numbered(c, "AfterUnit/Sprite", 2), g => g.GetComponent<UISprite>())));
+            // The option sliders: each calls its screen's Action method when it moves (On Value Change).
+            PrefabContent.Register<OptionSettingAction>(o =>
+            {
+                OnChange(o, "Option1", "ActionBGM");
+                OnChange(o, "Option2", "ActionSE");
+                OnChange(o, "Option9", "ActionVoice");
+                OnChange(o, "Option11", "ActionTTS");
+            });
+            // The mission-clear window's characters, one per mission category (1 to 6).
+            PrefabContent.Register<OrderDetailWindowAction>(c => Set(Get(c, "view"), "charaList", Numbered(c, "Chara", MissionCategory.MAX - 1)));
             PrefabContent.Register<BookUnitWindowAction>(c =>
             {
                 Set(Get(c, "view"), "unitStatus", StatusRows(c, "Status/Row", 8));
@@ -85,6 +96,15 @@ namespace GamePlayerHost
             var e = go.AddComponent<PrefabEvent>();
             e.tween = tween;
             e.target = target;
+            e.method = method;
+        }
+
+        static void OnChange(Component screen, string option, string method)
+        {
+            var slider = ((GameObject)Get(screen, option)).transform.Find("Button").GetComponent<UISlider>();
+            var e = slider.gameObject.AddComponent<PrefabChangeEvent>();
+            e.bar = slider;
+            e.target = (MonoBehaviour)screen;
             e.method = method;
         }
 
@@ -138,6 +158,24 @@ namespace GamePlayerHost
             var m = target.GetType().GetMethod(method, Type.EmptyTypes);
             var t = target;
             if (m != null) tween.AddOnFinished(() => m.Invoke(t, null));
+        }
+    }
+
+    /// <summary>A bar's (slider's) onChange entry set in a prefab: target.method() when its value changes. (The bar is
+    /// held as a Component, so that the engine stand-in makes no placeholder bar for it when it is added; the entry is
+    /// added on Start, once its fields are set.)</summary>
+    public class PrefabChangeEvent : MonoBehaviour
+    {
+        public Component bar;
+        public MonoBehaviour target;
+        public string method;
+
+        void Start()
+        {
+            if (!(bar is UIProgressBar b) || target == null) return;
+            var m = target.GetType().GetMethod(method, Type.EmptyTypes);
+            var t = target;
+            if (m != null) EventDelegate.Add(b.onChange, () => m.Invoke(t, null));
         }
     }
 }

@@ -2,6 +2,7 @@
 // Boots the game (GamePlayer.Boot), prints the screen, then reads commands, one a line, from stdin:
 //   tap PATH            tap the object at PATH (the paths the screen prints)
 //   type PATH TEXT      set the UIInput at PATH to TEXT and submit it (PATH in "quotes" when it holds a space)
+//   slide PATH VALUE    drag the slider at PATH to VALUE (0..1)
 //   wait SECONDS        let SECONDS of virtual time pass
 //   screen              print the screen again
 //   tree [PATH]         print the objects under PATH (all when none), hidden ones too, with their components
@@ -73,6 +74,16 @@ namespace GamePlayerHost
                             if (!player.Type(path, text)) Console.WriteLine("# type refused: " + path);
                             break;
                         }
+                        case "slide":
+                        {
+                            string[] pv = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                            if (pv.Length == 2 && float.TryParse(pv[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float v))
+                            {
+                                if (!player.Slide(pv[0], v)) Console.WriteLine("# slide refused: " + pv[0]);
+                            }
+                            else { Console.WriteLine("# slide PATH VALUE"); continue; }
+                            break;
+                        }
                         case "wait":
                             if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float s)) player.Wait(s);
                             else { Console.WriteLine("# wait SECONDS"); continue; }
@@ -83,7 +94,7 @@ namespace GamePlayerHost
                             Console.Write(player.Tree(rest));
                             continue;
                         default:
-                            Console.WriteLine("# commands: tap PATH | type PATH TEXT | wait SECONDS | screen | tree [PATH] | quit");
+                            Console.WriteLine("# commands: tap PATH | type PATH TEXT | slide PATH VALUE | wait SECONDS | screen | tree [PATH] | quit");
                             continue;
                     }
                     Print(player);
