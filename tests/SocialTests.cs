@@ -94,17 +94,31 @@ public class SocialTests
     {
         using (var player = ToHome(loginBonus: true))
         {
-            // day 1 of the daily bonus (7 rewards: the four-a-row window): 1000 gold, read once
+            // day 1 of the daily bonus (7 rewards: the four-a-row window), read once: 1000 gold, told
+            // in a pop-up over the window that shows the seven days
             const string window = "GameCore/Main/LoginBonusWindowRow4/";
-            Assert.Contains(window + "MainPanel/Window/Buttons/ButtonNG", player.Screen());
+            const string pop = "GameCore/Main/LoginBonusPopWindow/";
+            string screen = player.Screen();
+            Assert.Contains(window + "Detail/Row1/Day1/Value  \"x1000\"", screen);
+            Assert.Contains(window + "Detail/Row2/Day7/Value  \"x10\"", screen);
+            Assert.Contains(pop + "itemName  \"GOLD×1000\"", screen);
             Assert.Equal(3000 + 1000, UserModel.myUser.money);
             Assert.Equal(1, UserModel.myUser.UserLogin.loginTotalCount);
             Assert.Equal(1, UserModel.myUser.UserLogin.loginReadCount);
 
+            Tap(player, pop + "MainPanel/Window/Buttons/ButtonNG");
             Tap(player, window + "MainPanel/Window/Buttons/ButtonNG");
             Assert.DoesNotContain(window, player.Screen());
+            // then the login notices: the friend request waiting, and the news
+            Assert.Contains("GameCore/Main/FriendPointWindow/_detail  \"FriendPointWindow_Window_Detail_FR1\"", player.Screen());
+            Tap(player, "GameCore/Main/FriendPointWindow/MainPanel/Window/Buttons/ButtonNG");
+            Assert.Contains("GameCore/Main/NetworkInfo/MainPanel/Window/Title  \"INFOMATION\"", player.Screen());
+            Tap(player, "GameCore/Main/NetworkInfo/closeBtn");
+            Assert.DoesNotContain("GameCore/Main/NetworkInfo/", player.Screen());
             Assert.Equal("Home", player.SceneName);
             Assert.Contains(Home + "btnMail  [tap]", player.Screen());
+            Assert.Equal(3000 + 1000, UserModel.myUser.money);
+            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("_BtnLeftArrow"));
         }
     }
 

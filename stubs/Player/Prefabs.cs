@@ -65,6 +65,34 @@ namespace GamePlayerHost
             });
             // The mission-clear window's characters, one per mission category (1 to 6).
             PrefabContent.Register<OrderDetailWindowAction>(c => Set(Get(c, "view"), "charaList", Numbered(c, "Chara", MissionCategory.MAX - 1)));
+            // The login bonus windows' day slots, two rows of four (Row4) or five (Row5): each with its icon
+            // position, stamp (scaled in) and count.
+            PrefabContent.Register<LoginBonusExWindowAction>(c =>
+            {
+                int perRow = c.gameObject.name.Contains("Row4") ? 4 : 5;
+                var slots = new List<LoginBonusExWindowAction.BonusIconView>();
+                var grids = new UIGrid[2];
+                for (int row = 0; row < 2; row++)
+                {
+                    var rowObj = c.transform.Find("Detail/Row" + (row + 1));
+                    grids[row] = rowObj.GetComponent<UIGrid>();
+                    for (int i = 0; i < perRow; i++)
+                    {
+                        var day = rowObj.Find("Day" + (row * perRow + i + 1));
+                        slots.Add(new LoginBonusExWindowAction.BonusIconView
+                        {
+                            baseObj = day.gameObject,
+                            iconPos = day.Find("ItemIconPos").gameObject,
+                            stampObj = day.Find("Stamp").gameObject,
+                            stampAnim = day.Find("Stamp").GetComponent<TweenScale>(),
+                            value = day.Find("Value").GetComponent<UILabel>(),
+                        });
+                        day.Find("Stamp").gameObject.SetActive(false);
+                    }
+                }
+                Set(c, "bonusIconList", slots);
+                Set(c, "gridList", grids);
+            });
             PrefabContent.Register<BookUnitWindowAction>(c =>
             {
                 Set(Get(c, "view"), "unitStatus", StatusRows(c, "Status/Row", 8));
