@@ -1,3 +1,5 @@
+using System.Linq;
+using System.IO;
 using GamePlayerHost;
 using Xunit;
 
@@ -9,17 +11,63 @@ public class UnitsTests
 {
     const string Footer = "GameCore/Main/Home/FooterAnchor/footerPrefab/block2";
 
-    /// <summary>Home -> the unit tab (its first-visit help closed): the unit top screen.</summary>
-    static GamePlayer BootToUnitTop()
+    /// <summary>Home -> the unit tab (its first-visit help closed): the unit top screen. serverData: the
+    /// server stand-in's seed data, or null for its own.</summary>
+    static GamePlayer BootToUnitTop(string serverData = null)
     {
         var player = new GamePlayer();
-        player.Boot(tutorialDone: true, loginBonus: false);
+        player.Boot(tutorialDone: true, loginBonus: false, serverDataDir: serverData);
         Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
         Assert.True(player.Tap(Footer));
         Assert.Equal("UnitTop", player.SceneName);
         Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
         return player;
     }
+
+    [Fact]
+    public void TheUnitListSortsAndADetailLocksItsUnit()
+    {
+        using (var player = BootToUnitTop())
+        {
+            const string list = "GameCore/Main/UnitPageList/topAnchorObject/ScrollPanel/Objects/0/";
+            Assert.True(player.Tap("GameCore/Main/UnitTop/UnitAllListButton"));
+            Assert.Equal("UnitPageList", player.SceneName);
+            // Rarity first (the default sort, largest first): masters 7 (rare 3), 5 (rare 2), then 1 (lv 3) and 3 (lv 2).
+            Assert.Equal(new[] { 7, 5, 1, 3 }, Icons(player.Screen(), list));
+
+            // The header's sort: by level, lowest first; ties go by rarity, lowest first.
+            Assert.True(player.Tap("GameCore/Main/UnitPageList/HeaderAnchor/headerPrefab/sortButton"));
+            Assert.True(player.Tap("GameCore/Main/SortWindow/Sorts/Sort1"));
+            Assert.True(player.Tap("GameCore/Main/SortWindow/Order/Low"));
+            Assert.True(player.Tap("GameCore/Main/SortWindow/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.DoesNotContain("SortWindow", player.Screen());
+            Assert.Equal(new[] { 5, 7, 3, 1 }, Icons(player.Screen(), list));
+            Assert.Equal(1, UserModel.myUser.GetSortForUnit("list_unit"));
+            Assert.Equal(1, UserModel.myUser.GetSortForUnitOrder("list_unit"));
+
+            // The second unit (user unit 4, master 7): its detail, and the header's lock.
+            Assert.True(player.Tap(list + "1/view/buttonObj"));
+            const string header = "GameCore/Main/UnitDetailNew/HeaderAnchor/headerPrefab/";
+            string detail = player.Screen();
+            Assert.Contains("UnitDetailNew/unitSprite  sprite:unitfull_7", detail);
+            Assert.Contains(header + "Lock/Sprite  [tap]  sprite:unit_lock_off", detail);
+            Assert.True(player.Tap(header + "Lock"));
+            Assert.Contains(header + "Lock/Sprite  [tap]  sprite:unit_lock", player.Screen());
+            Assert.Equal(2, UserUnitModels.Instance.FindId(4).favorite);
+            Assert.Contains(player.Server.UserData["user_unit"].AsArray(), u => (int)u["id"] == 4 && (int)u["favorite"] != 0);
+
+            // Back closes the detail onto the list.
+            Assert.True(player.Tap(header + "backButton"));
+            Assert.DoesNotContain("UnitDetailNew", player.Screen());
+            Assert.Equal("UnitPageList", player.SceneName);
+            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+        }
+    }
+
+    /// <summary>The master unit ids of a list's icons, in screen order.</summary>
+    static int[] Icons(string screen, string list) =>
+        System.Text.RegularExpressions.Regex.Matches(screen, System.Text.RegularExpressions.Regex.Escape(list) + @"\d+/view/unitIcon  sprite:unit_(\d+)")
+            .Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 
     [Fact]
     public void SellingAUnitRemovesItAndAddsGold()
@@ -96,6 +144,243 @@ public class UnitsTests
             Assert.Equal(2520, (int)server["user_status"]["game_money"]);
             Assert.Equal(3, server["user_unit"].AsArray().Count);
             Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+        }
+    }
+
+    [Fact]
+    public void PartyEditPutsAUnitIntoTheSelectedSlot()
+    {
+        using (var player = BootToUnitTop())
+        {
+            // Party 1 holds units 1, 2, 3; the edit page opens with slot 1 selected, and a tap on unit 4
+            // (master 7, in no party) puts it there.
+            Assert.True(player.Tap("GameCore/Main/UnitTop/EditButton"));
+            Assert.Equal("UnitEditPageList", player.SceneName);
+            const string slot1 = "GameCore/Main/UnitEditPageList/unitPartyStatus/view/UnitPos/Pos1/UnitFrame/unitIcon  sprite:";
+            const string first = "GameCore/Main/UnitEditPageList/topAnchorObject/ScrollPanel/Objects/0/0/view/";
+            string before = player.Screen();
+            Assert.Contains(slot1 + "unit_1", before);
+            Assert.Contains(first + "unitIcon  sprite:unit_7", before);
+            Assert.DoesNotContain(first + "centerText", before);
+            Assert.True(player.Tap(first + "buttonObj"));
+
+            string after = player.Screen();
+            Assert.Contains(slot1 + "unit_7", after);
+            Assert.Contains(first + "centerText  \"PARTY\"", after);
+            var party = UserPartyModels.Instance.GetNowSelect();
+            Assert.Equal(4, party.GetMemeber(1).id);
+            Assert.Equal(2, party.GetMemeber(2).id);
+            var server = player.Server.UserData["user_party"].AsArray()[0];
+            Assert.Equal(4, (int)server["member_1"]);
+            Assert.Equal(2, (int)server["member_2"]);
+            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+        }
+    }
+
+    [Fact]
+    public void TheBookListsEveryUnitAndOpensTheOwnedOnes()
+    {
+        using (var player = BootToUnitTop())
+        {
+            // 12 master units, rarest first (the book's default sort, rarity, largest first); the player
+            // has met masters 1, 3, 5 and 7 (user_unit_book).
+            Assert.True(player.Tap("GameCore/Main/UnitTop/UnitBookButton"));
+            Assert.Equal("BookTop", player.SceneName);
+            string book = player.Screen();
+            var icons = System.Text.RegularExpressions.Regex.Matches(book, @"BookTop/grid/\d+/view/unitIcon  sprite:unit_(\d+)")
+                .Select(m => int.Parse(m.Groups[1].Value)).ToList();
+            Assert.Equal(12, icons.Count);
+            Assert.Equal(new[] { 11, 12 }, icons.Take(2).OrderBy(x => x));
+            Assert.Equal(new[] { 1, 2, 3 }, icons.Skip(9).OrderBy(x => x));
+
+            // Master 11 (never met): a tap opens nothing.
+            Assert.True(player.Tap("GameCore/Main/BookTop/grid/" + icons.IndexOf(11) + "/view/buttonObj"));
+            Assert.DoesNotContain("BookUnitConfirm", player.Screen());
+            // Master 1 (met): its card, with its base stats (hp 245, atk 48).
+            Assert.True(player.Tap("GameCore/Main/BookTop/grid/" + icons.IndexOf(1) + "/view/buttonObj"));
+            string card = player.Screen();
+            Assert.Contains("BookUnitConfirm/unitFull  sprite:unitfull_1", card);
+            Assert.Contains("BookUnitConfirm/profileText  \"A brave apple knight.\"", card);
+            Assert.Contains("BookUnitConfirm/Status/Row0/before  \"245\"", card);
+            Assert.Contains("BookUnitConfirm/Status/Row2/before  \"48\"", card);
+            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+        }
+    }
+
+    [Fact]
+    public void PartyEquipmentTakesAnItem()
+    {
+        using (var player = BootToUnitTop())
+        {
+            // The player holds one Wood Sword (user item 2, master item 3, equip cost 2); party 1 has nothing on.
+            Assert.True(player.Tap("GameCore/Main/UnitTop/PartyEquipButton"));
+            Assert.Equal("UnitEquipPage", player.SceneName);
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            const string equip = "GameCore/Main/UnitEquipPage/statusPos/UnitStatus/view/partyEquip/";
+            string before = player.Screen();
+            Assert.Contains(equip + "costLabel  \"0/99\"", before);
+            Assert.Contains("UnitEquipPage/grid/ButtonItemIcon/icon  sprite:3", before);
+            Assert.True(player.Tap("GameCore/Main/UnitEquipPage/grid/ButtonItemIcon/button"));
+
+            string after = player.Screen();
+            Assert.Contains(equip + "grid/ButtonItemIcon/icon  sprite:3", after);
+            Assert.Contains(equip + "costLabel  \"2/99\"", after);
+            Assert.Equal(new[] { 2 }, UserPartyModels.Instance.GetNowSelect().userItemIdList);
+            Assert.Equal("[2]", (string)player.Server.UserData["user_party"].AsArray()[0]["user_item_id_list_json"]);
+            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+        }
+    }
+
+    /// <summary>A copy of the server stand-in's seed data with the player's units changed.</summary>
+    static string SeedWith(System.Action<System.Text.Json.Nodes.JsonArray> units)
+    {
+        string from = Path.Combine(System.AppContext.BaseDirectory, "GameServerData");
+        string to = Path.Combine(Path.GetTempPath(), "units-seed-" + System.Guid.NewGuid().ToString("N"));
+        foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string dest = Path.Combine(to, Path.GetRelativePath(from, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(dest));
+            File.Copy(file, dest);
+        }
+        string userFile = Path.Combine(to, "user.json");
+        var user = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(userFile)).AsObject();
+        units(user["user_unit"].AsArray());
+        File.WriteAllText(userFile, user.ToJsonString());
+        return to;
+    }
+
+    [Fact]
+    public void EvolvingAUnitAtItsMaxLevel()
+    {
+        // Unit 1 (master 1, rare 1) at its max level 20 evolves into master 11 with one item 5 (held: 1), for
+        // EVOLUTION_UNIT_CONSUME_1 gold.
+        string seed = SeedWith(units => units[0]["lv"] = 20);
+        try
+        {
+            using (var player = BootToUnitTop(seed))
+            {
+                Assert.True(player.Tap("GameCore/Main/UnitTop/EvolutionButton"));
+                Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+                const string list = "GameCore/Main/EvolutionBasePageList/topAnchorObject/ScrollPanel/Objects/0/";
+                Assert.Contains(list + "0/view/unitIcon  sprite:unit_1", player.Screen());
+                Assert.True(player.Tap(list + "0/view/buttonObj"));
+                Assert.Equal("EvolutionInfo", player.SceneName);
+                Assert.Contains("EvolutionInfo/bottomDetail/goldConsumeLabel  \"1000\"", player.Screen());
+                Assert.True(player.Tap("GameCore/Main/EvolutionInfo/bottomDetail/buttonOk"));
+                Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+                Assert.Equal("EvolutionExecute", player.SceneName);
+                Assert.Contains("EvolutionExecute/AfterUnit/Sprite1  sprite:unitfull_11", player.Screen());
+                Assert.True(player.Tap("GameCore/Main/EvolutionExecute/_bgSprite"));
+                Assert.Equal("EvolutionResult", player.SceneName);
+                string result = player.Screen();
+                Assert.Contains("EvolutionResult/view/unitSprite  sprite:unitfull_11", result);
+                Assert.Contains("EvolutionResult/view/Status/Row7/before  \"1\"", result);
+
+                var unit = UserUnitModels.Instance.FindId(1);
+                Assert.Equal(11, unit.masterUnitId);
+                Assert.Equal(1, unit.lv);
+                Assert.Equal(0, UserItemModels.Instance.GetItemsCount(5));
+                Assert.Equal(2000, UserModel.myUser.money);
+                var server = player.Server.UserData;
+                Assert.Equal(2000, (int)server["user_status"]["game_money"]);
+                Assert.Contains(server["user_unit"].AsArray(), u => (int)u["id"] == 1 && (int)u["master_unit_id"] == 11);
+                Assert.Contains(server["user_unit_book"].AsArray(), b => (int)b["master_unit_id"] == 11);
+                Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+            }
+        }
+        finally { Directory.Delete(seed, true); }
+    }
+
+    // ---- the rules the jobs rest on (the masters and the player's units come from a boot to Home) ----
+
+    static GamePlayer BootToHome()
+    {
+        var player = new GamePlayer();
+        player.Boot(tutorialDone: true, loginBonus: false);
+        Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+        Assert.Equal("Home", player.SceneName);
+        return player;
+    }
+
+    static UserUnitModel Unit(int id, int master, int lv, int plus = 0, int exp = 0) =>
+        new UserUnitModel("{\"id\":" + id + ",\"user_id\":1,\"master_unit_id\":" + master + ",\"lv\":" + lv + ",\"exp\":" + exp
+            + ",\"plus\":" + plus + ",\"up_count\":0,\"favorite\":0,\"status\":1}");
+
+    [Fact]
+    public void SalePriceGrowsWithLevelAndPlus()
+    {
+        using (var player = BootToHome())
+        {
+            // SELL_UNIT_MONEY_rare * (1 + (lv - 1) * 5%) + plus * 500, floored.
+            Assert.Equal(300, Unit(90, 7, 1).Sell);          // rare 3
+            Assert.Equal(450, Unit(91, 7, 11).Sell);         // 300 * 1.5
+            Assert.Equal(1450, Unit(92, 7, 11, plus: 2).Sell);
+            // The seed's units 3 (master 5, rare 2, lv 1) and 4 (master 7): 200 + 300; an unknown id adds nothing.
+            Assert.Equal(500, UserUnitModels.Instance.CalcSellTotalGold(new System.Collections.Generic.List<int> { 3, 4, 99 }));
+        }
+    }
+
+    [Fact]
+    public void ComposeExpKeepsAFifthAndFavoursTheSameElement()
+    {
+        using (var player = BootToHome())
+        {
+            // UserUnitModel.GetFusionExp: (floor(total exp * 0.2) + FUSION_UNIT_EXP_rare + bonus_exp) * element magnification.
+            var material = Unit(90, 7, 1);                    // rare 3, element 2, bonus 150; total exp at lv 1: 150
+            Assert.Equal(480, material.GetFusionExp(1));      // other element: 100%
+            Assert.Equal(720, material.GetFusionExp(2));      // same element: FUSION_SAME_ELEMENT_EXP_MAG 150%
+            Assert.Equal(480, material.GetFusionGold(1));     // COMPOSE_UNIT_CONSUME 100%
+            var grown = Unit(91, 7, 3, exp: 40);              // total exp 150 + 300 + 450 + 40 = 940: keeps 188
+            Assert.Equal(940, grown.TotalExp);
+            Assert.Equal(638, grown.GetFusionExp(1));
+
+            // Levels from total exp (rare 1 needs 50, 100, 150, 200, 250 for levels 1-5): a level counts once its
+            // whole need is met.
+            var levels = MasterLevelUnitModels.Instance;
+            Assert.Equal(300, levels.GetTotalExpCastLv(3, 1));
+            Assert.Equal(5, levels.GetLvCastTotalExp(300 + 480, 1));
+            Assert.Equal(4, levels.GetLvCastTotalExp(749, 1));
+            Assert.Equal(5, levels.GetLvCastTotalExp(750, 1));
+            Assert.Equal(1000, MasterDefineModel.GetValueToInt("EVOLUTION_UNIT_CONSUME_1"));
+        }
+    }
+
+    /// <summary>The unit lists' sorting and filtering (UnitCommonAction.sortUnits), under a prefix of its own.</summary>
+    class SortProbe : UnitCommonAction
+    {
+        public const string Prefix = "units_test_sort";
+        protected override string prefix { get { return Prefix; } }
+        public int[] MasterIds { get { return sortUnits.Select(x => x.masterId).ToArray(); } }
+    }
+
+    [Fact]
+    public void UnitListsSortByTheChosenKeyThenLevelRarityElement()
+    {
+        using (var player = BootToHome())
+        {
+            // The seed's units: masters 1 (lv 3, rare 1, element 1), 3 (lv 2, rare 1, element 3),
+            // 5 (lv 1, rare 2, element 5), 7 (lv 1, rare 3, element 2).
+            var user = UserModel.myUser;
+            var probe = new UnityEngine.GameObject("SortProbe").AddComponent<SortProbe>();
+            string p = SortProbe.Prefix;
+
+            // Default: rarity (10), largest first; ties by level.
+            Assert.Equal(new[] { 7, 5, 1, 3 }, probe.MasterIds);
+            // Level (1), lowest first (order 1); ties by rarity, lowest first.
+            user.SetSortForUnit(p, 1);
+            user.SetSortForUnitOrder(p, 1);
+            Assert.Equal(new[] { 5, 7, 3, 1 }, probe.MasterIds);
+            // Element (11), high first: the lowest element first (the key is negated).
+            user.SetSortForUnit(p, 11);
+            user.SetSortForUnitOrder(p, 0);
+            Assert.Equal(new[] { 1, 7, 3, 5 }, probe.MasterIds);
+            // A rarity filter keeps the rare 1 units only, level high first.
+            user.SetSortForUnit(p, 1);
+            user.SetFilterForUnit(p, UserModel.Filter.Rare1);
+            Assert.Equal(new[] { 1, 3 }, probe.MasterIds);
+            // Element filter 2 (Element1) and rarity 3 together: master 7 only.
+            user.SetFilterForUnit(p, UserModel.Filter.Rare3 | UserModel.Filter.Element1);
+            Assert.Equal(new[] { 7 }, probe.MasterIds);
         }
     }
 }

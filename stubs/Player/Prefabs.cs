@@ -4,7 +4,8 @@
 // many as the code that reads them expects.
 // Also the few prefabs whose content the code relies on beyond a blank placeholder (PrefabRegistry).
 // A prefab's tweens call methods of its screen when they finish (set in the prefab, as nothing in the
-// code adds them): PrefabEvent is that setting, added to the tween's onFinished on each copy.
+// code adds them): PrefabEvent is that setting, added to the tween's onFinished on each copy; PrefabChangeEvent
+// likewise for a slider's onChange.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -23,6 +24,20 @@ namespace GamePlayerHost
         public static void RegisterAll()
         {
             foreach (var path in Drops) PrefabRegistry.Register(path, BuildDrop);
+            // The header's VIP rank label sits in a group of its own, which SetHomeHeader hides.
+            PrefabContent.Register<CommonHeaderAction>(c => Set(c, "vipRankName", c.transform.Find("VipRank/vipRankName").GetComponent<UILabel>()));
+            // The unit sort window: the orders (one group), the sort keys UnitCommonAction knows (1-15, one group),
+            // and the filters' toggles with the values its handlers read (rarity 1-5, element 2-6, type 1-4).
+            PrefabContent.Register<UnitSortWindowAction>(c =>
+            {
+                var view = Get(c, "view");
+                Set(view, "orderLow", Toggle(c, "Order/Low", 0, 2));
+                Set(view, "orderHigh", Toggle(c, "Order/High", 0, 2));
+                Set(view, "sorts", Toggles(c, "Sorts/Sort", 1, 15, 1));
+                Set(view, "filterRareList", Toggles(c, "Rare/Rare", 1, 5, 0));
+                Set(view, "filterElementList", Toggles(c, "Element/Element", 2, 6, 0));
+                Set(view, "filterOtherList", Toggles(c, "Type/Type", 1, 4, 0));
+            });
             // UnitTopAction's buttons, in the order its getters read them (index 3 unused).
             PrefabContent.Register<UnitTopAction>(c => Set(c, "buttons", Children(c, "ComposeButton", "EvolutionButton",
                 "SkillExtendButton", "Button3", "UnitAllListButton", "UnitSellButton", "UnitBookButton", "EditButton",
@@ -54,8 +69,48 @@ namespace GamePlayerHost
             });
             PrefabContent.Register<EvolutionExecuteAction>(c => Set(c, "afterUnitSprites",
                 Array.ConvertAll(Numbered(c, "AfterUnit/Sprite", 2), g => g.GetComponent<UISprite>())));
+            // The option sliders: each calls its screen's Action method when it moves (On Value Change).
+            PrefabContent.Register<OptionSettingAction>(o =>
+            {
+                OnChange(o, "Option1", "ActionBGM");
+                OnChange(o, "Option2", "ActionSE");
+                OnChange(o, "Option9", "ActionVoice");
+                OnChange(o, "Option11", "ActionTTS");
+            });
+            // The mission-clear window's characters, one per mission category (1 to 6).
+            PrefabContent.Register<OrderDetailWindowAction>(c => Set(Get(c, "view"), "charaList", Numbered(c, "Chara", MissionCategory.MAX - 1)));
+            // The login bonus windows' day slots, two rows of four (Row4) or five (Row5): each with its icon
+            // position, stamp (scaled in) and count.
+            PrefabContent.Register<LoginBonusExWindowAction>(c =>
+            {
+                int perRow = c.gameObject.name.Contains("Row4") ? 4 : 5;
+                var slots = new List<LoginBonusExWindowAction.BonusIconView>();
+                var grids = new UIGrid[2];
+                for (int row = 0; row < 2; row++)
+                {
+                    var rowObj = c.transform.Find("Detail/Row" + (row + 1));
+                    grids[row] = rowObj.GetComponent<UIGrid>();
+                    for (int i = 0; i < perRow; i++)
+                    {
+                        var day = rowObj.Find("Day" + (row * perRow + i + 1));
+                        slots.Add(new LoginBonusExWindowAction.BonusIconView
+                        {
+                            baseObj = day.gameObject,
+                            iconPos = day.Find("ItemIconPos").gameObject,
+                            stampObj = day.Find("Stamp").gameObject,
+                            stampAnim = day.Find("Stamp").GetComponent<TweenScale>(),
+                            value = day.Find("Value").GetComponent<UILabel>(),
+                        });
+                        day.Find("Stamp").gameObject.SetActive(false);
+                    }
+                }
+                Set(c, "bonusIconList", slots);
+                Set(c, "gridList", grids);
+            });
+            // The book's card: its view is made by the field's initializer, so its parts come from here.
             PrefabContent.Register<BookUnitWindowAction>(c =>
             {
+                FillParts(Get(c, "view"), c);
                 Set(Get(c, "view"), "unitStatus", StatusRows(c, "Status/Row", 8));
                 Set(Get(c, "view"), "unitStatusLimit", StatusRows(c, "StatusLimit/Row", 8));
             });
@@ -98,6 +153,33 @@ namespace GamePlayerHost
                 foreach (var name in new[] { "icon", "unit", "unitFrame", "frame", "plus1", "plus2" })
                     if (Get(view, name) as UISprite == null) Set(view, name, c.transform.Find(name).GetComponent<UISprite>());
             });
+            // The stone shop's buttons: their view is made empty by its field's initializer, which the
+            // placeholder filling leaves alone.
+            PrefabContent.Register<CoinButtonAction>(c => FillView(c, Get(c, "view")));
+            // The gacha banners' slide left and right: at its end the form and the banners show the new gacha
+            // (OnChageForm, OnChangeGacha: set in the prefab, nothing in the code calls them).
+            PrefabContent.Register<GachaUITopAction>(c =>
+            {
+                foreach (var side in new[] { "animLeft", "animRight" })
+                {
+                    var slide = c.transform.Find("Slide/" + side).gameObject.GetComponent<UIPlayTween>();
+                    slide.onFinished.Add(new EventDelegate(() => { c.OnChageForm(); c.OnChangeGacha(); }));
+                    Set(Get(c, "view"), side, new List<UIPlayTween> { slide });
+                }
+            });
+            // An item's stat labels, in SetStatus's order: HP, ATK, MAT, DEF, MDF.
+            PrefabContent.Register<ItemStatusDetailSet>(c => Set(c, "statusLabel", Labels(c, "Status/Label", 5)));
+        }
+
+        // Each null GameObject or component field of view gets a child of c of its own.
+        static void FillView(Component c, object view)
+        {
+            foreach (var f in view.GetType().GetFields())
+            {
+                if (f.GetValue(view) != null || !(f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))) continue;
+                var child = c.transform.Find(f.Name).gameObject;
+                f.SetValue(view, f.FieldType == typeof(GameObject) ? child : (object)child.GetComponent(f.FieldType));
+            }
         }
 
         static List<T> Comps<T>(Component c, string prefix, int count) where T : Component =>
@@ -127,6 +209,49 @@ namespace GamePlayerHost
             var e = go.AddComponent<PrefabEvent>();
             e.tween = tween;
             e.target = target;
+            e.method = method;
+        }
+
+        static UnitSortWindowAction.ToggleData Toggle(Component c, string path, int value, int group)
+        {
+            var toggle = c.transform.Find(path).GetComponent<UIToggle>();
+            toggle.group = group;
+            return new UnitSortWindowAction.ToggleData { toggle = toggle, value = value };
+        }
+
+        static UnitSortWindowAction.ToggleData[] Toggles(Component c, string prefix, int first, int last, int group)
+        {
+            var list = new UnitSortWindowAction.ToggleData[last - first + 1];
+            for (int v = first; v <= last; v++) list[v - first] = Toggle(c, prefix + v, v, group);
+            return list;
+        }
+
+        // The null GameObject and component fields of a [Serializable] part, as children named after them (and
+        // its nested parts likewise).
+        static void FillParts(object part, Component owner)
+        {
+            foreach (var f in part.GetType().GetFields(AnyField))
+            {
+                if (f.GetValue(part) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+                var t = f.FieldType;
+                if (t == typeof(GameObject)) f.SetValue(part, owner.transform.Find(f.Name).gameObject);
+                else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(part, owner.transform.Find(f.Name).GetComponent(t));
+                else if (t.IsClass && !t.IsArray && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute), false)
+                         && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    var nested = Activator.CreateInstance(t);
+                    FillParts(nested, owner.transform.Find(f.Name));
+                    f.SetValue(part, nested);
+                }
+            }
+        }
+
+        static void OnChange(Component screen, string option, string method)
+        {
+            var slider = ((GameObject)Get(screen, option)).transform.Find("Button").GetComponent<UISlider>();
+            var e = slider.gameObject.AddComponent<PrefabChangeEvent>();
+            e.bar = slider;
+            e.target = (MonoBehaviour)screen;
             e.method = method;
         }
 
@@ -180,6 +305,24 @@ namespace GamePlayerHost
             var m = target.GetType().GetMethod(method, Type.EmptyTypes);
             var t = target;
             if (m != null) tween.AddOnFinished(() => m.Invoke(t, null));
+        }
+    }
+
+    /// <summary>A bar's (slider's) onChange entry set in a prefab: target.method() when its value changes. (The bar is
+    /// held as a Component, so that the engine stand-in makes no placeholder bar for it when it is added; the entry is
+    /// added on Start, once its fields are set.)</summary>
+    public class PrefabChangeEvent : MonoBehaviour
+    {
+        public Component bar;
+        public MonoBehaviour target;
+        public string method;
+
+        void Start()
+        {
+            if (!(bar is UIProgressBar b) || target == null) return;
+            var m = target.GetType().GetMethod(method, Type.EmptyTypes);
+            var t = target;
+            if (m != null) EventDelegate.Add(b.onChange, () => m.Invoke(t, null));
         }
     }
 }
