@@ -7,7 +7,7 @@ using Xunit;
 /// </summary>
 public class LaunchTests
 {
-    [Fact(Skip = SkipReason)]
+    [Fact]
     public void SplashTitleToHomeShowsThePlayer()
     {
         using (var player = new GamePlayer())
@@ -35,9 +35,4 @@ public class LaunchTests
             Assert.Empty(player.Exceptions);
         }
     }
-
-    const string SkipReason = "Home's header is made but hidden: CommonHeaderAction.SetHomeHeader (line 232) switches off "
-        + "vipRankName's parent, and the engine stand-in puts that placeholder label right under the header, so the "
-        + "player's name and level never show; Home also logs BannerActionEx line 54 FormatException (NGUI's "
-        + "UICenterOnChild centers on the placeholder _BtnLeftArrow, not on a banner)";
 }

@@ -25,7 +25,20 @@ namespace GamePlayerHost
         {
             foreach (var path in Drops) PrefabRegistry.Register(path, BuildDrop);
             // The header's VIP rank label sits in a group of its own, which SetHomeHeader hides.
-            PrefabContent.Register<CommonHeaderAction>(c => Set(c, "vipRankName", c.transform.Find("VipRank/vipRankName").GetComponent<UILabel>()));
+            // Its stamina gauge (ApAction: bar, count and recovery time) is part of the header art too.
+            PrefabContent.Register<CommonHeaderAction>(c =>
+            {
+                Set(c, "vipRankName", c.transform.Find("VipRank/vipRankName").GetComponent<UILabel>());
+                c.transform.Find("Ap").GetComponent<ApAction>();
+            });
+            // The footer's banners: three slots that UICenterOnChild centres on; the arrows and the pointers sit
+            // beside them, under the scroll view, not among them.
+            PrefabContent.Register<BannerActionEx>(c =>
+            {
+                foreach (var f in new[] { "_BtnLeftArrow", "_BtnRightArrow", "_PointerParent" })
+                    ((GameObject)Get(c, f)).transform.SetParent(c.transform.parent, false);
+                Set(c, "_Banners", Numbered(c, "Banner", 3));
+            });
             // The unit sort window: the orders (one group), the sort keys UnitCommonAction knows (1-15, one group),
             // and the filters' toggles with the values its handlers read (rarity 1-5, element 2-6, type 1-4).
             PrefabContent.Register<UnitSortWindowAction>(c =>
