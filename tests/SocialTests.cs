@@ -216,7 +216,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void OptionsSaveTheSoundVolumes()
+    public void OptionsSaveTheSoundVolumesAndSwitches()
     {
         using (var player = ToHome())
         {
@@ -232,6 +232,10 @@ public class SocialTests
             Assert.True(player.Slide(sliders + "Option2/Button", 0.5f));
             Assert.Equal(0.25f, UserModel.myUser.OptionBgmVol);
             Assert.Equal(0.5f, UserModel.myUser.OptionSeVol);
+            // the battle text switch, off on a fresh device, turned on
+            Assert.Contains(sliders + "battlTextToggle/offObj  [tap]  toggle:on", player.Screen());
+            Tap(player, sliders + "battlTextToggle/onObj");
+            Assert.True(UserModel.myUser.OptionBattleMessage);
 
             // closed and opened again, the window shows what was saved
             Tap(player, options + "MainPanel/Window/Buttons/ButtonNG");
@@ -240,6 +244,8 @@ public class SocialTests
             Assert.Contains(sliders + "Option1/Button  slider:0.25", player.Screen());
             Assert.Contains(sliders + "Option2/Button  slider:0.5", player.Screen());
             Assert.Contains(sliders + "Option9/Button  slider:0.78", player.Screen());
+            Assert.Contains(sliders + "battlTextToggle/onObj  [tap]  toggle:on", player.Screen());
+            Assert.Contains(sliders + "battlTextToggle/offObj  [tap]  toggle:off", player.Screen());
         }
     }
 

@@ -62,6 +62,21 @@ namespace GamePlayerHost
                 OnChange(o, "Option2", "ActionSE");
                 OnChange(o, "Option9", "ActionVoice");
                 OnChange(o, "Option11", "ActionTTS");
+                // each on/off pair is its own group of two toggles, under its own row
+                int group = 900;
+                foreach (var name in new[] { "ttsToggle", "battlTextToggle", "adVideoToggle", "answerNextToggle" })
+                {
+                    var pair = Get(o, name);
+                    foreach (var side in new[] { "onObj", "offObj" })
+                    {
+                        var shared = (GameObject)Get(pair, side);
+                        if (shared != null && shared.transform.parent == o.transform) shared.SetActive(false);
+                        var toggle = o.transform.Find(name + "/" + side).GetComponent<UIToggle>();
+                        toggle.group = group;
+                        Set(pair, side, toggle.gameObject);
+                    }
+                    group++;
+                }
             });
             // The mission-clear window's characters, one per mission category (1 to 6).
             PrefabContent.Register<OrderDetailWindowAction>(c => Set(Get(c, "view"), "charaList", Numbered(c, "Chara", MissionCategory.MAX - 1)));
