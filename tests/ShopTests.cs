@@ -13,10 +13,18 @@ public class ShopTests
     static GamePlayer ToHome()
     {
         var player = new GamePlayer();
-        player.Boot(tutorialDone: true, loginBonus: false);
-        Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
-        Assert.Equal("Home", player.SceneName);
-        return player;
+        try
+        {
+            player.Boot(tutorialDone: true, loginBonus: false);
+            Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+            Assert.Equal("Home", player.SceneName);
+            return player;
+        }
+        catch
+        {
+            player.Dispose();
+            throw;
+        }
     }
 
     [Fact]
@@ -56,6 +64,63 @@ public class ShopTests
         }
     }
     [Fact]
+    public void NextBannerDrawsAnItemForGold()
+    {
+        using (var player = ToHome())
+        {
+            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            // The next banner is the item gacha: one draw for 300 gold.
+            Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeRight"));
+            Assert.Contains("GameCore/Main/GachaTop/formAct/btnFree1/num  \"300\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree1/btn"));
+            Assert.Contains("Window/Title  \"Item Gacha\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/skip_animation"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/btnAllSkip/btn_skip"));
+
+            // The drawn item's icon is on the result, and the player holds one more of it.
+            var match = System.Text.RegularExpressions.Regex.Match(player.Screen(), "GachaNewResultEx/ItemIcon0/ButtonItemIcon/icon  sprite:(\\d+)");
+            Assert.True(match.Success);
+            int item = int.Parse(match.Groups[1].Value);
+            Assert.Contains(item, new[] { 1, 4, 11, 12 });
+            int before = new System.Collections.Generic.Dictionary<int, int> { { 1, 3 }, { 4, 0 }, { 11, 0 }, { 12, 0 } }[item];
+            Assert.Equal(before + 1, UserItemModels.Instance.GetItemsCount(item));
+            Assert.Equal(3000 - 300, UserModel.myUser.money);
+            Assert.False(player.TimedOut);
+        }
+    }
+
+    [Fact]
+    public void TicketGachaTakesATicket()
+    {
+        using (var player = ToHome())
+        {
+            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeTicket"));
+            Assert.Equal("GachaTopTicket", player.SceneName);
+
+            // data: the ticket gacha takes one Gacha Ticket (item 13); the player holds one.
+            const string form = "GameCore/Main/GachaTopTicket/grid/GachaFormTicket/";
+            string top = player.Screen();
+            Assert.Contains(form + "name  \"Ticket Gacha\"", top);
+            Assert.Contains(form + "nowNum  \"1\"", top);
+            int units = UserUnitModels.Instance.List().Count;
+            Assert.True(player.Tap(form + "btn1/btn"));
+            Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/skip_animation"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/btnAllSkip/btn_skip"));
+
+            string result = player.Screen();
+            Assert.Contains("GameCore/Main/GachaNewResultEx/LabelHaveTicket  \"0\"", result);
+            Assert.Equal(0, UserItemModels.Instance.GetItemsCount(13));
+            Assert.Equal(units + 1, UserUnitModels.Instance.List().Count);
+            Assert.False(player.TimedOut);
+        }
+    }
+
+    [Fact]
     public void TradeShopBuysAnApDrinkForGold()
     {
         using (var player = ToHome())
@@ -83,6 +148,33 @@ public class ShopTests
             Assert.False(player.TimedOut);
         }
     }
+    [Fact]
+    public void ItemListShowsWhatThePlayerHoldsAndItsDetail()
+    {
+        using (var player = ToHome())
+        {
+            Assert.True(player.Tap(Footer + "block3"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            Assert.True(player.Tap("GameCore/Main/TownTop/btnHave"));
+            Assert.Equal("ItemHavePage", player.SceneName);
+
+            // data/user.json's items, by master id, with their counts.
+            const string list = "GameCore/Main/ItemHavePage/topAnchorObject/ScrollPanel/Objects/";
+            string screen = player.Screen();
+            Assert.Contains(list + "GoodsButton/view/nameLabel  \"Potion\"", screen);
+            Assert.Contains(list + "GoodsButton/view/countLabel  \"×3\"", screen);
+            Assert.Contains(list + "GoodsButton#4/view/nameLabel  \"Iron Ore\"", screen);
+            Assert.Contains(list + "GoodsButton#4/view/countLabel  \"×4\"", screen);
+            Assert.Contains(list + "GoodsButton#5/view/nameLabel  \"AP Drink\"", screen);
+
+            Assert.True(player.Tap(list + "GoodsButton#5"));
+            screen = player.Screen();
+            Assert.Contains("GameCore/Main/ItemDetail/itemName  \"AP Drink\"", screen);
+            Assert.Contains("GameCore/Main/ItemDetail/itemDetail  \"Restores AP.\"", screen);
+            Assert.False(player.TimedOut);
+        }
+    }
+
     [Fact]
     public void ItemSaleSellsTheSelectionForHalfItsPrice()
     {
@@ -137,6 +229,78 @@ public class ShopTests
             Assert.False(player.TimedOut);
         }
     }
+    [Fact]
+    public void StonePurchaseStaysUnpaidAndGivesNothing()
+    {
+        using (var player = ToHome())
+        {
+            // One draw leaves 45 stones: too few for ten draws (50), so the gacha offers the stone shop.
+            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree1/btn"));
+            Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/skip_animation"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/btnAllSkip/btn_skip"));
+            Assert.True(player.Tap("GameCore/Main/GachaNewResultEx/BtnBack"));
+            Assert.Equal(45, UserModel.myUser.totalStone);
+            Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree10/btn"));
+            Assert.Contains("Window/Detail  \"Warning_GachaConsumeDetail\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+
+            // The stone shop (data/master.json master_stone): buy 5 stones.
+            const string five = "GameCore/Main/ShopWindow/grid/ButtonCoinShop#2";
+            Assert.Contains(five + "/nameLabel  \"5 Stones\"", player.Screen());
+            Assert.True(player.Tap(five));
+            Assert.Contains("GameCore/Main/CoinShopConfirmWindow/nameLabel  \"5 Stones\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/CoinShopConfirmWindow/MainPanel/Window/Buttons/ButtonOK"));
+
+            // The billing stand-in answers unpaid: the game tells the purchase failed and gives nothing.
+            string screen = player.Screen();
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Title  \"Warning_CoinBillingTitle_Error\"", screen);
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"Warning_CoinBillingDetail_Error5\"", screen);
+            Assert.Equal(45, UserModel.myUser.totalStone);
+            Assert.Equal(0, UserModel.myUser.payStone);
+            Assert.False(player.TimedOut);
+        }
+    }
+
+    [Fact]
+    public void AnApDrinkRestoresApWhenADungeonAsksForMore()
+    {
+        // The server's seed with the player out of AP (a copy of its data, now_ap 0).
+        string seed = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "shop-seed-" + System.Guid.NewGuid().ToString("N"));
+        System.IO.Directory.CreateDirectory(seed);
+        try
+        {
+            string data = System.IO.Path.Combine(System.AppContext.BaseDirectory, "GameServerData");
+            foreach (var file in System.IO.Directory.GetFiles(data)) System.IO.File.Copy(file, System.IO.Path.Combine(seed, System.IO.Path.GetFileName(file)));
+            string user = System.IO.Path.Combine(seed, "user.json");
+            System.IO.File.WriteAllText(user, System.IO.File.ReadAllText(user).Replace("\"now_ap\": 20", "\"now_ap\": 0"));
+
+            using (var player = new GamePlayer())
+            {
+                player.Boot(tutorialDone: true, loginBonus: false, serverDataDir: seed);
+                Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+                Assert.Equal(0, UserModel.myUser.nowAp);
+                Assert.True(player.Tap("GameCore/Main/Home/btnQuest"));
+                Assert.True(player.Tap("GameCore/Main/WorldList/_view/_scrollObjects/ButtonWorld"));
+                Assert.True(player.Tap("GameCore/Main/DungeonList/_view/_scrollObjects/ButtonDungeon"));
+
+                // The dungeon costs 1 AP: the recovery window offers the AP drink (item 9, 2 held).
+                Assert.Contains("GameCore/Main/RecoveryAp/MainPanel/Window/Buttons/ButtonOK  [tap]", player.Screen());
+                Assert.True(player.Tap("GameCore/Main/RecoveryAp/MainPanel/Window/Buttons/ButtonOK"));
+                Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"AP was restored.\"", player.Screen());
+                Assert.Equal(1, UserItemModels.Instance.GetItemsCount(9));
+                Assert.True(UserModel.myUser.nowAp >= 1);
+                Assert.False(player.TimedOut);
+            }
+        }
+        finally
+        {
+            try { System.IO.Directory.Delete(seed, true); } catch (System.IO.IOException) { }
+        }
+    }
+
     // ---- the rules the jobs rest on ----
 
     static string Date(System.DateTime d) => d.ToString("yyyy-MM-dd HH:mm:ss");

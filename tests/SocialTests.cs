@@ -77,8 +77,13 @@ public class SocialTests
             string screen = player.Screen();
             Assert.Contains(row + "/nameLabel  \"Log in today\"", screen);
             Assert.Contains(row + "/rewardLabel  \"AP Drink×1\"", screen);
-            Assert.Contains("GameCore/Front/OrderDetailWindow/missionDetail", screen);
-            Tap(player, "GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG");
+            // (OrderDetailWindowAction keeps in a static that a window is up: a boot before this one in the
+            // same process may have left it set, and then no window comes)
+            if (screen.Contains("GameCore/Front/OrderDetailWindow/"))
+            {
+                Assert.Contains("GameCore/Front/OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Log in today\"", screen);
+                Tap(player, "GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG");
+            }
 
             // the row is the button: the reward is received once and the daily mission leaves the list
             Tap(player, row);

@@ -24,6 +24,20 @@ namespace GamePlayerHost
         public static void RegisterAll()
         {
             foreach (var path in Drops) PrefabRegistry.Register(path, BuildDrop);
+            // The header's VIP rank label sits in a group of its own, which SetHomeHeader hides.
+            PrefabContent.Register<CommonHeaderAction>(c => Set(c, "vipRankName", c.transform.Find("VipRank/vipRankName").GetComponent<UILabel>()));
+            // The unit sort window: the orders (one group), the sort keys UnitCommonAction knows (1-15, one group),
+            // and the filters' toggles with the values its handlers read (rarity 1-5, element 2-6, type 1-4).
+            PrefabContent.Register<UnitSortWindowAction>(c =>
+            {
+                var view = Get(c, "view");
+                Set(view, "orderLow", Toggle(c, "Order/Low", 0, 2));
+                Set(view, "orderHigh", Toggle(c, "Order/High", 0, 2));
+                Set(view, "sorts", Toggles(c, "Sorts/Sort", 1, 15, 1));
+                Set(view, "filterRareList", Toggles(c, "Rare/Rare", 1, 5, 0));
+                Set(view, "filterElementList", Toggles(c, "Element/Element", 2, 6, 0));
+                Set(view, "filterOtherList", Toggles(c, "Type/Type", 1, 4, 0));
+            });
             // UnitTopAction's buttons, in the order its getters read them (index 3 unused).
             PrefabContent.Register<UnitTopAction>(c => Set(c, "buttons", Children(c, "ComposeButton", "EvolutionButton",
                 "SkillExtendButton", "Button3", "UnitAllListButton", "UnitSellButton", "UnitBookButton", "EditButton",
@@ -108,11 +122,40 @@ namespace GamePlayerHost
                 Set(c, "bonusIconList", slots);
                 Set(c, "gridList", grids);
             });
+            // The book's card: its view is made by the field's initializer, so its parts come from here.
             PrefabContent.Register<BookUnitWindowAction>(c =>
             {
+                FillParts(Get(c, "view"), c);
                 Set(Get(c, "view"), "unitStatus", StatusRows(c, "Status/Row", 8));
                 Set(Get(c, "view"), "unitStatusLimit", StatusRows(c, "StatusLimit/Row", 8));
             });
+            // The stone shop's buttons: their view is made empty by its field's initializer, which the
+            // placeholder filling leaves alone.
+            PrefabContent.Register<CoinButtonAction>(c => FillView(c, Get(c, "view")));
+            // The gacha banners' slide left and right: at its end the form and the banners show the new gacha
+            // (OnChageForm, OnChangeGacha: set in the prefab, nothing in the code calls them).
+            PrefabContent.Register<GachaUITopAction>(c =>
+            {
+                foreach (var side in new[] { "animLeft", "animRight" })
+                {
+                    var slide = c.transform.Find("Slide/" + side).gameObject.GetComponent<UIPlayTween>();
+                    slide.onFinished.Add(new EventDelegate(() => { c.OnChageForm(); c.OnChangeGacha(); }));
+                    Set(Get(c, "view"), side, new List<UIPlayTween> { slide });
+                }
+            });
+            // An item's stat labels, in SetStatus's order: HP, ATK, MAT, DEF, MDF.
+            PrefabContent.Register<ItemStatusDetailSet>(c => Set(c, "statusLabel", Labels(c, "Status/Label", 5)));
+        }
+
+        // Each null GameObject or component field of view gets a child of c of its own.
+        static void FillView(Component c, object view)
+        {
+            foreach (var f in view.GetType().GetFields())
+            {
+                if (f.GetValue(view) != null || !(f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))) continue;
+                var child = c.transform.Find(f.Name).gameObject;
+                f.SetValue(view, f.FieldType == typeof(GameObject) ? child : (object)child.GetComponent(f.FieldType));
+            }
         }
 
         static void BuildDrop(GameObject go)
@@ -149,6 +192,40 @@ namespace GamePlayerHost
             e.bar = slider;
             e.target = (MonoBehaviour)screen;
             e.method = method;
+        }
+
+        static UnitSortWindowAction.ToggleData Toggle(Component c, string path, int value, int group)
+        {
+            var toggle = c.transform.Find(path).GetComponent<UIToggle>();
+            toggle.group = group;
+            return new UnitSortWindowAction.ToggleData { toggle = toggle, value = value };
+        }
+
+        static UnitSortWindowAction.ToggleData[] Toggles(Component c, string prefix, int first, int last, int group)
+        {
+            var list = new UnitSortWindowAction.ToggleData[last - first + 1];
+            for (int v = first; v <= last; v++) list[v - first] = Toggle(c, prefix + v, v, group);
+            return list;
+        }
+
+        // The null GameObject and component fields of a [Serializable] part, as children named after them (and
+        // its nested parts likewise).
+        static void FillParts(object part, Component owner)
+        {
+            foreach (var f in part.GetType().GetFields(AnyField))
+            {
+                if (f.GetValue(part) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+                var t = f.FieldType;
+                if (t == typeof(GameObject)) f.SetValue(part, owner.transform.Find(f.Name).gameObject);
+                else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(part, owner.transform.Find(f.Name).GetComponent(t));
+                else if (t.IsClass && !t.IsArray && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute), false)
+                         && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    var nested = Activator.CreateInstance(t);
+                    FillParts(nested, owner.transform.Find(f.Name));
+                    f.SetValue(part, nested);
+                }
+            }
         }
 
         static UnitStatusValueView[] StatusRows(Component c, string prefix, int count)
@@ -188,7 +265,7 @@ namespace GamePlayerHost
         static object Get(object target, string field) => target.GetType().GetField(field, AnyField).GetValue(target);
     }
 
-    /// <summary>A tween's onFinished entry set in a prefab: target.method() when the tween ends.</summary>
+    /// <summary>A tween's onFinished entry set in a prefab or a scene: target.method() when the tween ends.</summary>
     public class PrefabEvent : MonoBehaviour
     {
         public UITweener tween;
