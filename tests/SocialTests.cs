@@ -140,17 +140,17 @@ public class SocialTests
             Assert.Equal("FriendList", player.SceneName);
             // no friends yet; one request waits (Bob's)
             Assert.Contains(list + "maxFriendLabel  \"0 / 11\"", player.Screen());
-            Assert.Contains(list + "tab2CountLabel  \"1\"", player.Screen());
+            Assert.Contains(list + "tab2Count/tab2CountLabel  \"1\"", player.Screen());
 
             // search by id: the player's own id, then an id nobody has
             Tap(player, list + "tab3");
-            Assert.Contains(list + "topFrindId  \"200000001\"", player.Screen());
-            Assert.True(player.Type(list + "friendIdInput", "200000001"));
-            Tap(player, list + "topButton");
+            Assert.Contains(list + "topInfo/topFrindId  \"200000001\"", player.Screen());
+            Assert.True(player.Type(list + "topInfo/friendIdInput", "200000001"));
+            Tap(player, list + "topInfo/topButton");
             Assert.Contains(warning + "Detail  \"Warning_FriendSearchIdDetail_Mine\"", player.Screen());
             Tap(player, warning + "Buttons/ButtonOK");
-            Assert.True(player.Type(list + "friendIdInput", "123456789"));
-            Tap(player, list + "topButton");
+            Assert.True(player.Type(list + "topInfo/friendIdInput", "123456789"));
+            Tap(player, list + "topInfo/topButton");
             Assert.Contains(warning + "Detail  \"Warning_FriendSearchIdDetail_None\"", player.Screen());
             Tap(player, warning + "Buttons/ButtonOK");
 
@@ -171,6 +171,7 @@ public class SocialTests
             Assert.Equal(1, UserModel.myUser.nowFriendCount);
             Assert.Equal("Bob", UserFriendModels.Instance.List()[0].name);
             Assert.Empty(UserMailModels.Instance.GetRequest());
+            Assert.DoesNotContain(list + "tab2Count/", player.Screen());
             Tap(player, list + "tab1");
             Assert.Contains(rows + "ButtonFriend/baseView/playerName  \"Bob\"", player.Screen());
             Assert.Contains(list + "maxFriendLabel  \"1 / 11\"", player.Screen());

@@ -92,6 +92,14 @@ namespace GamePlayerHost
                     group++;
                 }
             });
+            // The friend list: the request count's label sits on its badge, the search row (own id, input, button)
+            // on its panel, so that hiding the badge or the panel hides them.
+            PrefabContent.Register<FriendListPageAction>(c =>
+            {
+                var view = Get(c, "view");
+                Under(view, "tab2CountLabel", "tab2Count");
+                foreach (var part in new[] { "topFrindId", "topButton", "friendIdInput" }) Under(view, part, "topInfo");
+            });
             // The mission-clear window's characters, one per mission category (1 to 6).
             PrefabContent.Register<OrderDetailWindowAction>(c => Set(Get(c, "view"), "charaList", Numbered(c, "Chara", MissionCategory.MAX - 1)));
             // The login bonus windows' day slots, two rows of four (Row4) or five (Row5): each with its icon
@@ -183,6 +191,14 @@ namespace GamePlayerHost
             e.tween = tween;
             e.target = target;
             e.method = method;
+        }
+
+        // Moves the placeholder of part's field under the object of its parentField.
+        static void Under(object part, string field, string parentField)
+        {
+            var v = Get(part, field);
+            var t = v is GameObject g ? g.transform : ((Component)v).transform;
+            t.SetParent(((GameObject)Get(part, parentField)).transform, false);
         }
 
         static void OnChange(Component screen, string option, string method)
