@@ -201,15 +201,6 @@ namespace GamePlayerHost
             t.SetParent(((GameObject)Get(part, parentField)).transform, false);
         }
 
-        static void OnChange(Component screen, string option, string method)
-        {
-            var slider = ((GameObject)Get(screen, option)).transform.Find("Button").GetComponent<UISlider>();
-            var e = slider.gameObject.AddComponent<PrefabChangeEvent>();
-            e.bar = slider;
-            e.target = (MonoBehaviour)screen;
-            e.method = method;
-        }
-
         static UnitSortWindowAction.ToggleData Toggle(Component c, string path, int value, int group)
         {
             var toggle = c.transform.Find(path).GetComponent<UIToggle>();
@@ -242,6 +233,15 @@ namespace GamePlayerHost
                     f.SetValue(part, nested);
                 }
             }
+        }
+
+        static void OnChange(Component screen, string option, string method)
+        {
+            var slider = ((GameObject)Get(screen, option)).transform.Find("Button").GetComponent<UISlider>();
+            var e = slider.gameObject.AddComponent<PrefabChangeEvent>();
+            e.bar = slider;
+            e.target = (MonoBehaviour)screen;
+            e.method = method;
         }
 
         static UnitStatusValueView[] StatusRows(Component c, string prefix, int count)
