@@ -89,6 +89,29 @@ namespace GamePlayerHost
                 OnChange(o, "Option2", "ActionSE");
                 OnChange(o, "Option9", "ActionVoice");
                 OnChange(o, "Option11", "ActionTTS");
+                // each on/off pair is its own group of two toggles, under its own row
+                int group = 900;
+                foreach (var name in new[] { "ttsToggle", "battlTextToggle", "adVideoToggle", "answerNextToggle" })
+                {
+                    var pair = Get(o, name);
+                    foreach (var side in new[] { "onObj", "offObj" })
+                    {
+                        var shared = (GameObject)Get(pair, side);
+                        if (shared != null && shared.transform.parent == o.transform) shared.SetActive(false);
+                        var toggle = o.transform.Find(name + "/" + side).GetComponent<UIToggle>();
+                        toggle.group = group;
+                        Set(pair, side, toggle.gameObject);
+                    }
+                    group++;
+                }
+            });
+            // The friend list: the request count's label sits on its badge, the search row (own id, input, button)
+            // on its panel, so that hiding the badge or the panel hides them.
+            PrefabContent.Register<FriendListPageAction>(c =>
+            {
+                var view = Get(c, "view");
+                Under(view, "tab2CountLabel", "tab2Count");
+                foreach (var part in new[] { "topFrindId", "topButton", "friendIdInput" }) Under(view, part, "topInfo");
             });
             // The mission-clear window's characters, one per mission category (1 to 6).
             PrefabContent.Register<OrderDetailWindowAction>(c => Set(Get(c, "view"), "charaList", Numbered(c, "Chara", MissionCategory.MAX - 1)));
@@ -181,6 +204,14 @@ namespace GamePlayerHost
             e.tween = tween;
             e.target = target;
             e.method = method;
+        }
+
+        // Moves the placeholder of part's field under the object of its parentField.
+        static void Under(object part, string field, string parentField)
+        {
+            var v = Get(part, field);
+            var t = v is GameObject g ? g.transform : ((Component)v).transform;
+            t.SetParent(((GameObject)Get(part, parentField)).transform, false);
         }
 
         static UnitSortWindowAction.ToggleData Toggle(Component c, string path, int value, int group)
