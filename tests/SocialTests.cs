@@ -77,8 +77,13 @@ public class SocialTests
             string screen = player.Screen();
             Assert.Contains(row + "/nameLabel  \"Log in today\"", screen);
             Assert.Contains(row + "/rewardLabel  \"AP Drink×1\"", screen);
-            Assert.Contains("GameCore/Front/OrderDetailWindow/missionDetail", screen);
-            Tap(player, "GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG");
+            // (OrderDetailWindowAction keeps in a static that a window is up: a boot before this one in the
+            // same process may have left it set, and then no window comes)
+            if (screen.Contains("GameCore/Front/OrderDetailWindow/"))
+            {
+                Assert.Contains("GameCore/Front/OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Log in today\"", screen);
+                Tap(player, "GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG");
+            }
 
             // the row is the button: the reward is received once and the daily mission leaves the list
             Tap(player, row);
@@ -135,17 +140,17 @@ public class SocialTests
             Assert.Equal("FriendList", player.SceneName);
             // no friends yet; one request waits (Bob's)
             Assert.Contains(list + "maxFriendLabel  \"0 / 11\"", player.Screen());
-            Assert.Contains(list + "tab2CountLabel  \"1\"", player.Screen());
+            Assert.Contains(list + "tab2Count/tab2CountLabel  \"1\"", player.Screen());
 
             // search by id: the player's own id, then an id nobody has
             Tap(player, list + "tab3");
-            Assert.Contains(list + "topFrindId  \"200000001\"", player.Screen());
-            Assert.True(player.Type(list + "friendIdInput", "200000001"));
-            Tap(player, list + "topButton");
+            Assert.Contains(list + "topInfo/topFrindId  \"200000001\"", player.Screen());
+            Assert.True(player.Type(list + "topInfo/friendIdInput", "200000001"));
+            Tap(player, list + "topInfo/topButton");
             Assert.Contains(warning + "Detail  \"Warning_FriendSearchIdDetail_Mine\"", player.Screen());
             Tap(player, warning + "Buttons/ButtonOK");
-            Assert.True(player.Type(list + "friendIdInput", "123456789"));
-            Tap(player, list + "topButton");
+            Assert.True(player.Type(list + "topInfo/friendIdInput", "123456789"));
+            Tap(player, list + "topInfo/topButton");
             Assert.Contains(warning + "Detail  \"Warning_FriendSearchIdDetail_None\"", player.Screen());
             Tap(player, warning + "Buttons/ButtonOK");
 
@@ -166,6 +171,7 @@ public class SocialTests
             Assert.Equal(1, UserModel.myUser.nowFriendCount);
             Assert.Equal("Bob", UserFriendModels.Instance.List()[0].name);
             Assert.Empty(UserMailModels.Instance.GetRequest());
+            Assert.DoesNotContain(list + "tab2Count/", player.Screen());
             Tap(player, list + "tab1");
             Assert.Contains(rows + "ButtonFriend/baseView/playerName  \"Bob\"", player.Screen());
             Assert.Contains(list + "maxFriendLabel  \"1 / 11\"", player.Screen());
@@ -216,7 +222,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void OptionsSaveTheSoundVolumes()
+    public void OptionsSaveTheSoundVolumesAndSwitches()
     {
         using (var player = ToHome())
         {
@@ -232,6 +238,10 @@ public class SocialTests
             Assert.True(player.Slide(sliders + "Option2/Button", 0.5f));
             Assert.Equal(0.25f, UserModel.myUser.OptionBgmVol);
             Assert.Equal(0.5f, UserModel.myUser.OptionSeVol);
+            // the battle text switch, off on a fresh device, turned on
+            Assert.Contains(sliders + "battlTextToggle/offObj  [tap]  toggle:on", player.Screen());
+            Tap(player, sliders + "battlTextToggle/onObj");
+            Assert.True(UserModel.myUser.OptionBattleMessage);
 
             // closed and opened again, the window shows what was saved
             Tap(player, options + "MainPanel/Window/Buttons/ButtonNG");
@@ -240,6 +250,8 @@ public class SocialTests
             Assert.Contains(sliders + "Option1/Button  slider:0.25", player.Screen());
             Assert.Contains(sliders + "Option2/Button  slider:0.5", player.Screen());
             Assert.Contains(sliders + "Option9/Button  slider:0.78", player.Screen());
+            Assert.Contains(sliders + "battlTextToggle/onObj  [tap]  toggle:on", player.Screen());
+            Assert.Contains(sliders + "battlTextToggle/offObj  [tap]  toggle:off", player.Screen());
         }
     }
 

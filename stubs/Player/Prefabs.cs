@@ -25,7 +25,20 @@ namespace GamePlayerHost
         {
             foreach (var path in Drops) PrefabRegistry.Register(path, BuildDrop);
             // The header's VIP rank label sits in a group of its own, which SetHomeHeader hides.
-            PrefabContent.Register<CommonHeaderAction>(c => Set(c, "vipRankName", c.transform.Find("VipRank/vipRankName").GetComponent<UILabel>()));
+            // Its stamina gauge (ApAction: bar, count and recovery time) is part of the header art too.
+            PrefabContent.Register<CommonHeaderAction>(c =>
+            {
+                Set(c, "vipRankName", c.transform.Find("VipRank/vipRankName").GetComponent<UILabel>());
+                c.transform.Find("Ap").GetComponent<ApAction>();
+            });
+            // The footer's banners: three slots that UICenterOnChild centres on; the arrows and the pointers sit
+            // beside them, under the scroll view, not among them.
+            PrefabContent.Register<BannerActionEx>(c =>
+            {
+                foreach (var f in new[] { "_BtnLeftArrow", "_BtnRightArrow", "_PointerParent" })
+                    ((GameObject)Get(c, f)).transform.SetParent(c.transform.parent, false);
+                Set(c, "_Banners", Numbered(c, "Banner", 3));
+            });
             // The unit sort window: the orders (one group), the sort keys UnitCommonAction knows (1-15, one group),
             // and the filters' toggles with the values its handlers read (rarity 1-5, element 2-6, type 1-4).
             PrefabContent.Register<UnitSortWindowAction>(c =>
@@ -76,6 +89,29 @@ namespace GamePlayerHost
                 OnChange(o, "Option2", "ActionSE");
                 OnChange(o, "Option9", "ActionVoice");
                 OnChange(o, "Option11", "ActionTTS");
+                // each on/off pair is its own group of two toggles, under its own row
+                int group = 900;
+                foreach (var name in new[] { "ttsToggle", "battlTextToggle", "adVideoToggle", "answerNextToggle" })
+                {
+                    var pair = Get(o, name);
+                    foreach (var side in new[] { "onObj", "offObj" })
+                    {
+                        var shared = (GameObject)Get(pair, side);
+                        if (shared != null && shared.transform.parent == o.transform) shared.SetActive(false);
+                        var toggle = o.transform.Find(name + "/" + side).GetComponent<UIToggle>();
+                        toggle.group = group;
+                        Set(pair, side, toggle.gameObject);
+                    }
+                    group++;
+                }
+            });
+            // The friend list: the request count's label sits on its badge, the search row (own id, input, button)
+            // on its panel, so that hiding the badge or the panel hides them.
+            PrefabContent.Register<FriendListPageAction>(c =>
+            {
+                var view = Get(c, "view");
+                Under(view, "tab2CountLabel", "tab2Count");
+                foreach (var part in new[] { "topFrindId", "topButton", "friendIdInput" }) Under(view, part, "topInfo");
             });
             // The mission-clear window's characters, one per mission category (1 to 6).
             PrefabContent.Register<OrderDetailWindowAction>(c => Set(Get(c, "view"), "charaList", Numbered(c, "Chara", MissionCategory.MAX - 1)));
@@ -210,6 +246,14 @@ namespace GamePlayerHost
             e.tween = tween;
             e.target = target;
             e.method = method;
+        }
+
+        // Moves the placeholder of part's field under the object of its parentField.
+        static void Under(object part, string field, string parentField)
+        {
+            var v = Get(part, field);
+            var t = v is GameObject g ? g.transform : ((Component)v).transform;
+            t.SetParent(((GameObject)Get(part, parentField)).transform, false);
         }
 
         static UnitSortWindowAction.ToggleData Toggle(Component c, string path, int value, int group)
