@@ -89,6 +89,58 @@ public class QuestTests
         }
     }
 
+    /// <summary>A lost quest: only wrong answers, so the enemy is never hurt and its attacks beat the party;
+    /// the revive offer is declined, the failed result shows the wrong answers, and Home follows with
+    /// nothing gained (the AP stays paid, the dungeon uncleared).</summary>
+    [Fact]
+    public void QuestLostWithWrongAnswersGoesHomeWithNothing()
+    {
+        using (var player = new GamePlayer())
+        {
+            player.Boot(tutorialDone: true, loginBonus: false);
+            Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+            int goldBefore = UserModel.myUser.money;
+            Assert.True(player.Tap("GameCore/Main/Home/btnQuest"));
+            Assert.True(player.Tap("GameCore/Main/WorldList/_view/_scrollObjects/ButtonWorld"));
+            Assert.True(player.Tap("GameCore/Main/DungeonList/_view/_scrollObjects/ButtonDungeon"));
+            Assert.True(player.Tap("GameCore/Main/HelperList/_view/_scrollObjects/ButtonHelper"));
+            Assert.True(player.Tap("GameCore/Main/DungeonConfirm/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Equal("Battle", player.SceneName);
+            int enemyHp = BaseGameBattle.GetUnitByEnemies()[0].nowHp;
+
+            int rounds = 0;
+            for (; rounds < 20 && BattleUIAction.Instance.NowBattleState != "BattleStateLose"; rounds++)
+            {
+                string screen = player.Screen();
+                var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
+                Assert.NotNull(genre);
+                Assert.True(player.Tap(genre));
+                var answers = BattleUIAction.Instance.GetAnswerButtonList();
+                // every wrong answer, one after the other (each wrong one is then disabled)
+                for (int k = 0; k < 3 && BattleUIAction.Instance.NowBattleState == "BattleStateQuestionSelect"; k++)
+                {
+                    int wrong = answers.FindIndex(b => !b.IsRight && b.getButton.isEnabled);
+                    Assert.True(player.Tap(Battle + "BattleAnserButton" + (wrong + 1) + "/button"));
+                }
+            }
+            Assert.Equal("BattleStateLose", BattleUIAction.Instance.NowBattleState);
+            Assert.Equal(enemyHp, BaseGameBattle.GetUnitByEnemies()[0].nowHp);
+            Assert.All(BaseGameBattle.UnitManager.GetUnitByPlayers(), u => Assert.True(u.IsDead));
+
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Title  \"Warning_ReviveCheckConfirmTitle\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonNG"));
+            Assert.Equal("DungeonResultFailed", player.SceneName);
+            Assert.Contains("DungeonResultFailed/UILabel5  \"" + rounds + "\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/DungeonResultFailed/button"));
+            Assert.Equal("Home", player.SceneName);
+            Assert.Equal(0, UserModel.myUser.exp);
+            Assert.Equal(goldBefore, UserModel.myUser.money);
+            Assert.Equal(19, UserModel.myUser.nowAp);
+            Assert.Null(UserDungeonModels.Instance.FindDungeonId(1));
+            Assert.False(player.TimedOut);
+        }
+    }
+
     /// <summary>The tutorial job: a new player, from the title through the name entry, the opening
     /// movie and its manga (tutorial point 10), to Home; the menu's tutorial step ends it.</summary>
     [Fact]

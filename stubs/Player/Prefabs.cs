@@ -176,11 +176,14 @@ namespace GamePlayerHost
                 foreach (var name in new[] { "sel1Check1", "sel1Check2", "button" }) Set(view, name, c.transform.Find(name).gameObject);
                 foreach (var name in new[] { "sel1Label1Tw", "sel1Label2Tw" }) Set(view, name, c.transform.Find(name).GetComponent<TweenColor>());
                 Set(view, "answerCountList", Comps<UILabel>(c, "UILabel", 5));
-                var intro = c.gameObject.AddComponent<TweenAlpha>();
-                intro.from = 0f;
-                intro.to = 1f;
-                intro.duration = 0.5f;
-                On(c.gameObject, intro, c, "Play");
+                Intro(c);
+            });
+            // The lost dungeon's result: its buttons and the five answer counts, and the same intro as the won one's.
+            PrefabContent.Register<UIDungeonResultFailedAction>(c =>
+            {
+                FillView(c, Get(c, "view"));
+                Set(Get(c, "view1"), "answerCountList", Comps<UILabel>(c, "UILabel", 5));
+                Intro(c);
             });
             // An item icon's sprites, where the icon sits deeper than the placeholders go (the dungeon result's rewards).
             PrefabContent.Register<ItemIconAction>(c =>
@@ -216,6 +219,16 @@ namespace GamePlayerHost
                 var child = c.transform.Find(f.Name).gameObject;
                 f.SetValue(view, f.FieldType == typeof(GameObject) ? child : (object)child.GetComponent(f.FieldType));
             }
+        }
+
+        // A result screen's panels come in with a tween that, at its end, starts the screen (its Play).
+        static void Intro(MonoBehaviour c)
+        {
+            var intro = c.gameObject.AddComponent<TweenAlpha>();
+            intro.from = 0f;
+            intro.to = 1f;
+            intro.duration = 0.5f;
+            On(c.gameObject, intro, c, "Play");
         }
 
         static List<T> Comps<T>(Component c, string prefix, int count) where T : Component =>
