@@ -383,4 +383,45 @@ public class UnitsTests
             Assert.Equal(new[] { 7 }, probe.MasterIds);
         }
     }
+
+    [Fact]
+    public void PartyEquipmentIsBoundByCountAndCost()
+    {
+        using (var player = BootToHome())
+        {
+            // Party 1: units 1, 2, 3 in slots 1-3, nothing on. User item 2 is a Wood Sword (cost 2).
+            var party = UserPartyModels.Instance.GetNowSelect();
+            Assert.Equal(2, party.CheckPartyNum(2));
+            Assert.Equal(-1, party.CheckPartyNum(4));
+            Assert.Null(party.GetMemeber(4));
+            int allowed = UserModel.myUser.equipCost;
+            Assert.True(allowed >= 2);
+
+            // One sword: within both limits. A removal of an item not on the party is refused.
+            Assert.True(party.AddUserItemList(2));
+            Assert.False(party.IsMaxEquipUserItem);
+            Assert.False(party.IsCheckEquipItemCost);
+            Assert.Equal(2, party.CalcTotalUserItemAndTempCost);
+            Assert.False(party.SubUserItemList(3));
+
+            // Swords up to the user's equip cost pass the cost check; one more fails it.
+            party.TempClear();
+            for (int i = 0; i < allowed / 2; i++) party.AddUserItemList(2);
+            Assert.False(party.IsCheckEquipItemCost);
+            party.AddUserItemList(2);
+            Assert.True(party.IsCheckEquipItemCost);
+
+            // Six items are the most a party takes (MaxPartyEquipItem); the seventh is one too many.
+            party.TempClear();
+            for (int i = 0; i < 6; i++) party.AddUserItemList(2);
+            Assert.False(party.IsMaxEquipUserItem);
+            party.AddUserItemList(2);
+            Assert.True(party.IsMaxEquipUserItem);
+
+            // Dropping the staged changes leaves the party as it was.
+            party.TempClear();
+            Assert.False(party.IsMaxEquipUserItem);
+            Assert.Equal(0, party.CalcTotalUserItemAndTempCost);
+        }
+    }
 }
