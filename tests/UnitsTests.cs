@@ -231,6 +231,45 @@ public class UnitsTests
         }
     }
 
+    [Fact]
+    public void LimitBreakTakesASameUnitAsMaterial()
+    {
+        // A second master 7 (user unit 5) beside unit 4: unit 4's limit break takes it as material.
+        string seed = SeedWith(units => units.Add(System.Text.Json.Nodes.JsonNode.Parse(units[3].ToJsonString().Replace("\"id\":4", "\"id\":5"))));
+        try
+        {
+            using (var player = BootToUnitTop(seed))
+            {
+                Assert.True(player.Tap("GameCore/Main/UnitTop/LimitOverButton"));
+                Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+                const string list = "GameCore/Main/ComposeLimitBasePageList/topAnchorObject/ScrollPanel/Objects/0/";
+                Assert.Equal(new[] { 7, 7 }, Icons(player.Screen(), list).Take(2));
+                Assert.True(player.Tap(list + "0/view/buttonObj"));
+                Assert.Equal("ComposeLimitInfoNew", player.SceneName);
+                // The other master 7 is offered as material: one of USER_UNIT_UP_COUNT_MAX 5, for
+                // LIMIT_BREAK_MONEY_3 1500 gold.
+                Assert.True(player.Tap("GameCore/Main/ComposeLimitInfoNew/materialGrid/UnitFrame/buttonObj"));
+                string info = player.Screen();
+                Assert.Contains("ComposeLimitInfoNew/bottomDetail/expLabel  \"1/5\"", info);
+                Assert.Contains("ComposeLimitInfoNew/bottomDetail/goldConsumeLabel  \"1500\"", info);
+                Assert.True(player.Tap("GameCore/Main/ComposeLimitInfoNew/bottomDetail/buttonOk"));
+                Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+                Assert.Equal("ComposeLimitExecute", player.SceneName);
+                Assert.True(player.Tap("GameCore/Main/ComposeLimitExecute/_bgSprite"));
+                Assert.Contains("ComposeResult/view/unitSprite  sprite:unitfull_7", player.Screen());
+
+                var baseUnit = UserUnitModels.Instance.GetAllUnits().Single(u => u.masterUnitId == 7);
+                Assert.Equal(1, baseUnit.powerUpCount);
+                Assert.Equal(1500, UserModel.myUser.money);
+                var server = player.Server.UserData;
+                Assert.Equal(1500, (int)server["user_status"]["game_money"]);
+                Assert.Single(server["user_unit"].AsArray(), u => (int)u["master_unit_id"] == 7 && (int)u["up_count"] == 1);
+                Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+            }
+        }
+        finally { Directory.Delete(seed, true); }
+    }
+
     /// <summary>A copy of the server stand-in's seed data with the player's units changed.</summary>
     static string SeedWith(System.Action<System.Text.Json.Nodes.JsonArray> units)
     {
