@@ -4,8 +4,9 @@ using GamePlayerHost;
 using Xunit;
 
 /// <summary>
-/// The units group, reached from Home's footer: the unit list, a unit's detail, the sale, compose,
-/// evolution, favourite, party edit and the book; then the rules they rest on (sorting, costs, sale price).
+/// The units group, reached from Home's footer: the unit list and its sort, a unit's detail and its lock,
+/// the sale, compose, evolution, limit break, party edit, party equipment and the book; then the rules they
+/// rest on (sale price, compose exp and levels, list sorting and filters, party equipment limits).
 /// </summary>
 public class UnitsTests
 {
