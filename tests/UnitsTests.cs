@@ -361,7 +361,7 @@ public class UnitsTests
     }
 
     [Fact]
-    public void ComposeExpKeepsAFifthAndFavoursTheSameElement()
+    public void ComposeExpLevelsAndEvolutionFollowTheMasters()
     {
         using (var player = BootToHome())
         {
@@ -381,7 +381,13 @@ public class UnitsTests
             Assert.Equal(5, levels.GetLvCastTotalExp(300 + 480, 1));
             Assert.Equal(4, levels.GetLvCastTotalExp(749, 1));
             Assert.Equal(5, levels.GetLvCastTotalExp(750, 1));
-            Assert.Equal(1000, MasterDefineModel.GetValueToInt("EVOLUTION_UNIT_CONSUME_1"));
+
+            // Evolution: only at the rarity's max level (USER_UNIT_LEVEL_MAX_RARE_1 20), and only a unit that has
+            // an evolution (master 1 -> 11; master 7 has none).
+            Assert.False(Unit(94, 1, 19).IsEvolution);
+            Assert.True(Unit(95, 1, 20).IsEvolution);
+            Assert.False(Unit(96, 7, 40).IsEvolution);
+            Assert.True(Unit(97, 7, 40).IsMaxNormalLv);
         }
     }
 
