@@ -197,8 +197,17 @@ public class UnitsTests
             // Master 11 (never met): a tap opens nothing.
             Assert.True(player.Tap("GameCore/Main/BookTop/grid/" + icons.IndexOf(11) + "/view/buttonObj"));
             Assert.DoesNotContain("BookUnitConfirm", player.Screen());
+
+            // The header's sort: by book number (UserModel.Sort.Num), lowest first, the owned ones only.
+            Assert.True(player.Tap("GameCore/Main/BookTop/HeaderAnchor/headerPrefab/sortButton"));
+            Assert.True(player.Tap("GameCore/Main/SortWindowBook/Sorts/Sort" + (int)UserModel.Sort.Num));
+            Assert.True(player.Tap("GameCore/Main/SortWindowBook/Order/Low"));
+            Assert.True(player.Tap("GameCore/Main/SortWindowBook/Have/Have2"));
+            Assert.True(player.Tap("GameCore/Main/SortWindowBook/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Equal(new[] { 1, 3, 5, 7 }, Icons(player.Screen(), "GameCore/Main/BookTop/grid/"));
+
             // Master 1 (met): its card, with its base stats (hp 245, atk 48).
-            Assert.True(player.Tap("GameCore/Main/BookTop/grid/" + icons.IndexOf(1) + "/view/buttonObj"));
+            Assert.True(player.Tap("GameCore/Main/BookTop/grid/0/view/buttonObj"));
             string card = player.Screen();
             Assert.Contains("BookUnitConfirm/unitFull  sprite:unitfull_1", card);
             Assert.Contains("BookUnitConfirm/profileText  \"A brave apple knight.\"", card);

@@ -26,18 +26,12 @@ namespace GamePlayerHost
             foreach (var path in Drops) PrefabRegistry.Register(path, BuildDrop);
             // The header's VIP rank label sits in a group of its own, which SetHomeHeader hides.
             PrefabContent.Register<CommonHeaderAction>(c => Set(c, "vipRankName", c.transform.Find("VipRank/vipRankName").GetComponent<UILabel>()));
-            // The unit sort window: the orders (one group), the sort keys UnitCommonAction knows (1-15, one group),
-            // and the filters' toggles with the values its handlers read (rarity 1-5, element 2-6, type 1-4).
-            PrefabContent.Register<UnitSortWindowAction>(c =>
-            {
-                var view = Get(c, "view");
-                Set(view, "orderLow", Toggle(c, "Order/Low", 0, 2));
-                Set(view, "orderHigh", Toggle(c, "Order/High", 0, 2));
-                Set(view, "sorts", Toggles(c, "Sorts/Sort", 1, 15, 1));
-                Set(view, "filterRareList", Toggles(c, "Rare/Rare", 1, 5, 0));
-                Set(view, "filterElementList", Toggles(c, "Element/Element", 2, 6, 0));
-                Set(view, "filterOtherList", Toggles(c, "Type/Type", 1, 4, 0));
-            });
+            // The sort windows (units and book): the orders (one group), the sort keys the lists know (one group:
+            // UnitCommonAction 1-15; the book UserModel.Sort), and the filters' toggles with the values their handlers
+            // read (rarity 1-5, element 2-6, type 1-4; the book's missing 1 and owned 2).
+            PrefabContent.Register<UnitSortWindowAction>(c => SortWindow(c, Range(1, 15), null));
+            PrefabContent.Register<UnitSortWindowBookAction>(c => SortWindow(c,
+                Array.ConvertAll((UserModel.Sort[])Enum.GetValues(typeof(UserModel.Sort)), v => (int)v), Range(1, 2)));
             // UnitTopAction's buttons, in the order its getters read them (index 3 unused).
             PrefabContent.Register<UnitTopAction>(c => Set(c, "buttons", Children(c, "ComposeButton", "EvolutionButton",
                 "SkillExtendButton", "Button3", "UnitAllListButton", "UnitSellButton", "UnitBookButton", "EditButton",
@@ -170,17 +164,41 @@ namespace GamePlayerHost
             e.method = method;
         }
 
-        static UnitSortWindowAction.ToggleData Toggle(Component c, string path, int value, int group)
+        static int[] Range(int first, int last)
+        {
+            var list = new int[last - first + 1];
+            for (int v = first; v <= last; v++) list[v - first] = v;
+            return list;
+        }
+
+        static void SortWindow(Component c, int[] sorts, int[] have)
+        {
+            var view = Get(c, "view");
+            var dataType = view.GetType().GetField("orderLow").FieldType;
+            Set(view, "orderLow", Toggle(dataType, c, "Order/Low", 0, 2));
+            Set(view, "orderHigh", Toggle(dataType, c, "Order/High", 0, 2));
+            Set(view, "sorts", Toggles(dataType, c, "Sorts/Sort", sorts, 1));
+            Set(view, "filterRareList", Toggles(dataType, c, "Rare/Rare", Range(1, 5), 0));
+            Set(view, "filterElementList", Toggles(dataType, c, "Element/Element", Range(2, 6), 0));
+            Set(view, "filterOtherList", Toggles(dataType, c, "Type/Type", Range(1, 4), 0));
+            if (have != null) Set(view, "filterHaveList", Toggles(dataType, c, "Have/Have", have, 0));
+        }
+
+        // A ToggleData of the window's own type: a toggle (in a group, or none) and the value it stands for.
+        static object Toggle(Type dataType, Component c, string path, int value, int group)
         {
             var toggle = c.transform.Find(path).GetComponent<UIToggle>();
             toggle.group = group;
-            return new UnitSortWindowAction.ToggleData { toggle = toggle, value = value };
+            var data = Activator.CreateInstance(dataType);
+            Set(data, "toggle", toggle);
+            Set(data, "value", value);
+            return data;
         }
 
-        static UnitSortWindowAction.ToggleData[] Toggles(Component c, string prefix, int first, int last, int group)
+        static Array Toggles(Type dataType, Component c, string prefix, int[] values, int group)
         {
-            var list = new UnitSortWindowAction.ToggleData[last - first + 1];
-            for (int v = first; v <= last; v++) list[v - first] = Toggle(c, prefix + v, v, group);
+            var list = Array.CreateInstance(dataType, values.Length);
+            for (int i = 0; i < values.Length; i++) list.SetValue(Toggle(dataType, c, prefix + values[i], values[i], group), i);
             return list;
         }
 
