@@ -61,7 +61,7 @@ public class UnitsTests
             Assert.True(player.Tap(header + "backButton"));
             Assert.DoesNotContain("UnitDetailNew", player.Screen());
             Assert.Equal("UnitPageList", player.SceneName);
-            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+            Assert.Empty(player.Exceptions);
         }
     }
 
@@ -99,7 +99,7 @@ public class UnitsTests
             Assert.Equal(3, UserUnitModels.Instance.GetAllUnits().Count);
             Assert.Equal(3300, (int)player.Server.UserData["user_status"]["game_money"]);
             Assert.DoesNotContain(player.Server.UserData["user_unit"].AsArray(), u => (int)u["id"] == 4);
-            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+            Assert.Empty(player.Exceptions);
         }
     }
 
@@ -144,7 +144,7 @@ public class UnitsTests
             var server = player.Server.UserData;
             Assert.Equal(2520, (int)server["user_status"]["game_money"]);
             Assert.Equal(3, server["user_unit"].AsArray().Count);
-            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+            Assert.Empty(player.Exceptions);
         }
     }
 
@@ -174,7 +174,7 @@ public class UnitsTests
             var server = player.Server.UserData["user_party"].AsArray()[0];
             Assert.Equal(4, (int)server["member_1"]);
             Assert.Equal(2, (int)server["member_2"]);
-            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+            Assert.Empty(player.Exceptions);
         }
     }
 
@@ -213,7 +213,7 @@ public class UnitsTests
             Assert.Contains("BookUnitConfirm/profileText  \"A brave apple knight.\"", card);
             Assert.Contains("BookUnitConfirm/Status/Row0/before  \"245\"", card);
             Assert.Contains("BookUnitConfirm/Status/Row2/before  \"48\"", card);
-            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+            Assert.Empty(player.Exceptions);
         }
     }
 
@@ -237,7 +237,7 @@ public class UnitsTests
             Assert.Contains(equip + "costLabel  \"2/99\"", after);
             Assert.Equal(new[] { 2 }, UserPartyModels.Instance.GetNowSelect().userItemIdList);
             Assert.Equal("[2]", (string)player.Server.UserData["user_party"].AsArray()[0]["user_item_id_list_json"]);
-            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+            Assert.Empty(player.Exceptions);
         }
     }
 
@@ -274,7 +274,7 @@ public class UnitsTests
                 var server = player.Server.UserData;
                 Assert.Equal(1500, (int)server["user_status"]["game_money"]);
                 Assert.Single(server["user_unit"].AsArray(), u => (int)u["master_unit_id"] == 7 && (int)u["up_count"] == 1);
-                Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+                Assert.Empty(player.Exceptions);
             }
         }
         finally { Directory.Delete(seed, true); }
@@ -334,7 +334,7 @@ public class UnitsTests
                 Assert.Equal(2000, (int)server["user_status"]["game_money"]);
                 Assert.Contains(server["user_unit"].AsArray(), u => (int)u["id"] == 1 && (int)u["master_unit_id"] == 11);
                 Assert.Contains(server["user_unit_book"].AsArray(), b => (int)b["master_unit_id"] == 11);
-                Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+                Assert.Empty(player.Exceptions);
             }
         }
         finally { Directory.Delete(seed, true); }
