@@ -4,8 +4,9 @@ using GamePlayerHost;
 using Xunit;
 
 /// <summary>
-/// The units group, reached from Home's footer: the unit list, a unit's detail, the sale, compose,
-/// evolution, favourite, party edit and the book; then the rules they rest on (sorting, costs, sale price).
+/// The units group, reached from Home's footer: the unit list and its sort, a unit's detail and its lock,
+/// the sale, compose, evolution, limit break, party edit, party equipment and the book; then the rules they
+/// rest on (sale price, compose exp and levels, list sorting and filters, party equipment limits).
 /// </summary>
 public class UnitsTests
 {
@@ -60,7 +61,7 @@ public class UnitsTests
             Assert.True(player.Tap(header + "backButton"));
             Assert.DoesNotContain("UnitDetailNew", player.Screen());
             Assert.Equal("UnitPageList", player.SceneName);
-            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+            Assert.Empty(player.Exceptions);
         }
     }
 
@@ -98,7 +99,7 @@ public class UnitsTests
             Assert.Equal(3, UserUnitModels.Instance.GetAllUnits().Count);
             Assert.Equal(3300, (int)player.Server.UserData["user_status"]["game_money"]);
             Assert.DoesNotContain(player.Server.UserData["user_unit"].AsArray(), u => (int)u["id"] == 4);
-            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+            Assert.Empty(player.Exceptions);
         }
     }
 
@@ -143,7 +144,7 @@ public class UnitsTests
             var server = player.Server.UserData;
             Assert.Equal(2520, (int)server["user_status"]["game_money"]);
             Assert.Equal(3, server["user_unit"].AsArray().Count);
-            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+            Assert.Empty(player.Exceptions);
         }
     }
 
@@ -173,7 +174,7 @@ public class UnitsTests
             var server = player.Server.UserData["user_party"].AsArray()[0];
             Assert.Equal(4, (int)server["member_1"]);
             Assert.Equal(2, (int)server["member_2"]);
-            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+            Assert.Empty(player.Exceptions);
         }
     }
 
@@ -196,14 +197,23 @@ public class UnitsTests
             // Master 11 (never met): a tap opens nothing.
             Assert.True(player.Tap("GameCore/Main/BookTop/grid/" + icons.IndexOf(11) + "/view/buttonObj"));
             Assert.DoesNotContain("BookUnitConfirm", player.Screen());
+
+            // The header's sort: by book number (UserModel.Sort.Num), lowest first, the owned ones only.
+            Assert.True(player.Tap("GameCore/Main/BookTop/HeaderAnchor/headerPrefab/sortButton"));
+            Assert.True(player.Tap("GameCore/Main/SortWindowBook/Sorts/Sort" + (int)UserModel.Sort.Num));
+            Assert.True(player.Tap("GameCore/Main/SortWindowBook/Order/Low"));
+            Assert.True(player.Tap("GameCore/Main/SortWindowBook/Have/Have2"));
+            Assert.True(player.Tap("GameCore/Main/SortWindowBook/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Equal(new[] { 1, 3, 5, 7 }, Icons(player.Screen(), "GameCore/Main/BookTop/grid/"));
+
             // Master 1 (met): its card, with its base stats (hp 245, atk 48).
-            Assert.True(player.Tap("GameCore/Main/BookTop/grid/" + icons.IndexOf(1) + "/view/buttonObj"));
+            Assert.True(player.Tap("GameCore/Main/BookTop/grid/0/view/buttonObj"));
             string card = player.Screen();
             Assert.Contains("BookUnitConfirm/unitFull  sprite:unitfull_1", card);
             Assert.Contains("BookUnitConfirm/profileText  \"A brave apple knight.\"", card);
             Assert.Contains("BookUnitConfirm/Status/Row0/before  \"245\"", card);
             Assert.Contains("BookUnitConfirm/Status/Row2/before  \"48\"", card);
-            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+            Assert.Empty(player.Exceptions);
         }
     }
 
@@ -227,8 +237,47 @@ public class UnitsTests
             Assert.Contains(equip + "costLabel  \"2/99\"", after);
             Assert.Equal(new[] { 2 }, UserPartyModels.Instance.GetNowSelect().userItemIdList);
             Assert.Equal("[2]", (string)player.Server.UserData["user_party"].AsArray()[0]["user_item_id_list_json"]);
-            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+            Assert.Empty(player.Exceptions);
         }
+    }
+
+    [Fact]
+    public void LimitBreakTakesASameUnitAsMaterial()
+    {
+        // A second master 7 (user unit 5) beside unit 4: unit 4's limit break takes it as material.
+        string seed = SeedWith(units => units.Add(System.Text.Json.Nodes.JsonNode.Parse(units[3].ToJsonString().Replace("\"id\":4", "\"id\":5"))));
+        try
+        {
+            using (var player = BootToUnitTop(seed))
+            {
+                Assert.True(player.Tap("GameCore/Main/UnitTop/LimitOverButton"));
+                Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+                const string list = "GameCore/Main/ComposeLimitBasePageList/topAnchorObject/ScrollPanel/Objects/0/";
+                Assert.Equal(new[] { 7, 7 }, Icons(player.Screen(), list).Take(2));
+                Assert.True(player.Tap(list + "0/view/buttonObj"));
+                Assert.Equal("ComposeLimitInfoNew", player.SceneName);
+                // The other master 7 is offered as material: one of USER_UNIT_UP_COUNT_MAX 5, for
+                // LIMIT_BREAK_MONEY_3 1500 gold.
+                Assert.True(player.Tap("GameCore/Main/ComposeLimitInfoNew/materialGrid/UnitFrame/buttonObj"));
+                string info = player.Screen();
+                Assert.Contains("ComposeLimitInfoNew/bottomDetail/expLabel  \"1/5\"", info);
+                Assert.Contains("ComposeLimitInfoNew/bottomDetail/goldConsumeLabel  \"1500\"", info);
+                Assert.True(player.Tap("GameCore/Main/ComposeLimitInfoNew/bottomDetail/buttonOk"));
+                Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+                Assert.Equal("ComposeLimitExecute", player.SceneName);
+                Assert.True(player.Tap("GameCore/Main/ComposeLimitExecute/_bgSprite"));
+                Assert.Contains("ComposeResult/view/unitSprite  sprite:unitfull_7", player.Screen());
+
+                var baseUnit = UserUnitModels.Instance.GetAllUnits().Single(u => u.masterUnitId == 7);
+                Assert.Equal(1, baseUnit.powerUpCount);
+                Assert.Equal(1500, UserModel.myUser.money);
+                var server = player.Server.UserData;
+                Assert.Equal(1500, (int)server["user_status"]["game_money"]);
+                Assert.Single(server["user_unit"].AsArray(), u => (int)u["master_unit_id"] == 7 && (int)u["up_count"] == 1);
+                Assert.Empty(player.Exceptions);
+            }
+        }
+        finally { Directory.Delete(seed, true); }
     }
 
     /// <summary>A copy of the server stand-in's seed data with the player's units changed.</summary>
@@ -285,7 +334,7 @@ public class UnitsTests
                 Assert.Equal(2000, (int)server["user_status"]["game_money"]);
                 Assert.Contains(server["user_unit"].AsArray(), u => (int)u["id"] == 1 && (int)u["master_unit_id"] == 11);
                 Assert.Contains(server["user_unit_book"].AsArray(), b => (int)b["master_unit_id"] == 11);
-                Assert.DoesNotContain(player.Exceptions, e => !e.Contains("BannerActionEx"));
+                Assert.Empty(player.Exceptions);
             }
         }
         finally { Directory.Delete(seed, true); }
@@ -321,7 +370,7 @@ public class UnitsTests
     }
 
     [Fact]
-    public void ComposeExpKeepsAFifthAndFavoursTheSameElement()
+    public void ComposeExpLevelsAndEvolutionFollowTheMasters()
     {
         using (var player = BootToHome())
         {
@@ -341,7 +390,13 @@ public class UnitsTests
             Assert.Equal(5, levels.GetLvCastTotalExp(300 + 480, 1));
             Assert.Equal(4, levels.GetLvCastTotalExp(749, 1));
             Assert.Equal(5, levels.GetLvCastTotalExp(750, 1));
-            Assert.Equal(1000, MasterDefineModel.GetValueToInt("EVOLUTION_UNIT_CONSUME_1"));
+
+            // Evolution: only at the rarity's max level (USER_UNIT_LEVEL_MAX_RARE_1 20), and only a unit that has
+            // an evolution (master 1 -> 11; master 7 has none).
+            Assert.False(Unit(94, 1, 19).IsEvolution);
+            Assert.True(Unit(95, 1, 20).IsEvolution);
+            Assert.False(Unit(96, 7, 40).IsEvolution);
+            Assert.True(Unit(97, 7, 40).IsMaxNormalLv);
         }
     }
 
@@ -381,6 +436,47 @@ public class UnitsTests
             // Element filter 2 (Element1) and rarity 3 together: master 7 only.
             user.SetFilterForUnit(p, UserModel.Filter.Rare3 | UserModel.Filter.Element1);
             Assert.Equal(new[] { 7 }, probe.MasterIds);
+        }
+    }
+
+    [Fact]
+    public void PartyEquipmentIsBoundByCountAndCost()
+    {
+        using (var player = BootToHome())
+        {
+            // Party 1: units 1, 2, 3 in slots 1-3, nothing on. User item 2 is a Wood Sword (cost 2).
+            var party = UserPartyModels.Instance.GetNowSelect();
+            Assert.Equal(2, party.CheckPartyNum(2));
+            Assert.Equal(-1, party.CheckPartyNum(4));
+            Assert.Null(party.GetMemeber(4));
+            int allowed = UserModel.myUser.equipCost;
+            Assert.True(allowed >= 2);
+
+            // One sword: within both limits. A removal of an item not on the party is refused.
+            Assert.True(party.AddUserItemList(2));
+            Assert.False(party.IsMaxEquipUserItem);
+            Assert.False(party.IsCheckEquipItemCost);
+            Assert.Equal(2, party.CalcTotalUserItemAndTempCost);
+            Assert.False(party.SubUserItemList(3));
+
+            // Swords up to the user's equip cost pass the cost check; one more fails it.
+            party.TempClear();
+            for (int i = 0; i < allowed / 2; i++) party.AddUserItemList(2);
+            Assert.False(party.IsCheckEquipItemCost);
+            party.AddUserItemList(2);
+            Assert.True(party.IsCheckEquipItemCost);
+
+            // Six items are the most a party takes (MaxPartyEquipItem); the seventh is one too many.
+            party.TempClear();
+            for (int i = 0; i < 6; i++) party.AddUserItemList(2);
+            Assert.False(party.IsMaxEquipUserItem);
+            party.AddUserItemList(2);
+            Assert.True(party.IsMaxEquipUserItem);
+
+            // Dropping the staged changes leaves the party as it was.
+            party.TempClear();
+            Assert.False(party.IsMaxEquipUserItem);
+            Assert.Equal(0, party.CalcTotalUserItemAndTempCost);
         }
     }
 }
