@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using Battle;
 using GamePlayerHost;
@@ -174,7 +176,67 @@ public class QuestTests
             Assert.False(player.TimedOut);
         }
     }
+
+    /// <summary>The tutorial's first quest, as a server that plays the opening video during the download
+    /// (IS_ACTIVE_VIDEO_BG_DL 1) leads it: after the name, the tutorial battle (its tips are help pages),
+    /// the result, and Home at the next tutorial step (5: the gacha).</summary>
+    [Fact]
+    public void NewPlayerPlaysTheTutorialQuestToHome()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "quest-tutorial-" + Guid.NewGuid().ToString("N"));
+        string seed = Path.Combine(AppContext.BaseDirectory, "GameServerData");
+        foreach (var f in Directory.GetFiles(seed, "*", SearchOption.AllDirectories))
+        {
+            var to = Path.Combine(dir, Path.GetRelativePath(seed, f));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(f, to);
+        }
+        var master = Path.Combine(dir, "master.json");
+        File.WriteAllText(master, File.ReadAllText(master).Replace("\"IS_ACTIVE_VIDEO_BG_DL\", \"value\": \"0\"", "\"IS_ACTIVE_VIDEO_BG_DL\", \"value\": \"1\""));
+        try
+        {
+            using (var player = new GamePlayer())
+            {
+                player.Boot(tutorialDone: false, loginBonus: false, serverDataDir: dir);
+                Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+                Assert.True(player.Type("GameCore/Main/TutorialName/inputName", "Hero"));
+                Assert.True(player.Tap("GameCore/Main/TutorialName/btnDecide"));
+                Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+                Assert.Equal("Battle", player.SceneName);
+                Assert.Equal(3, UserModel.myUser.tutorialPoint);
+
+                // the battle: its tips (help pages) are closed, the rounds answered right
+                int tips = 0;
+                for (int step = 0; step < 20 && player.SceneName == "Battle"; step++)
+                {
+                    string screen = player.Screen();
+                    if (screen.Contains("GameCore/Main/FirstAccess/_closeButton  [tap]"))
+                    {
+                        tips++;
+                        Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+                        continue;
+                    }
+                    var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
+                    Assert.NotNull(genre);
+                    Assert.True(player.Tap(genre));
+                    int right = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => b.IsRight);
+                    Assert.True(player.Tap(Battle + "BattleAnserButton" + (right + 1) + "/button"));
+                }
+                Assert.True(tips >= 1);
+                Assert.Equal("QuestResult", player.SceneName);
+                Assert.True(player.Tap("GameCore/Main/QuestResult/mainPanelObject/Button2"));
+                Assert.Equal("DungeonResult", player.SceneName);
+                Assert.True(player.Tap("GameCore/Main/DungeonResult/button"));
+                Assert.Equal("Home", player.SceneName);
+                Assert.Equal(5, UserModel.myUser.tutorialPoint);
+                Assert.Contains("headerPrefab/playerName  [tap]  \"Hero\"", player.Screen());
+                Assert.False(player.TimedOut);
+            }
+        }
+        finally { try { Directory.Delete(dir, true); } catch (IOException) { } }
+    }
 }
+
 
 /// <summary>
 /// The rules the quest battle rests on, through the first commit's own classes: the element
