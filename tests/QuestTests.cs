@@ -88,6 +88,7 @@ public class QuestTests
             Assert.True(player.Tap("GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG"));
             Assert.DoesNotContain("OrderDetailWindow", player.Screen());
             Assert.False(player.TimedOut);
+            Assert.Empty(player.Exceptions);
         }
     }
 
@@ -140,6 +141,7 @@ public class QuestTests
             Assert.Equal(19, UserModel.myUser.nowAp);
             Assert.Null(UserDungeonModels.Instance.FindDungeonId(1));
             Assert.False(player.TimedOut);
+            Assert.Empty(player.Exceptions);
         }
     }
 
@@ -174,6 +176,7 @@ public class QuestTests
             Assert.True(player.Tap("GameCore/Main/" + player.SceneName + "/FooterAnchor/footerPrefab/block1"));
             Assert.Equal("Home", player.SceneName);
             Assert.False(player.TimedOut);
+            Assert.Empty(player.Exceptions);
         }
     }
 
@@ -231,6 +234,7 @@ public class QuestTests
                 Assert.Equal(5, UserModel.myUser.tutorialPoint);
                 Assert.Contains("headerPrefab/playerName  [tap]  \"Hero\"", player.Screen());
                 Assert.False(player.TimedOut);
+                Assert.Empty(player.Exceptions);
             }
         }
         finally { try { Directory.Delete(dir, true); } catch (IOException) { } }
