@@ -375,9 +375,9 @@ public class UnitsTests
         using (var player = BootToHome())
         {
             // UserUnitModel.GetFusionExp: (floor(total exp * 0.2) + FUSION_UNIT_EXP_rare + bonus_exp) * element magnification.
-            var material = Unit(90, 7, 1);                    // rare 3, element 2, bonus 150; total exp at lv 1: 150
+            var material = Unit(90, 7, 1);                    // rare 3, element 3, bonus 150; total exp at lv 1: 150
             Assert.Equal(480, material.GetFusionExp(1));      // other element: 100%
-            Assert.Equal(720, material.GetFusionExp(2));      // same element: FUSION_SAME_ELEMENT_EXP_MAG 150%
+            Assert.Equal(720, material.GetFusionExp(3));      // same element: FUSION_SAME_ELEMENT_EXP_MAG 150%
             Assert.Equal(480, material.GetFusionGold(1));     // COMPOSE_UNIT_CONSUME 100%
             var grown = Unit(91, 7, 3, exp: 40);              // total exp 150 + 300 + 450 + 40 = 940: keeps 188
             Assert.Equal(940, grown.TotalExp);
@@ -433,8 +433,8 @@ public class UnitsTests
             user.SetSortForUnit(p, 1);
             user.SetFilterForUnit(p, UserModel.Filter.Rare1);
             Assert.Equal(new[] { 1, 3 }, probe.MasterIds);
-            // Element filter 2 (Element1) and rarity 3 together: master 7 only.
-            user.SetFilterForUnit(p, UserModel.Filter.Rare3 | UserModel.Filter.Element1);
+            // Element filter 3 (Element2) and rarity 3 together: master 7 only.
+            user.SetFilterForUnit(p, UserModel.Filter.Rare3 | UserModel.Filter.Element2);
             Assert.Equal(new[] { 7 }, probe.MasterIds);
         }
     }
