@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>
 /// The social jobs, driven from the start with the taps a person would use: mail, missions, the login
 /// bonus on the way to Home, friends, the menu (rename, options, gift code) and the closed features
-/// (arena, coop, guild). The server stand-in's seed (stubs/GameServer/data): mail 1 holds 10 stones,
+/// (coop, guild; the arena opens). The server stand-in's seed (stubs/GameServer/data): mail 1 holds 10 stones,
 /// mail 2 a unit, mail 3 is a friend request from Bob (an NPC helper's player); the mission "Log in
 /// today" clears when the missions load; the login bonus gives 1000 gold on day 1.
 /// </summary>
@@ -281,15 +281,16 @@ public class SocialTests
     }
 
     [Fact]
-    public void ArenaCoopAndGuildAreClosedWithoutACrash()
+    public void ArenaOpensAndCoopAndGuildAreClosedWithoutACrash()
     {
         using (var player = ToHome())
         {
             const string warning = "GameCore/Main/Warning/MainPanel/Window/";
-            // arena: no event is open
+            // arena: its one event is open (ArenaTests plays it); the footer's first block goes back Home
             Tap(player, Home + "btnArena");
-            Assert.Contains(warning + "Detail  \"Warning_ArenaDetail_None\"", player.Screen());
-            Tap(player, warning + "Buttons/ButtonOK");
+            Assert.Equal("ArenaTop", player.SceneName);
+            Tap(player, "GameCore/Main/FirstAccess/_closeButton");
+            Tap(player, "GameCore/Main/ArenaTop/FooterAnchor/footerPrefab/block1");
             Assert.Equal("Home", player.SceneName);
 
             // coop: no room is listed; the footer's first block goes back Home

@@ -21,6 +21,7 @@ namespace GameServerStandIn
 				{
 					handlers = Scenes();
 					AddClosedScenes(handlers);
+					AddArenaScenes(handlers);
 				}
 				return handlers;
 			}

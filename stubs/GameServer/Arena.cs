@@ -1,0 +1,156 @@
+// Stand-in for the game's server: the arena. The server holds one player, so the opponents are
+// NPC users made from the helpers of data/helpers.json: arena/begin picks one for the chosen rank,
+// arena/end adds rank points, event points and the rank's medals, the rankings list the player
+// among the helpers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using JArr = System.Text.Json.Nodes.JsonArray;
+using JObj = System.Text.Json.Nodes.JsonObject;
+
+namespace GameServerStandIn
+{
+	public partial class GameServer
+	{
+		JObj ArenaStatus => Obj("user_arena_status");
+		/// <summary>The opponent of the arena battle under way (the reply fields of arena/begin), null when none.</summary>
+		JObj arenaRival;
+		int arenaRankId;
+
+		void AddArenaScenes(Dictionary<string, Func<Req, JObj>> d)
+		{
+			d["arena/begin"] = ArenaBegin;
+			d["arena/get_battle_data"] = ArenaGetBattleData;
+			d["arena/get_quiz_data"] = ArenaGetQuizData;
+			d["arena/end"] = ArenaEnd;
+			d["arena/get_user_ranking"] = r => ArenaUserRanking(false);
+			d["arena/get_rank_point_user_ranking"] = r => ArenaUserRanking(true);
+			d["arena/get_guild_ranking"] = r =>
+			{
+				var reply = Ok();
+				reply["ranking_cache_guild_ranking"] = new JArr();
+				reply["ranking_guild"] = new JArr();
+				return reply;
+			};
+		}
+
+		/// <summary>The helpers as NPC users: user_id, name, level, titles and their one unit.</summary>
+		List<JObj> ArenaNpcs() => (H["helper_list"] as JArr ?? new JArr()).OfType<JObj>().ToList();
+
+		JObj NpcStatus(JObj h) => new JObj
+		{
+			["user_id"] = Int(h, "user_id"), ["name"] = Str(h, "player_name"), ["level"] = Int(h, "lv", 1),
+			["front_master_title_id"] = Int(h, "front_master_title_id"), ["back_master_title_id"] = Int(h, "back_master_title_id"),
+		};
+
+		JObj NpcParty(JObj h) => new JObj
+		{
+			["user_id"] = Int(h, "user_id"), ["type"] = 1, ["user_unit_npc_id_1"] = Int(h, "id"), ["user_unit_npc_id_2"] = 0,
+			["user_unit_npc_id_3"] = 0, ["user_unit_npc_id_4"] = 0, ["master_item_id_list_json"] = "[]",
+		};
+
+		/// <summary>An NPC's points: fixed by its place among the helpers.</summary>
+		static int NpcPoint(int index) => 50 * (index + 1);
+
+		JObj ArenaBegin(Req r)
+		{
+			var rank = MasterRow("master_arena_rank", r.I("master_arena_rank_id"));
+			if (rank == null) return Error(1001, "No such arena rank.");
+			if (!PayStatus("bp", 1)) return Error(1002, "Not enough BP.");
+			var npcs = ArenaNpcs();
+			if (npcs.Count == 0) return Error(1003, "No opponent.");
+			int index = (Int(rank, "rank", 1) - 1) % npcs.Count;
+			var h = npcs[index];
+			if (Int(ArenaStatus, "master_arena_rank_id") <= 0) ArenaStatus["master_arena_rank_id"] = Int(rank, "id");
+			ArenaStatus["user_party_id"] = r.I("user_party_id");
+			arenaRankId = Int(rank, "id");
+			arenaRival = new JObj
+			{
+				["rival_user_party_npc"] = new JArr(NpcParty(h)),
+				["rival_user_unit_npc"] = new JArr(Copy(h)),
+				["rival_user_status"] = new JArr(NpcStatus(h)),
+				["rival_user_arena_status"] = new JArr(new JObj { ["user_id"] = Int(h, "user_id"), ["rank_point"] = NpcPoint(index), ["event_point"] = NpcPoint(index), ["master_arena_rank_id"] = Int(rank, "id") }),
+			};
+			Touch("user_arena_status", "user_status");
+			return ArenaGetBattleData(r);
+		}
+
+		JObj ArenaGetBattleData(Req r)
+		{
+			if (arenaRival == null) return Error(1004, "No arena battle under way.");
+			var reply = Ok();
+			foreach (var kv in arenaRival) reply[kv.Key] = Copy(kv.Value);
+			return reply;
+		}
+
+		/// <summary>Every question of quiz.json, shuffled.</summary>
+		JObj ArenaGetQuizData(Req r)
+		{
+			var list = new JArr();
+			foreach (var q in (Q["master_question"] as JArr ?? new JArr()).OfType<JObj>().OrderBy(x => rng.Next())) list.Add(Copy(q));
+			var reply = Ok();
+			reply["master_question"] = list;
+			return reply;
+		}
+
+		/// <summary>A win adds 30 rank and event points, a loss takes 10 rank points; the challenged rank's rewards and the event-point rewards passed are given.</summary>
+		JObj ArenaEnd(Req r)
+		{
+			var reply = Ok();
+			bool win = false;
+			try { win = Int(JsonNode.Parse(AESCryption.Decrypt(r.S("r_data"))), "is_clear") == 1; }
+			catch (Exception) { }
+			var rank = MasterRow("master_arena_rank", arenaRankId) ?? MasterRow("master_arena_rank", Int(ArenaStatus, "master_arena_rank_id"));
+			var a = ArenaStatus;
+			int prevEvent = Int(a, "event_point");
+			int point = Math.Max(0, Int(a, "rank_point") + (win ? 30 : -10));
+			a["rank_point"] = point;
+			a["max_rank_point"] = Math.Max(Int(a, "max_rank_point"), point);
+			if (win) a["event_point"] = prevEvent + 30;
+			a["term_battle_count"] = Int(a, "term_battle_count") + 1;
+			int eventId = Int(rank, "master_arena_event_id");
+			var reached = Rows(Master("master_arena_rank"), "master_arena_event_id", eventId).Where(x => Int(x, "need_rank_point") <= point).OrderBy(x => Int(x, "rank")).LastOrDefault();
+			if (reached != null) a["master_arena_rank_id"] = Int(reached, "id");
+			var rewards = new List<JsonNode>();
+			if (rank != null) rewards.AddRange((JsonNode.Parse(Str(rank, win ? "win_reward_list_json" : "lose_reward_list_json") is var s && s != "" ? s : "[]") as JArr).ToList());
+			foreach (var rw in Rows(Master("master_arena_reward"), "master_arena_event_id", eventId).Where(x => Int(x, "type") == 13 && Int(x, "value") > prevEvent && Int(x, "value") <= Int(a, "event_point")))
+				rewards.AddRange((JsonNode.Parse(Str(rw, "reward_list_json") is var t && t != "" ? t : "[]") as JArr).ToList());
+			foreach (var rw in rewards) Give(reply, Int(rw, "reward_type"), Int(rw, "reward_id"), Int(rw, "reward_value"));
+			arenaRival = null;
+			Touch("user_arena_status", "user_status");
+			return reply;
+		}
+
+		/// <summary>The player and the NPCs ordered by event points (or by rank points).</summary>
+		JObj ArenaUserRanking(bool byRankPoint)
+		{
+			string key = byRankPoint ? "rank_point" : "event_point";
+			var rows = new List<(JObj status, JObj party, JObj unit, int point)>();
+			var npcs = ArenaNpcs();
+			for (int i = 0; i < npcs.Count; i++) rows.Add((NpcStatus(npcs[i]), NpcParty(npcs[i]), Copy(npcs[i]) as JObj, NpcPoint(i)));
+			var me = new JObj
+			{
+				["user_id"] = Int(U["user"], "id", 1), ["name"] = Str(Status, "name"), ["level"] = Int(Status, "level", 1),
+				["front_master_title_id"] = Int(Status, "front_master_title_id"), ["back_master_title_id"] = Int(Status, "back_master_title_id"),
+			};
+			rows.Add((me, null, null, Int(ArenaStatus, key)));
+			var ranking = new JArr(); var statuses = new JArr(); var parties = new JArr(); var units = new JArr();
+			int n = 0;
+			foreach (var row in rows.OrderByDescending(x => x.point))
+			{
+				int userId = Int(row.status, "user_id");
+				ranking.Add(new JObj { ["user_id"] = userId, ["type"] = byRankPoint ? 2 : 1, ["rank"] = ++n, ["is_active"] = 1, ["value"] = row.point, ["data"] = row.point });
+				statuses.Add(row.status);
+				if (row.party != null) parties.Add(row.party);
+				if (row.unit != null) units.Add(row.unit);
+			}
+			var reply = Ok();
+			reply["ranking_cache_user_ranking"] = ranking;
+			reply["ranking_user_status"] = statuses;
+			reply["ranking_user_party_npc"] = parties;
+			reply["ranking_user_unit_npc"] = units;
+			return reply;
+		}
+	}
+}
