@@ -154,6 +154,18 @@ namespace GamePlayerHost
                 foreach (var name in new[] { "questionLabel", "questionInfoLabel", "questionHeader" })
                     Set(Get(c, "qustionAct"), name, c.transform.Find(name).GetComponent<UILabel>());
             });
+            // The arena's intro: the places of the party's figures (four members and the helper) and the opponent's four;
+            // its animation, at its end, tells the screen (AnimEnd).
+            PrefabContent.Register<ArenaBattleStartAction>(c =>
+            {
+                Set(Get(c, "view"), "playerUnitPos", Numbered(c, "playerUnitPos", 5));
+                Set(Get(c, "view"), "enemyUnitPos", Numbered(c, "enemyUnitPos", 4));
+                var start = (UIPlayTween)Get(Get(c, "view"), "startAnim");
+                var fade = start.gameObject.AddComponent<TweenAlpha>();
+                fade.duration = 0.5f;
+                fade.enabled = false;
+                start.onFinished.Add(new EventDelegate(c.AnimEnd));
+            });
             PrefabContent.Register<Battle.BattleGenreElementButton>(c => Set(Get(c, "view"), "elements", Comps<UISprite>(c, "UISprite", 4).ToArray()));
             // The quest result: the four party members' places, exp gauges and level-up marks.
             PrefabContent.Register<QuestResultAction>(c =>

@@ -194,6 +194,8 @@ namespace GamePlayerHost
             }
             var type = ScreenType(scene);
             if (type != null) root.AddComponent(type);
+            // the arena's battle is the quiz battle's screen with the arena's cut-ins beside it
+            if (scene == "BattleArena") root.AddComponent(GameType("Battle.BattleUIAction"));
             if (scene == "VideoPlayer") WireMovieEnd(root);
             if (scene == "GachaEx" || scene == "GachaExecuteResultEx") GachaLayout(root, type);
         }
