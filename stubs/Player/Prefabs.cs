@@ -155,9 +155,11 @@ namespace GamePlayerHost
                     Set(Get(c, "qustionAct"), name, c.transform.Find(name).GetComponent<UILabel>());
             });
             // The arena's intro: the places of the party's figures (four members and the helper) and the opponent's four;
-            // its animation, at its end, tells the screen (AnimEnd).
+            // its animation, at its end, tells the screen (AnimEnd). It is part of the battle: no header or footer.
             PrefabContent.Register<ArenaBattleStartAction>(c =>
             {
+                Set(c, "headerPrefab", null);
+                Set(c, "footerPrefab", null);
                 Set(Get(c, "view"), "playerUnitPos", Numbered(c, "playerUnitPos", 5));
                 Set(Get(c, "view"), "enemyUnitPos", Numbered(c, "enemyUnitPos", 4));
                 var start = (UIPlayTween)Get(Get(c, "view"), "startAnim");
@@ -165,6 +167,20 @@ namespace GamePlayerHost
                 fade.duration = 0.5f;
                 fade.enabled = false;
                 start.onFinished.Add(new EventDelegate(c.AnimEnd));
+            });
+            // The arena top: the first battles' bonus text sits in a block of its own, which is hidden once they are fought.
+            PrefabContent.Register<ArenaTopAction>(c =>
+            {
+                var block = new GameObject("countBlock");
+                block.transform.SetParent(c.transform, false);
+                ((UILabel)Get(Get(c, "view"), "countText")).transform.SetParent(block.transform, false);
+            });
+            // The arena's result: its panels come in with a tween that, at its end, starts the rank bar and the rewards.
+            PrefabContent.Register<ArenaResultAction>(c =>
+            {
+                var intro = c.gameObject.AddComponent<TweenAlpha>();
+                intro.duration = 0.5f;
+                On(c.gameObject, intro, c, "OnAnimEnd");
             });
             PrefabContent.Register<Battle.BattleGenreElementButton>(c => Set(Get(c, "view"), "elements", Comps<UISprite>(c, "UISprite", 4).ToArray()));
             // The quest result: the four party members' places, exp gauges and level-up marks.

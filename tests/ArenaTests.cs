@@ -1,0 +1,71 @@
+using System.Linq;
+using Battle;
+using GamePlayerHost;
+using Xunit;
+
+/// <summary>
+/// The arena job: from Home to the arena top (its one open event, data/master.json), the opponent
+/// chosen by the rank to challenge, the arena battle against the NPC user the server stand-in makes
+/// from a helper (data/helpers.json), answered right round after round, and the result: the win, the
+/// rank points and the medals, which the server and the game now hold.
+/// </summary>
+public class ArenaTests
+{
+    const string Top = "GameCore/Main/ArenaTop/";
+    const string Battle = "GameCore/Main/BattleArena/";
+
+    [Fact]
+    public void ArenaFromHomeWinsABattleAndGetsPointsAndMedals()
+    {
+        using (var player = new GamePlayer())
+        {
+            player.Boot(tutorialDone: true, loginBonus: false);
+            Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+            Assert.True(player.Tap("GameCore/Main/Home/btnArena"));
+            Assert.Equal("ArenaTop", player.SceneName);
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            Assert.Contains(Top + "arenaRankLabel  \"Bronze\"", player.Screen());
+
+            // the opponent: the rank to challenge (Bronze, the only one open at 0 points)
+            Assert.True(player.Tap(Top + "changeChallngeBtn"));
+            Assert.True(player.Tap("GameCore/Main/ArenaSelectWindow/grid/ButtonArenaSelect/btn"));
+            Assert.True(player.Tap(Top + "battleBtn"));
+            Assert.True(player.Tap("GameCore/Main/DungeonConfirm/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Equal("BattleArena", player.SceneName);
+            Assert.Contains(Battle + "startAction/enemyName  \"Alice\"", player.Screen());
+
+            // rounds: a genre panel, then the right answer, until the opponent is beaten and the result shows
+            for (int rounds = 0; rounds < 20 && player.SceneName == "BattleArena"; rounds++)
+            {
+                string screen = player.Screen();
+                var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
+                Assert.NotNull(genre);
+                Assert.True(player.Tap(genre));
+                Assert.Matches("questionLabel  \"What does .+ mean\\?\"", player.Screen());
+                int right = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => b.IsRight);
+                Assert.InRange(right, 0, 3);
+                Assert.True(player.Tap(Battle + "BattleAnserButton" + (right + 1) + "/button"));
+            }
+            Assert.Equal("ArenaResult", player.SceneName);
+
+            // the win: 30 rank points (30% of the way to Silver at 100), 30 event points and Bronze's
+            // 10 medals, held by the server and the game
+            string result = player.Screen();
+            Assert.Contains("grid/ButtonDrop/view/nameLabel  \"ARENA_MEDAL×10\"", result);
+            Assert.Contains("ArenaResult/addEventPoint  \"30\"", result);
+            Assert.Contains("ArenaResult/rankRate  \"30%\"", result);
+            var server = player.Server.UserData;
+            Assert.Equal(30, (int)server["user_arena_status"]["rank_point"]);
+            Assert.Equal(10, (int)server["user_status"]["arena_medal"]);
+            Assert.Equal(30, UserModel.myUser.UserArenaStatus.rankPoint);
+            Assert.Equal(10, UserModel.myUser.UserStatus.arenaMedal);
+
+            // back to the arena top, which shows the new points
+            Assert.True(player.Tap("GameCore/Main/ArenaResult/backBtn"));
+            Assert.Equal("ArenaTop", player.SceneName);
+            Assert.Contains(Top + "arenaPointLabel  \"30%\"", player.Screen());
+            Assert.False(player.TimedOut);
+            Assert.Empty(player.Exceptions);
+        }
+    }
+}
