@@ -6,8 +6,8 @@ public static class GuildDefine
 	/// <summary>The guild top's tabs.</summary>
 	public enum TAB_TYPE
 	{
-		INFO = 0,
-		CHAT = 1,
+		CHAT = 0,
+		INFO = 1,
 	}
 
 	/// <summary>

@@ -300,15 +300,14 @@ public class SocialTests
             Tap(player, "GameCore/Main/CoopTop/FooterAnchor/footerPrefab/block1");
             Assert.Equal("Home", player.SceneName);
 
-            // guild: not in one; the search is refused by the server, which the game tells as a net error
+            // guild: not in one; the search finds no guild (only the player could have made one)
             Tap(player, Home + "btnGuild");
             Assert.Equal("GuildTopPre", player.SceneName);
             Tap(player, "GameCore/Main/FirstAccess/_closeButton");
             Tap(player, "GameCore/Main/GuildTopPre/BtnSearch");
             Tap(player, "GameCore/Main/SearchGuildWindow/SUBMIT");
-            Assert.Contains(warning + "Detail  \"Warning_NetErrorDetail_Update\"", player.Screen());
-            Tap(player, warning + "Buttons/ButtonOK");
-            Assert.Equal("GuildTopPre", player.SceneName);
+            Assert.Equal("GuildSearchResult", player.SceneName);
+            Assert.Empty(GuildModel.list);
 
             Assert.DoesNotContain(player.Exceptions, e => !e.Contains("_BtnLeftArrow"));
         }

@@ -193,6 +193,7 @@ namespace GamePlayerHost
                 }
             }
             var type = ScreenType(scene);
+            if (scene == "GuildTop") GuildChat(root);
             if (type != null) root.AddComponent(type);
             if (scene == "VideoPlayer") WireMovieEnd(root);
             if (scene == "GachaEx" || scene == "GachaExecuteResultEx") GachaLayout(root, type);
@@ -238,6 +239,22 @@ namespace GamePlayerHost
                 SetArray("UnitDolls", i => Slot("UnitDoll" + i), GachaSlots);
                 SetArray("ItemIcons", i => Slot("ItemIcon" + i), GachaSlots);
             }
+        }
+
+        // The guild top holds its chat tab: the chat screen on a child that the top shows or hides. Its
+        // list is the grid on the screen's scroll objects (ScrollPanel/Objects), where the messages are added.
+        static void GuildChat(GameObject root)
+        {
+            var type = GameType("GuildChatAction");
+            if (type == null) return;
+            var chat = new GameObject("GuildChat");
+            chat.transform.SetParent(root.transform, false);
+            var screen = chat.AddComponent(type);
+            const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            var objects = (GameObject)type.GetProperty("Objects", Any).GetValue(screen);
+            var scroll = (GameObject)type.GetProperty("ScrollPanel", Any).GetValue(screen);
+            type.GetField("Grid", Any).SetValue(screen, objects.GetComponent<UIGrid>() ?? objects.AddComponent<UIGrid>());
+            type.GetField("Scroll", Any).SetValue(screen, scroll.GetComponent<UIScrollView>() ?? scroll.AddComponent<UIScrollView>());
         }
 
         // The tutorial's movie (TutorialController.PlayMovie loads this scene): its end is wired in
