@@ -21,6 +21,8 @@ namespace GameServerStandIn
 		/// <summary>The player's guild (its "guild_info" row), or null when not in one.</summary>
 		JObj guild;
 		readonly List<JObj> guildChat = new List<JObj>();
+		/// <summary>The last guild and chat message ids given: ids are not given twice (the client keeps the messages it has read).</summary>
+		int lastGuildId, lastChatId;
 
 		void AddGuildScenes(Dictionary<string, System.Func<Req, JObj>> d)
 		{
@@ -85,7 +87,7 @@ namespace GameServerStandIn
 		{
 			if (guild != null) return Error(1202, "Already in a guild.");
 			if (Unescape(r.S("guild_name")).Trim().Length == 0) return Error(1203, "The guild needs a name.");
-			guild = new JObj { ["id"] = 1, ["master_user_name"] = Str(Status, "name"), ["member_count"] = 1 };
+			guild = new JObj { ["id"] = ++lastGuildId, ["master_user_name"] = Str(Status, "name"), ["member_count"] = 1 };
 			GuildSettings(r);
 			guildChat.Clear();
 			return Ok();
@@ -115,7 +117,7 @@ namespace GameServerStandIn
 			if (message.Trim().Length == 0) return Error(1204, "Nothing to send.");
 			guildChat.Add(new JObj
 			{
-				["id"] = guildChat.Count + 1, ["user_id"] = UserId, ["user_name"] = Str(Status, "name"),
+				["id"] = ++lastChatId, ["user_id"] = UserId, ["user_name"] = Str(Status, "name"),
 				["message"] = message, ["chat_type"] = r.I("chat_type"), ["date"] = Now(),
 			});
 			return Ok();
