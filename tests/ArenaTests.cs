@@ -7,7 +7,7 @@ using Xunit;
 /// The arena job: from Home to the arena top (its one open event, data/master.json), the opponent
 /// chosen by the rank to challenge, the arena battle against the NPC user the server stand-in makes
 /// from a helper (data/helpers.json), answered right round after round, and the result: the win, the
-/// rank points and the medals, which the server and the game now hold.
+/// rank points and the medals, which the server and the game now hold; then a buy in the medal shop.
 /// </summary>
 public class ArenaTests
 {
@@ -64,6 +64,18 @@ public class ArenaTests
             Assert.True(player.Tap("GameCore/Main/ArenaResult/backBtn"));
             Assert.Equal("ArenaTop", player.SceneName);
             Assert.Contains(Top + "arenaPointLabel  \"30%\"", player.Screen());
+
+            // the medal shop (data/master.json: a potion for 5 medals): one bought
+            int potions = UserItemModels.Instance.GetItemsCount(1);
+            Assert.True(player.Tap(Top + "itemShopBtn"));
+            Assert.Equal("CoinShopTradeList", player.SceneName);
+            const string potion = "GameCore/Main/CoinShopTradeList/grid/ButtonTradeItem";
+            Assert.Contains(potion + "/view/_goldLabel  \"5\"", player.Screen());
+            Assert.True(player.Tap(potion));
+            Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Equal(5, UserModel.myUser.UserStatus.arenaMedal);
+            Assert.Equal(5, (int)player.Server.UserData["user_status"]["arena_medal"]);
+            Assert.Equal(potions + 1, UserItemModels.Instance.GetItemsCount(1));
             Assert.False(player.TimedOut);
             Assert.Empty(player.Exceptions);
         }
