@@ -122,7 +122,7 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		/// <summary>The player and the NPCs ordered by event points (or by rank points).</summary>
+		/// <summary>The player (with the first party) and the NPCs ordered by event points (or by rank points).</summary>
 		JObj ArenaUserRanking(bool byRankPoint)
 		{
 			string key = byRankPoint ? "rank_point" : "event_point";
@@ -136,6 +136,16 @@ namespace GameServerStandIn
 			};
 			rows.Add((me, null, null, Int(ArenaStatus, key)));
 			var ranking = new JArr(); var statuses = new JArr(); var parties = new JArr(); var units = new JArr();
+			// the player's first party, as an NPC user's
+			var party = Row(Sec("user_party"), "number", 1);
+			var myParty = new JObj { ["user_id"] = Int(me, "user_id"), ["type"] = 1, ["master_item_id_list_json"] = "[]" };
+			for (int m = 1; m <= 4; m++)
+			{
+				myParty["user_unit_npc_id_" + m] = Int(party, "member_" + m);
+				var unit = ById(Sec("user_unit"), Int(party, "member_" + m));
+				if (unit != null) { var u = (JObj)Copy(unit); u["is_active"] = 1; units.Add(u); }
+			}
+			parties.Add(myParty);
 			int n = 0;
 			foreach (var row in rows.OrderByDescending(x => x.point))
 			{
