@@ -122,7 +122,7 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		/// <summary>The player (with the first party) and the NPCs ordered by event points (or by rank points).</summary>
+		/// <summary>The player (with the first party) and the NPCs ordered by event points (or by rank points); type 1: this season (2 would be the last one).</summary>
 		JObj ArenaUserRanking(bool byRankPoint)
 		{
 			string key = byRankPoint ? "rank_point" : "event_point";
@@ -150,7 +150,7 @@ namespace GameServerStandIn
 			foreach (var row in rows.OrderByDescending(x => x.point))
 			{
 				int userId = Int(row.status, "user_id");
-				ranking.Add(new JObj { ["user_id"] = userId, ["type"] = byRankPoint ? 2 : 1, ["rank"] = ++n, ["is_active"] = 1, ["value"] = row.point, ["data"] = row.point });
+				ranking.Add(new JObj { ["user_id"] = userId, ["type"] = 1, ["rank"] = ++n, ["is_active"] = 1, ["value"] = row.point, ["data"] = row.point });
 				statuses.Add(row.status);
 				if (row.party != null) parties.Add(row.party);
 				if (row.unit != null) units.Add(row.unit);
