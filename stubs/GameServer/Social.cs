@@ -1,5 +1,5 @@
-// Stand-in for the game's server: mail, missions, friends (one player: no one else to find) and the
-// stone shop (payments always fail as unpaid).
+// Stand-in for the game's server: mail, missions, friends (the other players are the NPC helpers' players) and
+// the stone shop (payments always fail as unpaid).
 using System.Collections.Generic;
 using System.Linq;
 using JArr = System.Text.Json.Nodes.JsonArray;
@@ -52,13 +52,26 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		/// <summary>A friend request: param 1 (sent) to an NPC helper's player, -1 (failed) to anyone else.</summary>
+		/// <summary>The NPC helpers' players the player sent a friend request to.</summary>
+		readonly HashSet<int> friendRequests = new HashSet<int>();
+
+		/// <summary>A friend request: param 1 (sent) to an NPC helper's player, 0 (already sent) to one requested
+		/// before, -1 (failed) to anyone else.</summary>
 		JObj MailFriend(Req r)
 		{
 			var reply = Ok();
 			bool npc = Helpers.OfType<JObj>().Any(h => Int(h, "user_id") == r.I("to_user_id"));
-			reply["param"] = npc ? 1 : -1;
+			reply["param"] = !npc ? -1 : friendRequests.Add(r.I("to_user_id")) ? 1 : 0;
 			return reply;
+		}
+
+		/// <summary>The mails the player sent (to_user_id, text). Tests read them.</summary>
+		public JArr SentMail { get; } = new JArr();
+
+		JObj MailSend(Req r)
+		{
+			SentMail.Add(new JObj { ["to_user_id"] = r.I("to_user_id"), ["text"] = Unescape(r.S("text")) });
+			return Ok();
 		}
 
 		JObj MissionDataLoad(Req r)
@@ -101,11 +114,18 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		/// <summary>failure_type 4: the player's own id; 1: nobody (the stand-in has one player).</summary>
+		/// <summary>failure_type 4: the player's own id; 0: an NPC helper's player, in "search"; 1: nobody.</summary>
 		JObj FriendSearch(Req r)
 		{
 			var reply = Ok();
-			reply["failure_type"] = r.S("friend_id") == Str(U["user"], "friend_id") ? 4 : 1;
+			var h = Helpers.OfType<JObj>().FirstOrDefault(x => Str(x, "friend_id") == r.S("friend_id"));
+			reply["failure_type"] = r.S("friend_id") == Str(U["user"], "friend_id") ? 4 : h != null ? 0 : 1;
+			if (h != null)
+				reply["search"] = new JObj
+				{
+					["user_id"] = Int(h, "user_id"), ["name"] = Str(h, "player_name"), ["rank"] = Int(h, "lv"), ["date"] = Now(),
+					["front_master_title_id"] = Int(h, "front_master_title_id"), ["back_master_title_id"] = Int(h, "back_master_title_id"), ["unit"] = Copy(h),
+				};
 			return reply;
 		}
 
@@ -140,6 +160,17 @@ namespace GameServerStandIn
 			foreach (var f in Sec("user_friend").OfType<JObj>().Where(f => Int(f, "friend_user_id") == r.I("friend_user_id")).ToList())
 				Changed(reply, "user_friend", RemoveRow("user_friend", f));
 			Touch("user_friend");
+			return reply;
+		}
+
+		/// <summary>Sets a friend's friend_status: 2 favorite, 1 not.</summary>
+		JObj FriendFavorite(Req r, int status)
+		{
+			var friend = Row(Sec("user_friend"), "friend_user_id", r.I("friend_user_id"));
+			if (friend == null) return Error(921, "That player is not a friend.");
+			var reply = Ok();
+			friend["friend_status"] = status;
+			Changed(reply, "user_friend", friend);
 			return reply;
 		}
 

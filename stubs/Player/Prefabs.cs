@@ -107,6 +107,13 @@ namespace GamePlayerHost
                 Under(view, "tab2CountLabel", "tab2Count");
                 foreach (var part in new[] { "topFrindId", "topButton", "friendIdInput" }) Under(view, part, "topInfo");
             });
+            // The mail window's text input (beside its send button): each change runs its InputSupportAction, which
+            // keeps the text in GameValue.tempString for the send.
+            PrefabContent.Register<MailSendAction>(c =>
+            {
+                var input = c.transform.Find("MainPanel/Window/Input").GetComponent<UIInput>();
+                EventDelegate.Add(input.onChange, input.GetComponent<InputSupportAction>().UpdateText);
+            });
             // The mission-clear window's characters, one per mission category (1 to 6).
             PrefabContent.Register<OrderDetailWindowAction>(c => Set(Get(c, "view"), "charaList", Numbered(c, "Chara", MissionCategory.MAX - 1)));
             // The login bonus windows' day slots, two rows of four (Row4) or five (Row5): each with its icon
