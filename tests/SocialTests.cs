@@ -128,13 +128,15 @@ public class SocialTests
     }
 
     [Fact]
-    public void FriendsSearchRequestAndAccept()
+    public void FriendsSearchRequestAcceptFavoriteAndMail()
     {
         using (var player = ToHome())
         {
             const string list = "GameCore/Main/FriendList/";
             const string rows = list + "topAnchorObject/ScrollPanel/Objects/";
             const string warning = "GameCore/Main/Warning/MainPanel/Window/";
+            const string confirm = "GameCore/Main/FriendConfrimWindow/MainPanel/Window/";
+            const string detail = "GameCore/Main/FriendDetailWindow/MainPanel/Window/";
             Tap(player, Home + "btnMenu");
             Tap(player, Menu + "List0");
             Assert.Equal("FriendList", player.SceneName);
@@ -142,7 +144,7 @@ public class SocialTests
             Assert.Contains(list + "maxFriendLabel  \"0 / 11\"", player.Screen());
             Assert.Contains(list + "tab2Count/tab2CountLabel  \"1\"", player.Screen());
 
-            // search by id: the player's own id, then an id nobody has
+            // search by id: the player's own id, an id nobody has, then Alice's (an NPC helper's player): a request to her is sent
             Tap(player, list + "tab3");
             Assert.Contains(list + "topInfo/topFrindId  \"200000001\"", player.Screen());
             Assert.True(player.Type(list + "topInfo/friendIdInput", "200000001"));
@@ -153,19 +155,25 @@ public class SocialTests
             Tap(player, list + "topInfo/topButton");
             Assert.Contains(warning + "Detail  \"Warning_FriendSearchIdDetail_None\"", player.Screen());
             Tap(player, warning + "Buttons/ButtonOK");
+            Assert.True(player.Type(list + "topInfo/friendIdInput", "200009001"));
+            Tap(player, list + "topInfo/topButton");
+            Assert.Contains(confirm + "HelperPos/ButtonFriend/baseView/playerName  \"Alice\"", player.Screen());
+            Tap(player, confirm + "Buttons/ButtonOK");
+            Assert.Contains(warning + "Detail  \"Warning_FriendRequestDetail_End\"", player.Screen());
+            Tap(player, warning + "Buttons/ButtonOK");
 
-            // recommended: the NPC helper Alice; a request to her is sent
+            // recommended: the NPC helper Alice; a second request to her was sent already
             Tap(player, list + "tab4");
             Assert.Contains(rows + "ButtonFriend/baseView/playerName  \"Alice\"", player.Screen());
             Tap(player, rows + "ButtonFriend/actBtn");
-            Assert.Contains(warning + "Detail  \"Warning_FriendRequestDetail_End\"", player.Screen());
+            Assert.Contains(warning + "Detail  \"Warning_FriendApplyDetail_Prev\"", player.Screen());
             Tap(player, warning + "Buttons/ButtonOK");
 
             // Bob's request, accepted: he is a friend and the request is gone
             Tap(player, list + "tab2");
             Assert.Contains(rows + "ButtonFriend/baseView/playerName  \"Bob\"", player.Screen());
             Tap(player, rows + "ButtonFriend");
-            Tap(player, "GameCore/Main/FriendConfrimWindow/MainPanel/Window/Buttons/ButtonOK");
+            Tap(player, confirm + "Buttons/ButtonOK");
             Assert.Contains(warning + "Detail  \"Warning_FriendApplyDetail_End\"", player.Screen());
             Tap(player, warning + "Buttons/ButtonOK");
             Assert.Equal(1, UserModel.myUser.nowFriendCount);
@@ -175,6 +183,20 @@ public class SocialTests
             Tap(player, list + "tab1");
             Assert.Contains(rows + "ButtonFriend/baseView/playerName  \"Bob\"", player.Screen());
             Assert.Contains(list + "maxFriendLabel  \"1 / 11\"", player.Screen());
+
+            // Bob made a favorite: his detail, opened again, offers to undo it
+            Tap(player, rows + "ButtonFriend");
+            Tap(player, detail + "Favorite/ButtonFavoriteOn");
+            Tap(player, rows + "ButtonFriend");
+            Assert.Contains(detail + "Favorite/ButtonFavoriteOff  [tap]", player.Screen());
+
+            // a mail to Bob goes out with the typed text
+            Tap(player, detail + "Buttons/ButtonMail");
+            Assert.True(player.Type("GameCore/Main/MailSendWindow/MainPanel/Window/Input", "Hi Bob!"));
+            Tap(player, "GameCore/Main/MailSendWindow/MainPanel/Window/Input/Button");
+            var mail = Assert.Single(player.Server.SentMail);
+            Assert.Equal(9002, (int)mail["to_user_id"]);
+            Assert.Equal("Hi Bob!", (string)mail["text"]);
         }
     }
 
