@@ -107,7 +107,7 @@ namespace GamePlayerHost
                 Under(view, "tab2CountLabel", "tab2Count");
                 foreach (var part in new[] { "topFrindId", "topButton", "friendIdInput" }) Under(view, part, "topInfo");
             });
-            // The mail window's text input (beside its send button): each change runs its InputSupportAction, which
+            // The mail window's text input (its send button, Input/Button, sits under it): each change runs its InputSupportAction, which
             // keeps the text in GameValue.tempString for the send.
             PrefabContent.Register<MailSendAction>(c =>
             {
