@@ -239,6 +239,55 @@ public class QuestTests
         }
         finally { try { Directory.Delete(dir, true); } catch (IOException) { } }
     }
+
+    /// <summary>AP short of a dungeon's cost: the recovery window's second button spends AP stones
+    /// (MASTER_ITEM_ID_AP_STONE, one per missing AP), and the dungeon starts on them.</summary>
+    [Fact]
+    public void ApStonesPayForADungeonWhenApIsShort()
+    {
+        string dir = SeedWith("\"now_ap\": 20", "\"now_ap\": 0");
+        try
+        {
+            using (var player = new GamePlayer())
+            {
+                player.Boot(tutorialDone: true, loginBonus: false, serverDataDir: dir);
+                Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+                Assert.Equal(0, UserModel.myUser.nowAp);
+                Assert.Equal(2, UserItemModels.Instance.GetApStoneCount());
+                Assert.True(player.Tap("GameCore/Main/Home/btnQuest"));
+                Assert.True(player.Tap("GameCore/Main/WorldList/_view/_scrollObjects/ButtonWorld"));
+                Assert.True(player.Tap("GameCore/Main/DungeonList/_view/_scrollObjects/ButtonDungeon"));
+
+                // Forest Path costs 1 AP: one AP stone, then the helper and the start.
+                Assert.True(player.Tap("GameCore/Main/RecoveryAp/btnOk2"));
+                Assert.Equal("HelperList", player.SceneName);
+                Assert.True(player.Tap("GameCore/Main/HelperList/_view/_scrollObjects/ButtonHelper"));
+                Assert.True(player.Tap("GameCore/Main/DungeonConfirm/MainPanel/Window/Buttons/ButtonOK"));
+                Assert.Equal("Battle", player.SceneName);
+                Assert.Equal(1, UserItemModels.Instance.GetApStoneCount());
+                Assert.Equal(0, UserModel.myUser.nowAp);
+                Assert.False(player.TimedOut);
+                Assert.Empty(player.Exceptions);
+            }
+        }
+        finally { try { Directory.Delete(dir, true); } catch (IOException) { } }
+    }
+
+    /// <summary>A copy of the server stand-in's seed data with one text of user.json replaced.</summary>
+    static string SeedWith(string from, string to)
+    {
+        string seed = Path.Combine(AppContext.BaseDirectory, "GameServerData");
+        string dir = Path.Combine(Path.GetTempPath(), "quest-seed-" + Guid.NewGuid().ToString("N"));
+        foreach (var f in Directory.GetFiles(seed, "*", SearchOption.AllDirectories))
+        {
+            var dest = Path.Combine(dir, Path.GetRelativePath(seed, f));
+            Directory.CreateDirectory(Path.GetDirectoryName(dest));
+            File.Copy(f, dest);
+        }
+        var user = Path.Combine(dir, "user.json");
+        File.WriteAllText(user, File.ReadAllText(user).Replace(from, to));
+        return dir;
+    }
 }
 
 

@@ -1,6 +1,7 @@
 // Stand-in for the game's server: quests and dungeons. battle/execute starts a quest (a dungeon
-// is one quest per section; its AP is paid at the first section), battle/get_quiz_data hands out
-// the dungeon's questions, battle/result adds exp and the quest's drops, dungeon/end clears it.
+// is one quest per section; its AP is paid at the first section, AP stones making up what AP lacks),
+// battle/get_quiz_data hands out the dungeon's questions (is_review: the ones the player has answered),
+// battle/result adds exp and the quest's drops and notes the answered questions, dungeon/end clears it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,7 +23,8 @@ namespace GameServerStandIn
 			int dungeonId = Int(quest, "master_dungeon_id");
 			var dungeon = MasterRow("master_dungeon", dungeonId);
 			int party = r.I("select_number", 1);
-			if (Int(DungeonAction, "master_dungeon_id") != dungeonId && !StartDungeon(dungeon, party)) return Error(501, "Not enough AP.");
+			var reply = Ok();
+			if (Int(DungeonAction, "master_dungeon_id") != dungeonId && !StartDungeon(reply, dungeon, party)) return Error(501, "Not enough AP.");
 			// one enemy per phase (the quest's master_enemy_id); the last phase drops the quest's item and unit
 			int phases = Math.Max(1, Int(quest, "battle_count", 1));
 			var enemy = MasterRow("master_enemy", Int(quest, "master_enemy_id"));
@@ -43,14 +45,23 @@ namespace GameServerStandIn
 				["items"] = string.Join(",", items), ["units"] = string.Join(",", units),
 			};
 			Touch("user_quest_action", "user_dungeon_action", "user_status");
-			return Ok();
+			return reply;
 		}
 
-		/// <summary>Starts a dungeon: pays its AP; its sections are then played with battle/execute.</summary>
-		bool StartDungeon(JObj dungeon, int party)
+		/// <summary>Starts a dungeon: pays its AP, the AP short in AP stones (MASTER_ITEM_ID_AP_STONE, one per AP);
+		/// a review world's start counts today's reviews. Its sections are then played with battle/execute.</summary>
+		bool StartDungeon(JObj reply, JObj dungeon, int party)
 		{
-			if (!PayStatus("now_ap", Int(dungeon, "ap"))) return false;
+			int ap = Int(dungeon, "ap"), lack = ap - StatusInt("now_ap");
+			if (lack > 0 && !Pay(reply, 1, DefineInt("MASTER_ITEM_ID_AP_STONE", 0), lack)) return false;
+			AddStatus("now_ap", -Math.Min(ap, StatusInt("now_ap")));
 			Status["last_ap_heal"] = Now();
+			if (Int(MasterRow("master_world", Int(dungeon, "master_world_id")), "type") == 7)
+			{
+				if (!Str(Status, "last_review_date").StartsWith(Now().Substring(0, 10))) Status["review_count"] = 0;
+				AddStatus("review_count", 1);
+				Status["last_review_date"] = Now();
+			}
 			U["user_dungeon_action"] = new JObj
 			{
 				["master_dungeon_id"] = Int(dungeon, "id"), ["party_number"] = party, ["quest_clear_count"] = 0, ["continue_count"] = 0,
@@ -65,8 +76,9 @@ namespace GameServerStandIn
 		{
 			var dungeon = MasterRow("master_dungeon", r.I("master_dungeon_id"));
 			if (dungeon == null) return Error(503, "No such dungeon.");
-			if (!StartDungeon(dungeon, r.I("select_number", 1))) return Error(501, "Not enough AP.");
-			return Ok();
+			var reply = Ok();
+			if (!StartDungeon(reply, dungeon, r.I("select_number", 1))) return Error(501, "Not enough AP.");
+			return reply;
 		}
 
 		/// <summary>The helpers (NPC units of helpers.json) offered for a dungeon.</summary>
@@ -77,14 +89,24 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		/// <summary>The questions of the current dungeon's categories (quiz.json dungeon_category), shuffled; all of them when none match.</summary>
+		/// <summary>The questions of the current dungeon's categories (quiz.json dungeon_category), shuffled; all of them when none match.
+		/// is_review 1: the questions the player has answered (user_answer, kept by battle/result), none when none.</summary>
 		JObj BattleGetQuizData(Req r)
 		{
 			int dungeonId = Int(DungeonAction, "master_dungeon_id");
 			var cats = Rows(Q["dungeon_category"] as JArr ?? new JArr(), "master_dungeon_id", dungeonId).Select(x => Int(x, "master_question_category_id")).ToList();
 			var all = (Q["master_question"] as JArr ?? new JArr()).OfType<JObj>().ToList();
-			var pick = all.Where(x => cats.Contains(Int(x, "master_question_category_id"))).ToList();
-			if (pick.Count == 0) pick = all;
+			List<JObj> pick;
+			if (r.I("is_review") == 1)
+			{
+				var answered = Sec("user_answer").OfType<JObj>().Select(x => Int(x, "master_question_id")).ToList();
+				pick = all.Where(x => answered.Contains(Int(x, "id"))).ToList();
+			}
+			else
+			{
+				pick = all.Where(x => cats.Contains(Int(x, "master_question_category_id"))).ToList();
+				if (pick.Count == 0) pick = all;
+			}
 			var list = new JArr();
 			foreach (var q in pick.OrderBy(x => rng.Next())) list.Add(Copy(q));
 			var reply = Ok();
@@ -118,6 +140,15 @@ namespace GameServerStandIn
 			{
 				var data = JsonNode.Parse(AESCryption.Decrypt(r.S("r_data")));
 				clear = Int(data, "is_clear") == 1;
+			}
+			catch (Exception) { }
+			// a_data: the answered questions ({question id: [first right, time, ...]}), kept for the review quiz
+			try
+			{
+				if (JsonNode.Parse(AESCryption.Decrypt(r.S("a_data"))) is JObj answers)
+					foreach (var kv in answers)
+						if (int.TryParse(kv.Key, out var qid) && Row(Sec("user_answer"), "master_question_id", qid) == null)
+							Sec("user_answer").Add(new JObj { ["master_question_id"] = qid });
 			}
 			catch (Exception) { }
 			var quest = MasterRow("master_quest", Int(QuestAction, "master_quest_id"));
