@@ -273,6 +273,58 @@ public class QuestTests
         finally { try { Directory.Delete(dir, true); } catch (IOException) { } }
     }
 
+    /// <summary>The other worlds: Home's tower and event entrances and the coin shop's review banner
+    /// open their lists; the event dungeon is played, and the review list's question list then shows
+    /// the questions answered in it (get_quiz_data is_review).</summary>
+    [Fact]
+    public void TowerEventAndReviewWorldsOpenAndAnEventDungeonIsPlayed()
+    {
+        using (var player = new GamePlayer())
+        {
+            player.Boot(tutorialDone: true, loginBonus: false);
+            Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+            Assert.True(player.Tap("GameCore/Main/Home/btnTower"));
+            Assert.Equal("DungeonTowerList", player.SceneName);
+            Assert.Contains("_nameLabel  \"Floor 1\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/DungeonTowerList/FooterAnchor/footerPrefab/block1"));
+
+            Assert.True(player.Tap("GameCore/Main/Home/btnEvent"));
+            Assert.Equal("WorldEventList", player.SceneName);
+            Assert.True(player.Tap("GameCore/Main/WorldEventList/_view/_scrollObjects/ButtonEvent"));
+            Assert.Contains("_nameLabel  \"Fireworks Night\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/DungeonList/_view/_scrollObjects/ButtonDungeon"));
+            Assert.True(player.Tap("GameCore/Main/HelperList/_view/_scrollObjects/ButtonHelper"));
+            Assert.True(player.Tap("GameCore/Main/DungeonConfirm/MainPanel/Window/Buttons/ButtonOK"));
+            var asked = new System.Collections.Generic.HashSet<string>();
+            for (int rounds = 0; rounds < 20 && player.SceneName == "Battle"; rounds++)
+            {
+                string screen = player.Screen();
+                var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
+                Assert.NotNull(genre);
+                Assert.True(player.Tap(genre));
+                asked.Add(player.Screen().Split('\n').First(l => l.Contains("questionLabel")).Split("questionLabel  ")[1]);
+                int right = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => b.IsRight);
+                Assert.True(player.Tap(Battle + "BattleAnserButton" + (right + 1) + "/button"));
+            }
+            Assert.True(player.Tap("GameCore/Main/QuestResult/mainPanelObject/Button2"));
+            Assert.True(UserDungeonModels.Instance.FindDungeonId(4).IsClear);
+            Assert.True(player.Tap("GameCore/Main/DungeonResult/button"));
+
+            // The coin shop's banner leads to the review world; its question list is what was answered.
+            Assert.True(player.Tap("GameCore/Main/DungeonList/FooterAnchor/footerPrefab/block4"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
+            Assert.Equal("ReviewList", player.SceneName);
+            Assert.Contains("_nameLabel  \"Review Lesson\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/ReviewList/reviewListBtn"));
+            string review = player.Screen();
+            Assert.Contains("DungeonQuestionWindow/questionNum  \"" + asked.Count + "\"", review);
+            Assert.All(asked, q => Assert.Contains("questionName  " + q, review));
+            Assert.False(player.TimedOut);
+            Assert.Empty(player.Exceptions);
+        }
+    }
+
     /// <summary>A copy of the server stand-in's seed data with one text of user.json replaced.</summary>
     static string SeedWith(string from, string to)
     {
