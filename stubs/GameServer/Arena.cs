@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the arena. The server holds one player, so the opponents are
 // NPC users made from the helpers of data/helpers.json: arena/begin picks one for the chosen rank,
 // arena/end adds rank points, event points and the rank's medals, the rankings list the player
-// among the helpers.
+// among the helpers, and the guilds (the player's and the NPC guilds) by their members' event points.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,13 +26,7 @@ namespace GameServerStandIn
 			d["arena/end"] = ArenaEnd;
 			d["arena/get_user_ranking"] = r => ArenaUserRanking(false);
 			d["arena/get_rank_point_user_ranking"] = r => ArenaUserRanking(true);
-			d["arena/get_guild_ranking"] = r =>
-			{
-				var reply = Ok();
-				reply["ranking_cache_guild_ranking"] = new JArr();
-				reply["ranking_guild"] = new JArr();
-				return reply;
-			};
+			d["arena/get_guild_ranking"] = r => ArenaGuildRanking();
 		}
 
 		/// <summary>The helpers as NPC users: user_id, name, level, titles and their one unit.</summary>
@@ -119,6 +113,25 @@ namespace GameServerStandIn
 			foreach (var rw in rewards) Give(reply, Int(rw, "reward_type"), Int(rw, "reward_id"), Int(rw, "reward_value"));
 			arenaRival = null;
 			Touch("user_arena_status", "user_status");
+			return reply;
+		}
+
+		/// <summary>The guilds (Guild.cs) ordered by event points, the sum of their members' (the player's and the NPCs' as in the
+		/// user ranking); the client joins the ranking rows (type 3: this season) to the guilds by guild_id.</summary>
+		JObj ArenaGuildRanking()
+		{
+			var npcs = ArenaNpcs();
+			int Point(int userId) => userId == UserId ? Int(ArenaStatus, "event_point") : NpcPoint(npcs.FindIndex(h => Int(h, "user_id") == userId));
+			var ranking = new JArr(); var rows = new JArr();
+			int n = 0;
+			foreach (var g in guilds.Select(g => (row: GuildRow(g), point: Members(g).Sum(m => Point(Int(m, "user_id"))))).OrderByDescending(x => x.point))
+			{
+				ranking.Add(new JObj { ["guild_id"] = Int(g.row, "id"), ["type"] = 3, ["rank"] = ++n, ["is_active"] = 1, ["value"] = g.point });
+				rows.Add(g.row);
+			}
+			var reply = Ok();
+			reply["ranking_cache_guild_ranking"] = ranking;
+			reply["ranking_guild"] = rows;
 			return reply;
 		}
 

@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the parts that need other players (coop battles, guilds).
-// This server has one player, so they answer plainly: coop battles closed, guilds for the player
-// alone (Guild.cs); the arena is in Arena.cs.
+// This server has one player, so coop battles are closed; guilds are the player's and the NPC helpers'
+// players' (Guild.cs); the arena is in Arena.cs.
 using System;
 using System.Collections.Generic;
 using JArr = System.Text.Json.Nodes.JsonArray;

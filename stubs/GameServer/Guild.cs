@@ -1,7 +1,10 @@
-// Stand-in for the game's server: guilds, for the one player this server holds. The player can create
-// one guild (as its master, job 2), see it, edit it, chat in it (only their own messages), find it in a
-// search, and leave or destroy it. Scenes that need another player (invites, applications, members
-// joining or being removed) stay refused; the lists of them are empty.
+// Stand-in for the game's server: guilds. Besides the one player, the guilds' members are the NPC helper
+// players of data/helpers.json: data/guilds.json seeds NPC guilds of them (guild_list, each with its
+// members and their jobs: 2 master, 1 sub-master, 0 member), the NPC guilds' invites to the player
+// (guild_invite) and the helpers' applications to whatever guild the player leads (guild_apply). The player
+// can search guilds, apply, join, accept an invite, leave; make a guild of their own (as its master), edit it,
+// chat in it (only their own messages), invite helpers, accept applicants, change members' jobs, remove
+// members and destroy it. The NPC players do nothing by themselves.
 using System.Collections.Generic;
 using System.Linq;
 using JArr = System.Text.Json.Nodes.JsonArray;
@@ -11,38 +14,71 @@ namespace GameServerStandIn
 {
 	public partial class GameServer
 	{
-		static readonly string[] GuildScenes =
-		{
-			"guild/accept_apply_user", "guild/accept_invite_guild", "guild/add_apply_guild", "guild/add_invite_user", "guild/cancel_apply_guild",
-			"guild/cancel_invite_user", "guild/join_guild", "guild/reject_apply_user", "guild/reject_invite_guild", "guild/remove_guild_member",
-			"guild/search_invite_users", "guild/update_guild_member_job",
-		};
-
-		/// <summary>The player's guild (its "guild_info" row), or null when not in one.</summary>
-		JObj guild;
+		/// <summary>Every guild: its "guild_info" fields and "members" (user_id, job_id).</summary>
+		List<JObj> guilds = new List<JObj>();
+		/// <summary>The guilds the player applied to and the guilds that invited the player (ids).</summary>
+		List<int> guildApplies = new List<int>(), guildInvites = new List<int>();
+		/// <summary>The helpers the player's guild invited, and those who applied to it (user ids).</summary>
+		List<int> guildInvited = new List<int>(), guildApplicants = new List<int>();
 		readonly List<JObj> guildChat = new List<JObj>();
 		/// <summary>The last guild and chat message ids given: ids are not given twice (the client keeps the messages it has read).</summary>
 		int lastGuildId, lastChatId;
 
+		/// <summary>The seed (data/guilds.json), read at Load.</summary>
+		void LoadGuilds(JObj seed)
+		{
+			guilds = (seed["guild_list"] as JArr ?? new JArr()).OfType<JObj>().Select(g => (JObj)g.DeepClone()).ToList();
+			lastGuildId = guilds.Select(g => Int(g, "id")).DefaultIfEmpty(0).Max();
+			guildInvites = (seed["guild_invite"] as JArr ?? new JArr()).OfType<JObj>().Select(x => Int(x, "guild_id")).ToList();
+			guildApplicants = (seed["guild_apply"] as JArr ?? new JArr()).OfType<JObj>().Select(x => Int(x, "user_id")).ToList();
+			guildApplies = new List<int>();
+			guildInvited = new List<int>();
+		}
+
 		void AddGuildScenes(Dictionary<string, System.Func<Req, JObj>> d)
 		{
-			foreach (var s in GuildScenes) d[s] = r => Error(1200, "Guilds need other players.");
 			d["guild/get_guild_top"] = GuildTop;
 			d["guild/create_guild"] = GuildCreate;
 			d["guild/edit_guild_setting"] = GuildEdit;
-			d["guild/get_guild_members"] = r => GuildList("member_list", guild == null ? new JArr() : new JArr(GuildSelf()));
-			d["guild/search_guild"] = r => GuildList("guild_list", GuildFound(g =>
-				Matches(r, g, "is_join_free") && Matches(r, g, "active_type") && Matches(r, g, "mood_type") && Matches(r, g, "core_time_type")));
-			d["guild/search_guild_by_name"] = r => GuildList("guild_list", GuildFound(g => Str(g, "guild_name").Contains(Unescape(r.S("name")))));
-			d["guild/get_self_invite_list"] = r => GuildList("guild_list", new JArr());
-			d["guild/get_self_apply_list"] = r => GuildList("guild_list", new JArr());
-			d["guild/get_invite_list"] = r => GuildList("user_list", new JArr());
-			d["guild/get_apply_list"] = r => GuildList("user_list", new JArr());
+			d["guild/get_guild_members"] = r => GuildList("member_list", guild == null ? new JArr() : new JArr(Members(guild).Select(m => GuildUser(Int(m, "user_id"), Int(m, "job_id"))).ToArray()));
+			d["guild/search_guild"] = r => GuildList("guild_list", GuildRows(guilds.Where(g =>
+				Matches(r, g, "is_join_free") && Matches(r, g, "active_type") && Matches(r, g, "mood_type") && Matches(r, g, "core_time_type"))));
+			d["guild/search_guild_by_name"] = r => GuildList("guild_list", GuildRows(guilds.Where(g => Str(g, "guild_name").Contains(Unescape(r.S("name"))))));
+			d["guild/get_self_invite_list"] = r => GuildList("guild_list", GuildRows(guildInvites.Select(GuildById).Where(g => g != null)));
+			d["guild/get_self_apply_list"] = r => GuildList("guild_list", GuildRows(guildApplies.Select(GuildById).Where(g => g != null)));
+			d["guild/get_invite_list"] = r => GuildList("user_list", guild == null ? new JArr() : GuildUsers(guildInvited));
+			d["guild/get_apply_list"] = r => GuildList("user_list", guild == null ? new JArr() : GuildUsers(guildApplicants));
+			d["guild/search_invite_users"] = r => GuildList("user_list", GuildUsers(Helpers.OfType<JObj>().Select(h => Int(h, "user_id")).Where(id => guild == null || Member(guild, id) == null)));
+			d["guild/add_apply_guild"] = GuildApply;
+			d["guild/cancel_apply_guild"] = r => { guildApplies.Remove(r.I("guild_id")); return Ok(); };
+			d["guild/join_guild"] = r => GuildJoin(r, g => Int(g, "is_join_free") == 0);
+			d["guild/accept_invite_guild"] = r => GuildJoin(r, g => guildInvites.Remove(Int(g, "id")));
+			d["guild/reject_invite_guild"] = r => { guildInvites.Remove(r.I("guild_id")); return Ok(); };
+			d["guild/add_invite_user"] = GuildInvite;
+			d["guild/cancel_invite_user"] = r => { guildInvited.Remove(r.I("user_id")); return Ok(); };
+			d["guild/accept_apply_user"] = GuildAcceptApply;
+			d["guild/reject_apply_user"] = r => { guildApplicants.Remove(r.I("user_id")); return Ok(); };
+			d["guild/update_guild_member_job"] = GuildUpdateJob;
+			d["guild/remove_guild_member"] = GuildRemoveMember;
 			d["guild/leave_guild"] = GuildLeave;
-			d["guild/destroy_guild"] = GuildLeave;
+			d["guild/destroy_guild"] = GuildDestroy;
 			d["guild/get_guild_chat"] = r => guild == null ? Error(1201, "Not in a guild.") : GuildList("chat_list", new JArr(guildChat.Select(c => Copy(c)).ToArray()));
 			d["guild/send_guild_chat"] = GuildSendChat;
 		}
+
+		/// <summary>The player's guild, or null when not in one.</summary>
+		JObj guild => guilds.FirstOrDefault(g => Member(g, UserId) != null);
+
+		JObj GuildById(int id) => guilds.FirstOrDefault(g => Int(g, "id") == id);
+
+		static List<JObj> Members(JObj g) => (g["members"] as JArr ?? new JArr()).OfType<JObj>().ToList();
+
+		static JObj Member(JObj g, int userId) => Members(g).FirstOrDefault(m => Int(m, "user_id") == userId);
+
+		JObj Helper(int userId) => Row(Helpers, "user_id", userId);
+
+		/// <summary>The player's job in their guild (2 master, 1 sub-master, 0 member), -1 when not in one.</summary>
+		int SelfJob => guild == null ? -1 : Int(Member(guild, UserId), "job_id");
 
 		JObj GuildTop(Req r)
 		{
@@ -50,19 +86,47 @@ namespace GameServerStandIn
 			reply["is_joined"] = guild != null;
 			if (guild != null)
 			{
-				reply["guild_info"] = Copy(guild);
-				reply["self_info"] = GuildSelf();
+				reply["guild_info"] = GuildRow(guild);
+				reply["self_info"] = GuildUser(UserId, SelfJob);
 			}
 			return reply;
 		}
 
-		/// <summary>The player as a member of their guild: its master.</summary>
-		JObj GuildSelf() => new JObj
+		/// <summary>A guild as the client reads it: its fields, its master's name and unit, its member count.</summary>
+		JObj GuildRow(JObj g)
 		{
-			["user_id"] = UserId, ["user_name"] = Str(Status, "name"), ["user_lv"] = Int(Status, "level"), ["last_login"] = Now(),
-			["front_master_title_id"] = Int(Status, "front_master_title_id"), ["back_master_title_id"] = Int(Status, "back_master_title_id"),
-			["job_id"] = 2,
-		};
+			var row = (JObj)g.DeepClone();
+			row.Remove("members");
+			var members = Members(g);
+			int master = Int(members.FirstOrDefault(m => Int(m, "job_id") == 2), "user_id");
+			row["master_user_name"] = master == UserId ? Str(Status, "name") : Str(Helper(master), "player_name");
+			if (Helper(master) != null) row["unit"] = Copy(Helper(master));
+			row["member_count"] = members.Count;
+			return row;
+		}
+
+		JArr GuildRows(IEnumerable<JObj> list) => new JArr(list.Select(g => (System.Text.Json.Nodes.JsonNode)GuildRow(g)).ToArray());
+
+		/// <summary>A user (the player or a helper's player) as a guild list row, with a job when one is given.</summary>
+		JObj GuildUser(int userId, int job = -1)
+		{
+			var h = Helper(userId);
+			var row = userId == UserId
+				? new JObj
+				{
+					["user_id"] = UserId, ["user_name"] = Str(Status, "name"), ["user_lv"] = Int(Status, "level"), ["last_login"] = Now(),
+					["front_master_title_id"] = Int(Status, "front_master_title_id"), ["back_master_title_id"] = Int(Status, "back_master_title_id"),
+				}
+				: new JObj
+				{
+					["user_id"] = userId, ["user_name"] = Str(h, "player_name"), ["user_lv"] = Int(h, "lv"), ["last_login"] = Now(),
+					["front_master_title_id"] = Int(h, "front_master_title_id"), ["back_master_title_id"] = Int(h, "back_master_title_id"), ["unit"] = Copy(h),
+				};
+			if (job >= 0) row["job_id"] = job;
+			return row;
+		}
+
+		JArr GuildUsers(IEnumerable<int> userIds) => new JArr(userIds.Select(id => (System.Text.Json.Nodes.JsonNode)GuildUser(id)).ToArray());
 
 		static JObj GuildList(string key, JArr list)
 		{
@@ -74,21 +138,20 @@ namespace GameServerStandIn
 		/// <summary>A search option matches when it is -1 (no preference), missing, or the guild's.</summary>
 		static bool Matches(Req r, JObj g, string key) => r.I(key, -1) == -1 || r.I(key) == Int(g, key);
 
-		JArr GuildFound(System.Func<JObj, bool> match) => guild != null && match(guild) ? new JArr(Copy(guild)) : new JArr();
-
 		/// <summary>Writes the request's settings into the guild row.</summary>
-		void GuildSettings(Req r)
+		void GuildSettings(JObj g, Req r)
 		{
-			foreach (var k in new[] { "is_join_free", "active_type", "mood_type", "core_time_type", "emblem_id" }) guild[k] = r.I(k);
-			foreach (var k in new[] { "guild_name", "guild_summary", "guild_message" }) guild[k] = Unescape(r.S(k));
+			foreach (var k in new[] { "is_join_free", "active_type", "mood_type", "core_time_type", "emblem_id" }) g[k] = r.I(k);
+			foreach (var k in new[] { "guild_name", "guild_summary", "guild_message" }) g[k] = Unescape(r.S(k));
 		}
 
 		JObj GuildCreate(Req r)
 		{
 			if (guild != null) return Error(1202, "Already in a guild.");
 			if (Unescape(r.S("guild_name")).Trim().Length == 0) return Error(1203, "The guild needs a name.");
-			guild = new JObj { ["id"] = ++lastGuildId, ["master_user_name"] = Str(Status, "name"), ["member_count"] = 1 };
-			GuildSettings(r);
+			var g = new JObj { ["id"] = ++lastGuildId, ["members"] = new JArr(new JObj { ["user_id"] = UserId, ["job_id"] = 2 }) };
+			GuildSettings(g, r);
+			guilds.Add(g);
 			guildChat.Clear();
 			return Ok();
 		}
@@ -97,15 +160,106 @@ namespace GameServerStandIn
 		{
 			if (guild == null) return Error(1201, "Not in a guild.");
 			if (Unescape(r.S("guild_name")).Trim().Length == 0) return Error(1203, "The guild needs a name.");
-			GuildSettings(r);
+			GuildSettings(guild, r);
 			return Ok();
 		}
 
-		/// <summary>Leaving or destroying: the player is the only member, so the guild goes.</summary>
+		/// <summary>An application to a guild that takes applications (is_join_free 1).</summary>
+		JObj GuildApply(Req r)
+		{
+			var g = GuildById(r.I("guild_id"));
+			if (g == null) return Error(1205, "No such guild.");
+			if (guild != null) return Error(1202, "Already in a guild.");
+			if (Int(g, "is_join_free") != 1) return Error(1206, "This guild takes no applications.");
+			if (!guildApplies.Contains(Int(g, "id"))) guildApplies.Add(Int(g, "id"));
+			return Ok();
+		}
+
+		/// <summary>Joins the guild (guild_id) as a member (job 0) when may(guild) allows it.</summary>
+		JObj GuildJoin(Req r, System.Func<JObj, bool> may)
+		{
+			var g = GuildById(r.I("guild_id"));
+			if (g == null) return Error(1205, "No such guild.");
+			if (guild != null) return Error(1202, "Already in a guild.");
+			if (!may(g)) return Error(1207, "This guild can't be joined so.");
+			AddMember(g, UserId, 0);
+			guildApplies.Remove(Int(g, "id"));
+			guildChat.Clear();
+			return Ok();
+		}
+
+		/// <summary>A user joins g with a job, leaving the guild they were in (an NPC guild left with no one goes).</summary>
+		void AddMember(JObj g, int userId, int job)
+		{
+			foreach (var other in guilds.Where(x => x != g && Member(x, userId) != null).ToList()) RemoveMember(other, userId);
+			((JArr)g["members"]).Add(new JObj { ["user_id"] = userId, ["job_id"] = job });
+		}
+
+		void RemoveMember(JObj g, int userId)
+		{
+			((JArr)g["members"]).Remove(Member(g, userId));
+			if (Members(g).Count == 0) guilds.Remove(g);
+		}
+
+		/// <summary>An invite from the player's guild (master or sub-master) to a helper's player not in it.</summary>
+		JObj GuildInvite(Req r)
+		{
+			if (SelfJob <= 0) return Error(1208, "Only the master and sub-masters may do this.");
+			int userId = r.I("user_id");
+			if (Helper(userId) == null || Member(guild, userId) != null) return Error(1209, "That player can't be invited.");
+			if (!guildInvited.Contains(userId)) guildInvited.Add(userId);
+			return Ok();
+		}
+
+		/// <summary>An applicant joins the player's guild as a member.</summary>
+		JObj GuildAcceptApply(Req r)
+		{
+			if (SelfJob <= 0) return Error(1208, "Only the master and sub-masters may do this.");
+			int userId = r.I("user_id");
+			if (!guildApplicants.Remove(userId)) return Error(1210, "No such application.");
+			AddMember(guild, userId, 0);
+			guildInvited.Remove(userId);
+			return Ok();
+		}
+
+		/// <summary>The master sets a member's job; making one master hands them the player's place (the player takes their old job).</summary>
+		JObj GuildUpdateJob(Req r)
+		{
+			if (SelfJob != 2) return Error(1208, "Only the master may do this.");
+			var m = Member(guild, r.I("user_id"));
+			int job = r.I("job_id");
+			if (m == null || Int(m, "user_id") == UserId || job < 0 || job > 2) return Error(1211, "No such member or job.");
+			if (job == 2) Member(guild, UserId)["job_id"] = Int(m, "job_id");
+			m["job_id"] = job;
+			return Ok();
+		}
+
+		JObj GuildRemoveMember(Req r)
+		{
+			if (SelfJob != 2) return Error(1208, "Only the master may do this.");
+			int userId = r.I("user_id");
+			if (userId == UserId || Member(guild, userId) == null) return Error(1211, "No such member.");
+			RemoveMember(guild, userId);
+			return Ok();
+		}
+
+		/// <summary>Leaving: the master destroys the guild instead.</summary>
 		JObj GuildLeave(Req r)
 		{
 			if (guild == null) return Error(1201, "Not in a guild.");
-			guild = null;
+			if (SelfJob == 2) return Error(1212, "The master can't leave the guild.");
+			RemoveMember(guild, UserId);
+			guildChat.Clear();
+			return Ok();
+		}
+
+		/// <summary>The master destroys the guild: its members are without one, its invites go.</summary>
+		JObj GuildDestroy(Req r)
+		{
+			if (guild == null) return Error(1201, "Not in a guild.");
+			if (SelfJob != 2) return Error(1208, "Only the master may do this.");
+			guilds.Remove(guild);
+			guildInvited.Clear();
 			guildChat.Clear();
 			return Ok();
 		}

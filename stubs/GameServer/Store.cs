@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the one player's state in memory, seeded from the JSON files in
 // data/ (server.json settings, master.json tables, info.json, user.json, quiz.json, gacha.json,
-// helpers.json), and the files the client downloads (data/download).
+// helpers.json, guilds.json), and the files the client downloads (data/download).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,6 +41,7 @@ namespace GameServerStandIn
 			Q = Read("quiz.json");
 			G = Read("gacha.json");
 			H = Read("helpers.json");
+			LoadGuilds(Read("guilds.json"));
 			rng = new Random((int?)S["seed"] ?? 1);
 			if (TutorialDone || ((bool?)S["tutorial_done"] ?? false))
 			{

@@ -217,6 +217,8 @@ namespace GamePlayerHost
             // The stone shop's buttons: their view is made empty by its field's initializer, which the
             // placeholder filling leaves alone.
             PrefabContent.Register<CoinButtonAction>(c => FillView(c, Get(c, "view")));
+            // The trade shop's medal mark (shown on the medal tab) is the medal count: icon and number.
+            PrefabContent.Register<CoinShopTradeListAction>(c => ((GameObject)Get(Get(c, "view"), "medal")).AddComponent<ArenaMedalNumAction>());
             // The gacha banners' slide left and right: at its end the form and the banners show the new gacha
             // (OnChageForm, OnChangeGacha: set in the prefab, nothing in the code calls them).
             PrefabContent.Register<GachaUITopAction>(c =>
