@@ -7,7 +7,8 @@ using Xunit;
 /// The arena job: from Home to the arena top (its one open event, data/master.json), the opponent
 /// chosen by the rank to challenge, the arena battle against the NPC user the server stand-in makes
 /// from a helper (data/helpers.json), answered right round after round, and the result: the win, the
-/// rank points and the medals, which the server and the game now hold; then a buy in the medal shop.
+/// rank points and the medals, which the server and the game now hold; the guild ranking; then a buy in the
+/// medal shop, which shows the medals held.
 /// </summary>
 public class ArenaTests
 {
@@ -65,12 +66,19 @@ public class ArenaTests
             Assert.Equal("ArenaTop", player.SceneName);
             Assert.Contains(Top + "arenaPointLabel  \"30%\"", player.Screen());
 
+            // the guild ranking: the NPC guilds (data/guilds.json) by their members' event points
+            Assert.True(player.Tap(Top + "guildRankingBtn"));
+            Assert.Contains("ButtonArenaGuildRanking/guildName  \"Silent Readers\"", player.Screen());
+            Assert.Contains("ButtonArenaGuildRanking#2/guildName  \"Readers' Club\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/ArenaGuildRanking/HeaderAnchor/headerPrefab/backButton"));
+
             // the medal shop (data/master.json: a potion for 5 medals): one bought
             int potions = UserItemModels.Instance.GetItemsCount(1);
             Assert.True(player.Tap(Top + "itemShopBtn"));
             Assert.Equal("CoinShopTradeList", player.SceneName);
             const string potion = "GameCore/Main/CoinShopTradeList/grid/ButtonTradeItem";
             Assert.Contains(potion + "/view/_goldLabel  \"5\"", player.Screen());
+            Assert.Contains("CoinShopTradeList/medal/itemNum  \"10\"", player.Screen());
             Assert.True(player.Tap(potion));
             Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
             Assert.Equal(5, UserModel.myUser.UserStatus.arenaMedal);

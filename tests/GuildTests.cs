@@ -3,8 +3,9 @@ using Xunit;
 
 /// <summary>
 /// The guild job, driven from Home with the taps a person would use: the server stand-in holds one
-/// player, who makes a guild of their own (as its master), sees it on the guild top, chats in it and
-/// destroys it again.
+/// player and NPC guilds of its helpers' players (data/guilds.json). The player finds an NPC guild by
+/// name, joins it and leaves it; makes a guild of their own (as its master), sees it on the guild top,
+/// invites a helper, accepts a helper's application and makes him sub-master, chats in it and destroys it.
 /// </summary>
 public class GuildTests
 {
@@ -17,7 +18,7 @@ public class GuildTests
     }
 
     [Fact]
-    public void CreateAGuildSeeItChatInItAndDestroyIt()
+    public void JoinAndLeaveAnNpcGuildThenMakeOneWithMembersChatInItAndDestroyIt()
     {
         using (var player = new GamePlayer())
         {
@@ -29,6 +30,23 @@ public class GuildTests
             Tap(player, "GameCore/Main/Home/btnGuild");
             Assert.Equal("GuildTopPre", player.SceneName);
             Tap(player, "GameCore/Main/FirstAccess/_closeButton");
+
+            // an NPC guild found by name (join free): joined as a member, who may leave it
+            Tap(player, "GameCore/Main/GuildTopPre/BtnSearch");
+            Assert.True(player.Type("GameCore/Main/SearchGuildWindow/GuildNameInput", "Readers"));
+            Tap(player, "GameCore/Main/SearchGuildWindow/GuildNameSubmit");
+            const string Found = "GameCore/Main/GuildSearchResult/topAnchorObject/ScrollPanel/Objects/ButtonSearchGuildResult/";
+            Assert.Contains(Found + "GuildName  \"Readers' Club\"", player.Screen());
+            Tap(player, Found + "BtnJoin");
+            Tap(player, Warning + "Buttons/ButtonOK");
+            Assert.Equal("GuildTop", player.SceneName);
+            Assert.Contains(Top + "MasterName  \"Alice\"", player.Screen());
+            Assert.Equal(0, GuildSelfModel.list[0].jobId);
+            Tap(player, Top + "BtnLeave");
+            Tap(player, Warning + "Buttons/ButtonOK");
+            Tap(player, Warning + "Buttons/ButtonOK");
+            Assert.Equal("GuildTopPre", player.SceneName);
+
             Tap(player, "GameCore/Main/GuildTopPre/BtnCreate");
             Assert.Equal("GuildCreate", player.SceneName);
             Assert.True(player.Type("GameCore/Main/GuildCreate/GuildNameInput", "Owls & Co"));
@@ -45,6 +63,32 @@ public class GuildTests
             Assert.Contains(Top + "BtnDestroy  [tap]", screen);
             Assert.Equal("Owls & Co", GuildModel.selfGuild.GuildName);
             Assert.Equal(2, GuildSelfModel.list[0].jobId);
+
+            // a helper invited: the guild's invite list shows her
+            Tap(player, Top + "BtnSearchInvite");
+            Tap(player, "GameCore/Main/GuildSearchInviteResult/topAnchorObject/ScrollPanel/Objects/ButtonSearchInviteResult/BtnInvite");
+            Tap(player, Warning + "Buttons/ButtonOK");
+            Tap(player, Warning + "Buttons/ButtonOK");
+            Tap(player, "GameCore/Main/GuildSearchInviteResult/HeaderAnchor/headerPrefab/backButton");
+            Tap(player, Top + "BtnInviteList");
+            Assert.Contains("ButtonInviteList/UserName  \"Alice\"", player.Screen());
+            Tap(player, "GameCore/Main/GuildInviteList/HeaderAnchor/headerPrefab/backButton");
+
+            // a helper's application accepted: he is a member, whom the master makes sub-master
+            Tap(player, Top + "BtnApplyList");
+            Assert.Contains("ButtonApplyList/UserName  \"Bob\"", player.Screen());
+            Tap(player, "GameCore/Main/GuildApplyList/topAnchorObject/ScrollPanel/Objects/ButtonApplyList/BtnApplyOk");
+            Tap(player, Warning + "Buttons/ButtonOK");
+            Tap(player, Warning + "Buttons/ButtonOK");
+            Assert.Equal("GuildMemberList", player.SceneName);
+            Assert.Contains("GuildMemberList/memberCountLabel  \"2/20\"", player.Screen());
+            Tap(player, "GameCore/Main/GuildMemberList/topAnchorObject/ScrollPanel/Objects/ButtonGuildMember#2/BtnUpdateJob");
+            Tap(player, "GameCore/Main/GuildMemberJobWindow/BtnSubMaster");
+            Tap(player, Warning + "Buttons/ButtonOK");
+            Tap(player, Warning + "Buttons/ButtonOK");
+            Assert.Equal(1, GuildMemberModel.list.Find(m => m.userName == "Bob").jobId);
+            Tap(player, "GameCore/Main/GuildMemberList/HeaderAnchor/headerPrefab/backButton");
+            Assert.Contains(Top + "MemberCount  \"2\"", player.Screen());
 
             // the chat tab: a message sent shows in the list under the player's name
             Tap(player, Top + "TabBtnChat");
