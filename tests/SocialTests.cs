@@ -281,7 +281,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void ArenaOpensAndCoopAndGuildAreClosedWithoutACrash()
+    public void ArenaAndGuildOpenAndCoopIsClosedWithoutACrash()
     {
         using (var player = ToHome())
         {
@@ -301,14 +301,14 @@ public class SocialTests
             Tap(player, "GameCore/Main/CoopTop/FooterAnchor/footerPrefab/block1");
             Assert.Equal("Home", player.SceneName);
 
-            // guild: not in one; the search finds no guild (only the player could have made one)
+            // guild: not in one; the search with no preference lists the NPC guilds (data/guilds.json)
             Tap(player, Home + "btnGuild");
             Assert.Equal("GuildTopPre", player.SceneName);
             Tap(player, "GameCore/Main/FirstAccess/_closeButton");
             Tap(player, "GameCore/Main/GuildTopPre/BtnSearch");
             Tap(player, "GameCore/Main/SearchGuildWindow/SUBMIT");
             Assert.Equal("GuildSearchResult", player.SceneName);
-            Assert.Empty(GuildModel.list);
+            Assert.Equal(2, GuildModel.list.Count);
 
             Assert.DoesNotContain(player.Exceptions, e => !e.Contains("_BtnLeftArrow"));
         }

@@ -40,15 +40,17 @@ namespace GameServerStandIn
 			d["guild/get_guild_top"] = GuildTop;
 			d["guild/create_guild"] = GuildCreate;
 			d["guild/edit_guild_setting"] = GuildEdit;
-			d["guild/get_guild_members"] = r => GuildList("member_list", guild == null ? new JArr() : new JArr(Members(guild).Select(m => GuildUser(Int(m, "user_id"), Int(m, "job_id"))).ToArray()));
+			d["guild/get_guild_members"] = r => GuildList("member_list",
+				OwnGuild == null ? new JArr() : new JArr(Members(OwnGuild).Select(m => GuildUser(Int(m, "user_id"), Int(m, "job_id"))).ToArray()));
 			d["guild/search_guild"] = r => GuildList("guild_list", GuildRows(guilds.Where(g =>
 				Matches(r, g, "is_join_free") && Matches(r, g, "active_type") && Matches(r, g, "mood_type") && Matches(r, g, "core_time_type"))));
 			d["guild/search_guild_by_name"] = r => GuildList("guild_list", GuildRows(guilds.Where(g => Str(g, "guild_name").Contains(Unescape(r.S("name"))))));
 			d["guild/get_self_invite_list"] = r => GuildList("guild_list", GuildRows(guildInvites.Select(GuildById).Where(g => g != null)));
 			d["guild/get_self_apply_list"] = r => GuildList("guild_list", GuildRows(guildApplies.Select(GuildById).Where(g => g != null)));
-			d["guild/get_invite_list"] = r => GuildList("user_list", guild == null ? new JArr() : GuildUsers(guildInvited));
-			d["guild/get_apply_list"] = r => GuildList("user_list", guild == null ? new JArr() : GuildUsers(guildApplicants));
-			d["guild/search_invite_users"] = r => GuildList("user_list", GuildUsers(Helpers.OfType<JObj>().Select(h => Int(h, "user_id")).Where(id => guild == null || Member(guild, id) == null)));
+			d["guild/get_invite_list"] = r => GuildList("user_list", OwnGuild == null ? new JArr() : GuildUsers(guildInvited));
+			d["guild/get_apply_list"] = r => GuildList("user_list", OwnGuild == null ? new JArr() : GuildUsers(guildApplicants));
+			d["guild/search_invite_users"] = r => GuildList("user_list",
+				GuildUsers(Helpers.OfType<JObj>().Select(h => Int(h, "user_id")).Where(id => OwnGuild == null || Member(OwnGuild, id) == null)));
 			d["guild/add_apply_guild"] = GuildApply;
 			d["guild/cancel_apply_guild"] = r => { guildApplies.Remove(r.I("guild_id")); return Ok(); };
 			d["guild/join_guild"] = r => GuildJoin(r, g => Int(g, "is_join_free") == 0);
@@ -62,12 +64,12 @@ namespace GameServerStandIn
 			d["guild/remove_guild_member"] = GuildRemoveMember;
 			d["guild/leave_guild"] = GuildLeave;
 			d["guild/destroy_guild"] = GuildDestroy;
-			d["guild/get_guild_chat"] = r => guild == null ? Error(1201, "Not in a guild.") : GuildList("chat_list", new JArr(guildChat.Select(c => Copy(c)).ToArray()));
+			d["guild/get_guild_chat"] = r => OwnGuild == null ? Error(1201, "Not in a guild.") : GuildList("chat_list", new JArr(guildChat.Select(c => Copy(c)).ToArray()));
 			d["guild/send_guild_chat"] = GuildSendChat;
 		}
 
 		/// <summary>The player's guild, or null when not in one.</summary>
-		JObj guild => guilds.FirstOrDefault(g => Member(g, UserId) != null);
+		JObj OwnGuild => guilds.FirstOrDefault(g => Member(g, UserId) != null);
 
 		JObj GuildById(int id) => guilds.FirstOrDefault(g => Int(g, "id") == id);
 
@@ -78,15 +80,15 @@ namespace GameServerStandIn
 		JObj Helper(int userId) => Row(Helpers, "user_id", userId);
 
 		/// <summary>The player's job in their guild (2 master, 1 sub-master, 0 member), -1 when not in one.</summary>
-		int SelfJob => guild == null ? -1 : Int(Member(guild, UserId), "job_id");
+		int SelfJob => OwnGuild == null ? -1 : Int(Member(OwnGuild, UserId), "job_id");
 
 		JObj GuildTop(Req r)
 		{
 			var reply = Ok();
-			reply["is_joined"] = guild != null;
-			if (guild != null)
+			reply["is_joined"] = OwnGuild != null;
+			if (OwnGuild != null)
 			{
-				reply["guild_info"] = GuildRow(guild);
+				reply["guild_info"] = GuildRow(OwnGuild);
 				reply["self_info"] = GuildUser(UserId, SelfJob);
 			}
 			return reply;
@@ -147,7 +149,7 @@ namespace GameServerStandIn
 
 		JObj GuildCreate(Req r)
 		{
-			if (guild != null) return Error(1202, "Already in a guild.");
+			if (OwnGuild != null) return Error(1202, "Already in a guild.");
 			if (Unescape(r.S("guild_name")).Trim().Length == 0) return Error(1203, "The guild needs a name.");
 			var g = new JObj { ["id"] = ++lastGuildId, ["members"] = new JArr(new JObj { ["user_id"] = UserId, ["job_id"] = 2 }) };
 			GuildSettings(g, r);
@@ -158,9 +160,9 @@ namespace GameServerStandIn
 
 		JObj GuildEdit(Req r)
 		{
-			if (guild == null) return Error(1201, "Not in a guild.");
+			if (OwnGuild == null) return Error(1201, "Not in a guild.");
 			if (Unescape(r.S("guild_name")).Trim().Length == 0) return Error(1203, "The guild needs a name.");
-			GuildSettings(guild, r);
+			GuildSettings(OwnGuild, r);
 			return Ok();
 		}
 
@@ -169,7 +171,7 @@ namespace GameServerStandIn
 		{
 			var g = GuildById(r.I("guild_id"));
 			if (g == null) return Error(1205, "No such guild.");
-			if (guild != null) return Error(1202, "Already in a guild.");
+			if (OwnGuild != null) return Error(1202, "Already in a guild.");
 			if (Int(g, "is_join_free") != 1) return Error(1206, "This guild takes no applications.");
 			if (!guildApplies.Contains(Int(g, "id"))) guildApplies.Add(Int(g, "id"));
 			return Ok();
@@ -180,7 +182,7 @@ namespace GameServerStandIn
 		{
 			var g = GuildById(r.I("guild_id"));
 			if (g == null) return Error(1205, "No such guild.");
-			if (guild != null) return Error(1202, "Already in a guild.");
+			if (OwnGuild != null) return Error(1202, "Already in a guild.");
 			if (!may(g)) return Error(1207, "This guild can't be joined so.");
 			AddMember(g, UserId, 0);
 			guildApplies.Remove(Int(g, "id"));
@@ -206,7 +208,7 @@ namespace GameServerStandIn
 		{
 			if (SelfJob <= 0) return Error(1208, "Only the master and sub-masters may do this.");
 			int userId = r.I("user_id");
-			if (Helper(userId) == null || Member(guild, userId) != null) return Error(1209, "That player can't be invited.");
+			if (Helper(userId) == null || Member(OwnGuild, userId) != null) return Error(1209, "That player can't be invited.");
 			if (!guildInvited.Contains(userId)) guildInvited.Add(userId);
 			return Ok();
 		}
@@ -217,7 +219,7 @@ namespace GameServerStandIn
 			if (SelfJob <= 0) return Error(1208, "Only the master and sub-masters may do this.");
 			int userId = r.I("user_id");
 			if (!guildApplicants.Remove(userId)) return Error(1210, "No such application.");
-			AddMember(guild, userId, 0);
+			AddMember(OwnGuild, userId, 0);
 			guildInvited.Remove(userId);
 			return Ok();
 		}
@@ -226,10 +228,10 @@ namespace GameServerStandIn
 		JObj GuildUpdateJob(Req r)
 		{
 			if (SelfJob != 2) return Error(1208, "Only the master may do this.");
-			var m = Member(guild, r.I("user_id"));
+			var m = Member(OwnGuild, r.I("user_id"));
 			int job = r.I("job_id");
 			if (m == null || Int(m, "user_id") == UserId || job < 0 || job > 2) return Error(1211, "No such member or job.");
-			if (job == 2) Member(guild, UserId)["job_id"] = Int(m, "job_id");
+			if (job == 2) Member(OwnGuild, UserId)["job_id"] = Int(m, "job_id");
 			m["job_id"] = job;
 			return Ok();
 		}
@@ -238,17 +240,17 @@ namespace GameServerStandIn
 		{
 			if (SelfJob != 2) return Error(1208, "Only the master may do this.");
 			int userId = r.I("user_id");
-			if (userId == UserId || Member(guild, userId) == null) return Error(1211, "No such member.");
-			RemoveMember(guild, userId);
+			if (userId == UserId || Member(OwnGuild, userId) == null) return Error(1211, "No such member.");
+			RemoveMember(OwnGuild, userId);
 			return Ok();
 		}
 
 		/// <summary>Leaving: the master destroys the guild instead.</summary>
 		JObj GuildLeave(Req r)
 		{
-			if (guild == null) return Error(1201, "Not in a guild.");
+			if (OwnGuild == null) return Error(1201, "Not in a guild.");
 			if (SelfJob == 2) return Error(1212, "The master can't leave the guild.");
-			RemoveMember(guild, UserId);
+			RemoveMember(OwnGuild, UserId);
 			guildChat.Clear();
 			return Ok();
 		}
@@ -256,9 +258,9 @@ namespace GameServerStandIn
 		/// <summary>The master destroys the guild: its members are without one, its invites go.</summary>
 		JObj GuildDestroy(Req r)
 		{
-			if (guild == null) return Error(1201, "Not in a guild.");
+			if (OwnGuild == null) return Error(1201, "Not in a guild.");
 			if (SelfJob != 2) return Error(1208, "Only the master may do this.");
-			guilds.Remove(guild);
+			guilds.Remove(OwnGuild);
 			guildInvited.Clear();
 			guildChat.Clear();
 			return Ok();
@@ -266,7 +268,7 @@ namespace GameServerStandIn
 
 		JObj GuildSendChat(Req r)
 		{
-			if (guild == null) return Error(1201, "Not in a guild.");
+			if (OwnGuild == null) return Error(1201, "Not in a guild.");
 			string message = Unescape(r.S("message"));
 			if (message.Trim().Length == 0) return Error(1204, "Nothing to send.");
 			guildChat.Add(new JObj
