@@ -4,13 +4,13 @@
 /// </summary>
 public static class BattleConst
 {
-	/// <summary>GameBattleUnit.unitType; GameBattleUnitManager reads 1 as the party, 2 as enemies.</summary>
+	/// <summary>GameBattleUnit.unitType; GameBattleUnitManager reads 1 as the party, 2 as the helpers.</summary>
 	public enum TargetType
 	{
 		PLAYER = 1,
-		ENEMY = 2,
 		/// <summary>The helper, fighting on the party's side.</summary>
-		FRIEND = 3,
+		FRIEND = 2,
+		ENEMY = 3,
 	}
 
 	/// <summary>

@@ -13,6 +13,7 @@ public class DungeonController : CommonController
 		if (qm != null)
 		{
 			GameCore.instance.ActiveClick(false);
+			GameBattle.BattleDataRefresh();
 			GameCore.instance.StartCoroutine(GameCore.instance.LoadC<Battle.QuizBattleController>().Execute(qm));
 		}
 		else {

@@ -171,7 +171,7 @@ public class WorldController : CommonController
 
 	/// <summary>
 	/// Starts the dungeon with party number partyNumber and the chosen helper
-	/// (dungeon/execute), then runs its first quest.
+	/// (dungeon/execute), saves that helper for its battles, then runs its first quest.
 	/// </summary>
 	public IEnumerator Execute(int partyNumber, int masterDungeonId)
 	{
@@ -194,6 +194,10 @@ public class WorldController : CommonController
 		yield return null;
 
 		GameDataModel.SetDataForUser(result);
+		// The chosen helper (or none) is saved where each section's battle and a retry read it; the
+		// offered helpers are then done with, as after the arena's and coop's inits.
+		BaseGameBattle.UnitManager.SaveHelpterUnit();
+		HelperUnitModels.Instance.ResetHelper();
 		GameCore.instance.StartCoroutine(GameCore.instance.LoadC<DungeonController>().Lobby());
 	}
 

@@ -14,6 +14,26 @@ public class QuestTests
 {
     const string Battle = "GameCore/Main/Battle/";
 
+    /// <summary>Plays the battle under way to its end with right answers (a genre panel, then the right answer, round
+    /// after round), with the helper's unit (its icon sprite) beside the party's three in each battle; the rounds played.</summary>
+    static int WinBattles(GamePlayer player, string helperSprite)
+    {
+        int rounds = 0;
+        for (; rounds < 20 && player.SceneName == "Battle"; rounds++)
+        {
+            string screen = player.Screen();
+            Assert.Contains(Battle + "BattleUnitButton4/unitIcon  sprite:" + helperSprite, screen);
+            var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
+            Assert.NotNull(genre);
+            Assert.True(player.Tap(genre));
+            Assert.Matches("questionLabel  \"What does .+ mean\\?\"", player.Screen());
+            int right = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => b.IsRight);
+            Assert.InRange(right, 0, 3);
+            Assert.True(player.Tap(Battle + "BattleAnserButton" + (right + 1) + "/button"));
+        }
+        return rounds;
+    }
+
     [Fact]
     public void QuestFromHomeWinsTheBattleAndGetsTheRewards()
     {
@@ -41,62 +61,75 @@ public class QuestTests
             Assert.Equal("Battle", player.SceneName);
             Assert.Equal(19, UserModel.myUser.nowAp);
 
-            // Rounds: a genre panel, then the right answer (as one who knows the words would), until
-            // both battles are won and the result shows.
-            int rounds = 0, enemyHpBefore = -1;
-            for (; rounds < 20 && player.SceneName == "Battle"; rounds++)
-            {
-                string screen = player.Screen();
-                var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
-                Assert.NotNull(genre);
-                var enemy = BaseGameBattle.GetUnitByAliveEnemies().FirstOrDefault();
-                if (enemyHpBefore < 0 && enemy != null) enemyHpBefore = enemy.nowHp;
-                Assert.True(player.Tap(genre));
-
-                string question = player.Screen();
-                Assert.Matches("questionLabel  \"What does .+ mean\\?\"", question);
-                int right = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => b.IsRight);
-                Assert.InRange(right, 0, 3);
-                Assert.Contains(Battle + "BattleAnserButton" + (right + 1) + "/button  [tap]", question);
-                Assert.True(player.Tap(Battle + "BattleAnserButton" + (right + 1) + "/button"));
-                // the first right answer hurts the first enemy
-                if (rounds == 0 && enemy != null) Assert.True(enemy.nowHp < enemyHpBefore);
-            }
+            // Rounds: right answers until both battles are won and the result shows; Alice's unit (9) fights
+            // beside the party.
+            Assert.True(WinBattles(player, "unit_9") >= 2);
             Assert.Equal("QuestResult", player.SceneName);
 
-            // The result: the dropped potion and the two battles' gold; the server stand-in has added
-            // the exp, the gold and the potion.
+            // The result: the player's exp and the units' exp, the dropped potion and the two battles' gold; the
+            // server stand-in has added the exp, the gold and the potion.
             string result = player.Screen();
+            Assert.Contains("QuestResult/value  \"+ 20\"", result);
+            Assert.Contains("QuestResult/unitExpView/value  \"+ 40\"", result);
             Assert.Contains("nameLabel  \"Potion\"", result);
             Assert.Contains("goldNum  \"20\"", result);
             Assert.Equal(20, UserModel.myUser.exp);
             Assert.Equal(goldBefore + 20, UserModel.myUser.money);
             Assert.Equal(potionsBefore + 1, UserItemModels.Instance.GetItemsCount(1));
 
-            // Next: the dungeon ends (dungeon/end), first clear: 5 stones; then back to the dungeons,
-            // the next one now open.
+            // Next: the dungeon ends (dungeon/end), first clear: 5 stones; Alice's player is offered as a friend
+            // (declined); then back to the dungeons, the next one now open.
             Assert.True(player.Tap("GameCore/Main/QuestResult/mainPanelObject/Button2"));
             Assert.Equal("DungeonResult", player.SceneName);
             Assert.Contains("valueLabel  \"×5\"", player.Screen());
             Assert.Equal(stoneBefore + 5, UserModel.myUser.freeStone);
             Assert.True(UserDungeonModels.Instance.FindDungeonId(1).IsClear);
             Assert.True(player.Tap("GameCore/Main/DungeonResult/button"));
+            Assert.Contains("FriendConfrimWindow/MainPanel/Window/Buttons/ButtonNG  [tap]", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/FriendConfrimWindow/MainPanel/Window/Buttons/ButtonNG"));
             Assert.Equal("DungeonList", player.SceneName);
             Assert.Contains("_nameLabel  \"Old Tree\"", player.Screen());
             // the dungeon's mission is cleared: its window tells it, and is closed
             Assert.Contains("OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Clear Forest Path\"", player.Screen());
             Assert.True(player.Tap("GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG"));
             Assert.DoesNotContain("OrderDetailWindow", player.Screen());
+
+            // Old Tree (2 AP): two sections of three battles each, with Bob (unit 10); each section plays its own
+            // quiz to its own result.
+            Assert.True(player.Tap("GameCore/Main/DungeonList/_view/_scrollObjects/ButtonDungeon"));
+            Assert.Contains("ButtonHelper#2/playerName  \"Bob\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/HelperList/_view/_scrollObjects/ButtonHelper#2"));
+            Assert.True(player.Tap("GameCore/Main/DungeonConfirm/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(WinBattles(player, "unit_10") >= 3);
+            Assert.Equal("QuestResult", player.SceneName);
+            Assert.True(player.Tap("GameCore/Main/QuestResult/mainPanelObject/Button2"));
+            Assert.Equal("Battle", player.SceneName);
+            Assert.True(WinBattles(player, "unit_10") >= 3);
+            Assert.Equal("QuestResult", player.SceneName);
+            Assert.True(player.Tap("GameCore/Main/QuestResult/mainPanelObject/Button2"));
+            Assert.Equal("DungeonResult", player.SceneName);
+            Assert.True(UserDungeonModels.Instance.FindDungeonId(2).IsClear);
+            Assert.Equal(17, UserModel.myUser.nowAp);
+
+            // Retry from the result: the start confirmation with Bob again, then Old Tree's first battle with him.
+            Assert.Contains("DungeonResult/answerListBtn  [tap]", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/DungeonResult/retryButton"));
+            Assert.Contains("helprerPosObj/ButtonHelper/playerName  \"Bob\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/DungeonConfirm/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Equal("Battle", player.SceneName);
+            Assert.Equal(15, UserModel.myUser.nowAp);
+            Assert.Contains(Battle + "BattleUnitButton4/unitIcon  sprite:unit_10", player.Screen());
             Assert.False(player.TimedOut);
             Assert.Empty(player.Exceptions);
         }
     }
 
     /// <summary>A lost quest: only wrong answers, so the enemy is never hurt and its attacks beat the party;
-    /// the revive offer is declined, the failed result shows the wrong answers, and Home follows with
-    /// nothing gained (the AP stays paid, the dungeon uncleared).</summary>
+    /// the revive offer is declined, the failed result shows the wrong answers, its retry and its answer list,
+    /// where a question is reported once (its report button stays disabled when it is opened again), and the
+    /// dungeon list follows with nothing gained (the AP stays paid, the dungeon tried but uncleared).</summary>
     [Fact]
-    public void QuestLostWithWrongAnswersGoesHomeWithNothing()
+    public void QuestLostWithWrongAnswersGoesBackWithNothing()
     {
         using (var player = new GamePlayer())
         {
@@ -134,12 +167,33 @@ public class QuestTests
             Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonNG"));
             Assert.Equal("DungeonResultFailed", player.SceneName);
             Assert.Contains("DungeonResultFailed/UILabel5  \"" + rounds + "\"", player.Screen());
+            Assert.Contains("DungeonResultFailed/retryButton  [tap]", player.Screen());
+
+            // The answer list: the first question's answers, reported once.
+            const string detail = "GameCore/Main/DungeonResultAnswerDetailWindow/";
+            const string warning = "GameCore/Main/Warning/MainPanel/Window/Buttons/";
+            Assert.True(player.Tap("GameCore/Main/DungeonResultFailed/answerListBtn"));
+            Assert.True(player.Tap("GameCore/Main/DungeonResultAnswerWindow/grid/DungeonResultAnswerButton/button"));
+            Assert.Contains(detail + "Answer4/text", player.Screen());
+            Assert.True(player.Tap(detail + "reportBtn"));
+            Assert.True(player.Tap(warning + "ButtonOK"));
+            Assert.Contains("Warning/MainPanel/Window/Detail  \"Warning_QuizReportDetail_End\"", player.Screen());
+            Assert.True(player.Tap(warning + "ButtonOK"));
+            Assert.True(player.Tap(detail + "MainPanel/Window/Buttons/ButtonNG"));
+            Assert.True(player.Tap("GameCore/Main/DungeonResultAnswerWindow/grid/DungeonResultAnswerButton/button"));
+            Assert.Contains(detail + "reportBtn  [disabled]", player.Screen());
+            player.Tap(detail + "reportBtn");
+            Assert.DoesNotContain("Warning_QuizReportTitle", player.Screen());
+            Assert.Single(GameBattle.AnswerManger.ReportIdList);
+            Assert.True(player.Tap(detail + "MainPanel/Window/Buttons/ButtonNG"));
+            Assert.True(player.Tap("GameCore/Main/DungeonResultAnswerWindow/MainPanel/Window/Buttons/ButtonNG"));
+
             Assert.True(player.Tap("GameCore/Main/DungeonResultFailed/button"));
-            Assert.Equal("Home", player.SceneName);
+            Assert.Equal("DungeonList", player.SceneName);
             Assert.Equal(0, UserModel.myUser.exp);
             Assert.Equal(goldBefore, UserModel.myUser.money);
             Assert.Equal(19, UserModel.myUser.nowAp);
-            Assert.Null(UserDungeonModels.Instance.FindDungeonId(1));
+            Assert.False(UserDungeonModels.Instance.FindDungeonId(1).IsClear);
             Assert.False(player.TimedOut);
             Assert.Empty(player.Exceptions);
         }

@@ -167,7 +167,8 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		/// <summary>Ends the dungeon: cleared when every section was won; first clear gives master_dungeon_option's reward.</summary>
+		/// <summary>Ends the dungeon: cleared when every section was won; first clear gives master_dungeon_option's reward.
+		/// The player's user_dungeon row is sent either way (made, uncleared, at the first try).</summary>
 		JObj DungeonEnd(Req r)
 		{
 			var reply = Ok();
@@ -177,14 +178,14 @@ namespace GameServerStandIn
 			bool clear = dungeon != null && sections > 0 && Int(DungeonAction, "quest_clear_count") >= sections;
 			bool first = false;
 			var firstRewards = new JArr();
+			// the player's row of the dungeon, cleared or not
+			var ud = dungeon == null ? null : Row(Sec("user_dungeon"), "master_dungeon_id", dungeonId);
+			if (dungeon != null && ud == null) ud = AddRow("user_dungeon", new JObj { ["master_dungeon_id"] = dungeonId, ["clear"] = 0, ["s_clear"] = 0, ["score"] = 0 });
 			if (clear)
 			{
-				var ud = Row(Sec("user_dungeon"), "master_dungeon_id", dungeonId);
-				first = ud == null || Int(ud, "clear") == 0;
-				if (ud == null) ud = AddRow("user_dungeon", new JObj { ["master_dungeon_id"] = dungeonId, ["clear"] = 0, ["s_clear"] = 0, ["score"] = 0 });
+				first = Int(ud, "clear") == 0;
 				ud["clear"] = 1;
 				ud["score"] = Math.Max(Int(ud, "score"), r.I("score"));
-				Changed(reply, "user_dungeon", ud);
 				if (first)
 				{
 					var opt = Row(Master("master_dungeon_option"), "master_dungeon_id", dungeonId);
@@ -196,6 +197,7 @@ namespace GameServerStandIn
 				}
 				MissionProgress(reply, 1, 1);
 			}
+			if (ud != null) Changed(reply, "user_dungeon", ud);
 			reply["clear_flag"] = clear;
 			reply["first_clear_flag"] = first;
 			reply["first_clear_reward"] = firstRewards;

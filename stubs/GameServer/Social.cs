@@ -143,7 +143,20 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		JObj FriendBattle(Req r) => Error(920, "That player was not found.");
+		/// <summary>The player of the helper that fought (from_user_id), offered as a friend after the dungeon: an NPC
+		/// helper's player (search, as a friend row has it); nobody else is found.</summary>
+		JObj FriendBattle(Req r)
+		{
+			var h = Helpers.OfType<JObj>().FirstOrDefault(x => Int(x, "user_id") == r.I("from_user_id"));
+			if (h == null) return Error(920, "That player was not found.");
+			var reply = Ok();
+			reply["search"] = new JObj
+			{
+				["user_id"] = Int(h, "user_id"), ["name"] = Str(h, "player_name"), ["rank"] = Int(h, "lv"), ["date"] = Now(),
+				["front_master_title_id"] = Int(h, "front_master_title_id"), ["back_master_title_id"] = Int(h, "back_master_title_id"), ["unit"] = Copy(h),
+			};
+			return reply;
+		}
 
 		JObj ShopStoneData(Req r)
 		{

@@ -11,23 +11,22 @@ public class UIButton : UIButtonColor
     public string pressedSprite;
     public string disabledSprite;
 
-    // Kept for a button without a collider, where the collider would hold it.
-    bool mDisabledNoCollider;
-
-    /// <summary>Whether the button takes clicks: the component is enabled and its collider too.</summary>
+    /// <summary>Whether the button takes clicks: the component is enabled and its collider too. A button
+    /// disabled without a collider is kept disabled as NGUI keeps it: the component itself is switched off, so
+    /// a collider that comes later does not enable it again; enabling it switches the component on.</summary>
     public bool isEnabled
     {
         get
         {
             if (!enabled) return false;
             var col = NGUITools.Peek<Collider>(gameObject);
-            return col != null ? col.enabled : !mDisabledNoCollider;
+            return col == null || col.enabled;
         }
         set
         {
             var col = NGUITools.Peek<Collider>(gameObject);
             if (col != null) col.enabled = value;
-            else mDisabledNoCollider = !value;
+            if (col == null || value) enabled = value;
             SetState(value ? State.Normal : State.Disabled, false);
         }
     }

@@ -183,20 +183,22 @@ namespace GamePlayerHost
                 On(c.gameObject, intro, c, "OnAnimEnd");
             });
             PrefabContent.Register<Battle.BattleGenreElementButton>(c => Set(Get(c, "view"), "elements", Comps<UISprite>(c, "UISprite", 4).ToArray()));
-            // The quest result: the four party members' places, exp gauges and level-up marks.
+            // The quest result: the units' exp label (beside the player's), the four party members' places, exp gauges
+            // and level-up marks.
             PrefabContent.Register<QuestResultAction>(c =>
             {
+                Set(Get(c, "unitExpView"), "value", c.transform.Find("unitExpView/value").GetComponent<UILabel>());
                 Set(Get(c, "unitExpView"), "unitsPos", new List<GameObject>(Numbered(c, "unitsPos", 4)));
                 Set(Get(c, "unitExpView"), "unitsExp", Comps<UISlider>(c, "UISlider", 4));
                 Set(Get(c, "unitExpView"), "unitsLevelup", new List<GameObject>(Numbered(c, "unitsLevelup", 4)));
             });
-            // The dungeon result: its two clear checks, its button and the five answer counts; its panels come in
-            // with a tween that, at its end, starts the screen (Play shows the button; nothing in the code calls it).
+            // The dungeon result: its parts (the clear checks, its buttons: next, retry, answer list) and the five answer
+            // counts; its panels come in with a tween that, at its end, starts the screen (Play shows the buttons; nothing
+            // in the code calls it).
             PrefabContent.Register<DungeonResultAction>(c =>
             {
                 var view = Get(c, "view");
-                foreach (var name in new[] { "sel1Check1", "sel1Check2", "button" }) Set(view, name, c.transform.Find(name).gameObject);
-                foreach (var name in new[] { "sel1Label1Tw", "sel1Label2Tw" }) Set(view, name, c.transform.Find(name).GetComponent<TweenColor>());
+                FillView(c, view);
                 Set(view, "answerCountList", Comps<UILabel>(c, "UILabel", 5));
                 Intro(c);
             });
@@ -206,6 +208,18 @@ namespace GamePlayerHost
                 FillView(c, Get(c, "view"));
                 Set(Get(c, "view1"), "answerCountList", Comps<UILabel>(c, "UILabel", 5));
                 Intro(c);
+            });
+            // The answer detail window's four answer rows: each its text, voice and search buttons and the mark of the right one.
+            PrefabContent.Register<UIDungeonResultAnswerDetailWindow>(c =>
+            {
+                var rows = new List<UIDungeonResultAnswerDetailWindow.AnswerView>();
+                foreach (var row in Numbered(c, "Answer", 4))
+                {
+                    var view = new UIDungeonResultAnswerDetailWindow.AnswerView();
+                    FillParts(view, row.transform);
+                    rows.Add(view);
+                }
+                c.answerViewList = rows;
             });
             // An item icon's sprites, where the icon sits deeper than the placeholders go (the dungeon result's rewards).
             PrefabContent.Register<ItemIconAction>(c =>
