@@ -120,14 +120,16 @@ namespace GameServerStandIn
 			var reply = Ok();
 			var h = Helpers.OfType<JObj>().FirstOrDefault(x => Str(x, "friend_id") == r.S("friend_id"));
 			reply["failure_type"] = r.S("friend_id") == Str(U["user"], "friend_id") ? 4 : h != null ? 0 : 1;
-			if (h != null)
-				reply["search"] = new JObj
-				{
-					["user_id"] = Int(h, "user_id"), ["name"] = Str(h, "player_name"), ["rank"] = Int(h, "lv"), ["date"] = Now(),
-					["front_master_title_id"] = Int(h, "front_master_title_id"), ["back_master_title_id"] = Int(h, "back_master_title_id"), ["unit"] = Copy(h),
-				};
+			if (h != null) reply["search"] = Found(h);
 			return reply;
 		}
+
+		/// <summary>A helper's player as a found player (search): a friend row's fields.</summary>
+		JObj Found(JObj h) => new JObj
+		{
+			["user_id"] = Int(h, "user_id"), ["name"] = Str(h, "player_name"), ["rank"] = Int(h, "lv"), ["date"] = Now(),
+			["front_master_title_id"] = Int(h, "front_master_title_id"), ["back_master_title_id"] = Int(h, "back_master_title_id"), ["unit"] = Copy(h),
+		};
 
 		/// <summary>Friend requests: the type 2 mails from friend_user_id.</summary>
 		List<JObj> Requests(Req r) => Sec("user_mail").OfType<JObj>().Where(m => Int(m, "type") == 2 && Int(m, "user_id") == r.I("friend_user_id")).ToList();
@@ -174,7 +176,16 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		JObj FriendBattle(Req r) => Error(920, "That player was not found.");
+		/// <summary>The player of the helper that fought (from_user_id), offered as a friend after the dungeon: an NPC
+		/// helper's player (search, as a friend row has it); nobody else is found.</summary>
+		JObj FriendBattle(Req r)
+		{
+			var h = Helpers.OfType<JObj>().FirstOrDefault(x => Int(x, "user_id") == r.I("from_user_id"));
+			if (h == null) return Error(920, "That player was not found.");
+			var reply = Ok();
+			reply["search"] = Found(h);
+			return reply;
+		}
 
 		JObj ShopStoneData(Req r)
 		{
