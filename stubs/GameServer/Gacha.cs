@@ -1,5 +1,5 @@
 // Stand-in for the game's server: gacha. A draw pays the info_gacha's cost and picks from its goods
-// (gacha.json, by weight).
+// (gacha.json, by weight); a draw of a gacha with bonus_reward_list_json also gives those rewards.
 using System;
 using System.Linq;
 using JArr = System.Text.Json.Nodes.JsonArray;
@@ -81,7 +81,13 @@ namespace GameServerStandIn
 			ug["draw_date"] = Now();
 			Changed(reply, "user_gacha", ug);
 			reply["reward"] = rewards;
-			reply["bonus_reward"] = new JArr();
+			var bonus = new JArr();
+			foreach (var b in (System.Text.Json.Nodes.JsonNode.Parse(Str(info, "bonus_reward_list_json") is var json && json != "" ? json : "[]") as JArr).OfType<JObj>())
+			{
+				Give(reply, Int(b, "reward_type"), Int(b, "reward_id"), Int(b, "reward_value"));
+				bonus.Add(Reward(Int(b, "reward_type"), Int(b, "reward_id"), Int(b, "reward_value")));
+			}
+			reply["bonus_reward"] = bonus;
 			reply["effect_type"] = effects;
 			reply["user_unit_id"] = unitIds;
 			return reply;

@@ -228,6 +228,14 @@ namespace GamePlayerHost
                     Set(Get(c, "view"), side, new List<UIPlayTween> { slide });
                 }
             });
+            // The gacha form's bonus and ceiling lines each sit in a row of their own, which the form hides when
+            // its line has nothing to tell.
+            PrefabContent.Register<GachaUIFormAction>(c =>
+            {
+                var view = Get(c, "view");
+                foreach (var line in new[] { "omakeCount", "free10Count" })
+                    ((Component)Get(view, line)).transform.SetParent(c.transform.Find(line + "Row"), false);
+            });
             // An item's stat labels, in SetStatus's order: HP, ATK, MAT, DEF, MDF.
             PrefabContent.Register<ItemStatusDetailSet>(c => Set(c, "statusLabel", Labels(c, "Status/Label", 5)));
         }
