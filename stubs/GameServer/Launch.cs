@@ -207,11 +207,19 @@ namespace GameServerStandIn
 			return reply;
 		}
 
+		/// <summary>A watched video gives server.json video_ad_stone stones, once in NEND_VIDEO_AD_WAIT_TIME seconds.</summary>
 		JObj WatchVideoAd(Req r)
 		{
-			Obj("user_nend_video_ad")["last_watch_date"] = Now();
+			var ad = Obj("user_nend_video_ad");
+			if (Date(Str(ad, "last_watch_date")).AddSeconds(DefineInt("NEND_VIDEO_AD_WAIT_TIME", 0)) >= Date(Now()))
+				return Error(110, "The next video is not ready yet.");
+			ad["last_watch_date"] = Now();
 			Touch("user_nend_video_ad");
-			return Ok();
+			var reply = Ok();
+			int stone = Int(S, "video_ad_stone");
+			Give(reply, 3, 1, stone);
+			reply["add_stone"] = stone;
+			return reply;
 		}
 	}
 }

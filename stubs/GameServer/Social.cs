@@ -1,5 +1,6 @@
 // Stand-in for the game's server: mail, missions, friends (one player: no one else to find) and the
-// stone shop (payments always fail as unpaid).
+// stone shop (payments always fail as unpaid) and the daily rewards of the packages the player holds.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using JArr = System.Text.Json.Nodes.JsonArray;
@@ -183,6 +184,35 @@ namespace GameServerStandIn
 		/// <summary>Payments always fail: the stand-in takes no money.</summary>
 		JObj ShopPayment(Req r) => Error(407, "The payment was not completed.");
 
-		JObj ShopReceivePackage(Req r) => Error(408, "There is no package to receive.");
+		/// <summary>
+		/// Each user_package in its days (from start_receive_date, day_count times extension_count + 1 days) and not
+		/// yet received today gives the master_package_reward rows of its day number; last_receive_date becomes now.
+		/// </summary>
+		JObj ShopReceivePackage(Req r)
+		{
+			var reply = Ok();
+			var rewards = new JArr();
+			var today = Date(Now()).Date;
+			int received = 0;
+			foreach (var package in Sec("user_package").OfType<JObj>())
+			{
+				var master = ById(Master("master_package"), Int(package, "master_package_id"));
+				int days = (today - Date(Str(package, "start_receive_date")).Date).Days;
+				if (master == null || days < 0 || days >= Int(master, "day_count") * (Int(package, "extension_count") + 1)
+					|| Date(Str(package, "last_receive_date")).Date >= today) continue;
+				foreach (var rw in Rows(Master("master_package_reward"), "master_package_id", Int(master, "id"))
+					.Where(x => Int(x, "day_number") == days % Int(master, "day_count") + 1))
+				{
+					Give(reply, Int(rw, "reward_type"), Int(rw, "reward_id"), Int(rw, "reward_value"));
+					rewards.Add(Reward(Int(rw, "reward_type"), Int(rw, "reward_id"), Int(rw, "reward_value")));
+				}
+				package["last_receive_date"] = Now();
+				Changed(reply, "user_package", package);
+				received++;
+			}
+			if (received == 0) return Error(408, "There is no package to receive.");
+			reply["add_reward_list"] = rewards;
+			return reply;
+		}
 	}
 }

@@ -71,6 +71,10 @@ namespace GameServerStandIn
 			return string.IsNullOrEmpty(d) ? DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") : d;
 		}
 
+		/// <summary>A date as the tables write it ("yyyy-MM-dd HH:mm:ss"); an empty or bad one is the earliest date.</summary>
+		static DateTime Date(string s) =>
+			DateTime.TryParse(s, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var d) ? d : DateTime.MinValue;
+
 		// ---- sections ----
 
 		JArr Sec(string name)

@@ -217,6 +217,17 @@ namespace GamePlayerHost
             // The stone shop's buttons: their view is made empty by its field's initializer, which the
             // placeholder filling leaves alone.
             PrefabContent.Register<CoinButtonAction>(c => FillView(c, Get(c, "view")));
+            // The payment bonus window's rows, one a bonus, in TextsType's order (GOLD .. LOGIN_STONE): a note and a value.
+            PrefabContent.Register<CoinShopPaymentBonusWindowAction>(c =>
+            {
+                var rows = (List<CoinShopPaymentBonusWindowAction.Texts>)Get(Get(c, "view"), "textList");
+                foreach (var row in Numbered(c, "Bonus", 7))
+                    rows.Add(new CoinShopPaymentBonusWindowAction.Texts
+                    {
+                        noteLabel = row.transform.Find("note").GetComponent<UILabel>(),
+                        valueLabel = row.transform.Find("value").GetComponent<UILabel>(),
+                    });
+            });
             // The gacha banners' slide left and right: at its end the form and the banners show the new gacha
             // (OnChageForm, OnChangeGacha: set in the prefab, nothing in the code calls them).
             PrefabContent.Register<GachaUITopAction>(c =>
