@@ -71,7 +71,7 @@ public class ShopTests
             Assert.True(player.Tap(Footer + "block5"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             // The next banner is the item gacha: one draw for 300 gold.
-            Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeRight"));
+            Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeLeft"));
             Assert.Contains("GameCore/Main/GachaTop/formAct/btnFree1/num  \"300\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree1/btn"));
             Assert.Contains("Window/Title  \"Item Gacha\"", player.Screen());

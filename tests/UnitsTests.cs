@@ -33,8 +33,8 @@ public class UnitsTests
             const string list = "GameCore/Main/UnitPageList/topAnchorObject/ScrollPanel/Objects/0/";
             Assert.True(player.Tap("GameCore/Main/UnitTop/UnitAllListButton"));
             Assert.Equal("UnitPageList", player.SceneName);
-            // Rarity first (the default sort, largest first): masters 7 (rare 3), 5 (rare 2), then 1 (lv 3) and 3 (lv 2).
-            Assert.Equal(new[] { 7, 5, 1, 3 }, Icons(player.Screen(), list));
+            // Rarity first (the default sort, largest first): masters 7 (rare 3), 5 (rare 2), then 1 (lv 20), 1 (lv 3) and 3 (lv 2).
+            Assert.Equal(new[] { 7, 5, 1, 1, 3 }, Icons(player.Screen(), list));
 
             // The header's sort: by level, lowest first; ties go by rarity, lowest first.
             Assert.True(player.Tap("GameCore/Main/UnitPageList/HeaderAnchor/headerPrefab/sortButton"));
@@ -42,7 +42,7 @@ public class UnitsTests
             Assert.True(player.Tap("GameCore/Main/SortWindow/Order/Low"));
             Assert.True(player.Tap("GameCore/Main/SortWindow/MainPanel/Window/Buttons/ButtonOK"));
             Assert.DoesNotContain("SortWindow", player.Screen());
-            Assert.Equal(new[] { 5, 7, 3, 1 }, Icons(player.Screen(), list));
+            Assert.Equal(new[] { 5, 7, 3, 1, 1 }, Icons(player.Screen(), list));
             Assert.Equal(1, UserModel.myUser.GetSortForUnit("list_unit"));
             Assert.Equal(1, UserModel.myUser.GetSortForUnitOrder("list_unit"));
 
@@ -75,7 +75,7 @@ public class UnitsTests
     {
         using (var player = BootToUnitTop())
         {
-            // The server's player holds 4 units (3 in party 1) and 3000 gold; the unit outside the party,
+            // The server's player holds 5 units (3 in party 1) and 3000 gold; the first unit outside the party,
             // master unit 7 (rare 3, lv 1), sells for SELL_UNIT_MONEY_3 = 300.
             Assert.True(player.Tap("GameCore/Main/UnitTop/UnitSellButton"));
             Assert.Equal("UnitSellPageList", player.SceneName);
@@ -96,7 +96,7 @@ public class UnitsTests
             Assert.DoesNotContain("sprite:unit_7", screen);
             Assert.Equal(3300, UserModel.myUser.money);
             Assert.Null(UserUnitModels.Instance.FindId(4));
-            Assert.Equal(3, UserUnitModels.Instance.GetAllUnits().Count);
+            Assert.Equal(4, UserUnitModels.Instance.GetAllUnits().Count);
             Assert.Equal(3300, (int)player.Server.UserData["user_status"]["game_money"]);
             Assert.DoesNotContain(player.Server.UserData["user_unit"].AsArray(), u => (int)u["id"] == 4);
             Assert.Empty(player.Exceptions);
@@ -114,8 +114,9 @@ public class UnitsTests
             Assert.True(player.Tap("GameCore/Main/UnitTop/ComposeButton"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             const string list = "/topAnchorObject/ScrollPanel/Objects/0/";
-            Assert.Contains("ComposeBasePageList" + list + "2/view/unitIcon  sprite:unit_1", player.Screen());
-            Assert.True(player.Tap("GameCore/Main/ComposeBasePageList" + list + "2/view/buttonObj"));
+            // Unit 1 comes after the seed's other master 1 (unit 5, lv 20).
+            Assert.Contains("ComposeBasePageList" + list + "3/view/unitIcon  sprite:unit_1", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/ComposeBasePageList" + list + "3/view/buttonObj"));
             Assert.Equal("ComposeInfo", player.SceneName);
             Assert.True(player.Tap("GameCore/Main/ComposeInfo/view/grid/UnitFrame/buttonObj"));
             Assert.Equal("ComposeMaterialPageList", player.SceneName);
@@ -143,7 +144,7 @@ public class UnitsTests
             Assert.Equal(3000 - 480, UserModel.myUser.money);
             var server = player.Server.UserData;
             Assert.Equal(2520, (int)server["user_status"]["game_money"]);
-            Assert.Equal(3, server["user_unit"].AsArray().Count);
+            Assert.Equal(4, server["user_unit"].AsArray().Count);
             Assert.Empty(player.Exceptions);
         }
     }
@@ -244,8 +245,8 @@ public class UnitsTests
     [Fact]
     public void LimitBreakTakesASameUnitAsMaterial()
     {
-        // A second master 7 (user unit 5) beside unit 4: unit 4's limit break takes it as material.
-        string seed = SeedWith(units => units.Add(System.Text.Json.Nodes.JsonNode.Parse(units[3].ToJsonString().Replace("\"id\":4", "\"id\":5"))));
+        // A second master 7 (user unit 6) beside unit 4: unit 4's limit break takes it as material.
+        string seed = SeedWith(units => units.Add(System.Text.Json.Nodes.JsonNode.Parse(units[3].ToJsonString().Replace("\"id\":4", "\"id\":6"))));
         try
         {
             using (var player = BootToUnitTop(seed))
@@ -301,43 +302,38 @@ public class UnitsTests
     [Fact]
     public void EvolvingAUnitAtItsMaxLevel()
     {
-        // Unit 1 (master 1, rare 1) at its max level 20 evolves into master 11 with one item 5 (held: 1), for
-        // EVOLUTION_UNIT_CONSUME_1 gold.
-        string seed = SeedWith(units => units[0]["lv"] = 20);
-        try
+        // The seed's unit 5 (master 1, rare 1) is at its max level 20: it evolves into master 11 with one item 5
+        // (held: 1), for EVOLUTION_UNIT_CONSUME_1 gold.
+        using (var player = BootToUnitTop())
         {
-            using (var player = BootToUnitTop(seed))
-            {
-                Assert.True(player.Tap("GameCore/Main/UnitTop/EvolutionButton"));
-                Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
-                const string list = "GameCore/Main/EvolutionBasePageList/topAnchorObject/ScrollPanel/Objects/0/";
-                Assert.Contains(list + "0/view/unitIcon  sprite:unit_1", player.Screen());
-                Assert.True(player.Tap(list + "0/view/buttonObj"));
-                Assert.Equal("EvolutionInfo", player.SceneName);
-                Assert.Contains("EvolutionInfo/bottomDetail/goldConsumeLabel  \"1000\"", player.Screen());
-                Assert.True(player.Tap("GameCore/Main/EvolutionInfo/bottomDetail/buttonOk"));
-                Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
-                Assert.Equal("EvolutionExecute", player.SceneName);
-                Assert.Contains("EvolutionExecute/AfterUnit/Sprite1  sprite:unitfull_11", player.Screen());
-                Assert.True(player.Tap("GameCore/Main/EvolutionExecute/_bgSprite"));
-                Assert.Equal("EvolutionResult", player.SceneName);
-                string result = player.Screen();
-                Assert.Contains("EvolutionResult/view/unitSprite  sprite:unitfull_11", result);
-                Assert.Contains("EvolutionResult/view/Status/Row7/before  \"1\"", result);
+            Assert.True(player.Tap("GameCore/Main/UnitTop/EvolutionButton"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            const string list = "GameCore/Main/EvolutionBasePageList/topAnchorObject/ScrollPanel/Objects/0/";
+            Assert.Contains(list + "0/view/unitIcon  sprite:unit_1", player.Screen());
+            Assert.True(player.Tap(list + "0/view/buttonObj"));
+            Assert.Equal("EvolutionInfo", player.SceneName);
+            Assert.Contains("EvolutionInfo/bottomDetail/goldConsumeLabel  \"1000\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/EvolutionInfo/bottomDetail/buttonOk"));
+            Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Equal("EvolutionExecute", player.SceneName);
+            Assert.Contains("EvolutionExecute/AfterUnit/Sprite1  sprite:unitfull_11", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/EvolutionExecute/_bgSprite"));
+            Assert.Equal("EvolutionResult", player.SceneName);
+            string result = player.Screen();
+            Assert.Contains("EvolutionResult/view/unitSprite  sprite:unitfull_11", result);
+            Assert.Contains("EvolutionResult/view/Status/Row7/before  \"1\"", result);
 
-                var unit = UserUnitModels.Instance.FindId(1);
-                Assert.Equal(11, unit.masterUnitId);
-                Assert.Equal(1, unit.lv);
-                Assert.Equal(0, UserItemModels.Instance.GetItemsCount(5));
-                Assert.Equal(2000, UserModel.myUser.money);
-                var server = player.Server.UserData;
-                Assert.Equal(2000, (int)server["user_status"]["game_money"]);
-                Assert.Contains(server["user_unit"].AsArray(), u => (int)u["id"] == 1 && (int)u["master_unit_id"] == 11);
-                Assert.Contains(server["user_unit_book"].AsArray(), b => (int)b["master_unit_id"] == 11);
-                Assert.Empty(player.Exceptions);
-            }
+            var unit = UserUnitModels.Instance.FindId(5);
+            Assert.Equal(11, unit.masterUnitId);
+            Assert.Equal(1, unit.lv);
+            Assert.Equal(0, UserItemModels.Instance.GetItemsCount(5));
+            Assert.Equal(2000, UserModel.myUser.money);
+            var server = player.Server.UserData;
+            Assert.Equal(2000, (int)server["user_status"]["game_money"]);
+            Assert.Contains(server["user_unit"].AsArray(), u => (int)u["id"] == 5 && (int)u["master_unit_id"] == 11);
+            Assert.Contains(server["user_unit_book"].AsArray(), b => (int)b["master_unit_id"] == 11);
+            Assert.Empty(player.Exceptions);
         }
-        finally { Directory.Delete(seed, true); }
     }
 
     // ---- the rules the jobs rest on (the masters and the player's units come from a boot to Home) ----
@@ -413,26 +409,26 @@ public class UnitsTests
     {
         using (var player = BootToHome())
         {
-            // The seed's units: masters 1 (lv 3, rare 1, element 1), 3 (lv 2, rare 1, element 3),
+            // The seed's units: masters 1 (lv 3 and lv 20, rare 1, element 1), 3 (lv 2, rare 1, element 3),
             // 5 (lv 1, rare 2, element 5), 7 (lv 1, rare 3, element 2).
             var user = UserModel.myUser;
             var probe = new UnityEngine.GameObject("SortProbe").AddComponent<SortProbe>();
             string p = SortProbe.Prefix;
 
             // Default: rarity (10), largest first; ties by level.
-            Assert.Equal(new[] { 7, 5, 1, 3 }, probe.MasterIds);
+            Assert.Equal(new[] { 7, 5, 1, 1, 3 }, probe.MasterIds);
             // Level (1), lowest first (order 1); ties by rarity, lowest first.
             user.SetSortForUnit(p, 1);
             user.SetSortForUnitOrder(p, 1);
-            Assert.Equal(new[] { 5, 7, 3, 1 }, probe.MasterIds);
+            Assert.Equal(new[] { 5, 7, 3, 1, 1 }, probe.MasterIds);
             // Element (11), high first: the lowest element first (the key is negated).
             user.SetSortForUnit(p, 11);
             user.SetSortForUnitOrder(p, 0);
-            Assert.Equal(new[] { 1, 7, 3, 5 }, probe.MasterIds);
+            Assert.Equal(new[] { 1, 1, 7, 3, 5 }, probe.MasterIds);
             // A rarity filter keeps the rare 1 units only, level high first.
             user.SetSortForUnit(p, 1);
             user.SetFilterForUnit(p, UserModel.Filter.Rare1);
-            Assert.Equal(new[] { 1, 3 }, probe.MasterIds);
+            Assert.Equal(new[] { 1, 1, 3 }, probe.MasterIds);
             // Element filter 3 (Element2) and rarity 3 together: master 7 only.
             user.SetFilterForUnit(p, UserModel.Filter.Rare3 | UserModel.Filter.Element2);
             Assert.Equal(new[] { 7 }, probe.MasterIds);
