@@ -60,7 +60,61 @@ public class ShopTests
             Assert.Equal(units + 1, owned.Count);
             var drawn = owned[owned.Count - 1];
             Assert.Contains("GachaNewResultEx/UnitDoll0/UnitFrame/view/unitIcon  sprite:unit_" + drawn.masterUnitId, result);
+
+            // A rare 4 unit gets a cut-in, drawn from its art (missing here: blank art). The previous banner, the
+            // select gacha (data/info.json 4), draws the chosen Jay Bard (master 10, rare 4).
+            Assert.True(player.Tap("GameCore/Main/GachaNewResultEx/BtnBack"));
+            Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeRight"));
+            Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree1/btn"));
+            Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(player.Tap(SelectGoods + "ButtonItemIcon/button"));
+            Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/skip_animation"));
+            Assert.Contains("GameCore/Main/GachaEx/tmpSprite  sprite:unitfull_10", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/GachaEx/btnAllSkip/btn_skip"));
+            Assert.Contains("GachaNewResultEx/UnitDoll0/UnitFrame/view/unitIcon  sprite:unit_10", player.Screen());
+            // Back on the top, the banner drawn last is shown.
+            Assert.True(player.Tap("GameCore/Main/GachaNewResultEx/BtnBack"));
+            Assert.Contains("GameCore/Main/GachaTop/pointGrid/BannerPointer#3  sprite:slidericon_on", player.Screen());
+            Assert.Empty(player.Exceptions);
             Assert.False(player.TimedOut);
+        }
+    }
+
+    const string SelectGoods = "GameCore/Main/GachaSelectList/topAnchorObject/ScrollPanel/Objects/";
+
+    [Fact]
+    public void SelectGachaDrawsTheChosenGoodsAndGivesItsBonus()
+    {
+        using (var player = ToHome())
+        {
+            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            // The previous banner is the select gacha (data/info.json 4): a draw for 5 stones lists its goods.
+            Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeRight"));
+            Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree1/btn"));
+            Assert.Contains("Window/Title  \"Select Gacha\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Equal("GachaSelectList", player.SceneName);
+
+            // data/gacha.json: Jay Bard (unit 10) or a Leather Shield (item 4); the shield is chosen.
+            Assert.Contains(SelectGoods + "ButtonItemIcon#2/icon  sprite:4", player.Screen());
+            Assert.True(player.Tap(SelectGoods + "ButtonItemIcon#2/button"));
+            Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/skip_animation"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/btnAllSkip/btn_skip"));
+
+            // The shield is drawn, and the gacha's bonus (bonus_reward_list_json: a Potion) shows in its window.
+            string result = player.Screen();
+            Assert.Contains("GachaNewResultEx/ItemIcon0/ButtonItemIcon/icon  sprite:4", result);
+            Assert.Contains("GameCore/Main/GachaExtraWindow/icon  sprite:1", result);
+            Assert.Equal(1, UserItemModels.Instance.GetItemsCount(4));
+            Assert.Equal(3 + 1, UserItemModels.Instance.GetItemsCount(1));
+            Assert.Equal(45, UserModel.myUser.freeStone);
+            Assert.True(player.Tap("GameCore/Main/GachaExtraWindow/MainPanel/Window/Buttons/ButtonNG"));
+            Assert.True(player.Tap("GameCore/Main/GachaNewResultEx/BtnBack"));
+            Assert.Contains("GameCore/Main/GachaTop/pointGrid/BannerPointer#3  sprite:slidericon_on", player.Screen());
+            Assert.Empty(player.Exceptions);
         }
     }
     [Fact]
@@ -261,6 +315,59 @@ public class ShopTests
             Assert.Equal(45, UserModel.myUser.totalStone);
             Assert.Equal(0, UserModel.myUser.payStone);
             Assert.False(player.TimedOut);
+        }
+    }
+
+    [Fact]
+    public void APackageGivesItsDaysReward()
+    {
+        using (var player = ToHome())
+        {
+            // Billing stays unpaid, so the test itself gives the player a bought Starter Pack (master_package 1,
+            // three days from today; day 1: 5 stones).
+            player.Server.UserData["user_package"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse(
+                "{\"id\": 1, \"master_package_id\": 1, \"extension_count\": 0, \"start_receive_date\": \"2026-01-01 00:00:00\", \"last_receive_date\": \"\", \"status\": 1}"));
+            Assert.True(player.Tap(Footer + "block4"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            // The shop's first banner (info_home_banner 2, ShopPackage) opens the packages.
+            Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
+            Assert.Contains("GameCore/Main/CoinShopPackageWindow/allReceiveBtn  [tap]", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/CoinShopPackageWindow/allReceiveBtn"));
+            Assert.Contains("Window/Title  \"Warning_PackageRewardTitle\"", player.Screen());
+            Assert.Equal(55, UserModel.myUser.freeStone);
+            Assert.Equal("2026-01-01 12:00:00", (string)player.Server.UserData["user_package"][0]["last_receive_date"]);
+
+            // Today's reward is taken: the window offers no more.
+            Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
+            Assert.Contains("GameCore/Main/CoinShopPackageWindow/allReceiveLabel  \"CoinShopPackageWindow_ButtonReceive_Label_End\"", player.Screen());
+            Assert.Empty(player.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheRewardVideoGivesStonesOnceInItsWaitTime()
+    {
+        using (var player = ToHome())
+        {
+            // Home offers the video (master_define NEND_VIDEO_AD_*); watched through, it gives 5 stones
+            // (server.json video_ad_stone).
+            Assert.Contains("GameCore/Main/MoviePopUpWindow/MainPanel/Window/Detail  \"Watch a video for stones.\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/MoviePopUpWindow/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Contains("Window/Title  \"Warning_AdVideoRewardTitle\"", player.Screen());
+            Assert.Equal(55, UserModel.myUser.freeStone);
+
+            // Within NEND_VIDEO_AD_WAIT_TIME (an hour) the shop's video banner (its third) tells the time to wait.
+            Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(player.Tap(Footer + "block4"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            Assert.True(player.Tap("GameCore/Main/CoinShopTop/_BtnRightArrow"));
+            Assert.True(player.Tap("GameCore/Main/CoinShopTop/_BtnRightArrow"));
+            Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
+            Assert.Contains("Window/Detail  \"Warning_AdVideoRewardDetail_Time\"", player.Screen());
+            Assert.Equal(55, UserModel.myUser.freeStone);
+            Assert.Equal(55, (int)player.Server.UserData["user_status"]["free_stone"]);
+            Assert.Empty(player.Exceptions);
         }
     }
 
