@@ -363,10 +363,12 @@ public class QuestTests
             Assert.True(player.Tap("GameCore/Main/QuestResult/mainPanelObject/Button2"));
             Assert.True(UserDungeonModels.Instance.FindDungeonId(4).IsClear);
             Assert.True(player.Tap("GameCore/Main/DungeonResult/button"));
+            Assert.True(player.Tap("GameCore/Main/FriendConfrimWindow/MainPanel/Window/Buttons/ButtonNG"));
 
-            // The coin shop's banner leads to the review world; its question list is what was answered.
+            // The coin shop's fourth banner leads to the review world; its question list is what was answered.
             Assert.True(player.Tap("GameCore/Main/DungeonList/FooterAnchor/footerPrefab/block4"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            for (int i = 0; i < 3; i++) Assert.True(player.Tap("GameCore/Main/CoinShopTop/_BtnRightArrow"));
             Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
             Assert.Equal("ReviewList", player.SceneName);
             Assert.Contains("_nameLabel  \"Review Lesson\"", player.Screen());

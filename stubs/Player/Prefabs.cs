@@ -240,6 +240,17 @@ namespace GamePlayerHost
             PrefabContent.Register<CoinButtonAction>(c => FillView(c, Get(c, "view")));
             // The trade shop's medal mark (shown on the medal tab) is the medal count: icon and number.
             PrefabContent.Register<CoinShopTradeListAction>(c => ((GameObject)Get(Get(c, "view"), "medal")).AddComponent<ArenaMedalNumAction>());
+            // The payment bonus window's rows, one a bonus, in TextsType's order (GOLD .. LOGIN_STONE): a note and a value.
+            PrefabContent.Register<CoinShopPaymentBonusWindowAction>(c =>
+            {
+                var rows = (List<CoinShopPaymentBonusWindowAction.Texts>)Get(Get(c, "view"), "textList");
+                foreach (var row in Numbered(c, "Bonus", 7))
+                    rows.Add(new CoinShopPaymentBonusWindowAction.Texts
+                    {
+                        noteLabel = row.transform.Find("note").GetComponent<UILabel>(),
+                        valueLabel = row.transform.Find("value").GetComponent<UILabel>(),
+                    });
+            });
             // The gacha banners' slide left and right: at its end the form and the banners show the new gacha
             // (OnChageForm, OnChangeGacha: set in the prefab, nothing in the code calls them).
             PrefabContent.Register<GachaUITopAction>(c =>
@@ -250,6 +261,14 @@ namespace GamePlayerHost
                     slide.onFinished.Add(new EventDelegate(() => { c.OnChageForm(); c.OnChangeGacha(); }));
                     Set(Get(c, "view"), side, new List<UIPlayTween> { slide });
                 }
+            });
+            // The gacha form's bonus and ceiling lines each sit in a row of their own, which the form hides when
+            // its line has nothing to tell.
+            PrefabContent.Register<GachaUIFormAction>(c =>
+            {
+                var view = Get(c, "view");
+                foreach (var line in new[] { "omakeCount", "free10Count" })
+                    ((Component)Get(view, line)).transform.SetParent(c.transform.Find(line + "Row"), false);
             });
             // An item's stat labels, in SetStatus's order: HP, ATK, MAT, DEF, MDF.
             PrefabContent.Register<ItemStatusDetailSet>(c => Set(c, "statusLabel", Labels(c, "Status/Label", 5)));
