@@ -126,7 +126,6 @@ public class EasyStoryManager : MonoBehaviour
 			return;
 		}
 		isEnd = true;
-		GameCore.instance.ActiveClick(false);
 		Destroy(gameObject);
 		if (onEnd != null)
 		{

@@ -43,9 +43,14 @@ public class TapNavigator : MonoBehaviour
 	private void OnTargetTap()
 	{
 		button.callback = originalCallback;
+		// the button's own action, as ButtonAction runs it: its plain callback, else the one with its parameter
 		if (originalCallback != null)
 		{
 			originalCallback();
+		}
+		else if (button.callbackParam != null)
+		{
+			button.callbackParam(button.setParam);
 		}
 		End();
 	}

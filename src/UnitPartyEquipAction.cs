@@ -47,12 +47,9 @@ public class UnitPartyEquipAction : MonoBehaviour
 	public void Initilaze(List<MasterItemModel> itemList)
 	{
 		GameObject parent = view.grid != null ? view.grid.gameObject : gameObject;
-		if (view.grid != null)
+		foreach (ItemIconAction icon in parent.GetComponentsInChildren<ItemIconAction>(true))
 		{
-			foreach (Transform child in view.grid.GetChildList())
-			{
-				Destroy(child.gameObject);
-			}
+			Destroy(icon.gameObject);
 		}
 		int cost = 0;
 		foreach (MasterItemModel item in itemList)

@@ -173,7 +173,7 @@ public class QuestTests
             Assert.Equal("OtherMenuList", player.SceneName);
             Assert.True(player.Tap("GameCore/Main/OtherMenuList/topAnchorObject/ScrollPanel/Objects/List0"));
             Assert.False(UserModel.myUser.IsTutorial);
-            Assert.True(player.Tap("GameCore/Main/" + player.SceneName + "/FooterAnchor/footerPrefab/block1"));
+            Assert.True(player.Tap("GameCore/Main/" + player.SceneName + "/FooterAnchor/Footer/Block1"));
             Assert.Equal("Home", player.SceneName);
             Assert.False(player.TimedOut);
             Assert.Empty(player.Exceptions);

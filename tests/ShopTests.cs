@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class ShopTests
 {
-    const string Footer = "GameCore/Main/Home/FooterAnchor/footerPrefab/";
+    const string Footer = "GameCore/Main/Home/FooterAnchor/Footer/";
 
     static GamePlayer ToHome()
     {
@@ -32,7 +32,7 @@ public class ShopTests
     {
         using (var player = ToHome())
         {
-            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap(Footer + "Block5"));
             Assert.Equal("GachaTop", player.SceneName);
             // The first visit explains the gacha; close it.
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
@@ -68,7 +68,7 @@ public class ShopTests
     {
         using (var player = ToHome())
         {
-            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap(Footer + "Block5"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             // The next banner is the item gacha: one draw for 300 gold.
             Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeRight"));
@@ -96,7 +96,7 @@ public class ShopTests
     {
         using (var player = ToHome())
         {
-            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap(Footer + "Block5"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeTicket"));
             Assert.Equal("GachaTopTicket", player.SceneName);
@@ -125,7 +125,7 @@ public class ShopTests
     {
         using (var player = ToHome())
         {
-            Assert.True(player.Tap(Footer + "block4"));
+            Assert.True(player.Tap(Footer + "Block4"));
             Assert.Equal("CoinShopTop", player.SceneName);
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             Assert.Contains("GameCore/Main/CoinShopTop/infoStoneAllLabel  \"50\"", player.Screen());
@@ -153,7 +153,7 @@ public class ShopTests
     {
         using (var player = ToHome())
         {
-            Assert.True(player.Tap(Footer + "block3"));
+            Assert.True(player.Tap(Footer + "Block3"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             Assert.True(player.Tap("GameCore/Main/TownTop/btnHave"));
             Assert.Equal("ItemHavePage", player.SceneName);
@@ -180,7 +180,7 @@ public class ShopTests
     {
         using (var player = ToHome())
         {
-            Assert.True(player.Tap(Footer + "block3"));
+            Assert.True(player.Tap(Footer + "Block3"));
             Assert.Equal("TownTop", player.SceneName);
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             Assert.True(player.Tap("GameCore/Main/TownTop/btnSell"));
@@ -209,7 +209,7 @@ public class ShopTests
     {
         using (var player = ToHome())
         {
-            Assert.True(player.Tap(Footer + "block3"));
+            Assert.True(player.Tap(Footer + "Block3"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             Assert.Contains("GameCore/Main/TownTop/grid/1/Label  \"Workshop\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/TownTop/grid/1"));
@@ -235,7 +235,7 @@ public class ShopTests
         using (var player = ToHome())
         {
             // One draw leaves 45 stones: too few for ten draws (50), so the gacha offers the stone shop.
-            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap(Footer + "Block5"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree1/btn"));
             Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));

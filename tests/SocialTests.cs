@@ -290,7 +290,7 @@ public class SocialTests
             Tap(player, Home + "btnArena");
             Assert.Equal("ArenaTop", player.SceneName);
             Tap(player, "GameCore/Main/FirstAccess/_closeButton");
-            Tap(player, "GameCore/Main/ArenaTop/FooterAnchor/footerPrefab/block1");
+            Tap(player, "GameCore/Main/ArenaTop/FooterAnchor/Footer/Block1");
             Assert.Equal("Home", player.SceneName);
 
             // coop: no room is listed; the footer's first block goes back Home
@@ -298,7 +298,7 @@ public class SocialTests
             Assert.Equal("CoopTop", player.SceneName);
             Tap(player, "GameCore/Main/FirstAccess/_closeButton");
             Assert.Contains("GameCore/Main/CoopTop/noneLabel  \"CoopList_MainPanel_NoneText_Challenge\"", player.Screen());
-            Tap(player, "GameCore/Main/CoopTop/FooterAnchor/footerPrefab/block1");
+            Tap(player, "GameCore/Main/CoopTop/FooterAnchor/Footer/Block1");
             Assert.Equal("Home", player.SceneName);
 
             // guild: not in one; the search finds no guild (only the player could have made one)

@@ -10,7 +10,7 @@ using Xunit;
 /// </summary>
 public class UnitsTests
 {
-    const string Footer = "GameCore/Main/Home/FooterAnchor/footerPrefab/block2";
+    const string Footer = "GameCore/Main/Home/FooterAnchor/Footer/Block2";
 
     /// <summary>Home -> the unit tab (its first-visit help closed): the unit top screen. serverData: the
     /// server stand-in's seed data, or null for its own.</summary>

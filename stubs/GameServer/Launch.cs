@@ -132,6 +132,9 @@ namespace GameServerStandIn
 			int id = r.I("daily_id");
 			var daily = ById(Master("master_daily_ap"), id);
 			if (daily == null) return Error(100, "No such handout.");
+			// open from start_time until before end_time, each day
+			string time = Now().Substring(11);
+			if (string.CompareOrdinal(time, Str(daily, "start_time")) < 0 || string.CompareOrdinal(time, Str(daily, "end_time")) >= 0) return Error(102, "Not open now.");
 			var log = Sec("user_daily_log");
 			var row = ById(log, id);
 			if (row != null && Str(row, "user_daily").StartsWith(Now().Substring(0, 10))) return Error(101, "Already taken today.");

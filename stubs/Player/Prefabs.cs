@@ -31,6 +31,13 @@ namespace GamePlayerHost
                 Set(c, "vipRankName", c.transform.Find("VipRank/vipRankName").GetComponent<UILabel>());
                 c.transform.Find("Ap").GetComponent<ApAction>();
             });
+            // The footer (CommonUIAction.FooterObject finds it as FooterAnchor/Footer) and its tabs Block1 to Block7, by
+            // the names the code looks them up by (CommonFooterAction's fallbacks, the tutorial's pointers).
+            PrefabContent.Register<CommonFooterAction>(c =>
+            {
+                c.gameObject.name = "Footer";
+                for (int i = 1; i <= 7; i++) ((GameObject)Get(c, "block" + i)).name = "Block" + i;
+            });
             // The footer's banners: three slots that UICenterOnChild centres on; the arrows and the pointers sit
             // beside them, under the scroll view, not among them.
             PrefabContent.Register<BannerActionEx>(c =>
@@ -58,6 +65,8 @@ namespace GamePlayerHost
                 v.unitLabelList = Labels(v, "UnitPos/Power", n);
                 v.campaignUnitIconLIst = Numbered(v, "UnitPos/Campaign", n);
             });
+            // The party edit page's slots edit the party: a tap selects a slot, a second tap asks to remove its member.
+            PrefabContent.Register<PartyEditPageListAction>(c => Set(Get(c, "unitPartyStatus"), "isPartyEdit", true));
             // The compose animation's material units (ComposeMaterialPageAction takes at most 10).
             PrefabContent.Register<ComposeExecuteAction>(c => Set(c, "materialUnits", Numbered(c, "Materials/Material", 10)));
             // Status rows (UnitStatusValueView: before, after, arrow), as many as each screen indexes; the compose
@@ -109,6 +118,40 @@ namespace GamePlayerHost
             });
             // The mission-clear window's characters, one per mission category (1 to 6).
             PrefabContent.Register<OrderDetailWindowAction>(c => Set(Get(c, "view"), "charaList", Numbered(c, "Chara", MissionCategory.MAX - 1)));
+            // The mission list's tabs, one per category (index = category; 0 none): a toggle of one group, its badge
+            // (rewards waiting) and its button, which calls ActChangeTab(category).
+            PrefabContent.Register<OrderListAction>(c =>
+            {
+                var tabs = new List<ToggleButton> { new ToggleButton() };
+                for (int i = 1; i < MissionCategory.MAX; i++)
+                {
+                    var tab = c.transform.Find("Tabs/Tab" + i);
+                    var toggle = tab.GetComponent<UIToggle>();
+                    toggle.group = 700;
+                    var button = tab.GetComponent<UIButton>();
+                    int category = i;
+                    button.onClick.Add(new EventDelegate(() => c.ActChangeTab(category)));
+                    tabs.Add(new ToggleButton { toggle = toggle, countObj = tab.Find("Badge").gameObject, button = button });
+                }
+                Set(Get(c, "view"), "tabList", tabs);
+            });
+            // The daily stamina take's rows (its layout places one to three): a row's description sits two levels under
+            // it, and its take button (with the state label on it) under it too.
+            PrefabContent.Register<StrengthTakeWindow>(c =>
+            {
+                var view = Get(c, "controlView");
+                var desc = new UILabel[3];
+                var state = new UILabel[3];
+                for (int i = 0; i < 3; i++)
+                {
+                    var row = c.transform.Find("MainPanel/Window/Row" + (i + 1));
+                    desc[i] = row.Find("Desc/Label").GetComponent<UILabel>();
+                    row.Find("Take").GetComponent<UIButton>();
+                    state[i] = row.Find("Take/State").GetComponent<UILabel>();
+                }
+                Set(view, "descLabel", desc);
+                Set(view, "stateLabel", state);
+            });
             // The login bonus windows' day slots, two rows of four (Row4) or five (Row5): each with its icon
             // position, stamp (scaled in) and count.
             PrefabContent.Register<LoginBonusExWindowAction>(c =>

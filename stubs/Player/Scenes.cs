@@ -195,10 +195,18 @@ namespace GamePlayerHost
             var type = ScreenType(scene);
             if (scene == "GuildTop") GuildChat(root);
             if (type != null) root.AddComponent(type);
+            // the Title, before sign-in, has no header or footer
+            if (scene == "Title" && type != null) NoHeaderFooter(root.GetComponent(type));
             // the arena's battle is the quiz battle's screen with the arena's cut-ins beside it
             if (scene == "BattleArena") root.AddComponent(GameType("Battle.BattleUIAction"));
             if (scene == "VideoPlayer") WireMovieEnd(root);
             if (scene == "GachaEx" || scene == "GachaExecuteResultEx") GachaLayout(root, type);
+        }
+
+        static void NoHeaderFooter(Component screen)
+        {
+            const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            foreach (var name in new[] { "headerPrefab", "footerPrefab" }) screen.GetType().GetField(name, Any)?.SetValue(screen, null);
         }
 
         // What the gacha scenes hold that no placeholder can guess: the draw's 3D camera, the effects'
