@@ -17,6 +17,8 @@ public class LaunchTests
             player.Boot(tutorialDone: true, loginBonus: false);
             Assert.Equal("Title", player.SceneName);
             Assert.False(player.TimedOut);
+            // before sign-in there is no header or footer
+            Assert.DoesNotContain("Anchor/", player.Screen());
 
             // "Game start": the sign-in stand-in signs in, user/create, game/data, then Home.
             Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));

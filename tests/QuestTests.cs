@@ -181,10 +181,11 @@ public class QuestTests
     }
 
     /// <summary>The tutorial's first quest, as a server that plays the opening video during the download
-    /// (IS_ACTIVE_VIDEO_BG_DL 1) leads it: after the name, the tutorial battle (its tips are help pages),
-    /// the result, and Home at the next tutorial step (5: the gacha).</summary>
+    /// (IS_ACTIVE_VIDEO_BG_DL 1) leads it: after the name, the tutorial battle (its tips are help pages, one
+    /// at a time), the result, and Home, whose guidance leads the rest to the tutorial's end: the gacha step
+    /// passes (fewer than 300 stones), the units' (the unit tab, the auto party), the quest's, the missions'.</summary>
     [Fact]
-    public void NewPlayerPlaysTheTutorialQuestToHome()
+    public void NewPlayerPlaysTheTutorialQuestAndHomesGuidanceToItsEnd()
     {
         string dir = Path.Combine(Path.GetTempPath(), "quest-tutorial-" + Guid.NewGuid().ToString("N"));
         string seed = Path.Combine(AppContext.BaseDirectory, "GameServerData");
@@ -215,6 +216,7 @@ public class QuestTests
                     string screen = player.Screen();
                     if (screen.Contains("GameCore/Main/FirstAccess/_closeButton  [tap]"))
                     {
+                        Assert.DoesNotContain("GameCore/Main/FirstAccess#2/", screen);
                         tips++;
                         Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
                         continue;
@@ -231,8 +233,26 @@ public class QuestTests
                 Assert.Equal("DungeonResult", player.SceneName);
                 Assert.True(player.Tap("GameCore/Main/DungeonResult/button"));
                 Assert.Equal("Home", player.SceneName);
-                Assert.Equal(5, UserModel.myUser.tutorialPoint);
+                Assert.Equal(7, UserModel.myUser.tutorialPoint);
                 Assert.Contains("headerPrefab/playerName  [tap]  \"Hero\"", player.Screen());
+
+                Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block2"));
+                Assert.Equal("UnitTop", player.SceneName);
+                Assert.True(player.Tap("GameCore/Main/UnitTop/AutoPartyEquipButton"));
+                Assert.True(player.Tap("GameCore/Main/AutoPartyAll/MainPanel/Window/Buttons/ButtonOK"));
+                Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+                Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+                Assert.Equal("Home", player.SceneName);
+                Assert.Equal(8, UserModel.myUser.tutorialPoint);
+                Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block7"));
+                Assert.Equal(9, UserModel.myUser.tutorialPoint);
+                // the missions' pointer: its tap ends the tutorial (tutorial/end)
+                Assert.True(player.Tap("GameCore/Main/Home/Main/TopAnchor/Mission/Balloon"));
+                Assert.False(UserModel.myUser.IsTutorial);
+                // back Home, the mission the tutorial quest cleared is told
+                Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block1"));
+                Assert.Contains("OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Clear Forest Path\"", player.Screen());
+                Assert.True(player.Tap("GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG"));
                 Assert.False(player.TimedOut);
                 Assert.Empty(player.Exceptions);
             }

@@ -64,7 +64,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void MissionListReceivesTheClearedLoginMission()
+    public void MissionListReceivesTheClearedLoginMissionAndSwitchesTab()
     {
         using (var player = ToHome())
         {
@@ -90,6 +90,12 @@ public class SocialTests
             Assert.Equal(drinks + 1, UserItemModels.Instance.Find(i => i.masterItemId == 9).count);
             Assert.True(UserMissionModels.Instance.FindId(3).IsReceive);
             Assert.Contains("GameCore/Main/MissionList/missionNumLabel  \"0/0\"", player.Screen());
+
+            // the normal tab: its two missions, neither cleared
+            Tap(player, "GameCore/Main/MissionList/Tabs/Tab" + MissionCategory.Normal);
+            screen = player.Screen();
+            Assert.Contains(row + "/nameLabel  \"Clear Forest Path\"", screen);
+            Assert.Contains("GameCore/Main/MissionList/missionNumLabel  \"0/2\"", screen);
             Assert.DoesNotContain(player.Exceptions, e => !e.Contains("_BtnLeftArrow"));
         }
     }
@@ -107,6 +113,7 @@ public class SocialTests
             Assert.Contains(window + "Detail/Row1/Day1/Value  \"x1000\"", screen);
             Assert.Contains(window + "Detail/Row2/Day7/Value  \"x10\"", screen);
             Assert.Contains(pop + "itemName  \"GOLD×1000\"", screen);
+            Assert.DoesNotContain(pop + "MainPanel/Window/Buttons/ButtonOK", screen);
             Assert.Equal(3000 + 1000, UserModel.myUser.money);
             Assert.Equal(1, UserModel.myUser.UserLogin.loginTotalCount);
             Assert.Equal(1, UserModel.myUser.UserLogin.loginReadCount);
@@ -123,6 +130,28 @@ public class SocialTests
             Assert.Equal("Home", player.SceneName);
             Assert.Contains(Home + "btnMail  [tap]", player.Screen());
             Assert.Equal(3000 + 1000, UserModel.myUser.money);
+            Assert.DoesNotContain(player.Exceptions, e => !e.Contains("_BtnLeftArrow"));
+        }
+    }
+
+    /// <summary>The daily stamina take, opened on Home: the server's clock (server.json now_date, 12:00) is within
+    /// the lunch take's window (12:00 to 13:59:59, 10 AP), not the dinner one's; the lunch one is taken once.</summary>
+    [Fact]
+    public void DailyStaminaTakeOnHomeGivesTheOpenTakesAp()
+    {
+        using (var player = ToHome())
+        {
+            const string window = "GameCore/Main/StrengthTakeWindow/MainPanel/Window/";
+            int ap = UserModel.myUser.nowAp;
+            Tap(player, Home + "btnStrengthTake");
+            string screen = player.Screen();
+            Assert.Contains(window + "Row1/Take  [tap]", screen);
+            Assert.Contains(window + "Row2/Take  [disabled]", screen);
+
+            Tap(player, window + "Row1/Take");
+            Assert.Equal(ap + 10, UserModel.myUser.nowAp);
+            Assert.Equal(ap + 10, (int)player.Server.UserData["user_status"]["now_ap"]);
+            Assert.Contains(window + "Row1/Take  [disabled]", player.Screen());
             Assert.DoesNotContain(player.Exceptions, e => !e.Contains("_BtnLeftArrow"));
         }
     }

@@ -149,31 +149,39 @@ public class UnitsTests
     }
 
     [Fact]
-    public void PartyEditPutsAUnitIntoTheSelectedSlot()
+    public void PartyEditPutsAUnitIntoSlotThreeAndRemovesOne()
     {
         using (var player = BootToUnitTop())
         {
-            // Party 1 holds units 1, 2, 3; the edit page opens with slot 1 selected, and a tap on unit 4
-            // (master 7, in no party) puts it there.
+            // Party 1 holds units 1, 2, 3; a tap on slot 3 selects it, and a tap on unit 4 (master 7, in no
+            // party) puts it there.
             Assert.True(player.Tap("GameCore/Main/UnitTop/EditButton"));
             Assert.Equal("UnitEditPageList", player.SceneName);
-            const string slot1 = "GameCore/Main/UnitEditPageList/unitPartyStatus/view/UnitPos/Pos1/UnitFrame/unitIcon  sprite:";
+            const string slot3 = "GameCore/Main/UnitEditPageList/unitPartyStatus/view/UnitPos/Pos3/UnitFrame/";
             const string first = "GameCore/Main/UnitEditPageList/topAnchorObject/ScrollPanel/Objects/0/0/view/";
             string before = player.Screen();
-            Assert.Contains(slot1 + "unit_1", before);
+            Assert.Contains(slot3 + "unitIcon  sprite:unit_5", before);
             Assert.Contains(first + "unitIcon  sprite:unit_7", before);
             Assert.DoesNotContain(first + "centerText", before);
+            Assert.True(player.Tap(slot3 + "buttonObj"));
             Assert.True(player.Tap(first + "buttonObj"));
 
             string after = player.Screen();
-            Assert.Contains(slot1 + "unit_7", after);
+            Assert.Contains(slot3 + "unitIcon  sprite:unit_7", after);
             Assert.Contains(first + "centerText  \"PARTY\"", after);
             var party = UserPartyModels.Instance.GetNowSelect();
-            Assert.Equal(4, party.GetMemeber(1).id);
-            Assert.Equal(2, party.GetMemeber(2).id);
+            Assert.Equal(1, party.GetMemeber(1).id);
+            Assert.Equal(4, party.GetMemeber(3).id);
             var server = player.Server.UserData["user_party"].AsArray()[0];
-            Assert.Equal(4, (int)server["member_1"]);
-            Assert.Equal(2, (int)server["member_2"]);
+            Assert.Equal(4, (int)server["member_3"]);
+
+            // a second tap on the selected slot asks to remove its member; yes empties the slot
+            Assert.True(player.Tap(slot3 + "buttonObj"));
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"Warning_PartyRejectDetail\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.DoesNotContain(slot3 + "unitIcon", player.Screen());
+            Assert.Null(UserPartyModels.Instance.GetNowSelect().GetMemeber(3));
+            Assert.Equal(0, (int)player.Server.UserData["user_party"].AsArray()[0]["member_3"]);
             Assert.Empty(player.Exceptions);
         }
     }

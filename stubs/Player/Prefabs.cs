@@ -152,10 +152,15 @@ namespace GamePlayerHost
                 Set(view, "descLabel", desc);
                 Set(view, "stateLabel", state);
             });
+            // The login bonus windows and their reward pop-up have one button, the close (ButtonNG): their code sets
+            // nothing for an OK button.
+            PrefabContent.Register<LoginBonusWindowAction>(NoButtonOK);
+            PrefabContent.Register<LoginBonusInfoWindowAction>(NoButtonOK);
             // The login bonus windows' day slots, two rows of four (Row4) or five (Row5): each with its icon
             // position, stamp (scaled in) and count.
             PrefabContent.Register<LoginBonusExWindowAction>(c =>
             {
+                NoButtonOK(c);
                 int perRow = c.gameObject.name.Contains("Row4") ? 4 : 5;
                 var slots = new List<LoginBonusExWindowAction.BonusIconView>();
                 var grids = new UIGrid[2];
@@ -274,6 +279,9 @@ namespace GamePlayerHost
             // An item's stat labels, in SetStatus's order: HP, ATK, MAT, DEF, MDF.
             PrefabContent.Register<ItemStatusDetailSet>(c => Set(c, "statusLabel", Labels(c, "Status/Label", 5)));
         }
+
+        // A window without the OK button that the placeholder would make when CommonWindowAction looks it up.
+        static void NoButtonOK(Component c) => c.transform.Find("MainPanel/Window/Buttons/ButtonOK").gameObject.SetActive(false);
 
         // Each null GameObject or component field of view gets a child of c of its own.
         static void FillView(Component c, object view)
