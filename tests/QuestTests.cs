@@ -227,7 +227,7 @@ public class QuestTests
             Assert.Equal("OtherMenuList", player.SceneName);
             Assert.True(player.Tap("GameCore/Main/OtherMenuList/topAnchorObject/ScrollPanel/Objects/List0"));
             Assert.False(UserModel.myUser.IsTutorial);
-            Assert.True(player.Tap("GameCore/Main/" + player.SceneName + "/FooterAnchor/footerPrefab/block1"));
+            Assert.True(player.Tap("GameCore/Main/" + player.SceneName + "/FooterAnchor/Footer/Block1"));
             Assert.Equal("Home", player.SceneName);
             Assert.False(player.TimedOut);
             Assert.Empty(player.Exceptions);
@@ -235,10 +235,11 @@ public class QuestTests
     }
 
     /// <summary>The tutorial's first quest, as a server that plays the opening video during the download
-    /// (IS_ACTIVE_VIDEO_BG_DL 1) leads it: after the name, the tutorial battle (its tips are help pages),
-    /// the result, and Home at the next tutorial step (5: the gacha).</summary>
+    /// (IS_ACTIVE_VIDEO_BG_DL 1) leads it: after the name, the tutorial battle (its tips are help pages, one
+    /// at a time), the result, and Home, whose guidance leads the rest to the tutorial's end: the gacha step
+    /// passes (fewer than 300 stones), the units' (the unit tab, the auto party), the quest's, the missions'.</summary>
     [Fact]
-    public void NewPlayerPlaysTheTutorialQuestToHome()
+    public void NewPlayerPlaysTheTutorialQuestAndHomesGuidanceToItsEnd()
     {
         string dir = Path.Combine(Path.GetTempPath(), "quest-tutorial-" + Guid.NewGuid().ToString("N"));
         string seed = Path.Combine(AppContext.BaseDirectory, "GameServerData");
@@ -269,6 +270,7 @@ public class QuestTests
                     string screen = player.Screen();
                     if (screen.Contains("GameCore/Main/FirstAccess/_closeButton  [tap]"))
                     {
+                        Assert.DoesNotContain("GameCore/Main/FirstAccess#2/", screen);
                         tips++;
                         Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
                         continue;
@@ -285,8 +287,26 @@ public class QuestTests
                 Assert.Equal("DungeonResult", player.SceneName);
                 Assert.True(player.Tap("GameCore/Main/DungeonResult/button"));
                 Assert.Equal("Home", player.SceneName);
-                Assert.Equal(5, UserModel.myUser.tutorialPoint);
+                Assert.Equal(7, UserModel.myUser.tutorialPoint);
                 Assert.Contains("headerPrefab/playerName  [tap]  \"Hero\"", player.Screen());
+
+                Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block2"));
+                Assert.Equal("UnitTop", player.SceneName);
+                Assert.True(player.Tap("GameCore/Main/UnitTop/AutoPartyEquipButton"));
+                Assert.True(player.Tap("GameCore/Main/AutoPartyAll/MainPanel/Window/Buttons/ButtonOK"));
+                Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+                Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+                Assert.Equal("Home", player.SceneName);
+                Assert.Equal(8, UserModel.myUser.tutorialPoint);
+                Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block7"));
+                Assert.Equal(9, UserModel.myUser.tutorialPoint);
+                // the missions' pointer: its tap ends the tutorial (tutorial/end)
+                Assert.True(player.Tap("GameCore/Main/Home/Main/TopAnchor/Mission/Balloon"));
+                Assert.False(UserModel.myUser.IsTutorial);
+                // back Home, the mission the tutorial quest cleared is told
+                Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block1"));
+                Assert.Contains("OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Clear Forest Path\"", player.Screen());
+                Assert.True(player.Tap("GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG"));
                 Assert.False(player.TimedOut);
                 Assert.Empty(player.Exceptions);
             }
@@ -340,7 +360,7 @@ public class QuestTests
             Assert.True(player.Tap("GameCore/Main/Home/btnTower"));
             Assert.Equal("DungeonTowerList", player.SceneName);
             Assert.Contains("_nameLabel  \"Floor 1\"", player.Screen());
-            Assert.True(player.Tap("GameCore/Main/DungeonTowerList/FooterAnchor/footerPrefab/block1"));
+            Assert.True(player.Tap("GameCore/Main/DungeonTowerList/FooterAnchor/Footer/Block1"));
 
             Assert.True(player.Tap("GameCore/Main/Home/btnEvent"));
             Assert.Equal("WorldEventList", player.SceneName);
@@ -366,7 +386,7 @@ public class QuestTests
             Assert.True(player.Tap("GameCore/Main/FriendConfrimWindow/MainPanel/Window/Buttons/ButtonNG"));
 
             // The coin shop's fourth banner leads to the review world; its question list is what was answered.
-            Assert.True(player.Tap("GameCore/Main/DungeonList/FooterAnchor/footerPrefab/block4"));
+            Assert.True(player.Tap("GameCore/Main/DungeonList/FooterAnchor/Footer/Block4"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             for (int i = 0; i < 3; i++) Assert.True(player.Tap("GameCore/Main/CoinShopTop/_BtnRightArrow"));
             Assert.True(player.Tap("GameCore/Main/CoinShopTop"));

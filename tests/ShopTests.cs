@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class ShopTests
 {
-    const string Footer = "GameCore/Main/Home/FooterAnchor/footerPrefab/";
+    const string Footer = "GameCore/Main/Home/FooterAnchor/Footer/";
 
     static GamePlayer ToHome()
     {
@@ -32,7 +32,7 @@ public class ShopTests
     {
         using (var player = ToHome())
         {
-            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap(Footer + "Block5"));
             Assert.Equal("GachaTop", player.SceneName);
             // The first visit explains the gacha; close it.
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
@@ -88,7 +88,7 @@ public class ShopTests
     {
         using (var player = ToHome())
         {
-            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap(Footer + "Block5"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             // The previous banner is the select gacha (data/info.json 4): a draw for 5 stones lists its goods.
             Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeRight"));
@@ -122,7 +122,7 @@ public class ShopTests
     {
         using (var player = ToHome())
         {
-            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap(Footer + "Block5"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             // The next banner is the item gacha: one draw for 300 gold.
             Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeLeft"));
@@ -150,7 +150,7 @@ public class ShopTests
     {
         using (var player = ToHome())
         {
-            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap(Footer + "Block5"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeTicket"));
             Assert.Equal("GachaTopTicket", player.SceneName);
@@ -179,7 +179,7 @@ public class ShopTests
     {
         using (var player = ToHome())
         {
-            Assert.True(player.Tap(Footer + "block4"));
+            Assert.True(player.Tap(Footer + "Block4"));
             Assert.Equal("CoinShopTop", player.SceneName);
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             Assert.Contains("GameCore/Main/CoinShopTop/infoStoneAllLabel  \"50\"", player.Screen());
@@ -207,7 +207,7 @@ public class ShopTests
     {
         using (var player = ToHome())
         {
-            Assert.True(player.Tap(Footer + "block3"));
+            Assert.True(player.Tap(Footer + "Block3"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             Assert.True(player.Tap("GameCore/Main/TownTop/btnHave"));
             Assert.Equal("ItemHavePage", player.SceneName);
@@ -234,7 +234,7 @@ public class ShopTests
     {
         using (var player = ToHome())
         {
-            Assert.True(player.Tap(Footer + "block3"));
+            Assert.True(player.Tap(Footer + "Block3"));
             Assert.Equal("TownTop", player.SceneName);
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             Assert.True(player.Tap("GameCore/Main/TownTop/btnSell"));
@@ -263,7 +263,7 @@ public class ShopTests
     {
         using (var player = ToHome())
         {
-            Assert.True(player.Tap(Footer + "block3"));
+            Assert.True(player.Tap(Footer + "Block3"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             Assert.Contains("GameCore/Main/TownTop/grid/1/Label  \"Workshop\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/TownTop/grid/1"));
@@ -289,7 +289,7 @@ public class ShopTests
         using (var player = ToHome())
         {
             // One draw leaves 45 stones: too few for ten draws (50), so the gacha offers the stone shop.
-            Assert.True(player.Tap(Footer + "block5"));
+            Assert.True(player.Tap(Footer + "Block5"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree1/btn"));
             Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
@@ -327,7 +327,7 @@ public class ShopTests
             // three days from today; day 1: 5 stones).
             player.Server.UserData["user_package"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse(
                 "{\"id\": 1, \"master_package_id\": 1, \"extension_count\": 0, \"start_receive_date\": \"2026-01-01 00:00:00\", \"last_receive_date\": \"\", \"status\": 1}"));
-            Assert.True(player.Tap(Footer + "block4"));
+            Assert.True(player.Tap(Footer + "Block4"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             // The shop's first banner (info_home_banner 2, ShopPackage) opens the packages.
             Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
@@ -359,7 +359,7 @@ public class ShopTests
 
             // Within NEND_VIDEO_AD_WAIT_TIME (an hour) the shop's video banner (its third) tells the time to wait.
             Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
-            Assert.True(player.Tap(Footer + "block4"));
+            Assert.True(player.Tap(Footer + "Block4"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             Assert.True(player.Tap("GameCore/Main/CoinShopTop/_BtnRightArrow"));
             Assert.True(player.Tap("GameCore/Main/CoinShopTop/_BtnRightArrow"));
