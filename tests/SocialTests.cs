@@ -48,10 +48,11 @@ public class SocialTests
             Tap(player, "GameCore/Main/MailDetail/MainPanel/Window/Buttons/ButtonOK");
             string screen = player.Screen();
             Assert.Contains("GameCore/Main/ItemGetWindow/grid/ButtonDrop/view/nameLabel  \"STONE×10\"", screen);
+            Assert.DoesNotContain("ItemGetWindow/MainPanel/Window/Buttons/ButtonOK", screen);
             Assert.DoesNotContain(row + "/nameLabel", screen);
             Assert.Null(UserMailModels.Instance.Find(m => m.id == 1));
             Assert.Equal(stones + 10, UserModel.myUser.freeStone);
-            Tap(player, "GameCore/Main/ItemGetWindow/MainPanel/Window/Buttons/ButtonOK");
+            Tap(player, "GameCore/Main/ItemGetWindow/MainPanel/Window/Buttons/ButtonNG");
 
             // "receive all" takes the rest: the unit of mail 2 joins the player's units
             int units = UserUnitModels.Instance.List().Count;
@@ -322,7 +323,7 @@ public class SocialTests
             Assert.NotNull(mail);
             Assert.Equal(3, mail.tempType);
             Assert.Equal(10, mail.tempValue);
-            Tap(player, "GameCore/Main/ItemGetWindow/MainPanel/Window/Buttons/ButtonOK");
+            Tap(player, "GameCore/Main/ItemGetWindow/MainPanel/Window/Buttons/ButtonNG");
 
             // a second try is refused with the server's message, and no second mail comes
             Tap(player, code + "exeBtn");

@@ -159,10 +159,11 @@ namespace GamePlayerHost
                 Set(view, "descLabel", desc);
                 Set(view, "stateLabel", state);
             });
-            // The login bonus windows and their reward pop-up have one button, the close (ButtonNG): their code sets
-            // nothing for an OK button.
+            // The login bonus windows, their reward pop-up and the reward window have one button, the close (ButtonNG):
+            // their code sets nothing for an OK button.
             PrefabContent.Register<LoginBonusWindowAction>(NoButtonOK);
             PrefabContent.Register<LoginBonusInfoWindowAction>(NoButtonOK);
+            PrefabContent.Register<ItemGetWindowAction>(NoButtonOK);
             // The login bonus windows' day slots, two rows of four (Row4) or five (Row5): each with its icon
             // position, stamp (scaled in) and count.
             PrefabContent.Register<LoginBonusExWindowAction>(c =>
