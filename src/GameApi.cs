@@ -65,7 +65,7 @@ public class GameApi
 	}
 
 	/// <summary>
-	/// POST して応答を待つ (コルーチン). timeout 秒 (実時間) で打ち切ってエラーにする.
+	/// POST して応答を待つ (コルーチン). timeout 秒 (実時間) で打ち切ってエラーにする (0 以下なら打ち切らない).
 	/// </summary>
 	public IEnumerator Execute(float timeout = DEFAULT_TIMEOUT)
 	{
@@ -85,7 +85,7 @@ public class GameApi
 		WWW www = new WWW(GameDefine.ApiUrl, form);
 		float start = Time.realtimeSinceStartup;
 		while (!www.isDone) {
-			if (Time.realtimeSinceStartup - start > timeout) {
+			if (timeout > 0 && Time.realtimeSinceStartup - start > timeout) {
 				isError = true;
 				Debug.Log("GameApi : timeout");
 				www.Dispose();

@@ -12,8 +12,8 @@ namespace GameServerStandIn
 	{
 		static readonly string[] CoopScenes =
 		{
-			"battle_server/begin", "battle_server/end", "battle_server/entry", "battle_server/execute", "battle_server/get_quiz_data",
-			"battle_server/recovery_cp", "battle_server/result", "battle_server/retry", "battle_server/search_room",
+			"battle_server/end", "battle_server/entry", "battle_server/execute", "battle_server/get_quiz_data",
+			"battle_server/result", "battle_server/retry", "battle_server/search_room",
 			"battle_server/send_help", "battle_server/sync",
 		};
 
@@ -21,7 +21,6 @@ namespace GameServerStandIn
 		void AddClosedScenes(Dictionary<string, Func<Req, JObj>> d)
 		{
 			foreach (var s in CoopScenes) d[s] = r => Error(1100, "Coop battles are closed.");
-			d["battle_server/data_load"] = r => Ok();
 			AddGuildScenes(d);
 		}
 	}

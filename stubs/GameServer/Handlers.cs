@@ -22,6 +22,7 @@ namespace GameServerStandIn
 					handlers = Scenes();
 					AddClosedScenes(handlers);
 					AddArenaScenes(handlers);
+					AddCoopScenes(handlers);
 				}
 				return handlers;
 			}
