@@ -22,7 +22,7 @@ namespace GameServerStandIn
 		{
 			d["arena/begin"] = ArenaBegin;
 			d["arena/get_battle_data"] = ArenaGetBattleData;
-			d["arena/get_quiz_data"] = ArenaGetQuizData;
+			d["arena/get_quiz_data"] = AllQuizData;
 			d["arena/end"] = ArenaEnd;
 			d["arena/get_user_ranking"] = r => ArenaUserRanking(false);
 			d["arena/get_rank_point_user_ranking"] = r => ArenaUserRanking(true);
@@ -81,16 +81,6 @@ namespace GameServerStandIn
 			if (arenaRival == null) return Error(1004, "No arena battle under way.");
 			var reply = Ok();
 			foreach (var kv in arenaRival) reply[kv.Key] = Copy(kv.Value);
-			return reply;
-		}
-
-		/// <summary>Every question of quiz.json, shuffled.</summary>
-		JObj ArenaGetQuizData(Req r)
-		{
-			var list = new JArr();
-			foreach (var q in (Q["master_question"] as JArr ?? new JArr()).OfType<JObj>().OrderBy(x => rng.Next())) list.Add(Copy(q));
-			var reply = Ok();
-			reply["master_question"] = list;
 			return reply;
 		}
 

@@ -92,6 +92,16 @@ namespace GameServerStandIn
 			return reply;
 		}
 
+		/// <summary>Every question of quiz.json, shuffled (the arena's and the co-op battles').</summary>
+		JObj AllQuizData(Req r)
+		{
+			var list = new JArr();
+			foreach (var q in (Q["master_question"] as JArr ?? new JArr()).OfType<JObj>().OrderBy(x => rng.Next())) list.Add(Copy(q));
+			var reply = Ok();
+			reply["master_question"] = list;
+			return reply;
+		}
+
 		JObj AdminAnimations(Req r)
 		{
 			var reply = Ok();

@@ -12,9 +12,8 @@ namespace GameServerStandIn
 	{
 		static readonly string[] CoopScenes =
 		{
-			"battle_server/end", "battle_server/entry", "battle_server/execute", "battle_server/get_quiz_data",
-			"battle_server/result", "battle_server/retry", "battle_server/search_room",
-			"battle_server/send_help", "battle_server/sync",
+			"battle_server/entry", "battle_server/retry", "battle_server/search_room",
+			"battle_server/send_help",
 		};
 
 		/// <summary>Adds the plain answers to the dispatcher.</summary>

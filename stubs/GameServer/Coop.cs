@@ -1,7 +1,7 @@
 // Stand-in for the game's server: co-op battles (battle_server/*), played over HTTP with polling. The server
 // holds one player, so a room's other members are NPC users made from the helpers of data/helpers.json:
 // battle_server/begin makes a room for an event (coop_master_event) with the player as host and the helpers
-// beside, up to the event's max_entries; on each sync every helper deals its unit's attack to the boss;
+// beside, up to the event's max_entries; on each sync every helper hits the boss (its unit's attack less the boss's defence);
 // execute adds the player's damage and stamps; result gives a won room's rewards, end closes a lost one.
 using System;
 using System.Collections.Generic;
@@ -23,6 +23,11 @@ namespace GameServerStandIn
 			d["battle_server/data_load"] = r => CoopReply();
 			d["battle_server/begin"] = CoopBegin;
 			d["battle_server/recovery_cp"] = CoopRecoveryCp;
+			d["battle_server/sync"] = CoopSync;
+			d["battle_server/execute"] = CoopExecute;
+			d["battle_server/get_quiz_data"] = AllQuizData;
+			d["battle_server/result"] = CoopResult;
+			d["battle_server/end"] = CoopEnd;
 		}
 
 		/// <summary>The player's co-op sections: status, room under way, events cleared, history and help requests.</summary>
@@ -102,7 +107,10 @@ namespace GameServerStandIn
 
 		static string AddSeconds(string date, int seconds) => DateTime.Parse(date).AddSeconds(seconds).ToString("yyyy-MM-dd HH:mm:ss");
 
-		/// <summary>A new room for the event: the player hosts it, the helpers fill the other places; the event's cp is paid.</summary>
+		/// <summary>
+		/// A new room for the event: the player hosts it, the helpers fill the other places (each hits the boss with its
+		/// unit's attack less the boss's defence); the boss's hp is its unit's hp for each place; the event's cp is paid.
+		/// </summary>
 		JObj CoopBegin(Req r)
 		{
 			var ev = MasterRow("coop_master_event", r.I("coop_master_event_id"));
@@ -115,13 +123,14 @@ namespace GameServerStandIn
 			CoopStatus["all_entry_count"] = Int(CoopStatus, "all_entry_count") + 1;
 			string key;
 			do key = rng.Next(10000, 100000).ToString(); while (CoopRooms.OfType<JObj>().Any(x => Str(x, "room_key") == key));
-			int hp = BossHp(boss);
+			var bossUnit = MasterRow("master_unit", Int(boss, "master_unit_id"));
+			int hp = Int(bossUnit, "hp") * Math.Max(1, Int(ev, "max_entries", 1));
 			var members = new JArr(new JObj { ["user_id"] = UserId, ["user_name"] = Str(Status, "name"), ["user_mode"] = 1, ["damage"] = 0 });
 			foreach (var h in Helpers.OfType<JObj>().Take(Math.Max(0, Int(ev, "max_entries", 1) - 1)))
 				members.Add(new JObj
 				{
 					["user_id"] = Int(h, "user_id"), ["user_name"] = Str(h, "player_name"), ["user_mode"] = 2, ["damage"] = 0,
-					["attack"] = Int(MasterRow("master_unit", Int(h, "master_unit_id")), "atk"), ["last_access_date"] = Now(),
+					["hit"] = Math.Max(1, Int(MasterRow("master_unit", Int(h, "master_unit_id")), "atk") - Int(bossUnit, "def")), ["last_access_date"] = Now(),
 				});
 			var room = AddRow("coop_room", new JObj
 			{
@@ -134,8 +143,137 @@ namespace GameServerStandIn
 			return CoopReply();
 		}
 
-		/// <summary>The boss's hp: its unit's hp at its level, for a full room.</summary>
-		int BossHp(JObj boss) => Int(MasterRow("master_unit", Int(boss, "master_unit_id")), "hp") * Math.Max(1, Int(boss, "level", 1));
+		/// <summary>The room under way, null when none.</summary>
+		JObj PlayerRoom() => ById(CoopRooms, Int(U["coop_user_action"], "room_id"));
+
+		/// <summary>An action in the room (1 damage, 101 stamp); damage lowers the boss's hp and adds to the member's damage.</summary>
+		void RoomAction(JObj room, JObj member, int type, int value)
+		{
+			var actions = room["actions"] as JArr;
+			actions.Add(new JObj { ["id"] = actions.Count + 1, ["user_id"] = Int(member, "user_id"), ["action_type"] = type, ["value_1"] = value, ["create_date"] = Now() });
+			if (type != 1) return;
+			if (Int(room, "now_hp") <= 0) return;
+			room["now_hp"] = Math.Max(0, Int(room, "now_hp") - value);
+			member["damage"] = Int(member, "damage") + value;
+			if (Int(room, "now_hp") == 0) room["clear_date"] = Now();
+		}
+
+		/// <summary>The members, each with their damage rank (1: the most damage, the MVP).</summary>
+		JArr RoomUserInfo(JObj room)
+		{
+			var list = new JArr();
+			var byDamage = Members(room).OrderByDescending(m => Int(m, "damage")).ToList();
+			foreach (var m in Members(room))
+				list.Add(new JObj
+				{
+					["user_id"] = Int(m, "user_id"), ["user_name"] = Str(m, "user_name"), ["user_mode"] = Int(m, "user_mode"),
+					["last_access_date"] = Str(m, "last_access_date"), ["damage"] = Int(m, "damage"), ["damage_rank"] = byDamage.IndexOf(m) + 1,
+				});
+			return list;
+		}
+
+		/// <summary>
+		/// The room as the battle sees it: while the boss lives each helper hits it (its "hit"); then the members,
+		/// the actions after coop_user_room_action_id (in id order) and the boss's hp (the battle's enemy 1).
+		/// </summary>
+		JObj CoopSync(Req r)
+		{
+			var room = PlayerRoom();
+			if (room == null) return Error(1105, "No co-op battle under way.");
+			foreach (var m in Members(room))
+			{
+				if (Int(m, "user_id") == UserId) m["last_access_date"] = Now();
+				else if (Int(room, "now_hp") > 0) RoomAction(room, m, 1, Int(m, "hit"));
+			}
+			var reply = Ok();
+			Touch("coop_user_action");
+			reply["coop_user_info"] = RoomUserInfo(room);
+			var actions = new JArr();
+			foreach (var a in (room["actions"] as JArr).OfType<JObj>().Where(a => Int(a, "id") > r.I("coop_user_room_action_id"))) actions.Add(Copy(a));
+			reply["coop_user_room_action"] = actions;
+			reply["enemies_status"] = new JArr(new JObj { ["id"] = 1, ["now_hp"] = Int(room, "now_hp"), ["max_hp"] = Int(room, "max_hp") });
+			return reply;
+		}
+
+		/// <summary>The player's actions (data: the encrypted list of {type, id, value}): damage to the boss and stamps (id).</summary>
+		JObj CoopExecute(Req r)
+		{
+			var room = PlayerRoom();
+			var me = room == null ? null : Members(room).FirstOrDefault(m => Int(m, "user_id") == UserId);
+			if (me == null) return Error(1105, "No co-op battle under way.");
+			JArr list;
+			try { list = JsonNode.Parse(AESCryption.Decrypt(Uri.UnescapeDataString(r.S("data")))) as JArr; }
+			catch (Exception) { return Error(1106, "Bad action data."); }
+			foreach (var a in list.OfType<JObj>())
+				RoomAction(room, me, Int(a, "type"), Int(a, "type") == 1 ? Int(a, "value") : Int(a, "id"));
+			me["last_access_date"] = Now();
+			return Ok();
+		}
+
+		/// <summary>
+		/// The room's result (room_id): a won room gives its rewards once, by mode (1 host, 2 damage by the player's
+		/// damage rank: the event's damage rewards from the last one for rank 1, 3 MVP: damage rank 1); the room goes
+		/// into the history and the battle is over.
+		/// </summary>
+		JObj CoopResult(Req r)
+		{
+			var room = ById(CoopRooms, r.I("room_id"));
+			var me = room == null ? null : Members(room).FirstOrDefault(m => Int(m, "user_id") == UserId);
+			if (me == null) return Error(1107, "No such room.");
+			var reply = Ok();
+			var info = RoomUserInfo(room);
+			if (Int(room, "now_hp") <= 0 && room["rewards"] == null)
+			{
+				var ev = CoopEvent(room);
+				int rank = Int(info.OfType<JObj>().First(x => Int(x, "user_id") == UserId), "damage_rank");
+				var rewards = new JArr();
+				void Add(int mode, JsonNode rw)
+				{
+					Give(reply, Int(rw, "reward_type"), Int(rw, "reward_id"), Int(rw, "reward_value"));
+					var row = Reward(Int(rw, "reward_type"), Int(rw, "reward_id"), Int(rw, "reward_value"));
+					row["mode"] = mode;
+					row["rank"] = mode == 2 ? rank : 0;
+					rewards.Add(row);
+				}
+				if (Int(me, "user_mode") == 1) foreach (var rw in RewardList(ev, "host_reward_data")) Add(1, rw);
+				var damage = RewardList(ev, "damage_reward_data");
+				if (rank <= damage.Count) Add(2, damage[damage.Count - rank]);
+				if (rank == 1) foreach (var rw in RewardList(ev, "mvp_reward_data")) Add(3, rw);
+				room["rewards"] = rewards;
+				var userEvent = Row(Sec("coop_user_event"), "coop_master_event_id", Int(ev, "id"))
+					?? AddRow("coop_user_event", new JObj { ["coop_master_event_id"] = Int(ev, "id"), ["clear"] = 0, ["mvp_clear"] = 0 });
+				userEvent["clear"] = Int(userEvent, "clear") + 1;
+				if (rank == 1) userEvent["mvp_clear"] = Int(userEvent, "mvp_clear") + 1;
+			}
+			return EndBattle(reply, room, info);
+		}
+
+		static List<JsonNode> RewardList(JObj ev, string key) => (JsonNode.Parse(Str(ev, key) is var s && s != "" ? s : "[]") as JArr).ToList();
+
+		/// <summary>The player leaves the battle (a loss, time up or giving up): the room goes into the history and stays open.</summary>
+		JObj CoopEnd(Req r)
+		{
+			var room = PlayerRoom();
+			if (room == null) return Error(1105, "No co-op battle under way.");
+			return EndBattle(Ok(), room, RoomUserInfo(room));
+		}
+
+		/// <summary>The reply of result and end: the room in the history, no battle under way, the members and the room's rewards.</summary>
+		JObj EndBattle(JObj reply, JObj room, JArr info)
+		{
+			room["in_history"] = true;
+			if (Int(U["coop_user_action"], "room_id") == Int(room, "id")) LeaveRoom();
+			foreach (var kv in CoopReply()) if (reply[kv.Key] == null) reply[kv.Key] = Copy(kv.Value);
+			reply["coop_user_info"] = info;
+			reply["coop_reward"] = Copy(room["rewards"] ?? new JArr());
+			string end = room["clear_date"] != null ? Str(room, "clear_date") : Now();
+			reply["coop_result_info"] = new JObj
+			{
+				["coop_master_event_id"] = Int(room, "coop_master_event_id"),
+				["time"] = (int)(DateTime.Parse(end) - DateTime.Parse(Str(room, "start_date"))).TotalSeconds,
+			};
+			return reply;
+		}
 
 		/// <summary>CP back to MAX_CP for RECOVERY_CP_STONE stones.</summary>
 		JObj CoopRecoveryCp(Req r)

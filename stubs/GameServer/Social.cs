@@ -84,8 +84,6 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		JArr Helpers => H["helper_list"] as JArr ?? new JArr();
-
 		/// <summary>The NPC helpers' players that are not friends yet and sent no request.</summary>
 		JObj FriendRecommend(Req r)
 		{

@@ -30,6 +30,8 @@ namespace GameServerStandIn
 		JObj G;
 		/// <summary>NPC helpers (data/helpers.json).</summary>
 		JObj H;
+		/// <summary>The NPC helpers: the units dungeons offer, and their players (friend requests, arena opponents, co-op room members).</summary>
+		JArr Helpers => H["helper_list"] as JArr ?? new JArr();
 		Random rng;
 
 		void Load()

@@ -217,6 +217,11 @@ namespace GamePlayerHost
             // The stone shop's buttons: their view is made empty by its field's initializer, which the
             // placeholder filling leaves alone.
             PrefabContent.Register<CoinButtonAction>(c => FillView(c, Get(c, "view")));
+            // The co-op help window's parts (room key, the three request buttons and their notes), likewise.
+            PrefabContent.Register<CoopHelpWindowAction>(c => FillView(c, Get(c, "view")));
+            // The co-op key window's digit buttons, 0 to 9 in the list's order (button i adds the digit i).
+            PrefabContent.Register<CoopCodeWindowAction>(c => Set(Get(c, "view"), "numBtnList",
+                new List<GameObject>(Array.ConvertAll(Range(0, 9), i => c.transform.Find("num" + i).gameObject))));
             // The gacha banners' slide left and right: at its end the form and the banners show the new gacha
             // (OnChageForm, OnChangeGacha: set in the prefab, nothing in the code calls them).
             PrefabContent.Register<GachaUITopAction>(c =>

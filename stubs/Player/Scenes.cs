@@ -195,8 +195,8 @@ namespace GamePlayerHost
             var type = ScreenType(scene);
             if (scene == "GuildTop") GuildChat(root);
             if (type != null) root.AddComponent(type);
-            // the arena's battle is the quiz battle's screen with the arena's cut-ins beside it
-            if (scene == "BattleArena") root.AddComponent(GameType("Battle.BattleUIAction"));
+            // the arena's and the co-op battle are the quiz battle's screen with their own parts beside it
+            if (scene == "BattleArena" || scene == "CoopBattle") root.AddComponent(GameType("Battle.BattleUIAction"));
             if (scene == "VideoPlayer") WireMovieEnd(root);
             if (scene == "GachaEx" || scene == "GachaExecuteResultEx") GachaLayout(root, type);
         }

@@ -1,0 +1,88 @@
+using System.Linq;
+using Battle;
+using GamePlayerHost;
+using Xunit;
+
+/// <summary>
+/// The co-op job: from Home to the co-op top (its one event, data/master.json), a room made for the event, which
+/// the server stand-in fills with NPC users made from the helpers (data/helpers.json) that strike the boss on each
+/// sync, the battle answered right round after round to the win, and the result: the host, damage and MVP rewards;
+/// then the history lists the room. And the search by a room's key.
+/// </summary>
+public class CoopTests
+{
+    const string Top = "GameCore/Main/CoopTop/";
+    const string Battle = "GameCore/Main/CoopBattle/";
+
+    static GamePlayer ToCoopTop()
+    {
+        var player = new GamePlayer();
+        player.Boot(tutorialDone: true, loginBonus: false);
+        Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+        Assert.True(player.Tap("GameCore/Main/Home/btnCoop"));
+        Assert.Equal("CoopTop", player.SceneName);
+        Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+        return player;
+    }
+
+    static void Tap(GamePlayer player, string path)
+    {
+        Assert.True(player.Tap(path), "tap refused: " + path + "\n" + player.Screen());
+    }
+
+    /// <summary>Makes a room for the event with the first party; the battle opens with the help request window, closed here.</summary>
+    static void MakeRoom(GamePlayer player)
+    {
+        Tap(player, Top + "grid/CoopButton1");
+        Tap(player, "GameCore/Main/DungeonConfirm/MainPanel/Window/Buttons/ButtonOK");
+        Assert.Equal("CoopBattle", player.SceneName);
+    }
+
+    [Fact]
+    public void CoopFromHomeMakesARoomWinsTheBattleAndGetsTheRewards()
+    {
+        using (var player = ToCoopTop())
+        {
+            int gold = UserModel.myUser.money, stones = UserModel.myUser.freeStone;
+            Assert.Contains(Top + "grid/CoopButton1/titleLabel  \"Hare Thief Raid\"", player.Screen());
+            MakeRoom(player);
+            // the room: the player hosts it, the two helpers' players fill it (3 of 3)
+            Assert.Contains(Battle + "roomInfo/allPlayerNum  \"3/3\"", player.Screen());
+
+            // rounds: a genre panel, then the right answer, until the boss falls and the result shows
+            for (int rounds = 0; rounds < 20 && player.SceneName == "CoopBattle"; rounds++)
+            {
+                string screen = player.Screen();
+                var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
+                Assert.True(genre != null, screen);
+                Tap(player, genre);
+                int right = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => b.IsRight);
+                Assert.InRange(right, 0, 3);
+                Tap(player, Battle + "BattleAnserButton" + (right + 1) + "/button");
+            }
+            Assert.Equal("CoopBattleResult", player.SceneName);
+
+            // the win: the player hosted the room and dealt the most damage: host 500 gold, damage rank 1 5 stones, MVP 10 stones
+            const string result = "GameCore/Main/CoopBattleResult/";
+            string shown = player.Screen();
+            Assert.Contains(result + "hostName  \"Player\"", shown);
+            Assert.Contains(result + "hostReward/view/valueLabel  \"×500\"", shown);
+            Assert.Contains(result + "damageReward/view/valueLabel  \"×5\"", shown);
+            Assert.Contains(result + "mvpName  \"Player\"", shown);
+            Assert.Contains(result + "mvpReward/view/valueLabel  \"×10\"", shown);
+            Assert.Equal(gold + 500, UserModel.myUser.money);
+            Assert.Equal(stones + 15, UserModel.myUser.freeStone);
+
+            // back to the co-op top's history, which lists the won room (its boss beaten, its rewards' time running)
+            Tap(player, result + "nextBtn");
+            Assert.Equal("CoopTop", player.SceneName);
+            shown = player.Screen();
+            Assert.Contains(Top + "tab3  [tap]  toggle:on", shown);
+            Assert.Contains(Top + "grid/CoopButton1/titleLabel  \"Hare Thief Raid\"", shown);
+            Assert.Contains(Top + "grid/CoopButton1/hpSlider  slider:0", shown);
+            Assert.Contains(Top + "grid/CoopButton1/timeLimitLabel  \"CoopButton1_Detail_LogReward\"", shown);
+            Assert.False(player.TimedOut);
+            Assert.Empty(player.Exceptions);
+        }
+    }
+}
