@@ -30,12 +30,37 @@ public class CoopTests
         Assert.True(player.Tap(path), "tap refused: " + path + "\n" + player.Screen());
     }
 
-    /// <summary>Makes a room for the event with the first party; the battle opens with the help request window, closed here.</summary>
+    /// <summary>Makes a room for the event with the first party; the battle opens with the host's help request window, closed here.</summary>
     static void MakeRoom(GamePlayer player)
     {
         Tap(player, Top + "grid/CoopButton1");
         Tap(player, "GameCore/Main/DungeonConfirm/MainPanel/Window/Buttons/ButtonOK");
         Assert.Equal("CoopBattle", player.SceneName);
+        Tap(player, "GameCore/Main/CoopHelpWindow/MainPanel/Window/Buttons/ButtonNG");
+    }
+
+    /// <summary>Rounds of the battle: a genre panel, then the right (or a wrong) answer, until the battle ends.</summary>
+    static void Fight(GamePlayer player, bool right)
+    {
+        for (int rounds = 0; rounds < 20 && player.SceneName == "CoopBattle"; rounds++)
+        {
+            string screen = player.Screen();
+            var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
+            Assert.True(genre != null, screen);
+            Tap(player, genre);
+            int answer = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => b.IsRight == right);
+            Assert.InRange(answer, 0, 3);
+            Tap(player, Battle + "BattleAnserButton" + (answer + 1) + "/button");
+        }
+    }
+
+    /// <summary>The search window: the key tapped in on its digit buttons, then the search.</summary>
+    static void Search(GamePlayer player, string key)
+    {
+        Tap(player, Top + "bottomSearchBtn");
+        foreach (char digit in key) Tap(player, "GameCore/Main/CoopCodeWindow/num" + digit);
+        Assert.Contains("GameCore/Main/CoopCodeWindow/numInput  input:\"" + key + "\"", player.Screen());
+        Tap(player, "GameCore/Main/CoopCodeWindow/searchBtn");
     }
 
     [Fact]
@@ -46,20 +71,11 @@ public class CoopTests
             int gold = UserModel.myUser.money, stones = UserModel.myUser.freeStone;
             Assert.Contains(Top + "grid/CoopButton1/titleLabel  \"Hare Thief Raid\"", player.Screen());
             MakeRoom(player);
-            // the room: the player hosts it, the two helpers' players fill it (3 of 3)
-            Assert.Contains(Battle + "roomInfo/allPlayerNum  \"3/3\"", player.Screen());
+            // the room: the player hosts it, the two helpers' players are in it (3 of 4)
+            Assert.Contains(Battle + "roomInfo/allPlayerNum  \"3/4\"", player.Screen());
 
-            // rounds: a genre panel, then the right answer, until the boss falls and the result shows
-            for (int rounds = 0; rounds < 20 && player.SceneName == "CoopBattle"; rounds++)
-            {
-                string screen = player.Screen();
-                var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
-                Assert.True(genre != null, screen);
-                Tap(player, genre);
-                int right = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => b.IsRight);
-                Assert.InRange(right, 0, 3);
-                Tap(player, Battle + "BattleAnserButton" + (right + 1) + "/button");
-            }
+            // right answers, round after round, until the boss falls and the result shows
+            Fight(player, true);
             Assert.Equal("CoopBattleResult", player.SceneName);
 
             // the win: the player hosted the room and dealt the most damage: host 500 gold, damage rank 1 5 stones, MVP 10 stones
@@ -81,6 +97,37 @@ public class CoopTests
             Assert.Contains(Top + "grid/CoopButton1/titleLabel  \"Hare Thief Raid\"", shown);
             Assert.Contains(Top + "grid/CoopButton1/hpSlider  slider:0", shown);
             Assert.Contains(Top + "grid/CoopButton1/timeLimitLabel  \"CoopButton1_Detail_LogReward\"", shown);
+            Assert.False(player.TimedOut);
+            Assert.Empty(player.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void CoopSearchByKeyFindsNoRoomThenJoinsTheRoomOfTheKey()
+    {
+        using (var player = ToCoopTop())
+        {
+            // no room has the key: the client's notice
+            Search(player, "00000");
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"Warning_CoopSearchDetail_None\"", player.Screen());
+            Tap(player, "GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK");
+
+            // a room made and lost (wrong answers): it stays open, 3 of 4, until its time is up
+            MakeRoom(player);
+            string key = UserModel.myUser.CoopUserAction.roomKey;
+            Fight(player, false);
+            Assert.Equal("CoopBattleResultFailed", player.SceneName);
+            Tap(player, "GameCore/Main/CoopBattleResultFailed/nextBtn");
+            Assert.Equal("CoopTop", player.SceneName);
+
+            // its key finds it (the help tab shows what a search finds); entry joins it and its battle starts again
+            Tap(player, Top + "tab2");
+            Search(player, key);
+            Assert.Contains(Top + "grid/CoopButton1/titleLabel  \"Hare Thief Raid\"", player.Screen());
+            Tap(player, Top + "grid/CoopButton1/buttonObj");
+            Tap(player, "GameCore/Main/DungeonConfirm/MainPanel/Window/Buttons/ButtonOK");
+            Assert.Equal("CoopBattle", player.SceneName);
+            Assert.Equal(key, UserModel.myUser.CoopUserAction.roomKey);
             Assert.False(player.TimedOut);
             Assert.Empty(player.Exceptions);
         }

@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>
 /// The social jobs, driven from the start with the taps a person would use: mail, missions, the login
 /// bonus on the way to Home, friends, the menu (rename, options, gift code) and the closed features
-/// (coop, guild; the arena opens). The server stand-in's seed (stubs/GameServer/data): mail 1 holds 10 stones,
+/// (guild; the arena opens, CoopTests plays co-op). The server stand-in's seed (stubs/GameServer/data): mail 1 holds 10 stones,
 /// mail 2 a unit, mail 3 is a friend request from Bob (an NPC helper's player); the mission "Log in
 /// today" clears when the missions load; the login bonus gives 1000 gold on day 1.
 /// </summary>
@@ -281,7 +281,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void ArenaOpensAndCoopAndGuildAreClosedWithoutACrash()
+    public void ArenaOpensAndGuildIsClosedWithoutACrash()
     {
         using (var player = ToHome())
         {
@@ -291,14 +291,6 @@ public class SocialTests
             Assert.Equal("ArenaTop", player.SceneName);
             Tap(player, "GameCore/Main/FirstAccess/_closeButton");
             Tap(player, "GameCore/Main/ArenaTop/FooterAnchor/footerPrefab/block1");
-            Assert.Equal("Home", player.SceneName);
-
-            // coop: no room is listed; the footer's first block goes back Home
-            Tap(player, Home + "btnCoop");
-            Assert.Equal("CoopTop", player.SceneName);
-            Tap(player, "GameCore/Main/FirstAccess/_closeButton");
-            Assert.Contains("GameCore/Main/CoopTop/noneLabel  \"CoopList_MainPanel_NoneText_Challenge\"", player.Screen());
-            Tap(player, "GameCore/Main/CoopTop/FooterAnchor/footerPrefab/block1");
             Assert.Equal("Home", player.SceneName);
 
             // guild: not in one; the search finds no guild (only the player could have made one)

@@ -28,6 +28,10 @@ namespace GameServerStandIn
 			d["battle_server/get_quiz_data"] = AllQuizData;
 			d["battle_server/result"] = CoopResult;
 			d["battle_server/end"] = CoopEnd;
+			d["battle_server/search_room"] = CoopSearchRoom;
+			d["battle_server/entry"] = CoopEntry;
+			d["battle_server/retry"] = CoopRetry;
+			d["battle_server/send_help"] = CoopSendHelp;
 		}
 
 		/// <summary>The player's co-op sections: status, room under way, events cleared, history and help requests.</summary>
@@ -273,6 +277,55 @@ namespace GameServerStandIn
 				["time"] = (int)(DateTime.Parse(end) - DateTime.Parse(Str(room, "start_date"))).TotalSeconds,
 			};
 			return reply;
+		}
+
+		/// <summary>The rooms with the key, as help rows (game_help2).</summary>
+		JObj CoopSearchRoom(Req r)
+		{
+			var reply = Ok();
+			var list = new JArr();
+			foreach (var room in CoopRooms.OfType<JObj>().Where(x => Str(x, "room_key") == r.S("key"))) list.Add(RoomRow(room, false));
+			reply["game_help2"] = list;
+			return reply;
+		}
+
+		/// <summary>The room is over: its boss beaten or its time up.</summary>
+		bool RoomEnded(JObj room) => Int(room, "now_hp") <= 0 || DateTime.Parse(Now()) >= DateTime.Parse(Str(room, "end_date"));
+
+		/// <summary>Joins a room (room_id): error_mode 0 joined, 1 the room is over (or gone), 2 it is full.</summary>
+		JObj CoopEntry(Req r)
+		{
+			var room = ById(CoopRooms, r.I("room_id"));
+			int mode = 0;
+			if (room == null || RoomEnded(room)) mode = 1;
+			else if (!Members(room).Any(m => Int(m, "user_id") == UserId) && Members(room).Count >= Int(CoopEvent(room), "max_entries", 1)) mode = 2;
+			if (mode == 0) EnterRoom(room, r.I("select_number", 1));
+			var reply = CoopReply();
+			reply["error_mode"] = mode;
+			return reply;
+		}
+
+		/// <summary>Goes back into a room of the history that is not over, for the event's retry_cp.</summary>
+		JObj CoopRetry(Req r)
+		{
+			var room = ById(CoopRooms, r.I("room_id"));
+			if (room == null || RoomEnded(room) || !Members(room).Any(m => Int(m, "user_id") == UserId)) return Error(1108, "This room is over.");
+			int cp = Int(CoopEvent(room), "retry_cp");
+			if (Int(CoopStatus, "now_cp") < cp) return Error(1103, "Not enough CP.");
+			CoopStatus["now_cp"] = Int(CoopStatus, "now_cp") - cp;
+			CoopStatus["cp_lastdate"] = Now();
+			EnterRoom(room, r.I("select_number", 1));
+			return CoopReply();
+		}
+
+		/// <summary>The host asks for help (type: 1 friends, 2 guild, 4 all) for a room: the room is listed in game_help.</summary>
+		JObj CoopSendHelp(Req r)
+		{
+			var room = ById(CoopRooms, r.I("room_id"));
+			if (room == null || Int(room, "user_id") != UserId) return Error(1107, "No such room.");
+			room["help_mode"] = Int(room, "help_mode") | r.I("type");
+			if (Int(U["coop_user_action"], "room_id") == Int(room, "id")) U["coop_user_action"]["help_mode"] = Int(room, "help_mode");
+			return CoopReply();
 		}
 
 		/// <summary>CP back to MAX_CP for RECOVERY_CP_STONE stones.</summary>
