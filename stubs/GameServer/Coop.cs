@@ -1,8 +1,9 @@
 // Stand-in for the game's server: co-op battles (battle_server/*), played over HTTP with polling. The server
 // holds one player, so a room's other members are NPC users made from the helpers of data/helpers.json:
 // battle_server/begin makes a room for an event (coop_master_event) with the player as host and the helpers
-// beside, up to the event's max_entries; on each sync every helper hits the boss (its unit's attack less the boss's defence);
-// execute adds the player's damage and stamps; result gives a won room's rewards, end closes a lost one.
+// in it, up to the event's max_entries; on each sync every helper hits the boss (its unit's attack less the
+// boss's defence); execute adds the player's damage and stamps; result gives a won room's rewards; end leaves
+// a room that is not won; search_room, entry and retry find a room and go (back) into it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -112,8 +113,8 @@ namespace GameServerStandIn
 		static string AddSeconds(string date, int seconds) => DateTime.Parse(date).AddSeconds(seconds).ToString("yyyy-MM-dd HH:mm:ss");
 
 		/// <summary>
-		/// A new room for the event: the player hosts it, the helpers fill the other places (each hits the boss with its
-		/// unit's attack less the boss's defence); the boss's hp is its unit's hp for each place; the event's cp is paid.
+		/// A new room for the event: the player hosts it, the helpers join it up to max_entries (each hits the boss with
+		/// its unit's attack less the boss's defence); the boss's hp is its unit's hp for each place; the event's cp is paid.
 		/// </summary>
 		JObj CoopBegin(Req r)
 		{
@@ -140,7 +141,7 @@ namespace GameServerStandIn
 			{
 				["room_key"] = key, ["coop_master_event_id"] = Int(ev, "id"), ["help_team_name"] = Str(Status, "name"),
 				["max_hp"] = hp, ["now_hp"] = hp, ["start_date"] = Now(), ["end_date"] = AddSeconds(Now(), Int(ev, "time")),
-				["valid_date"] = AddSeconds(Now(), Int(ev, "time") + 86400), ["help_mode"] = 0, ["in_history"] = false, ["rewarded"] = false,
+				["valid_date"] = AddSeconds(Now(), Int(ev, "time") + 86400), ["help_mode"] = 0, ["in_history"] = false,
 				["members"] = members, ["actions"] = new JArr(),
 			});
 			EnterRoom(room, r.I("select_number", 1));
@@ -155,8 +156,7 @@ namespace GameServerStandIn
 		{
 			var actions = room["actions"] as JArr;
 			actions.Add(new JObj { ["id"] = actions.Count + 1, ["user_id"] = Int(member, "user_id"), ["action_type"] = type, ["value_1"] = value, ["create_date"] = Now() });
-			if (type != 1) return;
-			if (Int(room, "now_hp") <= 0) return;
+			if (type != 1 || Int(room, "now_hp") <= 0) return;
 			room["now_hp"] = Math.Max(0, Int(room, "now_hp") - value);
 			member["damage"] = Int(member, "damage") + value;
 			if (Int(room, "now_hp") == 0) room["clear_date"] = Now();
