@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>
 /// The social jobs, driven from the start with the taps a person would use: mail, missions, the login
 /// bonus on the way to Home, friends, the menu (rename, options, gift code) and the closed features
-/// (coop, guild; the arena opens). The server stand-in's seed (stubs/GameServer/data): mail 1 holds 10 stones,
+/// (guild; the arena opens, CoopTests plays co-op). The server stand-in's seed (stubs/GameServer/data): mail 1 holds 10 stones,
 /// mail 2 a unit, mail 3 is a friend request from Bob (an NPC helper's player); the mission "Log in
 /// today" clears when the missions load; the login bonus gives 1000 gold on day 1.
 /// </summary>
@@ -333,7 +333,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void ArenaAndGuildOpenAndCoopIsClosedWithoutACrash()
+    public void ArenaAndGuildOpenWithoutACrash()
     {
         using (var player = ToHome())
         {
@@ -343,14 +343,6 @@ public class SocialTests
             Assert.Equal("ArenaTop", player.SceneName);
             Tap(player, "GameCore/Main/FirstAccess/_closeButton");
             Tap(player, "GameCore/Main/ArenaTop/FooterAnchor/Footer/Block1");
-            Assert.Equal("Home", player.SceneName);
-
-            // coop: no room is listed; the footer's first block goes back Home
-            Tap(player, Home + "btnCoop");
-            Assert.Equal("CoopTop", player.SceneName);
-            Tap(player, "GameCore/Main/FirstAccess/_closeButton");
-            Assert.Contains("GameCore/Main/CoopTop/noneLabel  \"CoopList_MainPanel_NoneText_Challenge\"", player.Screen());
-            Tap(player, "GameCore/Main/CoopTop/FooterAnchor/Footer/Block1");
             Assert.Equal("Home", player.SceneName);
 
             // guild: not in one; the search with no preference lists the NPC guilds (data/guilds.json)

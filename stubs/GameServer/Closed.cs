@@ -1,27 +1,17 @@
-// Stand-in for the game's server: the parts that need other players (coop battles, guilds).
-// This server has one player, so coop battles are closed; guilds are the player's and the NPC helpers'
-// players' (Guild.cs); the arena is in Arena.cs.
+// Stand-in for the game's server: the parts that need other players. This server has one player, so guilds
+// are the player's and the NPC helpers' players' (Guild.cs); the arena (Arena.cs) and co-op battles (Coop.cs)
+// are played against NPC users made from the helpers.
 using System;
 using System.Collections.Generic;
-using JArr = System.Text.Json.Nodes.JsonArray;
 using JObj = System.Text.Json.Nodes.JsonObject;
 
 namespace GameServerStandIn
 {
 	public partial class GameServer
 	{
-		static readonly string[] CoopScenes =
-		{
-			"battle_server/begin", "battle_server/end", "battle_server/entry", "battle_server/execute", "battle_server/get_quiz_data",
-			"battle_server/recovery_cp", "battle_server/result", "battle_server/retry", "battle_server/search_room",
-			"battle_server/send_help", "battle_server/sync",
-		};
-
 		/// <summary>Adds the plain answers to the dispatcher.</summary>
 		void AddClosedScenes(Dictionary<string, Func<Req, JObj>> d)
 		{
-			foreach (var s in CoopScenes) d[s] = r => Error(1100, "Coop battles are closed.");
-			d["battle_server/data_load"] = r => Ok();
 			AddGuildScenes(d);
 		}
 	}

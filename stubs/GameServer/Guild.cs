@@ -73,6 +73,7 @@ namespace GameServerStandIn
 
 		JObj GuildById(int id) => guilds.FirstOrDefault(g => Int(g, "id") == id);
 
+		/// <summary>A guild's or a co-op room's members.</summary>
 		static List<JObj> Members(JObj g) => (g["members"] as JArr ?? new JArr()).OfType<JObj>().ToList();
 
 		static JObj Member(JObj g, int userId) => Members(g).FirstOrDefault(m => Int(m, "user_id") == userId);

@@ -197,8 +197,8 @@ namespace GamePlayerHost
             if (type != null) root.AddComponent(type);
             // the Title, before sign-in, has no header or footer
             if (scene == "Title" && type != null) NoHeaderFooter(root.GetComponent(type));
-            // the arena's battle is the quiz battle's screen with the arena's cut-ins beside it
-            if (scene == "BattleArena") root.AddComponent(GameType("Battle.BattleUIAction"));
+            // the arena's and the co-op battle are the quiz battle's screen with their own parts beside it
+            if (scene == "BattleArena" || scene == "CoopBattle") root.AddComponent(GameType("Battle.BattleUIAction"));
             if (scene == "VideoPlayer") WireMovieEnd(root);
             if (scene == "GachaEx" || scene == "GachaExecuteResultEx") GachaLayout(root, type);
         }
