@@ -72,6 +72,7 @@ namespace GamePlayerHost
             Directory.CreateDirectory(dataDir);
             DataDir = Path.GetFullPath(dataDir);
             Engine.DataPath = DataDir;
+            Engine.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 
             Scenes.RegisterAll();
             SceneManager.LoadScene(SceneNameDefine.Start);

@@ -319,6 +319,9 @@ namespace GamePlayerHost
                 foreach (var line in new[] { "omakeCount", "free10Count" })
                     ((Component)Get(view, line)).transform.SetParent(c.transform.Find(line + "Row"), false);
             });
+            // The texture cache's children are the atlases it has loaded: one the download list names it loads from
+            // the downloaded file (the stamps, the emblems); any other is missing art, a blank placeholder atlas.
+            PrefabContent.RegisterMadeByGame<CacheTextureManager>(name => MasterDownloadModels.Instance.FindByKey(name) != null);
             // An item's stat labels, in SetStatus's order: HP, ATK, MAT, DEF, MDF.
             PrefabContent.Register<ItemStatusDetailSet>(c => Set(c, "statusLabel", Labels(c, "Status/Label", 5)));
         }

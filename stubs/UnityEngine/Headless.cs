@@ -21,6 +21,8 @@
 //   makes a missing child): the scene would have held them.
 // UnityEngine.Headless.PrefabContent.Register<T>(fill): what the missing art holds in a component's arrays and lists,
 //   which no placeholder can guess: fill(c) runs right after a T's null fields are filled as a placeholder's.
+// UnityEngine.Headless.PrefabContent.RegisterMadeByGame<T>(made): the children that Transform.Find makes up on a
+//   placeholder holding a T, but for those named made(name) true: the game makes them itself (a cache's entries).
 // Decisions worth knowing:
 //   - Serialized state (what Instantiate copies): public or [SerializeField] fields of serializable types, and in the
 //     stand-ins (stubs assembly) also the backing fields of auto-properties. UnityEvents are copied empty.
@@ -109,9 +111,18 @@ namespace UnityEngine.Headless
     {
         internal static readonly Dictionary<Type, Action<Component>> s_fills = new Dictionary<Type, Action<Component>>();
 
+        internal static readonly Dictionary<Type, Func<string, bool>> s_madeByGame = new Dictionary<Type, Func<string, bool>>();
+
         public static void Register<T>(Action<T> fill) where T : Component => s_fills[typeof(T)] = c => fill((T)c);
 
-        internal static void Clear() => s_fills.Clear();
+        /// <summary>The children that a placeholder holding a T does not make up on Transform.Find, as the game
+        /// makes them itself (made(name) true): a cache's entries that it loads.</summary>
+        public static void RegisterMadeByGame<T>(Func<string, bool> made) where T : Component => s_madeByGame[typeof(T)] = made;
+
+        internal static bool MadeByGame(GameObject go, string name) =>
+            go.m_components.Any(c => c != null && s_madeByGame.TryGetValue(c.GetType(), out var made) && made(name));
+
+        internal static void Clear() { s_fills.Clear(); s_madeByGame.Clear(); }
     }
 
     // The frame loop and object bookkeeping behind the UnityEngine types.

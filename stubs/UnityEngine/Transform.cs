@@ -71,7 +71,7 @@ namespace UnityEngine
         public Transform Find(string n)
         {
             var t = FindExisting(n);
-            if (t == null && gameObject.m_placeholder && !string.IsNullOrEmpty(n)) t = MakePlaceholderPath(n);
+            if (t == null && gameObject.m_placeholder && !string.IsNullOrEmpty(n) && !PrefabContent.MadeByGame(gameObject, n)) t = MakePlaceholderPath(n);
             return t;
         }
         public Transform FindChild(string n) => Find(n);
