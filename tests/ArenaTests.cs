@@ -21,7 +21,7 @@ public class ArenaTests
         using (var player = new GamePlayer())
         {
             player.Boot(tutorialDone: true, loginBonus: false);
-            Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+            PlayerHarness.StartAndDownload(player);
             Assert.True(player.Tap("GameCore/Main/Home/btnArena"));
             Assert.Equal("ArenaTop", player.SceneName);
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));

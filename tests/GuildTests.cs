@@ -5,7 +5,8 @@ using Xunit;
 /// The guild job, driven from Home with the taps a person would use: the server stand-in holds one
 /// player and NPC guilds of its helpers' players (data/guilds.json). The player finds an NPC guild by
 /// name, joins it and leaves it; makes a guild of their own (as its master), sees it on the guild top,
-/// invites a helper, accepts a helper's application and makes him sub-master, chats in it and destroys it.
+/// invites a helper, accepts a helper's application and makes him sub-master, chats in it (a message and a
+/// stamp), chooses its emblem and destroys it.
 /// </summary>
 public class GuildTests
 {
@@ -23,7 +24,7 @@ public class GuildTests
         using (var player = new GamePlayer())
         {
             player.Boot(tutorialDone: true, loginBonus: false);
-            Tap(player, "GameCore/Main/Title/gameStartObject");
+            PlayerHarness.StartAndDownload(player);
             Assert.Equal("Home", player.SceneName);
 
             // not in a guild yet: the pre-join screen (its first-access tips closed) offers to make one
@@ -97,6 +98,20 @@ public class GuildTests
             screen = player.Screen();
             Assert.Matches("GuildChat/.*/Objects/\\d+/message  \"Hello owls\"", screen);
             Assert.Matches("GuildChat/.*/Objects/\\d+/userName  \"Player\"", screen);
+
+            // a stamp from the picker (the downloaded stamp atlas: 101, 102) shows in the list
+            Tap(player, Top + "GuildChat/BtnSendStamp");
+            Tap(player, "GameCore/Main/GuildChatStampWindow/grid/GuildChatStamp#2");
+            Assert.Matches("GuildChat/.*/Objects/\\d+/stamp  sprite:102", player.Screen());
+
+            // the settings: an emblem chosen in the picker (the downloaded emblem atlas) is the guild's
+            Tap(player, Top + "BtnOption");
+            Tap(player, "GameCore/Main/GuildSetting/BtnGuildEmblem");
+            Tap(player, "GameCore/Main/GuildEmblemWindow/grid/GuildChatStamp#2");
+            Tap(player, "GameCore/Main/GuildEmblemWindow/MainPanel/Window/Buttons/ButtonOK");
+            Tap(player, "GameCore/Main/GuildSetting/BtnSubmit");
+            Assert.Equal("GuildTop", player.SceneName);
+            Assert.Contains(Top + "Emblem  sprite:102", player.Screen());
 
             // destroying it (confirmed) leaves the player without a guild again
             Tap(player, Top + "BtnDestroy");

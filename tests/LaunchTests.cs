@@ -3,7 +3,8 @@ using Xunit;
 
 /// <summary>
 /// The launch job: boot the player in-process with the server stand-in (a fresh data folder), go
-/// from the splash through the title to Home with the taps a person would use, and read Home.
+/// from the splash through the title and the first download to Home with the taps a person would
+/// use, and read Home.
 /// </summary>
 public class LaunchTests
 {
@@ -20,8 +21,16 @@ public class LaunchTests
             // before sign-in there is no header or footer
             Assert.DoesNotContain("Anchor/", player.Screen());
 
-            // "Game start": the sign-in stand-in signs in, user/create, game/data, then Home.
+            // "Game start": the sign-in stand-in signs in, user/create, game/data; a fresh data folder
+            // has none of the files the server's download list names (a stamp and an emblem atlas), so
+            // the game asks to download them, the DownLoad scene fetches them, and its Next logs in to Home.
             Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+            const string Warning = "GameCore/Main/WarningFit/MainPanel/Window/";
+            Assert.Contains(Warning + "Title  \"Warning_NewDownloadTitle\"", player.Screen());
+            Assert.True(player.Tap(Warning + "Buttons/ButtonOK"));
+            Assert.Equal("DownLoad", player.SceneName);
+            Assert.Contains("GameCore/Main/DownLoad/_totalLabel  \"100.0%", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/DownLoad/_nextBtn"));
             Assert.Equal("Home", player.SceneName);
             Assert.False(player.TimedOut);
 

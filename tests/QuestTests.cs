@@ -40,7 +40,7 @@ public class QuestTests
         using (var player = new GamePlayer())
         {
             player.Boot(tutorialDone: true, loginBonus: false);
-            Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+            PlayerHarness.StartAndDownload(player);
             Assert.Equal("Home", player.SceneName);
             int goldBefore = UserModel.myUser.money, stoneBefore = UserModel.myUser.freeStone;
             int potionsBefore = UserItemModels.Instance.GetItemsCount(1);
@@ -134,7 +134,7 @@ public class QuestTests
         using (var player = new GamePlayer())
         {
             player.Boot(tutorialDone: true, loginBonus: false);
-            Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+            PlayerHarness.StartAndDownload(player);
             int goldBefore = UserModel.myUser.money;
             Assert.True(player.Tap("GameCore/Main/Home/btnQuest"));
             Assert.True(player.Tap("GameCore/Main/WorldList/_view/_scrollObjects/ButtonWorld"));
@@ -207,7 +207,7 @@ public class QuestTests
         using (var player = new GamePlayer())
         {
             player.Boot(tutorialDone: false, loginBonus: false);
-            Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+            PlayerHarness.StartAndDownload(player);
             Assert.Equal("TutorialName", player.SceneName);
             Assert.True(UserModel.myUser.IsTutorial);
             Assert.True(player.Type("GameCore/Main/TutorialName/inputName", "Hero"));
@@ -256,7 +256,7 @@ public class QuestTests
             using (var player = new GamePlayer())
             {
                 player.Boot(tutorialDone: false, loginBonus: false, serverDataDir: dir);
-                Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+                PlayerHarness.StartAndDownload(player);
                 Assert.True(player.Type("GameCore/Main/TutorialName/inputName", "Hero"));
                 Assert.True(player.Tap("GameCore/Main/TutorialName/btnDecide"));
                 Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
@@ -325,7 +325,7 @@ public class QuestTests
             using (var player = new GamePlayer())
             {
                 player.Boot(tutorialDone: true, loginBonus: false, serverDataDir: dir);
-                Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+                PlayerHarness.StartAndDownload(player);
                 Assert.Equal(0, UserModel.myUser.nowAp);
                 Assert.Equal(2, UserItemModels.Instance.GetApStoneCount());
                 Assert.True(player.Tap("GameCore/Main/Home/btnQuest"));
@@ -356,7 +356,7 @@ public class QuestTests
         using (var player = new GamePlayer())
         {
             player.Boot(tutorialDone: true, loginBonus: false);
-            Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+            PlayerHarness.StartAndDownload(player);
             Assert.True(player.Tap("GameCore/Main/Home/btnTower"));
             Assert.Equal("DungeonTowerList", player.SceneName);
             Assert.Contains("_nameLabel  \"Floor 1\"", player.Screen());

@@ -16,7 +16,7 @@ public class ShopTests
         try
         {
             player.Boot(tutorialDone: true, loginBonus: false);
-            Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+            PlayerHarness.StartAndDownload(player);
             Assert.Equal("Home", player.SceneName);
             return player;
         }

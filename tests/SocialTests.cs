@@ -18,7 +18,7 @@ public class SocialTests
     {
         var player = new GamePlayer();
         player.Boot(tutorialDone: true, loginBonus: loginBonus);
-        Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+        PlayerHarness.StartAndDownload(player);
         Assert.Equal("Home", player.SceneName);
         return player;
     }

@@ -18,7 +18,7 @@ public class UnitsTests
     {
         var player = new GamePlayer();
         player.Boot(tutorialDone: true, loginBonus: false, serverDataDir: serverData);
-        Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+        PlayerHarness.StartAndDownload(player);
         Assert.True(player.Tap(Footer));
         Assert.Equal("UnitTop", player.SceneName);
         Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
@@ -350,7 +350,7 @@ public class UnitsTests
     {
         var player = new GamePlayer();
         player.Boot(tutorialDone: true, loginBonus: false);
-        Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+        PlayerHarness.StartAndDownload(player);
         Assert.Equal("Home", player.SceneName);
         return player;
     }
