@@ -73,6 +73,7 @@ namespace GamePlayerHost
             DataDir = Path.GetFullPath(dataDir);
             Engine.DataPath = DataDir;
             Engine.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+            ForgetDataFolder();
 
             Scenes.RegisterAll();
             SceneManager.LoadScene(SceneNameDefine.Start);
@@ -225,6 +226,18 @@ namespace GamePlayerHost
             foreach (UITweener tw in UnityEngine.Object.FindObjectsOfType<UITweener>())
                 if (tw.enabled && tw.gameObject.activeInHierarchy && tw.style == UITweener.Style.Once) return true;
             return false;
+        }
+
+        /// <summary>A boot starts the game as a new process would: what the game keeps of a data folder in its
+        /// statics (GameDefine.DataPath, the save tables of SaveData and SaveData2) is read again from this boot's.</summary>
+        static void ForgetDataFolder()
+        {
+            const BindingFlags statics = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
+            typeof(GameDefine).GetField("_DataPath", statics).SetValue(null, null);
+            var table = typeof(SaveDataBase).GetField("table", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (var type in new[] { typeof(SaveData), typeof(SaveData2) })
+                foreach (var field in type.GetFields(statics))
+                    if (field.GetValue(null) is SaveDataBase save) table.SetValue(save, null);
         }
 
         /// <summary>GameCore.instance, when the game's GameCore is built and awake.</summary>
