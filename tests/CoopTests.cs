@@ -18,7 +18,7 @@ public class CoopTests
     {
         var player = new GamePlayer();
         player.Boot(tutorialDone: true, loginBonus: false);
-        Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+        PlayerHarness.StartAndDownload(player);
         Assert.True(player.Tap("GameCore/Main/Home/btnCoop"));
         Assert.Equal("CoopTop", player.SceneName);
         Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
