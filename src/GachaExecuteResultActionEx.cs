@@ -142,8 +142,8 @@ public class GachaExecuteResultActionEx : CommonUIAction
                 return;
             }
 
-            // Clicks are disabled before any dialog is opened. Whatever runs afterwards has to
-            // re-enable them.
+            // Clicks are disabled while a dialog is opened, and turned back on once it is open
+            // (after the switch), so its buttons can be answered.
             GameCore.instance.ActiveClick(false);
 
 			// ガチャする条件
@@ -247,6 +247,7 @@ public class GachaExecuteResultActionEx : CommonUIAction
 				}
 				break;
 			}
+			GameCore.instance.ActiveClick(true);
 		}, 1);
 
 		// Retry is hidden for a pay draw whose button is disabled, and always during the tutorial.

@@ -61,6 +61,15 @@ public class ShopTests
             var drawn = owned[owned.Count - 1];
             Assert.Contains("GachaNewResultEx/UnitDoll0/UnitFrame/view/unitIcon  sprite:unit_" + drawn.masterUnitId, result);
 
+            // Retry asks to draw again; answered YES, it draws a second time.
+            Assert.True(player.Tap("GameCore/Main/GachaNewResultEx/BtnRetry"));
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Title  \"Hero Gacha\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/skip_animation"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/btnAllSkip/btn_skip"));
+            Assert.Equal(40, UserModel.myUser.freeStone);
+            Assert.Equal(units + 2, UserUnitModels.Instance.List().Count);
+
             // A rare 4 unit gets a cut-in, drawn from its art (missing here: blank art). The previous banner, the
             // select gacha (data/info.json 4), draws the chosen Jay Bard (master 10, rare 4).
             Assert.True(player.Tap("GameCore/Main/GachaNewResultEx/BtnBack"));
@@ -324,9 +333,10 @@ public class ShopTests
         using (var player = ToHome())
         {
             // Billing stays unpaid, so the test itself gives the player a bought Starter Pack (master_package 1,
-            // three days from today; day 1: 5 stones).
+            // three days from today; day 1: 5 stones) and 150 stones paid in all.
             player.Server.UserData["user_package"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse(
                 "{\"id\": 1, \"master_package_id\": 1, \"extension_count\": 0, \"start_receive_date\": \"2026-01-01 00:00:00\", \"last_receive_date\": \"\", \"status\": 1}"));
+            player.Server.UserData["user_status"]["total_pay_stone"] = 150;
             Assert.True(player.Tap(Footer + "Block4"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             // The shop's first banner (info_home_banner 2, ShopPackage) opens the packages.
@@ -341,6 +351,21 @@ public class ShopTests
             Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
             Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
             Assert.Contains("GameCore/Main/CoinShopPackageWindow/allReceiveLabel  \"CoinShopPackageWindow_ButtonReceive_Label_End\"", player.Screen());
+
+            // The next banner (Vip) shows the player's payment bonus tier (master_payment_bonus: VIP 2 from 100
+            // paid stones) with its bonuses, rows of 0 hidden, and the stones still needed for VIP 3 (300).
+            Assert.True(player.Tap("GameCore/Main/CoinShopPackageWindow/MainPanel/Window/Buttons/ButtonNG"));
+            Assert.True(player.Tap("GameCore/Main/CoinShopTop/_BtnRightArrow"));
+            Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
+            const string bonus = "GameCore/Main/CoinShopPaymentBonusWindow/";
+            string window = player.Screen();
+            Assert.Contains(bonus + "nowRankName  \"VIP 2\"", window);
+            Assert.Contains(bonus + "nextRankLabel  \"150\"", window);
+            Assert.Contains(bonus + "Bonus1/value  \"110%\"", window);
+            Assert.Contains(bonus + "Bonus2/value  \"105%\"", window);
+            Assert.DoesNotContain(bonus + "Bonus3/value", window);
+            Assert.Contains(bonus + "Bonus6/value  \"2\"", window);
+            Assert.Contains(bonus + "Bonus7/value  \"1\"", window);
             Assert.Empty(player.Exceptions);
         }
     }
