@@ -7,8 +7,8 @@ using Xunit;
 /// The arena job: from Home to the arena top (its one open event, data/master.json), the opponent
 /// chosen by the rank to challenge, the arena battle against the NPC user the server stand-in makes
 /// from a helper (data/helpers.json), answered right round after round, and the result: the win, the
-/// rank points and the medals, which the server and the game now hold; the guild ranking; then a buy in the
-/// medal shop, which shows the medals held.
+/// rank points and the medals, which the server and the game now hold; the last season's user and guild
+/// rankings (the seed's rows); then a buy in the medal shop, which shows the medals held.
 /// </summary>
 public class ArenaTests
 {
@@ -66,10 +66,27 @@ public class ArenaTests
             Assert.Equal("ArenaTop", player.SceneName);
             Assert.Contains(Top + "arenaPointLabel  \"30%\"", player.Screen());
 
-            // the guild ranking: the NPC guilds (data/guilds.json) by their members' event points
+            // no guild event (is_event 0): the top's rankings are the last season's, as data/helpers.json and
+            // data/guilds.json hold them, not this season's points; the list starts at the rank chosen
+            const string rows = "GameCore/Main/ArenaRanking/view/grid/ButtonArenaRanking";
+            Assert.True(player.Tap(Top + "rankingBtn"));
+            string last = player.Screen();
+            Assert.Contains(rows + "/playerName  \"Alice\"", last);
+            Assert.Contains(rows + "/scoreNum  \"240\"", last);
+            Assert.Contains(rows + "#2/playerName  \"Bob\"", last);
+            Assert.Contains(rows + "#2/scoreNum  \"180\"", last);
+            Assert.DoesNotContain(rows + "#3", last);
+            Assert.True(player.Tap("GameCore/Main/ArenaRanking/view/rankingSelectBtn"));
+            Assert.True(player.Tap("GameCore/Main/ArenaRankingSelectWindow/grid/ButtonArenaRankingSelect#2/btn"));
+            last = player.Screen();
+            Assert.Contains(rows + "/rankingNum  \"2\"", last);
+            Assert.Contains(rows + "/playerName  \"Bob\"", last);
+            Assert.DoesNotContain(rows + "#2", last);
+            Assert.True(player.Tap("GameCore/Main/ArenaRanking/HeaderAnchor/headerPrefab/backButton"));
             Assert.True(player.Tap(Top + "guildRankingBtn"));
-            Assert.Contains("ButtonArenaGuildRanking/guildName  \"Silent Readers\"", player.Screen());
-            Assert.Contains("ButtonArenaGuildRanking#2/guildName  \"Readers' Club\"", player.Screen());
+            Assert.Contains("ButtonArenaGuildRanking/guildName  \"Readers' Club\"", player.Screen());
+            Assert.Contains("ButtonArenaGuildRanking/eventPoint  \"240\"", player.Screen());
+            Assert.Contains("ButtonArenaGuildRanking#2/guildName  \"Silent Readers\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/ArenaGuildRanking/HeaderAnchor/headerPrefab/backButton"));
 
             // the medal shop (data/master.json: a potion for 5 medals): one bought

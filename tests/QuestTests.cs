@@ -90,7 +90,7 @@ public class QuestTests
             Assert.Equal("DungeonList", player.SceneName);
             Assert.Contains("_nameLabel  \"Old Tree\"", player.Screen());
             // the dungeon's mission is cleared: its window tells it, and is closed
-            Assert.Contains("OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Clear Forest Path\"", player.Screen());
+            Assert.Contains("OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Clear a dungeon\"", player.Screen());
             Assert.True(player.Tap("GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG"));
             Assert.DoesNotContain("OrderDetailWindow", player.Screen());
 
@@ -127,7 +127,8 @@ public class QuestTests
     /// <summary>A lost quest: only wrong answers, so the enemy is never hurt and its attacks beat the party;
     /// the revive offer is declined, the failed result shows the wrong answers, its retry and its answer list,
     /// where a question is reported once (its report button stays disabled when it is opened again), and the
-    /// dungeon list follows with nothing gained (the AP stays paid, the dungeon tried but uncleared).</summary>
+    /// dungeon list follows with nothing gained (the AP stays paid, the dungeon tried but uncleared); the review
+    /// world's question list then holds the questions answered (sent with dungeon/end).</summary>
     [Fact]
     public void QuestLostWithWrongAnswersGoesBackWithNothing()
     {
@@ -188,12 +189,22 @@ public class QuestTests
             Assert.True(player.Tap(detail + "MainPanel/Window/Buttons/ButtonNG"));
             Assert.True(player.Tap("GameCore/Main/DungeonResultAnswerWindow/MainPanel/Window/Buttons/ButtonNG"));
 
+            int answered = GameBattle.AnswerManger.PlayerAnswerDataList.Select(a => a.question.question.id).Distinct().Count();
             Assert.True(player.Tap("GameCore/Main/DungeonResultFailed/button"));
             Assert.Equal("DungeonList", player.SceneName);
             Assert.Equal(0, UserModel.myUser.exp);
             Assert.Equal(goldBefore, UserModel.myUser.money);
             Assert.Equal(19, UserModel.myUser.nowAp);
             Assert.False(UserDungeonModels.Instance.FindDungeonId(1).IsClear);
+
+            // the review world (the coin shop's fourth banner): its question list is what was answered
+            Assert.True(player.Tap("GameCore/Main/DungeonList/FooterAnchor/Footer/Block4"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            for (int i = 0; i < 3; i++) Assert.True(player.Tap("GameCore/Main/CoinShopTop/_BtnRightArrow"));
+            Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
+            Assert.True(player.Tap("GameCore/Main/ReviewList/reviewListBtn"));
+            Assert.True(answered > 0);
+            Assert.Contains("DungeonQuestionWindow/questionNum  \"" + answered + "\"", player.Screen());
             Assert.False(player.TimedOut);
             Assert.Empty(player.Exceptions);
         }
@@ -305,7 +316,7 @@ public class QuestTests
                 Assert.False(UserModel.myUser.IsTutorial);
                 // back Home, the mission the tutorial quest cleared is told
                 Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block1"));
-                Assert.Contains("OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Clear Forest Path\"", player.Screen());
+                Assert.Contains("OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Clear a dungeon\"", player.Screen());
                 Assert.True(player.Tap("GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG"));
                 Assert.False(player.TimedOut);
                 Assert.Empty(player.Exceptions);

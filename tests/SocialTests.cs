@@ -95,7 +95,7 @@ public class SocialTests
             // the normal tab: its two missions, neither cleared
             Tap(player, "GameCore/Main/MissionList/Tabs/Tab" + MissionCategory.Normal);
             screen = player.Screen();
-            Assert.Contains(row + "/nameLabel  \"Clear Forest Path\"", screen);
+            Assert.Contains(row + "/nameLabel  \"Clear a dungeon\"", screen);
             Assert.Contains("GameCore/Main/MissionList/missionNumLabel  \"0/2\"", screen);
             Assert.DoesNotContain(player.Exceptions, e => !e.Contains("_BtnLeftArrow"));
         }

@@ -1,7 +1,8 @@
 // Stand-in for the game's server: the arena. The server holds one player, so the opponents are
 // NPC users made from the helpers of data/helpers.json: arena/begin picks one for the chosen rank,
 // arena/end adds rank points, event points and the rank's medals, the rankings list the player
-// among the helpers, and the guilds (the player's and the NPC guilds) by their members' event points.
+// among the helpers, and the guilds (the player's and the NPC guilds) by their members' event points;
+// the last season's rankings are the rows that data/helpers.json and data/guilds.json hold (arena_ranking).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,9 +25,9 @@ namespace GameServerStandIn
 			d["arena/get_battle_data"] = ArenaGetBattleData;
 			d["arena/get_quiz_data"] = AllQuizData;
 			d["arena/end"] = ArenaEnd;
-			d["arena/get_user_ranking"] = r => ArenaUserRanking(false);
-			d["arena/get_rank_point_user_ranking"] = r => ArenaUserRanking(true);
-			d["arena/get_guild_ranking"] = r => ArenaGuildRanking();
+			d["arena/get_user_ranking"] = r => ArenaUserRanking(r, false);
+			d["arena/get_rank_point_user_ranking"] = r => ArenaUserRanking(r, true);
+			d["arena/get_guild_ranking"] = ArenaGuildRanking;
 		}
 
 		/// <summary>The helpers as NPC users: user_id, name, level, titles and their one unit.</summary>
@@ -106,18 +107,32 @@ namespace GameServerStandIn
 			return reply;
 		}
 
+		/// <summary>The rows of a ranking from the asked rank on (count of them; all when no rank and count are asked).</summary>
+		static List<JObj> RankingPage(Req r, IEnumerable<JObj> rows) =>
+			rows.Where(x => Int(x, "rank") >= r.I("rank", 1)).OrderBy(x => Int(x, "rank")).Take(r.I("count", int.MaxValue)).ToList();
+
 		/// <summary>The guilds (Guild.cs) ordered by event points, the sum of their members' (the player's and the NPCs' as in the
-		/// user ranking); the client joins the ranking rows (type 3: this season) to the guilds by guild_id.</summary>
-		JObj ArenaGuildRanking()
+		/// user ranking); the client joins the ranking rows (type 3: this season) to the guilds by guild_id. is_old 1: the last
+		/// season's rows (type 4) of data/guilds.json.</summary>
+		JObj ArenaGuildRanking(Req r)
 		{
-			var npcs = ArenaNpcs();
-			int Point(int userId) => userId == UserId ? Int(ArenaStatus, "event_point") : NpcPoint(npcs.FindIndex(h => Int(h, "user_id") == userId));
-			var ranking = new JArr(); var rows = new JArr();
-			int n = 0;
-			foreach (var g in guilds.Select(g => (row: GuildRow(g), point: Members(g).Sum(m => Point(Int(m, "user_id"))))).OrderByDescending(x => x.point))
+			var all = new List<JObj>();
+			if (r.I("is_old") == 1)
+				all.AddRange(guildArenaRanking.OfType<JObj>().Where(x => Int(x, "type") == 4).Select(x => (JObj)Copy(x)));
+			else
 			{
-				ranking.Add(new JObj { ["guild_id"] = Int(g.row, "id"), ["type"] = 3, ["rank"] = ++n, ["is_active"] = 1, ["value"] = g.point });
-				rows.Add(g.row);
+				var npcs = ArenaNpcs();
+				int Point(int userId) => userId == UserId ? Int(ArenaStatus, "event_point") : NpcPoint(npcs.FindIndex(h => Int(h, "user_id") == userId));
+				int n = 0;
+				foreach (var g in guilds.Select(g => (id: Int(g, "id"), point: Members(g).Sum(m => Point(Int(m, "user_id"))))).OrderByDescending(x => x.point))
+					all.Add(new JObj { ["guild_id"] = g.id, ["type"] = 3, ["rank"] = ++n, ["is_active"] = 1, ["value"] = g.point });
+			}
+			var ranking = new JArr(); var rows = new JArr();
+			foreach (var row in RankingPage(r, all))
+			{
+				ranking.Add(row);
+				var g = GuildById(Int(row, "guild_id"));
+				if (g != null) rows.Add(GuildRow(g));
 			}
 			var reply = Ok();
 			reply["ranking_cache_guild_ranking"] = ranking;
@@ -125,38 +140,53 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		/// <summary>The player (with the first party) and the NPCs ordered by event points (or by rank points); type 1: this season (2 would be the last one).</summary>
-		JObj ArenaUserRanking(bool byRankPoint)
+		/// <summary>The player (with the first party) and the NPCs ordered by event points (or by rank points); type 1: this season.
+		/// is_old 1: the last season's rows (type 2) of data/helpers.json.</summary>
+		JObj ArenaUserRanking(Req r, bool byRankPoint)
 		{
 			string key = byRankPoint ? "rank_point" : "event_point";
-			var rows = new List<(JObj status, JObj party, JObj unit, int point)>();
 			var npcs = ArenaNpcs();
-			for (int i = 0; i < npcs.Count; i++) rows.Add((NpcStatus(npcs[i]), NpcParty(npcs[i]), Copy(npcs[i]) as JObj, NpcPoint(i)));
 			var me = new JObj
 			{
 				["user_id"] = Int(U["user"], "id", 1), ["name"] = Str(Status, "name"), ["level"] = Int(Status, "level", 1),
 				["front_master_title_id"] = Int(Status, "front_master_title_id"), ["back_master_title_id"] = Int(Status, "back_master_title_id"),
 			};
-			rows.Add((me, null, null, Int(ArenaStatus, key)));
-			var ranking = new JArr(); var statuses = new JArr(); var parties = new JArr(); var units = new JArr();
-			// the player's first party, as an NPC user's
-			var party = Row(Sec("user_party"), "number", 1);
-			var myParty = new JObj { ["user_id"] = Int(me, "user_id"), ["type"] = 1, ["master_item_id_list_json"] = "[]" };
-			for (int m = 1; m <= 4; m++)
+			var all = new List<JObj>();
+			if (r.I("is_old") == 1)
+				all.AddRange((H["arena_ranking"] as JArr ?? new JArr()).OfType<JObj>().Where(x => Int(x, "type") == 2).Select(x => (JObj)Copy(x)));
+			else
 			{
-				myParty["user_unit_npc_id_" + m] = Int(party, "member_" + m);
-				var unit = ById(Sec("user_unit"), Int(party, "member_" + m));
-				if (unit != null) { var u = (JObj)Copy(unit); u["is_active"] = 1; units.Add(u); }
+				var points = npcs.Select((h, i) => (userId: Int(h, "user_id"), point: NpcPoint(i))).ToList();
+				points.Add((Int(me, "user_id"), Int(ArenaStatus, key)));
+				int n = 0;
+				foreach (var x in points.OrderByDescending(x => x.point))
+					all.Add(new JObj { ["user_id"] = x.userId, ["type"] = 1, ["rank"] = ++n, ["is_active"] = 1, ["value"] = x.point, ["data"] = x.point });
 			}
-			parties.Add(myParty);
-			int n = 0;
-			foreach (var row in rows.OrderByDescending(x => x.point))
+			var ranking = new JArr(); var statuses = new JArr(); var parties = new JArr(); var units = new JArr();
+			foreach (var row in RankingPage(r, all))
 			{
-				int userId = Int(row.status, "user_id");
-				ranking.Add(new JObj { ["user_id"] = userId, ["type"] = 1, ["rank"] = ++n, ["is_active"] = 1, ["value"] = row.point, ["data"] = row.point });
-				statuses.Add(row.status);
-				if (row.party != null) parties.Add(row.party);
-				if (row.unit != null) units.Add(row.unit);
+				ranking.Add(row);
+				int userId = Int(row, "user_id");
+				if (userId == Int(me, "user_id"))
+				{
+					statuses.Add(me);
+					// the player's first party, as an NPC user's
+					var party = Row(Sec("user_party"), "number", 1);
+					var myParty = new JObj { ["user_id"] = userId, ["type"] = 1, ["master_item_id_list_json"] = "[]" };
+					for (int m = 1; m <= 4; m++)
+					{
+						myParty["user_unit_npc_id_" + m] = Int(party, "member_" + m);
+						var unit = ById(Sec("user_unit"), Int(party, "member_" + m));
+						if (unit != null) { var u = (JObj)Copy(unit); u["is_active"] = 1; units.Add(u); }
+					}
+					parties.Add(myParty);
+					continue;
+				}
+				var h = npcs.FirstOrDefault(x => Int(x, "user_id") == userId);
+				if (h == null) continue;
+				statuses.Add(NpcStatus(h));
+				parties.Add(NpcParty(h));
+				units.Add(Copy(h));
 			}
 			var reply = Ok();
 			reply["ranking_cache_user_ranking"] = ranking;

@@ -1,7 +1,7 @@
 // Stand-in for the game's server: quests and dungeons. battle/execute starts a quest (a dungeon
 // is one quest per section; its AP is paid at the first section, AP stones making up what AP lacks),
 // battle/get_quiz_data hands out the dungeon's questions (is_review: the ones the player has answered),
-// battle/result adds exp and the quest's drops and notes the answered questions, dungeon/end clears it.
+// battle/result adds exp and the quest's drops, dungeon/end clears it; both note the answered questions.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -90,7 +90,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>The questions of the current dungeon's categories (quiz.json dungeon_category), shuffled; all of them when none match.
-		/// is_review 1: the questions the player has answered (user_answer, kept by battle/result), none when none.</summary>
+		/// is_review 1: the questions the player has answered (user_answer, kept by battle/result and dungeon/end), none when none.</summary>
 		JObj BattleGetQuizData(Req r)
 		{
 			int dungeonId = Int(DungeonAction, "master_dungeon_id");
@@ -152,15 +152,7 @@ namespace GameServerStandIn
 				clear = Int(data, "is_clear") == 1;
 			}
 			catch (Exception) { }
-			// a_data: the answered questions ({question id: [first right, time, ...]}), kept for the review quiz
-			try
-			{
-				if (JsonNode.Parse(AESCryption.Decrypt(r.S("a_data"))) is JObj answers)
-					foreach (var kv in answers)
-						if (int.TryParse(kv.Key, out var qid) && Row(Sec("user_answer"), "master_question_id", qid) == null)
-							Sec("user_answer").Add(new JObj { ["master_question_id"] = qid });
-			}
-			catch (Exception) { }
+			NoteAnswers(r);
 			var quest = MasterRow("master_quest", Int(QuestAction, "master_quest_id"));
 			var addUnits = new JArr();
 			int userExp = 0, unitExp = 0;
@@ -208,11 +200,27 @@ namespace GameServerStandIn
 			return reply;
 		}
 
+		/// <summary>a_data, sent with battle/result and dungeon/end: the answered questions ({question id: [first right, time, ...]}),
+		/// kept for the review quiz.</summary>
+		void NoteAnswers(Req r)
+		{
+			try
+			{
+				if (JsonNode.Parse(AESCryption.Decrypt(r.S("a_data"))) is JObj answers)
+					foreach (var kv in answers)
+						if (int.TryParse(kv.Key, out var qid) && Row(Sec("user_answer"), "master_question_id", qid) == null)
+							Sec("user_answer").Add(new JObj { ["master_question_id"] = qid });
+			}
+			catch (Exception) { }
+		}
+
 		/// <summary>Ends the dungeon: cleared when every section was won; first clear gives master_dungeon_option's reward.
 		/// The player's user_dungeon row is sent either way (made, uncleared, at the first try).</summary>
 		JObj DungeonEnd(Req r)
 		{
 			var reply = Ok();
+			// the answers come on a loss as on a win (a lost quest sends no battle/result)
+			NoteAnswers(r);
 			int dungeonId = Int(DungeonAction, "master_dungeon_id");
 			var dungeon = MasterRow("master_dungeon", dungeonId);
 			int sections = Rows(Master("master_quest"), "master_dungeon_id", dungeonId).Count;

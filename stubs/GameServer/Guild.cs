@@ -23,6 +23,8 @@ namespace GameServerStandIn
 		readonly List<JObj> guildChat = new List<JObj>();
 		/// <summary>The last guild and chat message ids given: ids are not given twice (the client keeps the messages it has read).</summary>
 		int lastGuildId, lastChatId;
+		/// <summary>The guilds' arena ranking rows of past seasons (the seed's arena_ranking; type 4: the last season).</summary>
+		JArr guildArenaRanking = new JArr();
 
 		/// <summary>The seed (data/guilds.json), read at Load.</summary>
 		void LoadGuilds(JObj seed)
@@ -31,6 +33,7 @@ namespace GameServerStandIn
 			lastGuildId = guilds.Select(g => Int(g, "id")).DefaultIfEmpty(0).Max();
 			guildInvites = (seed["guild_invite"] as JArr ?? new JArr()).OfType<JObj>().Select(x => Int(x, "guild_id")).ToList();
 			guildApplicants = (seed["guild_apply"] as JArr ?? new JArr()).OfType<JObj>().Select(x => Int(x, "user_id")).ToList();
+			guildArenaRanking = seed["arena_ranking"] as JArr ?? new JArr();
 			guildApplies = new List<int>();
 			guildInvited = new List<int>();
 		}
