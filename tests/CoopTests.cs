@@ -86,6 +86,7 @@ public class CoopTests
             Assert.Contains(result + "damageReward/view/valueLabel  \"×5\"", shown);
             Assert.Contains(result + "mvpName  \"Player\"", shown);
             Assert.Contains(result + "mvpReward/view/valueLabel  \"×10\"", shown);
+            foreach (var stamp in new[] { "hostStamp", "mvpStamp", "damageStamp" }) Assert.Contains(result + stamp + "  sprite:login_stamp2", shown);
             Assert.Equal(gold + 500, UserModel.myUser.money);
             Assert.Equal(stones + 15, UserModel.myUser.freeStone);
 
@@ -128,6 +129,15 @@ public class CoopTests
             Tap(player, "GameCore/Main/DungeonConfirm/MainPanel/Window/Buttons/ButtonOK");
             Assert.Equal("CoopBattle", player.SceneName);
             Assert.Equal(key, UserModel.myUser.CoopUserAction.roomKey);
+
+            // won now: the helpers, who struck the boss on every sync while the player missed, dealt the most damage, so
+            // one of them is the MVP; the player's stamps are the host's only
+            Fight(player, true);
+            Assert.Equal("CoopBattleResult", player.SceneName);
+            string shown = player.Screen();
+            Assert.Contains("GameCore/Main/CoopBattleResult/hostStamp  sprite:login_stamp2", shown);
+            Assert.DoesNotContain("mvpStamp", shown);
+            Assert.DoesNotContain("damageStamp", shown);
             Assert.False(player.TimedOut);
             Assert.Empty(player.Exceptions);
         }

@@ -14,6 +14,15 @@ public class QuestTests
 {
     const string Battle = "GameCore/Main/Battle/";
 
+    /// <summary>What the device's speech (the FreeTts stand-in) was last asked to say; cleared once read.</summary>
+    static string Spoken()
+    {
+        var last = typeof(FreeTts.FreeTtsManager).GetField("lastSpeech", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        var text = (string)last.GetValue(null);
+        last.SetValue(null, null);
+        return text;
+    }
+
     /// <summary>Plays the battle under way to its end with right answers (a genre panel, then the right answer, round
     /// after round), with the helper's unit (its icon sprite) beside the party's three in each battle; the rounds played.</summary>
     static int WinBattles(GamePlayer player, string helperSprite)
@@ -124,9 +133,9 @@ public class QuestTests
         }
     }
 
-    /// <summary>A lost quest: only wrong answers, so the enemy is never hurt and its attacks beat the party;
-    /// the revive offer is declined, the failed result shows the wrong answers, its retry and its answer list,
-    /// where a question is reported once (its report button stays disabled when it is opened again), and the
+    /// <summary>A lost quest, with speech turned on in the options first: only wrong answers, so the enemy is never hurt
+    /// and its attacks beat the party; the revive offer is declined, the failed result shows the wrong answers, its retry
+    /// and its answer list, whose detail speaks the right answer's word and where a question is reported once (its report button stays disabled when it is opened again), and the
     /// dungeon list follows with nothing gained (the AP stays paid, the dungeon tried but uncleared).</summary>
     [Fact]
     public void QuestLostWithWrongAnswersGoesBackWithNothing()
@@ -136,6 +145,16 @@ public class QuestTests
             player.Boot(tutorialDone: true, loginBonus: false);
             PlayerHarness.StartAndDownload(player);
             int goldBefore = UserModel.myUser.money;
+            // Speech turned on in the options: its row shows, its switch stays on once the flag is saved, the sample line is spoken.
+            const string options = "GameCore/Main/OptionSettingMenu/optionSetting/";
+            Assert.True(player.Tap("GameCore/Main/Home/btnMenu"));
+            Assert.True(player.Tap("GameCore/Main/OtherMenuList/topAnchorObject/ScrollPanel/Objects/List4"));
+            Assert.True(player.Tap(options + "ttsBaseObj/ttsToggle/onObj"));
+            Assert.Contains(options + "ttsBaseObj/ttsToggle/onObj  [tap]  toggle:on", player.Screen());
+            Assert.True(player.Tap(options + "Option11/Line/Max"));
+            Assert.Contains(Spoken(), GameSoundDefine.OptionTTSs);
+            Assert.True(player.Tap("GameCore/Main/OptionSettingMenu/MainPanel/Window/Buttons/ButtonNG"));
+            Assert.True(player.Tap("GameCore/Main/OtherMenuList/FooterAnchor/Footer/Block1"));
             Assert.True(player.Tap("GameCore/Main/Home/btnQuest"));
             Assert.True(player.Tap("GameCore/Main/WorldList/_view/_scrollObjects/ButtonWorld"));
             Assert.True(player.Tap("GameCore/Main/DungeonList/_view/_scrollObjects/ButtonDungeon"));
@@ -175,6 +194,9 @@ public class QuestTests
             Assert.True(player.Tap("GameCore/Main/DungeonResultFailed/answerListBtn"));
             Assert.True(player.Tap("GameCore/Main/DungeonResultAnswerWindow/grid/DungeonResultAnswerButton/button"));
             Assert.Contains(detail + "Answer4/text", player.Screen());
+            // the right answer's row (the first) speaks its English word
+            Assert.True(player.Tap(detail + "Answer1/voiceBtn"));
+            Assert.Equal("rain", Spoken());
             Assert.True(player.Tap(detail + "reportBtn"));
             Assert.True(player.Tap(warning + "ButtonOK"));
             Assert.Contains("Warning/MainPanel/Window/Detail  \"Warning_QuizReportDetail_End\"", player.Screen());

@@ -92,16 +92,18 @@ namespace GamePlayerHost
                 OnChange(o, "Option2", "ActionSE");
                 OnChange(o, "Option9", "ActionVoice");
                 OnChange(o, "Option11", "ActionTTS");
-                // each on/off pair is its own group of two toggles, under its own row
+                // each on/off pair is its own group of two toggles, under its own row; the speech pair's row sits in the
+                // speech block (ttsBaseObj), which the screen shows only where the player may turn speech on or off
                 int group = 900;
                 foreach (var name in new[] { "ttsToggle", "battlTextToggle", "adVideoToggle", "answerNextToggle" })
                 {
                     var pair = Get(o, name);
+                    var rows = name == "ttsToggle" ? ((GameObject)Get(o, "ttsBaseObj")).transform : o.transform;
                     foreach (var side in new[] { "onObj", "offObj" })
                     {
                         var shared = (GameObject)Get(pair, side);
                         if (shared != null && shared.transform.parent == o.transform) shared.SetActive(false);
-                        var toggle = o.transform.Find(name + "/" + side).GetComponent<UIToggle>();
+                        var toggle = rows.Find(name + "/" + side).GetComponent<UIToggle>();
                         toggle.group = group;
                         Set(pair, side, toggle.gameObject);
                     }
@@ -302,6 +304,16 @@ namespace GamePlayerHost
             });
             // The co-op help window's parts (room key, the three request buttons and their notes), likewise.
             PrefabContent.Register<CoopHelpWindowAction>(c => FillView(c, Get(c, "view")));
+            // The co-op result's reward views come in one after the other (host and MVP, then damage); the stamps stay
+            // hidden until each view's animation, at its end, shows those of the rewards the player won (OnView2End,
+            // OnView3End: set in the prefab, nothing in the code calls them).
+            PrefabContent.Register<UICoopResultAction>(c =>
+            {
+                foreach (var (view, stamp) in new[] { ("view2", "hostStamp"), ("view2", "mvpStamp"), ("view3", "damageStamp") })
+                    ((GameObject)Get(Get(c, view), stamp)).SetActive(false);
+                ViewEnd(c, "view2", 0f, "OnView2End");
+                ViewEnd(c, "view3", 0.5f, "OnView3End");
+            });
             // The co-op key window's digit buttons, 0 to 9 in the list's order (button i adds the digit i).
             PrefabContent.Register<CoopCodeWindowAction>(c => Set(Get(c, "view"), "numBtnList",
                 new List<GameObject>(Array.ConvertAll(Range(0, 9), i => c.transform.Find("num" + i).gameObject))));
@@ -353,6 +365,16 @@ namespace GamePlayerHost
             intro.to = 1f;
             intro.duration = 0.5f;
             On(c.gameObject, intro, c, "Play");
+        }
+
+        // A view's animation (the child named after it, starting after delay) that, at its end, calls the screen's method.
+        static void ViewEnd(MonoBehaviour c, string view, float delay, string method)
+        {
+            var go = c.transform.Find(view).gameObject;
+            var anim = go.AddComponent<TweenAlpha>();
+            anim.delay = delay;
+            anim.duration = 0.5f;
+            On(go, anim, c, method);
         }
 
         static List<T> Comps<T>(Component c, string prefix, int count) where T : Component =>
