@@ -131,10 +131,11 @@ public class CoopTests
             Assert.Equal(key, UserModel.myUser.CoopUserAction.roomKey);
 
             // won now: the helpers, who struck the boss on every sync while the player missed, dealt the most damage, so
-            // one of them is the MVP; the player's stamps are the host's only
+            // one of them is the MVP (the result names the MVP); the player's stamps are the host's only
             Fight(player, true);
             Assert.Equal("CoopBattleResult", player.SceneName);
             string shown = player.Screen();
+            Assert.Contains("GameCore/Main/CoopBattleResult/mvpName  \"Bob\"", shown);
             Assert.Contains("GameCore/Main/CoopBattleResult/hostStamp  sprite:login_stamp2", shown);
             Assert.DoesNotContain("mvpStamp", shown);
             Assert.DoesNotContain("damageStamp", shown);

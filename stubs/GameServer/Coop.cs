@@ -214,9 +214,10 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The room's result (room_id): a won room gives its rewards once, by mode (1 host, 2 damage by the player's
-		/// damage rank: the event's damage rewards from the last one for rank 1, 3 MVP: damage rank 1); the room goes
-		/// into the history and the battle is over.
+		/// The room's result (room_id): a won room lists its host and MVP rewards (modes 1 and 3; the result names
+		/// their winners) and the player's damage reward (2, by the player's damage rank: the event's damage rewards
+		/// from the last one for rank 1), and gives the player those the player won, once; the room goes into the
+		/// history and the battle is over.
 		/// </summary>
 		JObj CoopResult(Req r)
 		{
@@ -230,18 +231,18 @@ namespace GameServerStandIn
 				var ev = CoopEvent(room);
 				int rank = Int(info.OfType<JObj>().First(x => Int(x, "user_id") == UserId), "damage_rank");
 				var rewards = new JArr();
-				void Add(int mode, JsonNode rw)
+				void Add(int mode, JsonNode rw, bool won = true)
 				{
-					Give(reply, Int(rw, "reward_type"), Int(rw, "reward_id"), Int(rw, "reward_value"));
+					if (won) Give(reply, Int(rw, "reward_type"), Int(rw, "reward_id"), Int(rw, "reward_value"));
 					var row = Reward(Int(rw, "reward_type"), Int(rw, "reward_id"), Int(rw, "reward_value"));
 					row["mode"] = mode;
 					row["rank"] = mode == 2 ? rank : 0;
 					rewards.Add(row);
 				}
-				if (Int(me, "user_mode") == 1) foreach (var rw in RewardList(ev, "host_reward_data")) Add(1, rw);
+				foreach (var rw in RewardList(ev, "host_reward_data")) Add(1, rw, Int(me, "user_mode") == 1);
 				var damage = RewardList(ev, "damage_reward_data");
 				if (rank <= damage.Count) Add(2, damage[damage.Count - rank]);
-				if (rank == 1) foreach (var rw in RewardList(ev, "mvp_reward_data")) Add(3, rw);
+				foreach (var rw in RewardList(ev, "mvp_reward_data")) Add(3, rw, rank == 1);
 				room["rewards"] = rewards;
 				var userEvent = Row(Sec("coop_user_event"), "coop_master_event_id", Int(ev, "id"))
 					?? AddRow("coop_user_event", new JObj { ["coop_master_event_id"] = Int(ev, "id"), ["clear"] = 0, ["mvp_clear"] = 0 });
