@@ -51,6 +51,8 @@ public class MenuListAction : CommonUIAction
     	    Zenvalor.LANLAVEX_Mgr.ShowUserCenter();
     	});
 
+        GameCore.instance.LoadC<TutorialController>().ConvertButtonNumber = CreateButton(Localization.Get("OtherMenuList_Objects_Convert"), "convert_info");
+
         // The code entry is left out while GameLogin.IsReview is set.
         if (!GameLogin.IsReview)
         {

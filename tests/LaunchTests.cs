@@ -30,6 +30,8 @@ public class LaunchTests
             Assert.True(player.Tap(Warning + "Buttons/ButtonOK"));
             Assert.Equal("DownLoad", player.SceneName);
             Assert.Contains("GameCore/Main/DownLoad/_totalLabel  \"100.0%", player.Screen());
+            // nor on the DownLoad scene, before login
+            Assert.DoesNotContain("Anchor/", player.Screen());
             Assert.True(player.Tap("GameCore/Main/DownLoad/_nextBtn"));
             Assert.Equal("Home", player.SceneName);
             Assert.False(player.TimedOut);

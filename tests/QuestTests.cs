@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Battle;
@@ -47,7 +48,7 @@ public class QuestTests
 
             // Quest: the first world, its first dungeon (1 AP, two battles, the enemy drops 10 gold
             // each and the last one a potion), the helper Alice, start.
-            Assert.True(player.Tap("GameCore/Main/Home/btnQuest"));
+            Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block7"));
             Assert.Equal("WorldList", player.SceneName);
             Assert.Contains("_nameLabel  \"Green Forest\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/WorldList/_view/_scrollObjects/ButtonWorld"));
@@ -136,7 +137,7 @@ public class QuestTests
             player.Boot(tutorialDone: true, loginBonus: false);
             PlayerHarness.StartAndDownload(player);
             int goldBefore = UserModel.myUser.money;
-            Assert.True(player.Tap("GameCore/Main/Home/btnQuest"));
+            Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block7"));
             Assert.True(player.Tap("GameCore/Main/WorldList/_view/_scrollObjects/ButtonWorld"));
             Assert.True(player.Tap("GameCore/Main/DungeonList/_view/_scrollObjects/ButtonDungeon"));
             Assert.True(player.Tap("GameCore/Main/HelperList/_view/_scrollObjects/ButtonHelper"));
@@ -200,7 +201,7 @@ public class QuestTests
     }
 
     /// <summary>The tutorial job: a new player, from the title through the name entry, the opening
-    /// movie and its manga (tutorial point 10), to Home; the menu's tutorial step ends it.</summary>
+    /// movie and its manga (tutorial point 10), to Home; the transfer step (the menu's transfer entry) ends it.</summary>
     [Fact]
     public void NewPlayerNamesHimselfAndFinishesTheTutorial()
     {
@@ -222,11 +223,28 @@ public class QuestTests
             Assert.Equal("Home", player.SceneName);
             Assert.Equal(10, UserModel.myUser.tutorialPoint);
 
-            // The last step: the menu points at its first entry; tapping it ends the tutorial.
-            Assert.True(player.Tap("GameCore/Main/Home/btnMenu"));
+            // The last step, the transfer: YES points at the menu button, the menu at its transfer entry, whose tap
+            // ends the tutorial and asks to issue the transfer password; the window shows it (the server's) and the game id.
+            Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(player.Tap("GameCore/Main/Home/Main/TopAnchor/Menu"));
             Assert.Equal("OtherMenuList", player.SceneName);
-            Assert.True(player.Tap("GameCore/Main/OtherMenuList/topAnchorObject/ScrollPanel/Objects/List0"));
+            Assert.True(player.Tap("GameCore/Main/OtherMenuList/topAnchorObject/ScrollPanel/Objects/List3"));
             Assert.False(UserModel.myUser.IsTutorial);
+            Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+            const string Info = "GameCore/Main/ConvertInfoWindow/";
+            string password = (string)player.Server.UserData["user_converter"]["password"];
+            Assert.Contains(Info + "idInput  input:\"100000001\"", player.Screen());
+            Assert.Contains(Info + "passInput  input:\"" + password + "\"", player.Screen());
+            Assert.True(player.Tap(Info + "copyBtn"));
+            Assert.Equal(password, UniClipboard.GetText());
+            // issued again, it is a new one
+            Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(player.Tap(Info + "MainPanel/Window/Buttons/ButtonNG"));
+            Assert.True(player.Tap("GameCore/Main/OtherMenuList/topAnchorObject/ScrollPanel/Objects/List3"));
+            Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+            string second = (string)player.Server.UserData["user_converter"]["password"];
+            Assert.NotEqual(password, second);
+            Assert.Contains(Info + "passInput  input:\"" + second + "\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/" + player.SceneName + "/FooterAnchor/Footer/Block1"));
             Assert.Equal("Home", player.SceneName);
             Assert.False(player.TimedOut);
@@ -298,14 +316,22 @@ public class QuestTests
                 Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
                 Assert.Equal("Home", player.SceneName);
                 Assert.Equal(8, UserModel.myUser.tutorialPoint);
+                // the quest's pointer, on the quest tab: it opens the world list, whose story moves the tutorial on, Home
+                var scenes = new List<string>();
+                UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => scenes.Add(scene.name);
                 Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block7"));
+                Assert.Equal(new[] { "WorldList", "Home" }, scenes);
                 Assert.Equal(9, UserModel.myUser.tutorialPoint);
-                // the missions' pointer: its tap ends the tutorial (tutorial/end)
+                // the missions' pointer: its tap opens the missions and ends the tutorial (tutorial/end)
                 Assert.True(player.Tap("GameCore/Main/Home/Main/TopAnchor/Mission/Balloon"));
+                Assert.Equal("MissionList", player.SceneName);
                 Assert.False(UserModel.myUser.IsTutorial);
                 // back Home, the mission the tutorial quest cleared is told
-                Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block1"));
+                Assert.True(player.Tap("GameCore/Main/MissionList/FooterAnchor/Footer/Block1"));
                 Assert.Contains("OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Clear Forest Path\"", player.Screen());
+                Assert.True(player.Tap("GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG"));
+                // and the day's login, which the missions' list loaded
+                Assert.Contains("OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Log in today\"", player.Screen());
                 Assert.True(player.Tap("GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG"));
                 Assert.False(player.TimedOut);
                 Assert.Empty(player.Exceptions);
@@ -328,7 +354,7 @@ public class QuestTests
                 PlayerHarness.StartAndDownload(player);
                 Assert.Equal(0, UserModel.myUser.nowAp);
                 Assert.Equal(2, UserItemModels.Instance.GetApStoneCount());
-                Assert.True(player.Tap("GameCore/Main/Home/btnQuest"));
+                Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block7"));
                 Assert.True(player.Tap("GameCore/Main/WorldList/_view/_scrollObjects/ButtonWorld"));
                 Assert.True(player.Tap("GameCore/Main/DungeonList/_view/_scrollObjects/ButtonDungeon"));
 

@@ -389,7 +389,7 @@ public class ShopTests
                 player.Boot(tutorialDone: true, loginBonus: false, serverDataDir: seed);
                 Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
                 Assert.Equal(0, UserModel.myUser.nowAp);
-                Assert.True(player.Tap("GameCore/Main/Home/btnQuest"));
+                Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block7"));
                 Assert.True(player.Tap("GameCore/Main/WorldList/_view/_scrollObjects/ButtonWorld"));
                 Assert.True(player.Tap("GameCore/Main/DungeonList/_view/_scrollObjects/ButtonDungeon"));
 

@@ -72,7 +72,7 @@ public class SocialTests
             int drinks = UserItemModels.Instance.Find(i => i.masterItemId == 9).count;
             // mission/data_load clears "Log in today" (daily): the list opens on its category and
             // the mission-clear window tells of it
-            Tap(player, Home + "btnMission");
+            Tap(player, Home + "Main/TopAnchor/Mission/Balloon");
             Assert.Equal("MissionList", player.SceneName);
             const string row = "GameCore/Main/MissionList/grid/ButtonOrder/view";
             string screen = player.Screen();
@@ -167,7 +167,7 @@ public class SocialTests
             const string warning = "GameCore/Main/Warning/MainPanel/Window/";
             const string confirm = "GameCore/Main/FriendConfrimWindow/MainPanel/Window/";
             const string detail = "GameCore/Main/FriendDetailWindow/MainPanel/Window/";
-            Tap(player, Home + "btnMenu");
+            Tap(player, Home + "Main/TopAnchor/Menu");
             Tap(player, Menu + "List0");
             Assert.Equal("FriendList", player.SceneName);
             // no friends yet; one request waits (Bob's)
@@ -237,7 +237,7 @@ public class SocialTests
         {
             const string info = "GameCore/Main/UserInfoWindow/";
             const string change = "GameCore/Main/UserInfoChangeNameWindow/";
-            Tap(player, Home + "btnMenu");
+            Tap(player, Home + "Main/TopAnchor/Menu");
             Tap(player, Menu + "List1");
             Assert.Contains(info + "playerName  \"Player\"", player.Screen());
             Tap(player, info + "changeNameBtn");
@@ -258,7 +258,7 @@ public class SocialTests
         {
             const string info = "GameCore/Main/UserInfoWindow/";
             const string degrees = "GameCore/Main/UserInfoChangeDegreeWindow/";
-            Tap(player, Home + "btnMenu");
+            Tap(player, Home + "Main/TopAnchor/Menu");
             Tap(player, Menu + "List1");
             Assert.Contains(info + "beforeDegreeLabel  \"Beginner\"", player.Screen());
             // the front titles the player has: Beginner (set) and Quiz Fan
@@ -280,8 +280,8 @@ public class SocialTests
         {
             const string options = "GameCore/Main/OptionSettingMenu/";
             const string sliders = options + "optionSetting/";
-            Tap(player, Home + "btnMenu");
-            Tap(player, Menu + "List4");
+            Tap(player, Home + "Main/TopAnchor/Menu");
+            Tap(player, Menu + "List5");
             // the saved volumes (defaults on a fresh device)
             Assert.Contains(sliders + "Option1/Button  slider:0.79", player.Screen());
             Assert.Contains(sliders + "Option2/Button  slider:0.63", player.Screen());
@@ -298,7 +298,7 @@ public class SocialTests
             // closed and opened again, the window shows what was saved
             Tap(player, options + "MainPanel/Window/Buttons/ButtonNG");
             Assert.DoesNotContain(options, player.Screen());
-            Tap(player, Menu + "List4");
+            Tap(player, Menu + "List5");
             Assert.Contains(sliders + "Option1/Button  slider:0.25", player.Screen());
             Assert.Contains(sliders + "Option2/Button  slider:0.5", player.Screen());
             Assert.Contains(sliders + "Option9/Button  slider:0.78", player.Screen());
@@ -313,8 +313,8 @@ public class SocialTests
         using (var player = ToHome())
         {
             const string code = "GameCore/Main/CodeWindow/";
-            Tap(player, Home + "btnMenu");
-            Tap(player, Menu + "List3");
+            Tap(player, Home + "Main/TopAnchor/Menu");
+            Tap(player, Menu + "List4");
             Assert.True(player.Type(code + "inputCode", "HELLO"));
             Tap(player, code + "exeBtn");
             // the reward shows, and waits in a new mail (the mail list is reloaded)

@@ -102,7 +102,7 @@ namespace GameServerStandIn
 			["coin_shop/execute"] = CoinShopExecute,
 			["campaign/recieve_code"] = r => Error(300, "This code is not valid."),
 			["convert/game_convert"] = r => Error(400, "No account to take over on this server."),
-			["convert/update_password"] = r => Ok(),
+			["convert/update_password"] = UpdatePassword,
 			// debug screens
 			["admin/get_master_animation_list"] = AdminAnimations,
 			["admin/get_quiz_data"] = AdminQuizData,

@@ -186,6 +186,14 @@ namespace GameServerStandIn
 			return reply;
 		}
 
+		/// <summary>Issues the player's transfer password: a new random one each time, kept in its state (user_converter).</summary>
+		JObj UpdatePassword(Req r)
+		{
+			Obj("user_converter")["password"] = System.Security.Cryptography.RandomNumberGenerator.GetString("abcdefghijkmnpqrstuvwxyz23456789", 8);
+			Touch("user_converter");
+			return Ok();
+		}
+
 		/// <summary>Moves the tutorial on: to tutorial_point when sent, else one step; past 10 it is done (0).</summary>
 		JObj TutorialNext(Req r)
 		{

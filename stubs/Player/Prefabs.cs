@@ -38,6 +38,25 @@ namespace GamePlayerHost
                 c.gameObject.name = "Footer";
                 for (int i = 1; i <= 7; i++) ((GameObject)Get(c, "block" + i)).name = "Block" + i;
             });
+            // Home's buttons where the tutorial's pointers find them (TutorialController): the menu button is the top
+            // anchor's Menu, the mission button the balloon of its Mission; the quest button is Block7 of Home's footer
+            // (the quest tab, FooterType.Quest, which CommonFooterAction binds nothing to), so Home holds its footer
+            // itself rather than making one from the footer prefab.
+            PrefabContent.Register<HomeMainAction>(c =>
+            {
+                var view = Get(c, "view");
+                var top = c.transform.Find("Main/TopAnchor");
+                var menu = (GameObject)Get(view, "btnMenu");
+                menu.name = "Menu";
+                menu.transform.SetParent(top, false);
+                var mission = (GameObject)Get(view, "btnMission");
+                mission.name = "Balloon";
+                mission.transform.SetParent(top.Find("Mission"), false);
+                var footer = c.transform.Find("FooterAnchor/Footer").GetComponent<CommonFooterAction>();
+                Set(c, "footerPrefab", null);
+                UnityEngine.Object.DestroyImmediate((GameObject)Get(view, "btnQuest"));
+                Set(view, "btnQuest", Get(footer, "block7"));
+            });
             // The footer's banners: three slots that UICenterOnChild centres on; the arrows and the pointers sit
             // beside them, under the scroll view, not among them.
             PrefabContent.Register<BannerActionEx>(c =>

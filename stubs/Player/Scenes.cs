@@ -195,8 +195,8 @@ namespace GamePlayerHost
             var type = ScreenType(scene);
             if (scene == "GuildTop") GuildChat(root);
             if (type != null) root.AddComponent(type);
-            // the Title, before sign-in, has no header or footer
-            if (scene == "Title" && type != null) NoHeaderFooter(root.GetComponent(type));
+            // the Title and the DownLoad scene, before login, have no header or footer
+            if ((scene == "Title" || scene == "DownLoad") && type != null) NoHeaderFooter(root.GetComponent(type));
             // the arena's and the co-op battle are the quiz battle's screen with their own parts beside it
             if (scene == "BattleArena" || scene == "CoopBattle") root.AddComponent(GameType("Battle.BattleUIAction"));
             if (scene == "VideoPlayer") WireMovieEnd(root);
