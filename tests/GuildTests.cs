@@ -50,7 +50,7 @@ public class GuildTests
 
             Tap(player, "GameCore/Main/GuildTopPre/BtnCreate");
             Assert.Equal("GuildCreate", player.SceneName);
-            Assert.True(player.Type("GameCore/Main/GuildCreate/GuildNameInput", "Owls & Co"));
+            Assert.True(player.Type("GameCore/Main/GuildCreate/GuildNameInput", "Owls + Co 100%"));
             Tap(player, "GameCore/Main/GuildCreate/BtnSubmit");
             Assert.Contains(Warning + "Detail  \"Warning_GuildCreateDetail_End\"", player.Screen());
             Tap(player, Warning + "Buttons/ButtonOK");
@@ -58,11 +58,11 @@ public class GuildTests
             // the guild top shows it, the player its master and only member, who may destroy it
             Assert.Equal("GuildTop", player.SceneName);
             string screen = player.Screen();
-            Assert.Contains(Top + "GuildName  \"Owls & Co\"", screen);
+            Assert.Contains(Top + "GuildName  \"Owls + Co 100%\"", screen);
             Assert.Contains(Top + "MasterName  \"Player\"", screen);
             Assert.Contains(Top + "MemberCount  \"1\"", screen);
             Assert.Contains(Top + "BtnDestroy  [tap]", screen);
-            Assert.Equal("Owls & Co", GuildModel.selfGuild.GuildName);
+            Assert.Equal("Owls + Co 100%", GuildModel.selfGuild.GuildName);
             Assert.Equal(2, GuildSelfModel.list[0].jobId);
 
             // a helper invited: the guild's invite list shows her

@@ -90,6 +90,30 @@ public class ShopTests
         }
     }
 
+    /// <summary>The hero gacha's sure-rare count (decision_multi_count 5, looping): a player four 10-draws in sees
+    /// one more to go, and that 10-draw's last unit is the rarest goods, Jay Bard (master 10).</summary>
+    [Fact]
+    public void TheSureRareTenDrawGivesTheRarestUnit()
+    {
+        using (var player = new GamePlayer())
+        {
+            player.Boot(tutorialDone: true, loginBonus: false);
+            player.Server.UserData["user_gacha"] = System.Text.Json.Nodes.JsonNode.Parse(
+                "[{\"info_gacha_id\": 1, \"count\": 4, \"free_count\": 0, \"pay_count\": 0, \"multi_count\": 4, \"draw_date\": \"\"}]");
+            PlayerHarness.StartAndDownload(player);
+            Assert.True(player.Tap(Footer + "Block5"));
+            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            Assert.Contains("formAct/free10CountRow/free10Count  \"A rare hero in 1 more 10-draws.\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree10/btn"));
+            Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/skip_animation"));
+            Assert.True(player.Tap("GameCore/Main/GachaEx/btnAllSkip/btn_skip"));
+            var owned = UserUnitModels.Instance.List();
+            Assert.Equal(10, owned[owned.Count - 1].masterUnitId);
+            Assert.Empty(player.Exceptions);
+        }
+    }
+
     const string SelectGoods = "GameCore/Main/GachaSelectList/topAnchorObject/ScrollPanel/Objects/";
 
     [Fact]

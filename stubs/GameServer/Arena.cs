@@ -31,7 +31,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>The helpers as NPC users: user_id, name, level, titles and their one unit.</summary>
-		List<JObj> ArenaNpcs() => (H["helper_list"] as JArr ?? new JArr()).OfType<JObj>().ToList();
+		List<JObj> ArenaNpcs() => Helpers.OfType<JObj>().ToList();
 
 		JObj NpcStatus(JObj h) => new JObj
 		{
@@ -98,9 +98,9 @@ namespace GameServerStandIn
 			var reached = Rows(Master("master_arena_rank"), "master_arena_event_id", eventId).Where(x => Int(x, "need_rank_point") <= point).OrderBy(x => Int(x, "rank")).LastOrDefault();
 			if (reached != null) a["master_arena_rank_id"] = Int(reached, "id");
 			var rewards = new List<JsonNode>();
-			if (rank != null) rewards.AddRange((JsonNode.Parse(Str(rank, win ? "win_reward_list_json" : "lose_reward_list_json") is var s && s != "" ? s : "[]") as JArr).ToList());
+			if (rank != null) rewards.AddRange(RewardList(rank, win ? "win_reward_list_json" : "lose_reward_list_json"));
 			foreach (var rw in Rows(Master("master_arena_reward"), "master_arena_event_id", eventId).Where(x => Int(x, "type") == 13 && Int(x, "value") > prevEvent && Int(x, "value") <= Int(a, "event_point")))
-				rewards.AddRange((JsonNode.Parse(Str(rw, "reward_list_json") is var t && t != "" ? t : "[]") as JArr).ToList());
+				rewards.AddRange(RewardList(rw, "reward_list_json"));
 			foreach (var rw in rewards) Give(reply, Int(rw, "reward_type"), Int(rw, "reward_id"), Int(rw, "reward_value"));
 			arenaRival = null;
 			Touch("user_arena_status", "user_status");
@@ -148,7 +148,7 @@ namespace GameServerStandIn
 			var npcs = ArenaNpcs();
 			var me = new JObj
 			{
-				["user_id"] = Int(U["user"], "id", 1), ["name"] = Str(Status, "name"), ["level"] = Int(Status, "level", 1),
+				["user_id"] = UserId, ["name"] = Str(Status, "name"), ["level"] = Int(Status, "level", 1),
 				["front_master_title_id"] = Int(Status, "front_master_title_id"), ["back_master_title_id"] = Int(Status, "back_master_title_id"),
 			};
 			var all = new List<JObj>();

@@ -109,7 +109,7 @@ namespace GameServerStandIn
 
 		JObj CoopEvent(JObj room) => MasterRow("coop_master_event", Int(room, "coop_master_event_id"));
 
-		static string AddSeconds(string date, int seconds) => DateTime.Parse(date).AddSeconds(seconds).ToString("yyyy-MM-dd HH:mm:ss");
+		static string AddSeconds(string date, int seconds) => Date(date).AddSeconds(seconds).ToString("yyyy-MM-dd HH:mm:ss");
 
 		/// <summary>
 		/// A new room for the event: the player hosts it, the helpers join it up to max_entries (each hits the boss with
@@ -252,8 +252,6 @@ namespace GameServerStandIn
 			return EndBattle(reply, room, info);
 		}
 
-		static List<JsonNode> RewardList(JObj ev, string key) => (JsonNode.Parse(Str(ev, key) is var s && s != "" ? s : "[]") as JArr).ToList();
-
 		/// <summary>The player leaves the battle (a loss, time up or giving up): the room goes into the history and stays open.</summary>
 		JObj CoopEnd(Req r)
 		{
@@ -274,7 +272,7 @@ namespace GameServerStandIn
 			reply["coop_result_info"] = new JObj
 			{
 				["coop_master_event_id"] = Int(room, "coop_master_event_id"),
-				["time"] = (int)(DateTime.Parse(end) - DateTime.Parse(Str(room, "start_date"))).TotalSeconds,
+				["time"] = (int)(Date(end) - Date(Str(room, "start_date"))).TotalSeconds,
 			};
 			return reply;
 		}
@@ -290,7 +288,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>The room is over: its boss beaten or its time up.</summary>
-		bool RoomEnded(JObj room) => Int(room, "now_hp") <= 0 || DateTime.Parse(Now()) >= DateTime.Parse(Str(room, "end_date"));
+		bool RoomEnded(JObj room) => Int(room, "now_hp") <= 0 || Date(Now()) >= Date(Str(room, "end_date"));
 
 		/// <summary>Joins a room (room_id): error_mode 0 joined, 1 the room is over (or gone), 2 it is full.</summary>
 		JObj CoopEntry(Req r)

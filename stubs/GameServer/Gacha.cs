@@ -57,10 +57,13 @@ namespace GameServerStandIn
 				var chosen = goods.Where(x => Int(x, "id") == r.I("info_gacha_goods_id")).ToList();
 				if (chosen.Count > 0) goods = chosen;
 			}
+			// the sure-rare 10-draw (decision_multi_count; each such count when is_decision_loop): its last draw is the rarest goods
+			int sure = Int(info, "decision_multi_count"), multi = Int(ug, "multi_count") + 1;
+			bool decided = count >= 10 && sure > 0 && (Int(info, "is_decision_loop") == 1 ? multi % sure == 0 : multi == sure);
 			var rewards = new JArr(); var effects = new JArr(); var unitIds = new JArr();
 			for (int i = 0; i < draws; i++)
 			{
-				var g = PickWeighted(goods);
+				var g = decided && i == draws - 1 ? goods.OrderBy(x => Int(x, "weight")).First() : PickWeighted(goods);
 				int type = Int(g, "gift_type"), id = Int(g, "gift_id"), value = Math.Max(1, Int(g, "gift_value"));
 				rewards.Add(Reward(type, id, value));
 				if (type == 5)
@@ -82,7 +85,7 @@ namespace GameServerStandIn
 			Changed(reply, "user_gacha", ug);
 			reply["reward"] = rewards;
 			var bonus = new JArr();
-			foreach (var b in (System.Text.Json.Nodes.JsonNode.Parse(Str(info, "bonus_reward_list_json") is var json && json != "" ? json : "[]") as JArr).OfType<JObj>())
+			foreach (var b in RewardList(info, "bonus_reward_list_json"))
 			{
 				Give(reply, Int(b, "reward_type"), Int(b, "reward_id"), Int(b, "reward_value"));
 				bonus.Add(Reward(Int(b, "reward_type"), Int(b, "reward_id"), Int(b, "reward_value")));

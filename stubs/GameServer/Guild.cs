@@ -47,7 +47,7 @@ namespace GameServerStandIn
 				OwnGuild == null ? new JArr() : new JArr(Members(OwnGuild).Select(m => GuildUser(Int(m, "user_id"), Int(m, "job_id"))).ToArray()));
 			d["guild/search_guild"] = r => GuildList("guild_list", GuildRows(guilds.Where(g =>
 				Matches(r, g, "is_join_free") && Matches(r, g, "active_type") && Matches(r, g, "mood_type") && Matches(r, g, "core_time_type"))));
-			d["guild/search_guild_by_name"] = r => GuildList("guild_list", GuildRows(guilds.Where(g => Str(g, "guild_name").Contains(Unescape(r.S("name"))))));
+			d["guild/search_guild_by_name"] = r => GuildList("guild_list", GuildRows(guilds.Where(g => Str(g, "guild_name").Contains(r.S("name")))));
 			d["guild/get_self_invite_list"] = r => GuildList("guild_list", GuildRows(guildInvites.Select(GuildById).Where(g => g != null)));
 			d["guild/get_self_apply_list"] = r => GuildList("guild_list", GuildRows(guildApplies.Select(GuildById).Where(g => g != null)));
 			d["guild/get_invite_list"] = r => GuildList("user_list", OwnGuild == null ? new JArr() : GuildUsers(guildInvited));
@@ -148,13 +148,13 @@ namespace GameServerStandIn
 		void GuildSettings(JObj g, Req r)
 		{
 			foreach (var k in new[] { "is_join_free", "active_type", "mood_type", "core_time_type", "emblem_id" }) g[k] = r.I(k);
-			foreach (var k in new[] { "guild_name", "guild_summary", "guild_message" }) g[k] = Unescape(r.S(k));
+			foreach (var k in new[] { "guild_name", "guild_summary", "guild_message" }) g[k] = r.S(k);
 		}
 
 		JObj GuildCreate(Req r)
 		{
 			if (OwnGuild != null) return Error(1202, "Already in a guild.");
-			if (Unescape(r.S("guild_name")).Trim().Length == 0) return Error(1203, "The guild needs a name.");
+			if (r.S("guild_name").Trim().Length == 0) return Error(1203, "The guild needs a name.");
 			var g = new JObj { ["id"] = ++lastGuildId, ["members"] = new JArr(new JObj { ["user_id"] = UserId, ["job_id"] = 2 }) };
 			GuildSettings(g, r);
 			guilds.Add(g);
@@ -165,7 +165,7 @@ namespace GameServerStandIn
 		JObj GuildEdit(Req r)
 		{
 			if (OwnGuild == null) return Error(1201, "Not in a guild.");
-			if (Unescape(r.S("guild_name")).Trim().Length == 0) return Error(1203, "The guild needs a name.");
+			if (r.S("guild_name").Trim().Length == 0) return Error(1203, "The guild needs a name.");
 			GuildSettings(OwnGuild, r);
 			return Ok();
 		}
@@ -273,7 +273,7 @@ namespace GameServerStandIn
 		JObj GuildSendChat(Req r)
 		{
 			if (OwnGuild == null) return Error(1201, "Not in a guild.");
-			string message = Unescape(r.S("message"));
+			string message = r.S("message");
 			if (message.Trim().Length == 0) return Error(1204, "Nothing to send.");
 			guildChat.Add(new JObj
 			{

@@ -103,7 +103,7 @@ namespace GameServerStandIn
 		{
 			var reply = Ok();
 			var list = new JArr();
-			foreach (var h in Helpers.OfType<JObj>().Where(h => Row(Sec("user_friend"), "user_id", Int(h, "user_id")) == null && Row(Sec("user_mail"), "user_id", Int(h, "user_id")) == null))
+			foreach (var h in Helpers.OfType<JObj>().Where(h => Row(Sec("user_friend"), "friend_user_id", Int(h, "user_id")) == null && Row(Sec("user_mail"), "user_id", Int(h, "user_id")) == null))
 				list.Add(new JObj
 				{
 					["user_id"] = Int(h, "user_id"), ["name"] = Str(h, "player_name"), ["user_level"] = Int(h, "lv"), ["last_login"] = Now(),
