@@ -275,14 +275,14 @@ namespace GamePlayerHost
             PrefabContent.Register<DungeonResultAction>(c =>
             {
                 var view = Get(c, "view");
-                FillView(c, view);
+                FillParts(view, c);
                 Set(view, "answerCountList", Comps<UILabel>(c, "UILabel", 5));
                 Intro(c);
             });
             // The lost dungeon's result: its buttons and the five answer counts, and the same intro as the won one's.
             PrefabContent.Register<UIDungeonResultFailedAction>(c =>
             {
-                FillView(c, Get(c, "view"));
+                FillParts(Get(c, "view"), c);
                 Set(Get(c, "view1"), "answerCountList", Comps<UILabel>(c, "UILabel", 5));
                 Intro(c);
             });
@@ -307,7 +307,7 @@ namespace GamePlayerHost
             });
             // The stone shop's buttons: their view is made empty by its field's initializer, which the
             // placeholder filling leaves alone.
-            PrefabContent.Register<CoinButtonAction>(c => FillView(c, Get(c, "view")));
+            PrefabContent.Register<CoinButtonAction>(c => FillParts(Get(c, "view"), c));
             // The trade shop's medal mark (shown on the medal tab) is the medal count: icon and number.
             PrefabContent.Register<CoinShopTradeListAction>(c => ((GameObject)Get(Get(c, "view"), "medal")).AddComponent<ArenaMedalNumAction>());
             // The payment bonus window's rows, one a bonus, in TextsType's order (GOLD .. LOGIN_STONE): a note and a value.
@@ -322,7 +322,7 @@ namespace GamePlayerHost
                     });
             });
             // The co-op help window's parts (room key, the three request buttons and their notes), likewise.
-            PrefabContent.Register<CoopHelpWindowAction>(c => FillView(c, Get(c, "view")));
+            PrefabContent.Register<CoopHelpWindowAction>(c => FillParts(Get(c, "view"), c));
             // The co-op result's reward views come in one after the other (host and MVP, then damage); the stamps stay
             // hidden until each view's animation, at its end, shows those of the rewards the player won (OnView2End,
             // OnView3End: set in the prefab, nothing in the code calls them).
@@ -364,17 +364,6 @@ namespace GamePlayerHost
 
         // A window without the OK button that the placeholder would make when CommonWindowAction looks it up.
         static void NoButtonOK(Component c) => c.transform.Find("MainPanel/Window/Buttons/ButtonOK").gameObject.SetActive(false);
-
-        // Each null GameObject or component field of view gets a child of c of its own.
-        static void FillView(Component c, object view)
-        {
-            foreach (var f in view.GetType().GetFields())
-            {
-                if (f.GetValue(view) != null || !(f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))) continue;
-                var child = c.transform.Find(f.Name).gameObject;
-                f.SetValue(view, f.FieldType == typeof(GameObject) ? child : (object)child.GetComponent(f.FieldType));
-            }
-        }
 
         // A result screen's panels come in with a tween that, at its end, starts the screen (its Play).
         static void Intro(MonoBehaviour c)

@@ -76,7 +76,9 @@ namespace GamePlayerHost
                         }
                         case "slide":
                         {
-                            string[] pv = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                            // the value is the last word; the path may hold spaces
+                            int cut = rest.LastIndexOf(' ');
+                            string[] pv = cut > 0 ? new[] { rest.Substring(0, cut).Trim(), rest.Substring(cut + 1) } : new string[0];
                             if (pv.Length == 2 && float.TryParse(pv[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float v))
                             {
                                 if (!player.Slide(pv[0], v)) Console.WriteLine("# slide refused: " + pv[0]);

@@ -550,6 +550,8 @@ namespace UnityEngine.Headless
             CreatingAsset = false;
             SceneRegistry.Clear();
             PrefabContent.Clear();
+            PrefabRegistry.s_prefabs.Clear();
+            Input.Reset();
             SceneManager.ResetState();
             Resources.ResetCache();
             PlayerPrefs.ResetCache();

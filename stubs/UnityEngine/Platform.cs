@@ -56,6 +56,7 @@ namespace UnityEngine
 
         internal static void Press(GameObject go) { s_pressed = go; s_downFrame = Time.frameCount + 1; }
         internal static bool Down => Time.frameCount == s_downFrame;
+        internal static void Reset() { s_downFrame = -1; s_pressed = null; }
 
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
