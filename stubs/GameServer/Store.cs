@@ -74,10 +74,10 @@ namespace GameServerStandIn
 			return string.IsNullOrEmpty(d) ? DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") : d;
 		}
 
-		/// <summary>A date as the tables write it ("yyyy-MM-dd HH:mm:ss"); an empty or bad one is the earliest date.</summary>
 		/// <summary>A JSON list held as text in a row (reward lists); empty text is an empty list.</summary>
 		static List<JNode> RewardList(JObj row, string key) => (JNode.Parse(Str(row, key) is var s && s != "" ? s : "[]") as JArr).ToList();
 
+		/// <summary>A date as the tables write it ("yyyy-MM-dd HH:mm:ss"); an empty or bad one is the earliest date.</summary>
 		static DateTime Date(string s) =>
 			DateTime.TryParse(s, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var d) ? d : DateTime.MinValue;
 

@@ -110,7 +110,7 @@ namespace GamePlayerHost
         public bool Slide(string path, float value)
         {
             var go = NGUIInput.Find(path);
-            UISlider slider = go != null && go.activeInHierarchy ? go.GetComponents<UISlider>().FirstOrDefault() ?? go.GetComponentsInChildren<UISlider>().FirstOrDefault() : null;
+            UISlider slider = go != null && go.activeInHierarchy ? go.GetComponentsInChildren<UISlider>().FirstOrDefault() : null;
             bool ok = slider != null && NGUIInput.Accepting;
             if (ok) slider.value = value;
             RunUntilIdle();

@@ -18,7 +18,7 @@ namespace GamePlayerHost
         /// <summary>The battle's drops (BattleDropAction): the icon turns (Play) and then, at its end,
         /// StartPlayLate; the icon's flight to the counter (tween group EndDrop, PlayLate) ends in
         /// EndPoint, which counts the drop and removes it.</summary>
-        public static readonly string[] Drops = { "UI/Battle/Drop/ItemDrop", "UI/Battle/Drop/UnitDrop", "UI/Battle/Drop/GoldDrop" };
+        public static readonly string[] Drops = { PrefabPath.UIBattleDropItemDrop, PrefabPath.UIBattleDropUnitDrop, PrefabPath.UIBattleDropGoldDrop };
 
         /// <summary>Registers every entry with the engine stand-in (again after Engine.Reset()).</summary>
         public static void RegisterAll()
@@ -253,12 +253,7 @@ namespace GamePlayerHost
                 ((UILabel)Get(Get(c, "view"), "countText")).transform.SetParent(block.transform, false);
             });
             // The arena's result: its panels come in with a tween that, at its end, starts the rank bar and the rewards.
-            PrefabContent.Register<ArenaResultAction>(c =>
-            {
-                var intro = c.gameObject.AddComponent<TweenAlpha>();
-                intro.duration = 0.5f;
-                On(c.gameObject, intro, c, "OnAnimEnd");
-            });
+            PrefabContent.Register<ArenaResultAction>(c => Intro(c, "OnAnimEnd"));
             PrefabContent.Register<Battle.BattleGenreElementButton>(c => Set(Get(c, "view"), "elements", Comps<UISprite>(c, "UISprite", 4).ToArray()));
             // The quest result: the units' exp label (beside the player's), the four party members' places, exp gauges
             // and level-up marks.
@@ -365,14 +360,14 @@ namespace GamePlayerHost
         // A window without the OK button that the placeholder would make when CommonWindowAction looks it up.
         static void NoButtonOK(Component c) => c.transform.Find("MainPanel/Window/Buttons/ButtonOK").gameObject.SetActive(false);
 
-        // A result screen's panels come in with a tween that, at its end, starts the screen (its Play).
-        static void Intro(MonoBehaviour c)
+        // A result screen's panels come in with a tween that, at its end, starts the screen (its Play, or the method named).
+        static void Intro(MonoBehaviour c, string start = "Play")
         {
             var intro = c.gameObject.AddComponent<TweenAlpha>();
             intro.from = 0f;
             intro.to = 1f;
             intro.duration = 0.5f;
-            On(c.gameObject, intro, c, "Play");
+            On(c.gameObject, intro, c, start);
         }
 
         // A view's animation (the child named after it, starting after delay) that, at its end, calls the screen's method.
