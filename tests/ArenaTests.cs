@@ -18,10 +18,8 @@ public class ArenaTests
     [Fact]
     public void ArenaFromHomeWinsABattleAndGetsPointsAndMedals()
     {
-        using (var player = new GamePlayer())
+        using (var player = PlayerHarness.ToHome())
         {
-            player.Boot(tutorialDone: true, loginBonus: false);
-            PlayerHarness.StartAndDownload(player);
             Assert.True(player.Tap("GameCore/Main/Home/btnArena"));
             Assert.Equal("ArenaTop", player.SceneName);
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));

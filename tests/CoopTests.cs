@@ -16,9 +16,7 @@ public class CoopTests
 
     static GamePlayer ToCoopTop()
     {
-        var player = new GamePlayer();
-        player.Boot(tutorialDone: true, loginBonus: false);
-        PlayerHarness.StartAndDownload(player);
+        var player = PlayerHarness.ToHome();
         Assert.True(player.Tap("GameCore/Main/Home/btnCoop"));
         Assert.Equal("CoopTop", player.SceneName);
         Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));

@@ -21,11 +21,8 @@ public class GuildTests
     [Fact]
     public void JoinAndLeaveAnNpcGuildThenMakeOneWithMembersChatInItAndDestroyIt()
     {
-        using (var player = new GamePlayer())
+        using (var player = PlayerHarness.ToHome())
         {
-            player.Boot(tutorialDone: true, loginBonus: false);
-            PlayerHarness.StartAndDownload(player);
-            Assert.Equal("Home", player.SceneName);
 
             // not in a guild yet: the pre-join screen (its first-access tips closed) offers to make one
             Tap(player, "GameCore/Main/Home/btnGuild");

@@ -18,4 +18,22 @@ public static class PlayerHarness
         Assert.Equal("DownLoad", player.SceneName);
         Assert.True(player.Tap("GameCore/Main/DownLoad/_nextBtn"));
     }
+
+    /// <summary>A player past the tutorial, booted and started on Home (disposed if it doesn't get there).</summary>
+    public static GamePlayer ToHome(bool loginBonus = false)
+    {
+        var player = new GamePlayer();
+        try
+        {
+            player.Boot(tutorialDone: true, loginBonus: loginBonus);
+            StartAndDownload(player);
+            Assert.Equal("Home", player.SceneName);
+            return player;
+        }
+        catch
+        {
+            player.Dispose();
+            throw;
+        }
+    }
 }

@@ -47,11 +47,8 @@ public class QuestTests
     [Fact]
     public void QuestFromHomeWinsTheBattleAndGetsTheRewards()
     {
-        using (var player = new GamePlayer())
+        using (var player = PlayerHarness.ToHome())
         {
-            player.Boot(tutorialDone: true, loginBonus: false);
-            PlayerHarness.StartAndDownload(player);
-            Assert.Equal("Home", player.SceneName);
             int goldBefore = UserModel.myUser.money, stoneBefore = UserModel.myUser.freeStone;
             int potionsBefore = UserItemModels.Instance.GetItemsCount(1);
 
@@ -143,10 +140,8 @@ public class QuestTests
     [Fact]
     public void QuestLostWithWrongAnswersGoesBackWithNothing()
     {
-        using (var player = new GamePlayer())
+        using (var player = PlayerHarness.ToHome())
         {
-            player.Boot(tutorialDone: true, loginBonus: false);
-            PlayerHarness.StartAndDownload(player);
             int goldBefore = UserModel.myUser.money;
             // Speech turned on in the options: its row shows, its switch stays on once the flag is saved, the sample line is spoken.
             const string options = "GameCore/Main/OptionSettingMenu/optionSetting/";
@@ -413,10 +408,8 @@ public class QuestTests
     [Fact]
     public void TowerEventAndReviewWorldsOpenAndAnEventDungeonIsPlayed()
     {
-        using (var player = new GamePlayer())
+        using (var player = PlayerHarness.ToHome())
         {
-            player.Boot(tutorialDone: true, loginBonus: false);
-            PlayerHarness.StartAndDownload(player);
             Assert.True(player.Tap("GameCore/Main/Home/btnTower"));
             Assert.Equal("DungeonTowerList", player.SceneName);
             Assert.Contains("_nameLabel  \"Floor 1\"", player.Screen());

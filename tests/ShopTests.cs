@@ -10,27 +10,10 @@ public class ShopTests
 {
     const string Footer = "GameCore/Main/Home/FooterAnchor/Footer/";
 
-    static GamePlayer ToHome()
-    {
-        var player = new GamePlayer();
-        try
-        {
-            player.Boot(tutorialDone: true, loginBonus: false);
-            PlayerHarness.StartAndDownload(player);
-            Assert.Equal("Home", player.SceneName);
-            return player;
-        }
-        catch
-        {
-            player.Dispose();
-            throw;
-        }
-    }
-
     [Fact]
     public void GachaDrawPaysItsCostAndShowsTheDrawnUnit()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             Assert.True(player.Tap(Footer + "Block5"));
             Assert.Equal("GachaTop", player.SceneName);
@@ -119,7 +102,7 @@ public class ShopTests
     [Fact]
     public void SelectGachaDrawsTheChosenGoodsAndGivesItsBonus()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             Assert.True(player.Tap(Footer + "Block5"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
@@ -153,7 +136,7 @@ public class ShopTests
     [Fact]
     public void NextBannerDrawsAnItemForGold()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             Assert.True(player.Tap(Footer + "Block5"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
@@ -181,7 +164,7 @@ public class ShopTests
     [Fact]
     public void TicketGachaTakesATicket()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             Assert.True(player.Tap(Footer + "Block5"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
@@ -210,7 +193,7 @@ public class ShopTests
     [Fact]
     public void TradeShopBuysAnApDrinkForGold()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             Assert.True(player.Tap(Footer + "Block4"));
             Assert.Equal("CoinShopTop", player.SceneName);
@@ -238,7 +221,7 @@ public class ShopTests
     [Fact]
     public void ItemListShowsWhatThePlayerHoldsAndItsDetail()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             Assert.True(player.Tap(Footer + "Block3"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
@@ -265,7 +248,7 @@ public class ShopTests
     [Fact]
     public void ItemSaleSellsTheSelectionForHalfItsPrice()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             Assert.True(player.Tap(Footer + "Block3"));
             Assert.Equal("TownTop", player.SceneName);
@@ -294,7 +277,7 @@ public class ShopTests
     [Fact]
     public void TownWorkshopCraftsACharmFromIronOre()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             Assert.True(player.Tap(Footer + "Block3"));
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
@@ -319,7 +302,7 @@ public class ShopTests
     [Fact]
     public void StonePurchaseStaysUnpaidAndGivesNothing()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             // One draw leaves 45 stones: too few for ten draws (50), so the gacha offers the stone shop.
             Assert.True(player.Tap(Footer + "Block5"));
@@ -354,7 +337,7 @@ public class ShopTests
     [Fact]
     public void APackageGivesItsDaysReward()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             // Billing stays unpaid, so the test itself gives the player a bought Starter Pack (master_package 1,
             // three days from today; day 1: 5 stones) and 150 stones paid in all.
@@ -397,7 +380,7 @@ public class ShopTests
     [Fact]
     public void TheRewardVideoGivesStonesOnceInItsWaitTime()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             // Home offers the video (master_define NEND_VIDEO_AD_*); watched through, it gives 5 stones
             // (server.json video_ad_stone).

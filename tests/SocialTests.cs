@@ -14,15 +14,6 @@ public class SocialTests
     const string Home = "GameCore/Main/Home/";
     const string Menu = "GameCore/Main/OtherMenuList/topAnchorObject/ScrollPanel/Objects/";
 
-    static GamePlayer ToHome(bool loginBonus = false)
-    {
-        var player = new GamePlayer();
-        player.Boot(tutorialDone: true, loginBonus: loginBonus);
-        PlayerHarness.StartAndDownload(player);
-        Assert.Equal("Home", player.SceneName);
-        return player;
-    }
-
     static void Tap(GamePlayer player, string path)
     {
         Assert.True(player.Tap(path), "tap refused: " + path + "\n" + player.Screen());
@@ -31,7 +22,7 @@ public class SocialTests
     [Fact]
     public void MailListOpenAndReceiveGivesTheStones()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             int stones = UserModel.myUser.freeStone;
             Tap(player, Home + "btnMail");
@@ -67,7 +58,7 @@ public class SocialTests
     [Fact]
     public void MissionListReceivesTheClearedLoginMissionAndSwitchesTab()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             int drinks = UserItemModels.Instance.Find(i => i.masterItemId == 9).count;
             // mission/data_load clears "Log in today" (daily): the list opens on its category and
@@ -104,7 +95,7 @@ public class SocialTests
     [Fact]
     public void LoginBonusWindowOnTheWayToHomeGivesTheDaysBonus()
     {
-        using (var player = ToHome(loginBonus: true))
+        using (var player = PlayerHarness.ToHome(loginBonus: true))
         {
             // day 1 of the daily bonus (7 rewards: the four-a-row window), read once: 1000 gold, told
             // in a pop-up over the window that shows the seven days
@@ -140,7 +131,7 @@ public class SocialTests
     [Fact]
     public void DailyStaminaTakeOnHomeGivesTheOpenTakesAp()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             const string window = "GameCore/Main/StrengthTakeWindow/MainPanel/Window/";
             int ap = UserModel.myUser.nowAp;
@@ -160,7 +151,7 @@ public class SocialTests
     [Fact]
     public void FriendsSearchRequestAcceptFavoriteAndMail()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             const string list = "GameCore/Main/FriendList/";
             const string rows = list + "topAnchorObject/ScrollPanel/Objects/";
@@ -233,7 +224,7 @@ public class SocialTests
     [Fact]
     public void RenameFromTheUserInfoWindow()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             const string info = "GameCore/Main/UserInfoWindow/";
             const string change = "GameCore/Main/UserInfoChangeNameWindow/";
@@ -254,7 +245,7 @@ public class SocialTests
     [Fact]
     public void TitleSetFromTheUserInfoWindow()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             const string info = "GameCore/Main/UserInfoWindow/";
             const string degrees = "GameCore/Main/UserInfoChangeDegreeWindow/";
@@ -276,7 +267,7 @@ public class SocialTests
     [Fact]
     public void OptionsSaveTheSoundVolumesAndSwitches()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             const string options = "GameCore/Main/OptionSettingMenu/";
             const string sliders = options + "optionSetting/";
@@ -310,7 +301,7 @@ public class SocialTests
     [Fact]
     public void GiftCodeGivesItsRewardByMailOnce()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             const string code = "GameCore/Main/CodeWindow/";
             Tap(player, Home + "Main/TopAnchor/Menu");
@@ -335,7 +326,7 @@ public class SocialTests
     [Fact]
     public void ArenaAndGuildOpenWithoutACrash()
     {
-        using (var player = ToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             const string warning = "GameCore/Main/Warning/MainPanel/Window/";
             // arena: its one event is open (ArenaTests plays it); the footer's first block goes back Home

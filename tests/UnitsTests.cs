@@ -346,15 +346,6 @@ public class UnitsTests
 
     // ---- the rules the jobs rest on (the masters and the player's units come from a boot to Home) ----
 
-    static GamePlayer BootToHome()
-    {
-        var player = new GamePlayer();
-        player.Boot(tutorialDone: true, loginBonus: false);
-        PlayerHarness.StartAndDownload(player);
-        Assert.Equal("Home", player.SceneName);
-        return player;
-    }
-
     static UserUnitModel Unit(int id, int master, int lv, int plus = 0, int exp = 0) =>
         new UserUnitModel("{\"id\":" + id + ",\"user_id\":1,\"master_unit_id\":" + master + ",\"lv\":" + lv + ",\"exp\":" + exp
             + ",\"plus\":" + plus + ",\"up_count\":0,\"favorite\":0,\"status\":1}");
@@ -362,7 +353,7 @@ public class UnitsTests
     [Fact]
     public void SalePriceGrowsWithLevelAndPlus()
     {
-        using (var player = BootToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             // SELL_UNIT_MONEY_rare * (1 + (lv - 1) * 5%) + plus * 500, floored.
             Assert.Equal(300, Unit(90, 7, 1).Sell);          // rare 3
@@ -376,7 +367,7 @@ public class UnitsTests
     [Fact]
     public void ComposeExpLevelsAndEvolutionFollowTheMasters()
     {
-        using (var player = BootToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             // UserUnitModel.GetFusionExp: (floor(total exp * 0.2) + FUSION_UNIT_EXP_rare + bonus_exp) * element magnification.
             var material = Unit(90, 7, 1);                    // rare 3, element 3, bonus 150; total exp at lv 1: 150
@@ -415,7 +406,7 @@ public class UnitsTests
     [Fact]
     public void UnitListsSortByTheChosenKeyThenLevelRarityElement()
     {
-        using (var player = BootToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             // The seed's units: masters 1 (lv 3 and lv 20, rare 1, element 1), 3 (lv 2, rare 1, element 3),
             // 5 (lv 1, rare 2, element 5), 7 (lv 1, rare 3, element 2).
@@ -446,7 +437,7 @@ public class UnitsTests
     [Fact]
     public void PartyEquipmentIsBoundByCountAndCost()
     {
-        using (var player = BootToHome())
+        using (var player = PlayerHarness.ToHome())
         {
             // Party 1: units 1, 2, 3 in slots 1-3, nothing on. User item 2 is a Wood Sword (cost 2).
             var party = UserPartyModels.Instance.GetNowSelect();
