@@ -36,10 +36,7 @@ public class ArenaTests
             // rounds: a genre panel, then the right answer, until the opponent is beaten and the result shows
             for (int rounds = 0; rounds < 20 && player.SceneName == "BattleArena"; rounds++)
             {
-                string screen = player.Screen();
-                var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
-                Assert.NotNull(genre);
-                Assert.True(player.Tap(genre));
+                PlayerHarness.TapGenre(player, Battle);
                 Assert.Matches("questionLabel  \"What does .+ mean\\?\"", player.Screen());
                 int right = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => b.IsRight);
                 Assert.InRange(right, 0, 3);

@@ -42,10 +42,7 @@ public class CoopTests
     {
         for (int rounds = 0; rounds < 20 && player.SceneName == "CoopBattle"; rounds++)
         {
-            string screen = player.Screen();
-            var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
-            Assert.True(genre != null, screen);
-            Tap(player, genre);
+            PlayerHarness.TapGenre(player, Battle);
             int answer = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => b.IsRight == right);
             Assert.InRange(answer, 0, 3);
             Tap(player, Battle + "BattleAnserButton" + (answer + 1) + "/button");

@@ -1,3 +1,4 @@
+using System.Linq;
 using GamePlayerHost;
 using Xunit;
 
@@ -17,6 +18,16 @@ public static class PlayerHarness
         Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
         Assert.Equal("DownLoad", player.SceneName);
         Assert.True(player.Tap("GameCore/Main/DownLoad/_nextBtn"));
+    }
+
+    /// <summary>A quiz battle's round begins: the first genre panel that can be tapped (battle: the battle screen's path, with
+    /// its slash), tapped.</summary>
+    public static void TapGenre(GamePlayer player, string battle)
+    {
+        string screen = player.Screen();
+        var genre = Enumerable.Range(1, 4).Select(i => battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
+        Assert.True(genre != null, screen);
+        Assert.True(player.Tap(genre));
     }
 
     /// <summary>A player past the tutorial, booted and started on Home (disposed if it doesn't get there).</summary>

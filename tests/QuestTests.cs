@@ -33,9 +33,7 @@ public class QuestTests
         {
             string screen = player.Screen();
             Assert.Contains(Battle + "BattleUnitButton4/unitIcon  sprite:" + helperSprite, screen);
-            var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
-            Assert.NotNull(genre);
-            Assert.True(player.Tap(genre));
+            PlayerHarness.TapGenre(player, Battle);
             Assert.Matches("questionLabel  \"What does .+ mean\\?\"", player.Screen());
             int right = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => b.IsRight);
             Assert.InRange(right, 0, 3);
@@ -164,10 +162,7 @@ public class QuestTests
             int rounds = 0;
             for (; rounds < 20 && BattleUIAction.Instance.NowBattleState != "BattleStateLose"; rounds++)
             {
-                string screen = player.Screen();
-                var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
-                Assert.NotNull(genre);
-                Assert.True(player.Tap(genre));
+                PlayerHarness.TapGenre(player, Battle);
                 var answers = BattleUIAction.Instance.GetAnswerButtonList();
                 // every wrong answer, one after the other (each wrong one is then disabled)
                 for (int k = 0; k < 3 && BattleUIAction.Instance.NowBattleState == "BattleStateQuestionSelect"; k++)
@@ -322,9 +317,7 @@ public class QuestTests
                         Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
                         continue;
                     }
-                    var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
-                    Assert.NotNull(genre);
-                    Assert.True(player.Tap(genre));
+                    PlayerHarness.TapGenre(player, Battle);
                     int right = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => b.IsRight);
                     Assert.True(player.Tap(Battle + "BattleAnserButton" + (right + 1) + "/button"));
                 }
@@ -425,10 +418,7 @@ public class QuestTests
             var asked = new System.Collections.Generic.HashSet<string>();
             for (int rounds = 0; rounds < 20 && player.SceneName == "Battle"; rounds++)
             {
-                string screen = player.Screen();
-                var genre = Enumerable.Range(1, 4).Select(i => Battle + "BattleGenreButton" + i + "/button").FirstOrDefault(p => screen.Contains(p + "  [tap]"));
-                Assert.NotNull(genre);
-                Assert.True(player.Tap(genre));
+                PlayerHarness.TapGenre(player, Battle);
                 asked.Add(player.Screen().Split('\n').First(l => l.Contains("questionLabel")).Split("questionLabel  ")[1]);
                 int right = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => b.IsRight);
                 Assert.True(player.Tap(Battle + "BattleAnserButton" + (right + 1) + "/button"));

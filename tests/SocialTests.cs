@@ -328,7 +328,6 @@ public class SocialTests
     {
         using (var player = PlayerHarness.ToHome())
         {
-            const string warning = "GameCore/Main/Warning/MainPanel/Window/";
             // arena: its one event is open (ArenaTests plays it); the footer's first block goes back Home
             Tap(player, Home + "btnArena");
             Assert.Equal("ArenaTop", player.SceneName);
