@@ -7,8 +7,9 @@ using Xunit;
 /// The arena job: from Home to the arena top (its one open event, data/master.json), the opponent
 /// chosen by the rank to challenge, the arena battle against the NPC user the server stand-in makes
 /// from a helper (data/helpers.json), answered right round after round, and the result: the win, the
-/// rank points and the medals, which the server and the game now hold; the last season's user and guild
-/// rankings (the seed's rows); then a buy in the medal shop, which shows the medals held.
+/// rank points and the medals, which the server and the game now hold; a second battle, lost with wrong
+/// answers (the loss's medals); the last season's user and guild rankings (the seed's rows); then a buy in
+/// the medal shop, which shows the medals held.
 /// </summary>
 public class ArenaTests
 {
@@ -61,6 +62,22 @@ public class ArenaTests
             Assert.Equal("ArenaTop", player.SceneName);
             Assert.Contains(Top + "arenaPointLabel  \"30%\"", player.Screen());
 
+            // a battle lost: a wrong answer each round (the question's time runs out as the player waits), while the
+            // opponent answers within its tries (safe_wrong_count 2); the loss takes 10 rank points and gives 2 medals
+            Assert.True(player.Tap(Top + "battleBtn"));
+            Assert.True(player.Tap("GameCore/Main/DungeonConfirm/MainPanel/Window/Buttons/ButtonOK"));
+            for (int rounds = 0; rounds < 20 && player.SceneName == "BattleArena"; rounds++)
+            {
+                PlayerHarness.TapGenre(player, Battle);
+                int wrong = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => !b.IsRight);
+                Assert.True(player.Tap(Battle + "BattleAnserButton" + (wrong + 1) + "/button"));
+            }
+            Assert.Contains("grid/ButtonDrop/view/nameLabel  \"ARENA_MEDAL×2\"", player.Screen());
+            Assert.Equal(12, (int)server["user_status"]["arena_medal"]);
+            Assert.Equal(12, UserModel.myUser.UserStatus.arenaMedal);
+            Assert.True(player.Tap("GameCore/Main/ArenaResult/backBtn"));
+            Assert.Contains(Top + "arenaPointLabel  \"20%\"", player.Screen());
+
             // no guild event (is_event 0): the top's rankings are the last season's, as data/helpers.json and
             // data/guilds.json hold them, not this season's points; the list starts at the rank chosen
             const string rows = "GameCore/Main/ArenaRanking/view/grid/ButtonArenaRanking";
@@ -90,11 +107,11 @@ public class ArenaTests
             Assert.Equal("CoinShopTradeList", player.SceneName);
             const string potion = "GameCore/Main/CoinShopTradeList/grid/ButtonTradeItem";
             Assert.Contains(potion + "/view/_goldLabel  \"5\"", player.Screen());
-            Assert.Contains("CoinShopTradeList/medal/itemNum  \"10\"", player.Screen());
+            Assert.Contains("CoinShopTradeList/medal/itemNum  \"12\"", player.Screen());
             Assert.True(player.Tap(potion));
             Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
-            Assert.Equal(5, UserModel.myUser.UserStatus.arenaMedal);
-            Assert.Equal(5, (int)player.Server.UserData["user_status"]["arena_medal"]);
+            Assert.Equal(7, UserModel.myUser.UserStatus.arenaMedal);
+            Assert.Equal(7, (int)player.Server.UserData["user_status"]["arena_medal"]);
             Assert.Equal(potions + 1, UserItemModels.Instance.GetItemsCount(1));
             Assert.False(player.TimedOut);
             Assert.Empty(player.Exceptions);

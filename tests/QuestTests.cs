@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>
 /// The quest job: from Home through the world and dungeon lists, the helper and the party confirm,
 /// into the quiz battle (genre panel, then the right answer, round after round), to the result and
-/// back; the server stand-in applies the result (exp, gold, the drops, the clear).
+/// back; the server stand-in applies the result (exp, gold, the drops, the clear, the answers counted for the user info window).
 /// </summary>
 public class QuestTests
 {
@@ -68,7 +68,8 @@ public class QuestTests
 
             // Rounds: right answers until both battles are won and the result shows; Alice's unit (9) fights
             // beside the party.
-            Assert.True(WinBattles(player, "unit_9") >= 2);
+            int rounds = WinBattles(player, "unit_9");
+            Assert.True(rounds >= 2);
             Assert.Equal("QuestResult", player.SceneName);
 
             // The result: the player's exp and the units' exp, the dropped potion and the two battles' gold; the
@@ -98,6 +99,13 @@ public class QuestTests
             Assert.Contains("OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Clear a dungeon\"", player.Screen());
             Assert.True(player.Tap("GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG"));
             Assert.DoesNotContain("OrderDetailWindow", player.Screen());
+            // the user info window (the header's name): the answers, all right, counted in their major category
+            const string words = "GameCore/Main/UserInfoWindow/grid/UserInfoPartsAchievement/";
+            Assert.True(player.Tap("GameCore/Main/DungeonList/HeaderAnchor/playerName"));
+            Assert.Contains(words + "categoryName  \"Words\"", player.Screen());
+            Assert.Contains(words + "rightCount  \"" + rounds + "\"", player.Screen());
+            Assert.Contains(words + "rightRate  \"100.00%\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/UserInfoWindow/MainPanel/Window/Buttons/ButtonOK"));
 
             // Old Tree (2 AP): two sections of three battles each, with Bob (unit 10); each section plays its own
             // quiz to its own result.

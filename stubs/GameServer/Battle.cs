@@ -1,7 +1,8 @@
 // Stand-in for the game's server: quests and dungeons. battle/execute starts a quest (a dungeon
 // is one quest per section; its AP is paid at the first section, AP stones making up what AP lacks),
 // battle/get_quiz_data hands out the dungeon's questions (is_review: the ones the player has answered),
-// battle/result adds exp and the quest's drops, dungeon/end clears it; both note the answered questions.
+// battle/result adds exp and the quest's drops, dungeon/end clears it; both note the answered questions
+// and count them, right or wrong, by major category.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -152,7 +153,7 @@ namespace GameServerStandIn
 				clear = Int(data, "is_clear") == 1;
 			}
 			catch (Exception) { }
-			NoteAnswers(r);
+			NoteAnswers(r, reply);
 			var quest = MasterRow("master_quest", Int(QuestAction, "master_quest_id"));
 			var addUnits = new JArr();
 			int userExp = 0, unitExp = 0;
@@ -201,17 +202,32 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>a_data, sent with battle/result and dungeon/end: the answered questions ({question id: [first right, time, ...]}),
-		/// kept for the review quiz.</summary>
-		void NoteAnswers(Req r)
+		/// kept for the review quiz and counted, right (first right) or wrong, into the user_question_major_category_aggregate row
+		/// of the question's major category (master_question_category's master_question_major_category_id); the changed rows are sent.</summary>
+		void NoteAnswers(Req r, JObj reply)
 		{
+			const string aggregate = "user_question_major_category_aggregate";
+			var changed = new List<JObj>();
 			try
 			{
 				if (JsonNode.Parse(AESCryption.Decrypt(r.S("a_data"))) is JObj answers)
 					foreach (var kv in answers)
-						if (int.TryParse(kv.Key, out var qid) && Row(Sec("user_answer"), "master_question_id", qid) == null)
+					{
+						if (!int.TryParse(kv.Key, out var qid)) continue;
+						if (Row(Sec("user_answer"), "master_question_id", qid) == null)
 							Sec("user_answer").Add(new JObj { ["master_question_id"] = qid });
+						var question = ById(Q["master_question"] as JArr ?? new JArr(), qid);
+						int major = Int(MasterRow("master_question_category", Int(question, "master_question_category_id")), "master_question_major_category_id");
+						if (major <= 0) continue;
+						var row = Row(Sec(aggregate), "master_question_major_category_id", major)
+							?? AddRow(aggregate, new JObj { ["master_question_major_category_id"] = major, ["right_count"] = 0, ["wrong_count"] = 0 });
+						string count = kv.Value is JArr a && a.Count > 0 && (int)a[0] == 1 ? "right_count" : "wrong_count";
+						row[count] = Int(row, count) + 1;
+						if (!changed.Contains(row)) changed.Add(row);
+					}
 			}
 			catch (Exception) { }
+			foreach (var row in changed) Changed(reply, aggregate, row);
 		}
 
 		/// <summary>Ends the dungeon: cleared when every section was won; first clear gives master_dungeon_option's reward.
@@ -220,7 +236,7 @@ namespace GameServerStandIn
 		{
 			var reply = Ok();
 			// the answers come on a loss as on a win (a lost quest sends no battle/result)
-			NoteAnswers(r);
+			NoteAnswers(r, reply);
 			int dungeonId = Int(DungeonAction, "master_dungeon_id");
 			var dungeon = MasterRow("master_dungeon", dungeonId);
 			int sections = Rows(Master("master_quest"), "master_dungeon_id", dungeonId).Count;
