@@ -95,9 +95,8 @@ public class GuildChatAction : CommonUIAction
       List<Transform> childList = this.Grid.GetChildList();
       if (!CustomList.IsEmpty<Transform>(childList))
         gameObject = CustomList.GetLast<Transform>(childList).gameObject;
-      if (!((UnityEngine.Object) gameObject != (UnityEngine.Object) null))
-        return;
-      UIScrollViewCustom.SetCenterTarget(this.Scroll, gameObject.transform, 0.5f);
+      if ((UnityEngine.Object) gameObject != (UnityEngine.Object) null)
+        UIScrollViewCustom.SetCenterTarget(this.Scroll, gameObject.transform, 0.5f);
       if (!this.gameObject.activeInHierarchy)
         return;
       this.ScrollPanel.GetComponent<UIPanel>().alpha = 1f;

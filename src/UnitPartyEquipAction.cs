@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The items a party carries into battle, as icons, with their total cost against the maximum
-/// equip cost.
+/// The items a party carries into battle, as icons, with their total cost against the player's
+/// equip cost (UserModel.equipCost, the limit the equip checks use).
 /// </summary>
 public class UnitPartyEquipAction : MonoBehaviour
 {
@@ -64,12 +64,12 @@ public class UnitPartyEquipAction : MonoBehaviour
 		SetArenaCost(cost);
 	}
 
-	/// <summary>Shows cost against the maximum equip cost.</summary>
+	/// <summary>Shows cost against the player's equip cost.</summary>
 	public void SetArenaCost(int cost)
 	{
 		if (view.costLabel != null)
 		{
-			view.costLabel.text = CustomString.Formats("{0}/{1}", cost, MasterDefineModel.GetMaxEquipCost());
+			view.costLabel.text = CustomString.Formats("{0}/{1}", cost, UserModel.myUser.equipCost);
 		}
 	}
 }

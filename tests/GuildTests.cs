@@ -61,6 +61,8 @@ public class GuildTests
             Assert.Contains(Top + "BtnDestroy  [tap]", screen);
             Assert.Equal("Owls + Co 100%", GuildModel.selfGuild.GuildName);
             Assert.Equal(2, GuildSelfModel.list[0].jobId);
+            // the info tab chosen: the top opens on it from now on, its chat (no message yet) hidden
+            Tap(player, Top + "TabBtnInfo");
 
             // a helper invited: the guild's invite list shows her
             Tap(player, Top + "BtnSearchInvite");

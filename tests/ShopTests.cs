@@ -289,7 +289,12 @@ public class ShopTests
             const string charm = "GameCore/Main/ComposeItemList/topAnchorObject/ScrollPanel/Objects/ComposeItemButton/_view/";
             Assert.Contains(charm + "_nameLabel  \"Charm\"", player.Screen());
             Assert.True(player.Tap(charm + "button"));
-            Assert.Contains("GameCore/Main/ComposeConfirm/_input  input:\"1\"", player.Screen());
+            // The confirm lists the material (its name and icon) and, after it, the gold.
+            string confirm = player.Screen();
+            Assert.Contains("GameCore/Main/ComposeConfirm/_input  input:\"1\"", confirm);
+            Assert.Contains("ComposeConfirm/Materials/Material1/_nameLabel  \"Iron Ore\"", confirm);
+            Assert.Contains("ComposeConfirm/Materials/Material1/_itemIconPos/ButtonItemIcon/icon  sprite:8", confirm);
+            Assert.Contains("ComposeConfirm/Materials/Material2/_nameLabel  \"GOLD\"", confirm);
             Assert.True(player.Tap("GameCore/Main/ComposeConfirm/MainPanel/Window/Buttons/ButtonOK"));
             Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Title  \"CONFIRMATION\"", player.Screen());
 

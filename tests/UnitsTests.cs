@@ -52,6 +52,13 @@ public class UnitsTests
             string detail = player.Screen();
             Assert.Contains("UnitDetailNew/unitSprite  sprite:unitfull_7", detail);
             Assert.Contains(header + "Lock/Sprite  [tap]  sprite:unit_lock_off", detail);
+            // It opens on its first tab; the second tab shows its own rows only.
+            Assert.Contains("/unitSkillName  \"Water Answer\"", detail);
+            Assert.DoesNotContain("/unitDetail  \"A brave goat guard.\"", detail);
+            Assert.True(player.Tap("GameCore/Main/UnitDetailNew/tab2Btn"));
+            string tab2 = player.Screen();
+            Assert.Contains("/skill1Name  \"Tidal Wave\"", tab2);
+            Assert.DoesNotContain("/unitSkillName", tab2);
             Assert.True(player.Tap(header + "Lock"));
             Assert.Contains(header + "Lock/Sprite  [tap]  sprite:unit_lock", player.Screen());
             Assert.Equal(2, UserUnitModels.Instance.FindId(4).favorite);
@@ -237,13 +244,13 @@ public class UnitsTests
             Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
             const string equip = "GameCore/Main/UnitEquipPage/statusPos/UnitStatus/view/partyEquip/";
             string before = player.Screen();
-            Assert.Contains(equip + "costLabel  \"0/99\"", before);
+            Assert.Contains(equip + "costLabel  \"0/11\"", before);
             Assert.Contains("UnitEquipPage/grid/ButtonItemIcon/icon  sprite:3", before);
             Assert.True(player.Tap("GameCore/Main/UnitEquipPage/grid/ButtonItemIcon/button"));
 
             string after = player.Screen();
             Assert.Contains(equip + "grid/ButtonItemIcon/icon  sprite:3", after);
-            Assert.Contains(equip + "costLabel  \"2/99\"", after);
+            Assert.Contains(equip + "costLabel  \"2/11\"", after);
             Assert.Equal(new[] { 2 }, UserPartyModels.Instance.GetNowSelect().userItemIdList);
             Assert.Equal("[2]", (string)player.Server.UserData["user_party"].AsArray()[0]["user_item_id_list_json"]);
             Assert.Empty(player.Exceptions);

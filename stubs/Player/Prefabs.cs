@@ -84,6 +84,19 @@ namespace GamePlayerHost
                 v.unitLabelList = Labels(v, "UnitPos/Power", n);
                 v.campaignUnitIconLIst = Numbered(v, "UnitPos/Campaign", n);
             });
+            // The unit detail's tabs (passive and skill, skills, profile): each tab's rows sit under its parent, which the tab
+            // buttons show or hide; it opens on the first tab.
+            PrefabContent.Register<UserUnitDetailUIAction>(c =>
+            {
+                var view = Get(c, "view");
+                foreach (var tab in new[] { "tab1View", "tab2View", "tab4View" })
+                {
+                    var part = Get(view, tab);
+                    foreach (var f in part.GetType().GetFields())
+                        if (f.Name != "parent") Under(part, f.Name, "parent");
+                    if (tab != "tab1View") ((GameObject)Get(part, "parent")).SetActive(false);
+                }
+            });
             // The party edit page's slots edit the party: a tap selects a slot, a second tap asks to remove its member.
             PrefabContent.Register<PartyEditPageListAction>(c => Set(Get(c, "unitPartyStatus"), "isPartyEdit", true));
             // The compose animation's material units (ComposeMaterialPageAction takes at most 10).
@@ -355,6 +368,15 @@ namespace GamePlayerHost
             PrefabContent.RegisterMadeByGame<CacheTextureManager>(name => MasterDownloadModels.Instance.FindByKey(name) != null);
             // An item's stat labels, in SetStatus's order: HP, ATK, MAT, DEF, MDF.
             PrefabContent.Register<ItemStatusDetailSet>(c => Set(c, "statusLabel", Labels(c, "Status/Label", 5)));
+            // The craft confirm's rows: one a material of the recipe (at most three), then the gold; each its name, count
+            // needed and count held, and the place its item icon is made at (the confirm makes the icon: the row holds none).
+            PrefabContent.Register<ItemComposeConfirmAction>(c => Set(c, "_composeMaterials",
+                Array.ConvertAll(Numbered(c, "Materials/Material", 4), g => g.GetComponent<ItemComposeConfirmMaterial>())));
+            PrefabContent.Register<ItemComposeConfirmMaterial>(m =>
+            {
+                UnityEngine.Object.DestroyImmediate(m._itemIconAction.gameObject);
+                m._itemIconAction = null;
+            });
         }
 
         // A window without the OK button that the placeholder would make when CommonWindowAction looks it up.
