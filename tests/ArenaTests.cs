@@ -22,7 +22,7 @@ public class ArenaTests
         {
             Assert.True(player.Tap("GameCore/Main/Home/btnArena"));
             Assert.Equal("ArenaTop", player.SceneName);
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             Assert.Contains(Top + "arenaRankLabel  \"Bronze\"", player.Screen());
 
             // the opponent: the rank to challenge (Bronze, the only one open at 0 points)

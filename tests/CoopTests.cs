@@ -19,7 +19,7 @@ public class CoopTests
         var player = PlayerHarness.ToHome();
         Assert.True(player.Tap("GameCore/Main/Home/btnCoop"));
         Assert.Equal("CoopTop", player.SceneName);
-        Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+        PlayerHarness.CloseHelp(player);
         return player;
     }
 

@@ -27,7 +27,7 @@ public class GuildTests
             // not in a guild yet: the pre-join screen (its first-access tips closed) offers to make one
             Tap(player, "GameCore/Main/Home/btnGuild");
             Assert.Equal("GuildTopPre", player.SceneName);
-            Tap(player, "GameCore/Main/FirstAccess/_closeButton");
+            PlayerHarness.CloseHelp(player);
 
             // an NPC guild found by name (join free): joined as a member, who may leave it
             Tap(player, "GameCore/Main/GuildTopPre/BtnSearch");

@@ -20,6 +20,16 @@ public static class PlayerHarness
         Assert.True(player.Tap("GameCore/Main/DownLoad/_nextBtn"));
     }
 
+    /// <summary>A help window (FirstAccess) read to its end: its right arrow turns the pages until the last one shows
+    /// the close button, whose tap closes it.</summary>
+    public static void CloseHelp(GamePlayer player)
+    {
+        const string Help = "GameCore/Main/FirstAccess/";
+        while (!player.Screen().Contains(Help + "_closeButton  [tap]"))
+            Assert.True(player.Tap(Help + "arrowR"));
+        Assert.True(player.Tap(Help + "_closeButton"));
+    }
+
     /// <summary>A quiz battle's round begins: the first genre panel that can be tapped (battle: the battle screen's path, with
     /// its slash), tapped.</summary>
     public static void TapGenre(GamePlayer player, string battle)

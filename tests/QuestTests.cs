@@ -213,7 +213,7 @@ public class QuestTests
 
             // the review world (the coin shop's fourth banner): its question list is what was answered
             Assert.True(player.Tap("GameCore/Main/DungeonList/FooterAnchor/Footer/Block4"));
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             for (int i = 0; i < 3; i++) Assert.True(player.Tap("GameCore/Main/CoinShopTop/_BtnRightArrow"));
             Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
             Assert.True(player.Tap("GameCore/Main/ReviewList/reviewListBtn"));
@@ -243,7 +243,7 @@ public class QuestTests
             Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
             Assert.Equal("Hero", UserModel.myUser.displayName);
             Assert.Equal("VideoPlayer", player.SceneName);
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             Assert.Equal("Home", player.SceneName);
             Assert.Equal(10, UserModel.myUser.tutorialPoint);
 
@@ -298,7 +298,12 @@ public class QuestTests
             using (var player = new GamePlayer())
             {
                 player.Boot(tutorialDone: false, loginBonus: false, serverDataDir: dir);
-                PlayerHarness.StartAndDownload(player);
+                Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+                Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+                // the DownLoad scene plays the movie while the files download (no movie scene follows the name)
+                var movies = Transition.SceneLoader.GetRootUIComponent<UINetworkDownloadAction>().GetComponentsInChildren<UnityEngine.Video.VideoPlayer>(true);
+                Assert.Contains(movies, m => m.url == GameDefine.AssetBundleUrl + "movie_1" && m.isPrepared);
+                Assert.True(player.Tap("GameCore/Main/DownLoad/_nextBtn"));
                 Assert.True(player.Type("GameCore/Main/TutorialName/inputName", "Hero"));
                 Assert.True(player.Tap("GameCore/Main/TutorialName/btnDecide"));
                 Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
@@ -310,11 +315,15 @@ public class QuestTests
                 for (int step = 0; step < 20 && player.SceneName == "Battle"; step++)
                 {
                     string screen = player.Screen();
-                    if (screen.Contains("GameCore/Main/FirstAccess/_closeButton  [tap]"))
+                    if (screen.Contains("GameCore/Main/FirstAccess/arrowR  [tap]"))
                     {
                         Assert.DoesNotContain("GameCore/Main/FirstAccess#2/", screen);
+                        // its right arrow turns the first page (no left arrow) to the next (the left arrow shows)
+                        Assert.DoesNotContain("GameCore/Main/FirstAccess/arrowL", screen);
+                        Assert.True(player.Tap("GameCore/Main/FirstAccess/arrowR"));
+                        Assert.Contains("GameCore/Main/FirstAccess/arrowL  [tap]", player.Screen());
                         tips++;
-                        Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+                        PlayerHarness.CloseHelp(player);
                         continue;
                     }
                     PlayerHarness.TapGenre(player, Battle);
@@ -335,7 +344,7 @@ public class QuestTests
                 Assert.True(player.Tap("GameCore/Main/UnitTop/AutoPartyEquipButton"));
                 Assert.True(player.Tap("GameCore/Main/AutoPartyAll/MainPanel/Window/Buttons/ButtonOK"));
                 Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
-                Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+                PlayerHarness.CloseHelp(player);
                 Assert.Equal("Home", player.SceneName);
                 Assert.Equal(8, UserModel.myUser.tutorialPoint);
                 // the quest's pointer, on the quest tab: it opens the world list, whose story moves the tutorial on, Home
@@ -430,7 +439,7 @@ public class QuestTests
 
             // The coin shop's fourth banner leads to the review world; its question list is what was answered.
             Assert.True(player.Tap("GameCore/Main/DungeonList/FooterAnchor/Footer/Block4"));
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             for (int i = 0; i < 3; i++) Assert.True(player.Tap("GameCore/Main/CoinShopTop/_BtnRightArrow"));
             Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
             Assert.Equal("ReviewList", player.SceneName);

@@ -18,7 +18,7 @@ public class ShopTests
             Assert.True(player.Tap(Footer + "Block5"));
             Assert.Equal("GachaTop", player.SceneName);
             // The first visit explains the gacha; close it.
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             // The hero gacha (data/info.json) draws once for 5 stones; the player has 50.
             string top = player.Screen();
             Assert.Contains("GameCore/Main/GachaTop/formAct/btnFree1/num  \"5\"", top);
@@ -85,7 +85,7 @@ public class ShopTests
                 "[{\"info_gacha_id\": 1, \"count\": 4, \"free_count\": 0, \"pay_count\": 0, \"multi_count\": 4, \"draw_date\": \"\"}]");
             PlayerHarness.StartAndDownload(player);
             Assert.True(player.Tap(Footer + "Block5"));
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             Assert.Contains("formAct/free10CountRow/free10Count  \"A rare hero in 1 more 10-draws.\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree10/btn"));
             Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
@@ -105,7 +105,7 @@ public class ShopTests
         using (var player = PlayerHarness.ToHome())
         {
             Assert.True(player.Tap(Footer + "Block5"));
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             // The previous banner is the select gacha (data/info.json 4): a draw for 5 stones lists its goods.
             Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeRight"));
             Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree1/btn"));
@@ -139,7 +139,7 @@ public class ShopTests
         using (var player = PlayerHarness.ToHome())
         {
             Assert.True(player.Tap(Footer + "Block5"));
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             // The next banner is the item gacha: one draw for 300 gold.
             Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeLeft"));
             Assert.Contains("GameCore/Main/GachaTop/formAct/btnFree1/num  \"300\"", player.Screen());
@@ -167,7 +167,7 @@ public class ShopTests
         using (var player = PlayerHarness.ToHome())
         {
             Assert.True(player.Tap(Footer + "Block5"));
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             Assert.True(player.Tap("GameCore/Main/GachaTop/btnChangeTicket"));
             Assert.Equal("GachaTopTicket", player.SceneName);
 
@@ -197,7 +197,7 @@ public class ShopTests
         {
             Assert.True(player.Tap(Footer + "Block4"));
             Assert.Equal("CoinShopTop", player.SceneName);
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             Assert.Contains("GameCore/Main/CoinShopTop/infoStoneAllLabel  \"50\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/CoinShopTop/itemShopBtn"));
             Assert.Equal("CoinShopTradeList", player.SceneName);
@@ -224,7 +224,7 @@ public class ShopTests
         using (var player = PlayerHarness.ToHome())
         {
             Assert.True(player.Tap(Footer + "Block3"));
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             Assert.True(player.Tap("GameCore/Main/TownTop/btnHave"));
             Assert.Equal("ItemHavePage", player.SceneName);
 
@@ -252,7 +252,7 @@ public class ShopTests
         {
             Assert.True(player.Tap(Footer + "Block3"));
             Assert.Equal("TownTop", player.SceneName);
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             Assert.True(player.Tap("GameCore/Main/TownTop/btnSell"));
             Assert.Equal("ItemSellPage", player.SceneName);
 
@@ -280,7 +280,7 @@ public class ShopTests
         using (var player = PlayerHarness.ToHome())
         {
             Assert.True(player.Tap(Footer + "Block3"));
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             Assert.Contains("GameCore/Main/TownTop/grid/1/Label  \"Workshop\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/TownTop/grid/1"));
             Assert.Equal("ComposeItemList", player.SceneName);
@@ -306,7 +306,7 @@ public class ShopTests
         {
             // One draw leaves 45 stones: too few for ten draws (50), so the gacha offers the stone shop.
             Assert.True(player.Tap(Footer + "Block5"));
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree1/btn"));
             Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
             Assert.True(player.Tap("GameCore/Main/GachaEx/skip_animation"));
@@ -345,7 +345,7 @@ public class ShopTests
                 "{\"id\": 1, \"master_package_id\": 1, \"extension_count\": 0, \"start_receive_date\": \"2026-01-01 00:00:00\", \"last_receive_date\": \"\", \"status\": 1}"));
             player.Server.UserData["user_status"]["total_pay_stone"] = 150;
             Assert.True(player.Tap(Footer + "Block4"));
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             // The shop's first banner (info_home_banner 2, ShopPackage) opens the packages.
             Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
             Assert.Contains("GameCore/Main/CoinShopPackageWindow/allReceiveBtn  [tap]", player.Screen());
@@ -392,7 +392,7 @@ public class ShopTests
             // Within NEND_VIDEO_AD_WAIT_TIME (an hour) the shop's video banner (its third) tells the time to wait.
             Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
             Assert.True(player.Tap(Footer + "Block4"));
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             Assert.True(player.Tap("GameCore/Main/CoinShopTop/_BtnRightArrow"));
             Assert.True(player.Tap("GameCore/Main/CoinShopTop/_BtnRightArrow"));
             Assert.True(player.Tap("GameCore/Main/CoinShopTop"));

@@ -331,14 +331,14 @@ public class SocialTests
             // arena: its one event is open (ArenaTests plays it); the footer's first block goes back Home
             Tap(player, Home + "btnArena");
             Assert.Equal("ArenaTop", player.SceneName);
-            Tap(player, "GameCore/Main/FirstAccess/_closeButton");
+            PlayerHarness.CloseHelp(player);
             Tap(player, "GameCore/Main/ArenaTop/FooterAnchor/Footer/Block1");
             Assert.Equal("Home", player.SceneName);
 
             // guild: not in one; the search with no preference lists the NPC guilds (data/guilds.json)
             Tap(player, Home + "btnGuild");
             Assert.Equal("GuildTopPre", player.SceneName);
-            Tap(player, "GameCore/Main/FirstAccess/_closeButton");
+            PlayerHarness.CloseHelp(player);
             Tap(player, "GameCore/Main/GuildTopPre/BtnSearch");
             Tap(player, "GameCore/Main/SearchGuildWindow/SUBMIT");
             Assert.Equal("GuildSearchResult", player.SceneName);

@@ -21,7 +21,7 @@ public class UnitsTests
         PlayerHarness.StartAndDownload(player);
         Assert.True(player.Tap(Footer));
         Assert.Equal("UnitTop", player.SceneName);
-        Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+        PlayerHarness.CloseHelp(player);
         return player;
     }
 
@@ -112,7 +112,7 @@ public class UnitsTests
             // UserUnitModel.GetFusionExp: (floor(150 * 0.2) + FUSION_UNIT_EXP_3 300 + bonus 150) * 100% = 480 exp,
             // for 480 gold (COMPOSE_UNIT_CONSUME 100%): lv 3 -> 5 (needs 200 + 250), 30 exp over.
             Assert.True(player.Tap("GameCore/Main/UnitTop/ComposeButton"));
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             const string list = "/topAnchorObject/ScrollPanel/Objects/0/";
             // Unit 1 comes after the seed's other master 1 (unit 5, lv 20).
             Assert.Contains("ComposeBasePageList" + list + "3/view/unitIcon  sprite:unit_1", player.Screen());
@@ -234,7 +234,7 @@ public class UnitsTests
             // The player holds one Wood Sword (user item 2, master item 3, equip cost 2); party 1 has nothing on.
             Assert.True(player.Tap("GameCore/Main/UnitTop/PartyEquipButton"));
             Assert.Equal("UnitEquipPage", player.SceneName);
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             const string equip = "GameCore/Main/UnitEquipPage/statusPos/UnitStatus/view/partyEquip/";
             string before = player.Screen();
             Assert.Contains(equip + "costLabel  \"0/99\"", before);
@@ -260,7 +260,7 @@ public class UnitsTests
             using (var player = BootToUnitTop(seed))
             {
                 Assert.True(player.Tap("GameCore/Main/UnitTop/LimitOverButton"));
-                Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+                PlayerHarness.CloseHelp(player);
                 const string list = "GameCore/Main/ComposeLimitBasePageList/topAnchorObject/ScrollPanel/Objects/0/";
                 Assert.Equal(new[] { 7, 7 }, Icons(player.Screen(), list).Take(2));
                 Assert.True(player.Tap(list + "0/view/buttonObj"));
@@ -315,7 +315,7 @@ public class UnitsTests
         using (var player = BootToUnitTop())
         {
             Assert.True(player.Tap("GameCore/Main/UnitTop/EvolutionButton"));
-            Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+            PlayerHarness.CloseHelp(player);
             const string list = "GameCore/Main/EvolutionBasePageList/topAnchorObject/ScrollPanel/Objects/0/";
             Assert.Contains(list + "0/view/unitIcon  sprite:unit_1", player.Screen());
             Assert.True(player.Tap(list + "0/view/buttonObj"));

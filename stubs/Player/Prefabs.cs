@@ -20,6 +20,9 @@ namespace GamePlayerHost
         /// EndPoint, which counts the drop and removes it.</summary>
         public static readonly string[] Drops = { PrefabPath.UIBattleDropItemDrop, PrefabPath.UIBattleDropUnitDrop, PrefabPath.UIBattleDropGoldDrop };
 
+        /// <summary>The pages of each help atlas that the download list serves (download/Android/tutorial).</summary>
+        const int HelpPages = 3;
+
         /// <summary>Registers every entry with the engine stand-in (again after Engine.Reset()).</summary>
         public static void RegisterAll()
         {
@@ -351,8 +354,20 @@ namespace GamePlayerHost
                     ((Component)Get(view, line)).transform.SetParent(c.transform.Find(line + "Row"), false);
             });
             // The texture cache's children are the atlases it has loaded: one the download list names it loads from
-            // the downloaded file (the stamps, the emblems); any other is missing art, a blank placeholder atlas.
+            // the downloaded file (the stamps, the emblems, the help pages); any other is missing art, a blank placeholder atlas.
             PrefabContent.RegisterMadeByGame<CacheTextureManager>(name => MasterDownloadModels.Instance.FindByKey(name) != null);
+            // The help window's pages: hidden sprites in the grid (as many as a help atlas's pages), which UpdateUI shows
+            // with the atlas's pictures; the grid sits in the scroll view and centres on its pages (UICenterOnChild).
+            PrefabContent.Register<TutorialFirstAccessAction>(c =>
+            {
+                var grid = (UIGrid)Get(c, "grid");
+                grid.transform.SetParent(((UIScrollView)Get(c, "_scrollView")).transform, false);
+                UnityEngine.Object.DestroyImmediate(((UICenterOnChild)Get(c, "centerOnChild")).gameObject);
+                Set(c, "centerOnChild", grid.GetComponent<UICenterOnChild>());
+                var pages = Comps<UISprite>(grid, "Page", HelpPages);
+                foreach (var page in pages) page.gameObject.SetActive(false);
+                Set(c, "spriteList", pages);
+            });
             // An item's stat labels, in SetStatus's order: HP, ATK, MAT, DEF, MDF.
             PrefabContent.Register<ItemStatusDetailSet>(c => Set(c, "statusLabel", Labels(c, "Status/Label", 5)));
         }

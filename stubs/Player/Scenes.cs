@@ -200,6 +200,7 @@ namespace GamePlayerHost
             // the arena's and the co-op battle are the quiz battle's screen with their own parts beside it
             if (scene == "BattleArena" || scene == "CoopBattle") root.AddComponent(GameType("Battle.BattleUIAction"));
             if (scene == "VideoPlayer") WireMovieEnd(root);
+            if (scene == "DownLoad" && type != null) DownloadMovie(root, root.GetComponent(type));
             if (scene == "GachaEx" || scene == "GachaExecuteResultEx") GachaLayout(root, type);
         }
 
@@ -278,6 +279,29 @@ namespace GamePlayerHost
             foreach (var player in root.GetComponentsInChildren(playerType, true))
                 if (field.GetValue(player) is UnityEngine.Events.UnityEvent finished)
                     finished.AddListener(() => StartOnCore("TutorialController", "TutorialManga"));
+        }
+
+        // The movie that plays on the DownLoad scene while the files download (with IS_ACTIVE_VIDEO_BG_DL,
+        // UserController.Route then skips the movie scene; the scene holds it whatever the define says): the
+        // screen's video object (_video, which it hides when a tutorial's download ends) plays movie_1 (VideoLoader
+        // through its VideoPlayerEx), and NetworkDownloadVideoAction, told by that player, hides the scene's
+        // background and shows the video object while it plays.
+        static void DownloadMovie(GameObject root, Component screen)
+        {
+            const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            var loaderType = GameType("VideoLoader");
+            var actionType = GameType("NetworkDownloadVideoAction");
+            if (loaderType == null || actionType == null) return;
+            var video = (GameObject)screen.GetType().GetField("_video", Any).GetValue(screen);
+            var bg = (Component)typeof(CommonUIAction).GetField("_bgSprite", Any).GetValue(screen);
+            var loader = video.AddComponent(loaderType);
+            var player = (Component)loaderType.GetField("videoPlayerEx", Any).GetValue(loader);
+            var action = root.AddComponent(actionType);
+            var field = actionType.GetField("videoPlayer", Any);
+            UnityEngine.Object.DestroyImmediate(((Component)field.GetValue(action)).gameObject);
+            field.SetValue(action, player);
+            actionType.GetField("objList", Any).SetValue(action, new List<GameObject> { bg.gameObject });
+            actionType.GetField("playObjList", Any).SetValue(action, new List<GameObject> { video });
         }
 
         // GameCore.instance.StartCoroutine(GameCore.instance.LoadC<controller>().method()).
