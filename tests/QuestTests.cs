@@ -24,6 +24,14 @@ public class QuestTests
         return text;
     }
 
+    /// <summary>Reads the talk on show (story: its path, with its slash) line by line, a tap on its next button each,
+    /// up to its end or its choice.</summary>
+    static void Talk(GamePlayer player, string story = "GameCore/Front/EasyStory/")
+    {
+        for (int i = 0; i < 10 && player.Screen().Contains(story + "nextButton  [tap]") && !player.Screen().Contains(story + "Select1"); i++)
+            Assert.True(player.Tap(story + "nextButton"));
+    }
+
     /// <summary>Plays the battle under way to its end with right answers (a genre panel, then the right answer, round
     /// after round), with the helper's unit (its icon sprite) beside the party's three in each battle; the rounds played.</summary>
     static int WinBattles(GamePlayer player, string helperSprite)
@@ -302,6 +310,10 @@ public class QuestTests
                 Assert.True(player.Type("GameCore/Main/TutorialName/inputName", "Hero"));
                 Assert.True(player.Tap("GameCore/Main/TutorialName/btnDecide"));
                 Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+                // the talk before the quest tells what it asks, and ends on its choice: the tutorial quest
+                Assert.Contains("GameCore/Main/EasyStory/textLabel  \"Battles here are English quizzes.\"", player.Screen());
+                Talk(player, "GameCore/Main/EasyStory/");
+                Assert.True(player.Tap("GameCore/Main/EasyStory/Select1"));
                 Assert.Equal("Battle", player.SceneName);
                 Assert.Equal(3, UserModel.myUser.tutorialPoint);
 
@@ -310,6 +322,11 @@ public class QuestTests
                 for (int step = 0; step < 20 && player.SceneName == "Battle"; step++)
                 {
                     string screen = player.Screen();
+                    if (screen.Contains("GameCore/Front/EasyStory/nextButton  [tap]"))
+                    {
+                        Talk(player);
+                        continue;
+                    }
                     if (screen.Contains("GameCore/Main/FirstAccess/_closeButton  [tap]"))
                     {
                         Assert.DoesNotContain("GameCore/Main/FirstAccess#2/", screen);
@@ -330,22 +347,28 @@ public class QuestTests
                 Assert.Equal(7, UserModel.myUser.tutorialPoint);
                 Assert.Contains("headerPrefab/playerName  [tap]  \"Hero\"", player.Screen());
 
+                Talk(player);
                 Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block2"));
                 Assert.Equal("UnitTop", player.SceneName);
+                Talk(player);
                 Assert.True(player.Tap("GameCore/Main/UnitTop/AutoPartyEquipButton"));
                 Assert.True(player.Tap("GameCore/Main/AutoPartyAll/MainPanel/Window/Buttons/ButtonOK"));
                 Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+                Talk(player);
                 Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
                 Assert.Equal("Home", player.SceneName);
                 Assert.Equal(8, UserModel.myUser.tutorialPoint);
                 // the quest's pointer, on the quest tab: it opens the world list, whose story moves the tutorial on, Home
                 var scenes = new List<string>();
                 UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => scenes.Add(scene.name);
+                Talk(player);
                 Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block7"));
+                Talk(player);
                 Assert.Equal(new[] { "WorldList", "Home" }, scenes);
                 Assert.Equal(9, UserModel.myUser.tutorialPoint);
                 // the missions' pointer: its tap opens the missions and ends the tutorial (tutorial/end)
                 Assert.True(player.Tap("GameCore/Main/Home/Main/TopAnchor/Mission/Balloon"));
+                Talk(player);
                 Assert.Equal("MissionList", player.SceneName);
                 Assert.False(UserModel.myUser.IsTutorial);
                 // back Home, the mission the tutorial quest cleared is told
@@ -360,6 +383,29 @@ public class QuestTests
             }
         }
         finally { try { Directory.Delete(dir, true); } catch (IOException) { } }
+    }
+
+    /// <summary>The talk before the tutorial quest (tutorial point 3, where a new player who left before the quest comes
+    /// back) ends on its choice; the second skips the quest: no battle, and the tutorial goes on to Home's guidance.</summary>
+    [Fact]
+    public void NewPlayerSkipsTheTutorialQuestByTheTalksChoice()
+    {
+        using (var player = new GamePlayer())
+        {
+            player.Boot(tutorialDone: false, loginBonus: false);
+            player.Server.UserData["user_status"]["tutorial"] = 3;
+            PlayerHarness.StartAndDownload(player);
+            Talk(player, "GameCore/Main/EasyStory/");
+            Assert.Contains("GameCore/Main/EasyStory/Select2/Label  \"Skip the tutorial quest\"", player.Screen());
+            var scenes = new List<string>();
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => scenes.Add(scene.name);
+            Assert.True(player.Tap("GameCore/Main/EasyStory/Select2"));
+            Assert.DoesNotContain("Battle", scenes);
+            Assert.Equal("Home", player.SceneName);
+            Assert.Equal(7, UserModel.myUser.tutorialPoint);
+            Assert.False(player.TimedOut);
+            Assert.Empty(player.Exceptions);
+        }
     }
 
     /// <summary>AP short of a dungeon's cost: the recovery window's second button spends AP stones

@@ -57,6 +57,14 @@ namespace GamePlayerHost
                 UnityEngine.Object.DestroyImmediate((GameObject)Get(view, "btnQuest"));
                 Set(view, "btnQuest", Get(footer, "block7"));
             });
+            // A story's choice buttons (the EasyStory scene and the UI/Story/EasyStory prefab alike): two, as many as the
+            // tutorial's choice offers (tutorial_pre_battle), each with the label that shows its choice.
+            PrefabContent.Register<EasyStoryManager>(c =>
+            {
+                var buttons = Numbered(c, "Select", 2);
+                foreach (var b in buttons) b.transform.Find("Label").GetComponent<UILabel>();
+                Set(Get(c, "view"), "selectButtons", new List<GameObject>(buttons));
+            });
             // The footer's banners: three slots that UICenterOnChild centres on; the arrows and the pointers sit
             // beside them, under the scroll view, not among them.
             PrefabContent.Register<BannerActionEx>(c =>
