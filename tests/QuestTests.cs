@@ -279,7 +279,7 @@ public class QuestTests
     /// <summary>The tutorial's first quest, as a server that plays the opening video during the download
     /// (IS_ACTIVE_VIDEO_BG_DL 1) leads it: after the name, the tutorial battle (its tips are help pages, one
     /// at a time), the result, and Home, whose guidance leads the rest to the tutorial's end: the gacha step
-    /// passes (fewer than 300 stones), the units' (the unit tab, the auto party), the quest's, the missions'.</summary>
+    /// (300 stones: a draw), the units' (the unit tab, the auto party), the quest's, the missions'.</summary>
     [Fact]
     public void NewPlayerPlaysTheTutorialQuestAndHomesGuidanceToItsEnd()
     {
@@ -298,6 +298,7 @@ public class QuestTests
             using (var player = new GamePlayer())
             {
                 player.Boot(tutorialDone: false, loginBonus: false, serverDataDir: dir);
+                player.Server.UserData["user_status"]["free_stone"] = 300;
                 PlayerHarness.StartAndDownload(player);
                 Assert.True(player.Type("GameCore/Main/TutorialName/inputName", "Hero"));
                 Assert.True(player.Tap("GameCore/Main/TutorialName/btnDecide"));
@@ -326,6 +327,18 @@ public class QuestTests
                 Assert.True(player.Tap("GameCore/Main/QuestResult/mainPanelObject/Button2"));
                 Assert.Equal("DungeonResult", player.SceneName);
                 Assert.True(player.Tap("GameCore/Main/DungeonResult/button"));
+                Assert.Equal("Home", player.SceneName);
+                Assert.Equal(5, UserModel.myUser.tutorialPoint);
+                // the gacha's pointers: the gacha tab, the draw, the confirm's OK (its pointer's tap draws); clicks stay
+                // off on the draw, whose tap is read raw; the result's back goes Home
+                Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block5"));
+                Assert.True(player.Tap("GameCore/Main/FirstAccess/_closeButton"));
+                Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree1/btn"));
+                Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
+                Assert.False(TapNavigator.isPlay);
+                Assert.Equal("GachaEx", player.SceneName);
+                player.Tap("GameCore/Main/GachaEx/skip_animation");
+                Assert.True(player.Tap("GameCore/Main/GachaNewResultEx/BtnBack"));
                 Assert.Equal("Home", player.SceneName);
                 Assert.Equal(7, UserModel.myUser.tutorialPoint);
                 Assert.Contains("headerPrefab/playerName  [tap]  \"Hero\"", player.Screen());

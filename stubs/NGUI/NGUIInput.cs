@@ -1,7 +1,8 @@
 // Stand-in for NGUI's input side (what UICamera does for a touched object), for the player and
 // the tests: Tap sends OnPress(true), OnPress(false) and OnClick to the object's components.
 // Taps are refused while input is off: NGUIInput.InputEnabled is false, or every UICamera in the
-// scene is disabled (as GameCore.ActiveClick(false) leaves it).
+// scene is disabled (as GameCore.ActiveClick(false) leaves it). The finger still reaches the engine's
+// raw input then (Input.GetMouseButtonDown, Physics.Raycast), which no UICamera stops.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -27,15 +28,16 @@ public static class NGUIInput
         return Tap(Find(path));
     }
 
-    /// <summary>Taps go: refused (false) when input is off, go is missing or inactive, its widget
-    /// is not drawn (alpha 0, its own or a parent's) or all its colliders are disabled; else
-    /// OnPress(true), OnPress(false) and OnClick go to its components and the answer is true.</summary>
+    /// <summary>Taps go: refused (false) when go is missing or inactive, its widget is not drawn
+    /// (alpha 0, its own or a parent's) or all its colliders are disabled; else the raw input is
+    /// pressed on it, and then, unless input is off (false), OnPress(true), OnPress(false) and
+    /// OnClick go to its components and the answer is true.</summary>
     public static bool Tap(GameObject go)
     {
         if (go == null || !go.activeInHierarchy) return false;
-        if (!Accepting) return false;
         if (!CollidersAllow(go) || !Drawn(go)) return false;
         UnityEngine.Input.Press(go);
+        if (!Accepting) return false;
         Send(go, "OnPress", true);
         Send(go, "OnPress", false);
         Send(go, "OnClick", null);

@@ -350,6 +350,9 @@ namespace GamePlayerHost
                 foreach (var line in new[] { "omakeCount", "free10Count" })
                     ((Component)Get(view, line)).transform.SetParent(c.transform.Find(line + "Row"), false);
             });
+            // The confirm window holds its OK button under MainPanel/Window/Buttons; the MainPanel/Buttons/ButtonOK that the
+            // gacha's confirm looks up for the tutorial's pointer (GachaController.ConfirmSingle) is not there, so none is made.
+            PrefabContent.RegisterMadeByGame<WarningAction>(name => name == "MainPanel/Buttons/ButtonOK");
             // The texture cache's children are the atlases it has loaded: one the download list names it loads from
             // the downloaded file (the stamps, the emblems); any other is missing art, a blank placeholder atlas.
             PrefabContent.RegisterMadeByGame<CacheTextureManager>(name => MasterDownloadModels.Instance.FindByKey(name) != null);

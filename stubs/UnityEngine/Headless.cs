@@ -22,7 +22,8 @@
 // UnityEngine.Headless.PrefabContent.Register<T>(fill): what the missing art holds in a component's arrays and lists,
 //   which no placeholder can guess: fill(c) runs right after a T's null fields are filled as a placeholder's.
 // UnityEngine.Headless.PrefabContent.RegisterMadeByGame<T>(made): the children that Transform.Find makes up on a
-//   placeholder holding a T, but for those named made(name) true: the game makes them itself (a cache's entries).
+//   placeholder holding a T, but for those named made(name) true: the game makes them itself (a cache's entries), or
+//   the art holds no such path, so Find misses it as in Unity.
 // Decisions worth knowing:
 //   - Serialized state (what Instantiate copies): public or [SerializeField] fields of serializable types, and in the
 //     stand-ins (stubs assembly) also the backing fields of auto-properties. UnityEvents are copied empty.
@@ -115,8 +116,8 @@ namespace UnityEngine.Headless
 
         public static void Register<T>(Action<T> fill) where T : Component => s_fills[typeof(T)] = c => fill((T)c);
 
-        /// <summary>The children that a placeholder holding a T does not make up on Transform.Find, as the game
-        /// makes them itself (made(name) true): a cache's entries that it loads.</summary>
+        /// <summary>The children that a placeholder holding a T does not make up on Transform.Find (made(name) true):
+        /// a cache's entries that the game loads itself, or a path that the art does not hold.</summary>
         public static void RegisterMadeByGame<T>(Func<string, bool> made) where T : Component => s_madeByGame[typeof(T)] = made;
 
         internal static bool MadeByGame(GameObject go, string name) =>
