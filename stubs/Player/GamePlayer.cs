@@ -204,6 +204,9 @@ namespace GamePlayerHost
             {
                 string t = line.TrimStart();
                 int cut = t.IndexOf("  ", StringComparison.Ordinal);
+                // A line that shows only a text comes and goes with that text (the header's AP countdown is
+                // empty until the game's clock, XDate on the wall clock, has run a second): a text, no object.
+                if (cut >= 0 && t[cut + 2] == '"' && t.EndsWith("\"", StringComparison.Ordinal)) continue;
                 sb.Append(cut < 0 ? t : t.Substring(0, cut));
                 if (t.Contains("[tap]")) sb.Append(" [tap]");
                 if (t.Contains("[disabled]")) sb.Append(" [disabled]");
