@@ -81,7 +81,8 @@ namespace GamePlayerHost
         }
 
         /// <summary>Taps the object at path (as the screen prints it), then runs until idle.
-        /// False when the tap was refused (no such object, inactive, or input held off).</summary>
+        /// False when the tap was refused (no such object, inactive, or input held off: then only
+        /// the engine's raw input has it).</summary>
         public bool Tap(string path)
         {
             bool ok = NGUIInput.Tap(path);

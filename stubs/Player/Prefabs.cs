@@ -65,7 +65,7 @@ namespace GamePlayerHost
             PrefabContent.Register<EasyStoryManager>(c =>
             {
                 var buttons = Numbered(c, "Select", 2);
-                foreach (var b in buttons) b.transform.Find("Label").GetComponent<UILabel>();
+                foreach (var b in buttons) b.transform.Find("Label").GetComponent<UILabel>(); // each button's label, made
                 Set(Get(c, "view"), "selectButtons", new List<GameObject>(buttons));
             });
             // The footer's banners: three slots that UICenterOnChild centres on; the arrows and the pointers sit

@@ -293,7 +293,7 @@ namespace GamePlayerHost
             var actionType = GameType("NetworkDownloadVideoAction");
             if (loaderType == null || actionType == null) return;
             var video = (GameObject)screen.GetType().GetField("_video", Any).GetValue(screen);
-            var bg = (Component)typeof(CommonUIAction).GetField("_bgSprite", Any).GetValue(screen);
+            var bg = (Component)GameType("CommonUIAction").GetField("_bgSprite", Any).GetValue(screen);
             var loader = video.AddComponent(loaderType);
             var player = (Component)loaderType.GetField("videoPlayerEx", Any).GetValue(loader);
             var action = root.AddComponent(actionType);
