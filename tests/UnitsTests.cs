@@ -35,6 +35,8 @@ public class UnitsTests
             Assert.Equal("UnitPageList", player.SceneName);
             // Rarity first (the default sort, largest first): masters 7 (rare 3), 5 (rare 2), then 1 (lv 20), 1 (lv 3) and 3 (lv 2).
             Assert.Equal(new[] { 7, 5, 1, 1, 3 }, Icons(player.Screen(), list));
+            // A level label reads its unit's level through the text table.
+            Assert.Contains(list + "2/view/levelLabel  \"Lv.20\"", player.Screen());
 
             // The header's sort: by level, lowest first; ties go by rarity, lowest first.
             Assert.True(player.Tap("GameCore/Main/UnitPageList/HeaderAnchor/headerPrefab/sortButton"));
