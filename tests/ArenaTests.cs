@@ -48,7 +48,7 @@ public class ArenaTests
             // the win: 30 rank points (30% of the way to Silver at 100), 30 event points and Bronze's
             // 10 medals, held by the server and the game
             string result = player.Screen();
-            Assert.Contains("grid/ButtonDrop/view/nameLabel  \"ARENA_MEDAL×10\"", result);
+            Assert.Contains("grid/ButtonDrop/view/nameLabel  \"Arena Medals×10\"", result);
             Assert.Contains("ArenaResult/addEventPoint  \"30\"", result);
             Assert.Contains("ArenaResult/rankRate  \"30%\"", result);
             var server = player.Server.UserData;
@@ -72,7 +72,7 @@ public class ArenaTests
                 int wrong = BattleUIAction.Instance.GetAnswerButtonList().FindIndex(b => !b.IsRight);
                 Assert.True(player.Tap(Battle + "BattleAnserButton" + (wrong + 1) + "/button"));
             }
-            Assert.Contains("grid/ButtonDrop/view/nameLabel  \"ARENA_MEDAL×2\"", player.Screen());
+            Assert.Contains("grid/ButtonDrop/view/nameLabel  \"Arena Medals×2\"", player.Screen());
             Assert.Equal(12, (int)server["user_status"]["arena_medal"]);
             Assert.Equal(12, UserModel.myUser.UserStatus.arenaMedal);
             Assert.True(player.Tap("GameCore/Main/ArenaResult/backBtn"));

@@ -105,7 +105,7 @@ public class CoopTests
         {
             // no room has the key: the client's notice
             Search(player, "00000");
-            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"Warning_CoopSearchDetail_None\"", player.Screen());
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"There are no co-op battles to join now.\"", player.Screen());
             Tap(player, "GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK");
 
             // a room made and lost (wrong answers): it stays open, 3 of 4, until its time is up

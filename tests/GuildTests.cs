@@ -49,7 +49,7 @@ public class GuildTests
             Assert.Equal("GuildCreate", player.SceneName);
             Assert.True(player.Type("GameCore/Main/GuildCreate/GuildNameInput", "Owls + Co 100%"));
             Tap(player, "GameCore/Main/GuildCreate/BtnSubmit");
-            Assert.Contains(Warning + "Detail  \"Warning_GuildCreateDetail_End\"", player.Screen());
+            Assert.Contains(Warning + "Detail  \"Your guild has been created.\"", player.Screen());
             Tap(player, Warning + "Buttons/ButtonOK");
 
             // the guild top shows it, the player its master and only member, who may destroy it
@@ -115,7 +115,7 @@ public class GuildTests
             // destroying it (confirmed) leaves the player without a guild again
             Tap(player, Top + "BtnDestroy");
             Tap(player, Warning + "Buttons/ButtonOK");
-            Assert.Contains(Warning + "Detail  \"Warning_GuildDestroyDetail_End\"", player.Screen());
+            Assert.Contains(Warning + "Detail  \"The guild has been disbanded.\"", player.Screen());
             Tap(player, Warning + "Buttons/ButtonOK");
             Assert.Equal("GuildTopPre", player.SceneName);
             Assert.Empty(player.Exceptions);

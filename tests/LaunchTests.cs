@@ -26,7 +26,7 @@ public class LaunchTests
             // the game asks to download them, the DownLoad scene fetches them, and its Next logs in to Home.
             Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
             const string Warning = "GameCore/Main/WarningFit/MainPanel/Window/";
-            Assert.Contains(Warning + "Title  \"Warning_NewDownloadTitle\"", player.Screen());
+            Assert.Contains(Warning + "Title  \"Download\"", player.Screen());
             Assert.True(player.Tap(Warning + "Buttons/ButtonOK"));
             Assert.Equal("DownLoad", player.SceneName);
             Assert.Contains("GameCore/Main/DownLoad/_totalLabel  \"100.0%", player.Screen());

@@ -191,7 +191,7 @@ public class QuestTests
             Assert.Equal(enemyHp, BaseGameBattle.GetUnitByEnemies()[0].nowHp);
             Assert.All(BaseGameBattle.UnitManager.GetUnitByPlayers(), u => Assert.True(u.IsDead));
 
-            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Title  \"Warning_ReviveCheckConfirmTitle\"", player.Screen());
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Title  \"Revive\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonNG"));
             Assert.Equal("DungeonResultFailed", player.SceneName);
             Assert.Contains("DungeonResultFailed/UILabel5  \"" + rounds + "\"", player.Screen());
@@ -208,13 +208,13 @@ public class QuestTests
             Assert.Equal("rain", Spoken());
             Assert.True(player.Tap(detail + "reportBtn"));
             Assert.True(player.Tap(warning + "ButtonOK"));
-            Assert.Contains("Warning/MainPanel/Window/Detail  \"Warning_QuizReportDetail_End\"", player.Screen());
+            Assert.Contains("Warning/MainPanel/Window/Detail  \"Thank you. Your report has been sent.\"", player.Screen());
             Assert.True(player.Tap(warning + "ButtonOK"));
             Assert.True(player.Tap(detail + "MainPanel/Window/Buttons/ButtonNG"));
             Assert.True(player.Tap("GameCore/Main/DungeonResultAnswerWindow/grid/DungeonResultAnswerButton/button"));
             Assert.Contains(detail + "reportBtn  [disabled]", player.Screen());
             player.Tap(detail + "reportBtn");
-            Assert.DoesNotContain("Warning_QuizReportTitle", player.Screen());
+            Assert.DoesNotContain("Report Question", player.Screen());
             Assert.Single(GameBattle.AnswerManger.ReportIdList);
             Assert.True(player.Tap(detail + "MainPanel/Window/Buttons/ButtonNG"));
             Assert.True(player.Tap("GameCore/Main/DungeonResultAnswerWindow/MainPanel/Window/Buttons/ButtonNG"));

@@ -211,7 +211,7 @@ public class ShopTests
             Assert.True(player.Tap(drink));
             Assert.Contains("Window/Detail  \"An AP drink for gold.", player.Screen());
             Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
-            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Title  \"CONFIRMATION\"", player.Screen());
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Title  \"Confirm\"", player.Screen());
 
             Assert.Equal(2500, UserModel.myUser.money);
             Assert.Equal(3, UserItemModels.Instance.GetItemsCount(9));
@@ -294,9 +294,9 @@ public class ShopTests
             Assert.Contains("GameCore/Main/ComposeConfirm/_input  input:\"1\"", confirm);
             Assert.Contains("ComposeConfirm/Materials/Material1/_nameLabel  \"Iron Ore\"", confirm);
             Assert.Contains("ComposeConfirm/Materials/Material1/_itemIconPos/ButtonItemIcon/icon  sprite:8", confirm);
-            Assert.Contains("ComposeConfirm/Materials/Material2/_nameLabel  \"GOLD\"", confirm);
+            Assert.Contains("ComposeConfirm/Materials/Material2/_nameLabel  \"Gold\"", confirm);
             Assert.True(player.Tap("GameCore/Main/ComposeConfirm/MainPanel/Window/Buttons/ButtonOK"));
-            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Title  \"CONFIRMATION\"", player.Screen());
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Title  \"Confirm\"", player.Screen());
 
             Assert.Equal(1, UserItemModels.Instance.GetItemsCount(12));
             Assert.Equal(2, UserItemModels.Instance.GetItemsCount(8));
@@ -331,8 +331,8 @@ public class ShopTests
 
             // The billing stand-in answers unpaid: the game tells the purchase failed and gives nothing.
             string screen = player.Screen();
-            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Title  \"Warning_CoinBillingTitle_Error\"", screen);
-            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"Warning_CoinBillingDetail_Error5\"", screen);
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Title  \"Purchase Error\"", screen);
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"The purchase was not completed.\"", screen);
             Assert.Equal(45, UserModel.myUser.totalStone);
             Assert.Equal(0, UserModel.myUser.payStone);
             Assert.False(player.TimedOut);
@@ -355,14 +355,14 @@ public class ShopTests
             Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
             Assert.Contains("GameCore/Main/CoinShopPackageWindow/allReceiveBtn  [tap]", player.Screen());
             Assert.True(player.Tap("GameCore/Main/CoinShopPackageWindow/allReceiveBtn"));
-            Assert.Contains("Window/Title  \"Warning_PackageRewardTitle\"", player.Screen());
+            Assert.Contains("Window/Title  \"Package Reward\"", player.Screen());
             Assert.Equal(55, UserModel.myUser.freeStone);
             Assert.Equal("2026-01-01 12:00:00", (string)player.Server.UserData["user_package"][0]["last_receive_date"]);
 
             // Today's reward is taken: the window offers no more.
             Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
             Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
-            Assert.Contains("GameCore/Main/CoinShopPackageWindow/allReceiveLabel  \"CoinShopPackageWindow_ButtonReceive_Label_End\"", player.Screen());
+            Assert.Contains("GameCore/Main/CoinShopPackageWindow/allReceiveLabel  \"Claimed\"", player.Screen());
 
             // The next banner (Vip) shows the player's payment bonus tier (master_payment_bonus: VIP 2 from 100
             // paid stones) with its bonuses, rows of 0 hidden, and the stones still needed for VIP 3 (300).
@@ -391,7 +391,7 @@ public class ShopTests
             // (server.json video_ad_stone).
             Assert.Contains("GameCore/Main/MoviePopUpWindow/MainPanel/Window/Detail  \"Watch a video for stones.\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/MoviePopUpWindow/MainPanel/Window/Buttons/ButtonOK"));
-            Assert.Contains("Window/Title  \"Warning_AdVideoRewardTitle\"", player.Screen());
+            Assert.Contains("Window/Title  \"Video Reward\"", player.Screen());
             Assert.Equal(55, UserModel.myUser.freeStone);
 
             // Within NEND_VIDEO_AD_WAIT_TIME (an hour) the shop's video banner (its third) tells the time to wait.

@@ -29,7 +29,7 @@ public class SocialTests
             Assert.Equal("MailList", player.SceneName);
             // the stone tab shows first: the welcome mail and its 10 stones
             const string row = "GameCore/Main/MailList/topAnchorObject/ScrollPanel/Objects/ButtonMail";
-            Assert.Contains(row + "/nameLabel  \"STONE×10\"", player.Screen());
+            Assert.Contains(row + "/nameLabel  \"Stones×10\"", player.Screen());
 
             Tap(player, row);
             Assert.Contains("GameCore/Main/MailDetail/_detail  \"Thank you for playing. Here are some stones.\"", player.Screen());
@@ -38,7 +38,7 @@ public class SocialTests
             // OK receives the present: the reward window shows it, the mail is gone, the stones are added
             Tap(player, "GameCore/Main/MailDetail/MainPanel/Window/Buttons/ButtonOK");
             string screen = player.Screen();
-            Assert.Contains("GameCore/Main/ItemGetWindow/grid/ButtonDrop/view/nameLabel  \"STONE×10\"", screen);
+            Assert.Contains("GameCore/Main/ItemGetWindow/grid/ButtonDrop/view/nameLabel  \"Stones×10\"", screen);
             Assert.DoesNotContain("ItemGetWindow/MainPanel/Window/Buttons/ButtonOK", screen);
             Assert.DoesNotContain(row + "/nameLabel", screen);
             Assert.Null(UserMailModels.Instance.Find(m => m.id == 1));
@@ -104,7 +104,7 @@ public class SocialTests
             string screen = player.Screen();
             Assert.Contains(window + "Detail/Row1/Day1/Value  \"x1000\"", screen);
             Assert.Contains(window + "Detail/Row2/Day7/Value  \"x10\"", screen);
-            Assert.Contains(pop + "itemName  \"GOLD×1000\"", screen);
+            Assert.Contains(pop + "itemName  \"Gold×1000\"", screen);
             Assert.DoesNotContain(pop + "MainPanel/Window/Buttons/ButtonOK", screen);
             Assert.Equal(3000 + 1000, UserModel.myUser.money);
             Assert.Equal(1, UserModel.myUser.UserLogin.loginTotalCount);
@@ -116,7 +116,7 @@ public class SocialTests
             // then the login notices: the friend request waiting, and the news
             Assert.Contains("GameCore/Main/FriendPointWindow/_detail  \"FriendPointWindow_Window_Detail_FR1\"", player.Screen());
             Tap(player, "GameCore/Main/FriendPointWindow/MainPanel/Window/Buttons/ButtonNG");
-            Assert.Contains("GameCore/Main/NetworkInfo/MainPanel/Window/Title  \"INFOMATION\"", player.Screen());
+            Assert.Contains("GameCore/Main/NetworkInfo/MainPanel/Window/Title  \"News\"", player.Screen());
             Tap(player, "GameCore/Main/NetworkInfo/closeBtn");
             Assert.DoesNotContain("GameCore/Main/NetworkInfo/", player.Screen());
             Assert.Equal("Home", player.SceneName);
@@ -170,24 +170,24 @@ public class SocialTests
             Assert.Contains(list + "topInfo/topFrindId  \"200000001\"", player.Screen());
             Assert.True(player.Type(list + "topInfo/friendIdInput", "200000001"));
             Tap(player, list + "topInfo/topButton");
-            Assert.Contains(warning + "Detail  \"Warning_FriendSearchIdDetail_Mine\"", player.Screen());
+            Assert.Contains(warning + "Detail  \"This is your own ID.\"", player.Screen());
             Tap(player, warning + "Buttons/ButtonOK");
             Assert.True(player.Type(list + "topInfo/friendIdInput", "123456789"));
             Tap(player, list + "topInfo/topButton");
-            Assert.Contains(warning + "Detail  \"Warning_FriendSearchIdDetail_None\"", player.Screen());
+            Assert.Contains(warning + "Detail  \"No player has this ID.\"", player.Screen());
             Tap(player, warning + "Buttons/ButtonOK");
             Assert.True(player.Type(list + "topInfo/friendIdInput", "200009001"));
             Tap(player, list + "topInfo/topButton");
             Assert.Contains(confirm + "HelperPos/ButtonFriend/baseView/playerName  \"Alice\"", player.Screen());
             Tap(player, confirm + "Buttons/ButtonOK");
-            Assert.Contains(warning + "Detail  \"Warning_FriendRequestDetail_End\"", player.Screen());
+            Assert.Contains(warning + "Detail  \"Your friend request has been sent.\"", player.Screen());
             Tap(player, warning + "Buttons/ButtonOK");
 
             // recommended: the NPC helper Alice; a second request to her was sent already
             Tap(player, list + "tab4");
             Assert.Contains(rows + "ButtonFriend/baseView/playerName  \"Alice\"", player.Screen());
             Tap(player, rows + "ButtonFriend/actBtn");
-            Assert.Contains(warning + "Detail  \"Warning_FriendApplyDetail_Prev\"", player.Screen());
+            Assert.Contains(warning + "Detail  \"You have already sent a friend request to this player.\"", player.Screen());
             Tap(player, warning + "Buttons/ButtonOK");
 
             // Bob's request, accepted: he is a friend and the request is gone
@@ -195,7 +195,7 @@ public class SocialTests
             Assert.Contains(rows + "ButtonFriend/baseView/playerName  \"Bob\"", player.Screen());
             Tap(player, rows + "ButtonFriend");
             Tap(player, confirm + "Buttons/ButtonOK");
-            Assert.Contains(warning + "Detail  \"Warning_FriendApplyDetail_End\"", player.Screen());
+            Assert.Contains(warning + "Detail  \"You are now friends.\"", player.Screen());
             Tap(player, warning + "Buttons/ButtonOK");
             Assert.Equal(1, UserModel.myUser.nowFriendCount);
             Assert.Equal("Bob", UserFriendModels.Instance.List()[0].name);
@@ -309,7 +309,7 @@ public class SocialTests
             Assert.True(player.Type(code + "inputCode", "HELLO"));
             Tap(player, code + "exeBtn");
             // the reward shows, and waits in a new mail (the mail list is reloaded)
-            Assert.Contains("GameCore/Main/ItemGetWindow/grid/ButtonDrop/view/nameLabel  \"STONE×10\"", player.Screen());
+            Assert.Contains("GameCore/Main/ItemGetWindow/grid/ButtonDrop/view/nameLabel  \"Stones×10\"", player.Screen());
             var mail = UserMailModels.Instance.Find(m => m.name == "Gift code");
             Assert.NotNull(mail);
             Assert.Equal(3, mail.tempType);

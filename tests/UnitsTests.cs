@@ -178,7 +178,7 @@ public class UnitsTests
 
             string after = player.Screen();
             Assert.Contains(slot3 + "unitIcon  sprite:unit_7", after);
-            Assert.Contains(first + "centerText  \"PARTY\"", after);
+            Assert.Contains(first + "centerText  \"Party\"", after);
             var party = UserPartyModels.Instance.GetNowSelect();
             Assert.Equal(1, party.GetMemeber(1).id);
             Assert.Equal(4, party.GetMemeber(3).id);
