@@ -92,7 +92,7 @@ public class CoopTests
             Assert.Contains(Top + "tab3  [tap]  toggle:on", shown);
             Assert.Contains(Top + "grid/CoopButton1/titleLabel  \"Hare Thief Raid\"", shown);
             Assert.Contains(Top + "grid/CoopButton1/hpSlider  slider:0", shown);
-            Assert.Contains(Top + "grid/CoopButton1/timeLimitLabel  \"CoopButton1_Detail_LogReward\"", shown);
+            Assert.Contains(Top + "grid/CoopButton1/timeLimitLabel  \"Claim within ", shown);
             Assert.False(player.TimedOut);
             Assert.Empty(player.Exceptions);
         }

@@ -104,7 +104,7 @@ public class QuestTests
             Assert.Equal("DungeonList", player.SceneName);
             Assert.Contains("_nameLabel  \"Old Tree\"", player.Screen());
             // the dungeon's mission is cleared: its window tells it, and is closed
-            Assert.Contains("OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Clear a dungeon\"", player.Screen());
+            Assert.Contains("OrderDetailWindow/missionDetail  \"Normal mission: Clear a dungeon\"", player.Screen());
             Assert.True(player.Tap("GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG"));
             Assert.DoesNotContain("OrderDetailWindow", player.Screen());
             // the user info window (the header's name): the answers, all right, counted in their major category
@@ -405,10 +405,10 @@ public class QuestTests
                 Assert.False(UserModel.myUser.IsTutorial);
                 // back Home, the mission the tutorial quest cleared is told
                 Assert.True(player.Tap("GameCore/Main/MissionList/FooterAnchor/Footer/Block1"));
-                Assert.Contains("OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Clear a dungeon\"", player.Screen());
+                Assert.Contains("OrderDetailWindow/missionDetail  \"Normal mission: Clear a dungeon\"", player.Screen());
                 Assert.True(player.Tap("GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG"));
                 // and the day's login, which the missions' list loaded
-                Assert.Contains("OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Log in today\"", player.Screen());
+                Assert.Contains("OrderDetailWindow/missionDetail  \"Daily mission: Log in today\"", player.Screen());
                 Assert.True(player.Tap("GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG"));
                 Assert.False(player.TimedOut);
                 Assert.Empty(player.Exceptions);

@@ -319,7 +319,7 @@ public class ShopTests
             Assert.True(player.Tap("GameCore/Main/GachaNewResultEx/BtnBack"));
             Assert.Equal(45, UserModel.myUser.totalStone);
             Assert.True(player.Tap("GameCore/Main/GachaTop/formAct/btnFree10/btn"));
-            Assert.Contains("Window/Detail  \"Warning_GachaConsumeDetail\"", player.Screen());
+            Assert.Contains("Window/Detail  \"Not enough Stones. Get more?\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
 
             // The stone shop (data/master.json master_stone): buy 5 stones.
@@ -401,7 +401,7 @@ public class ShopTests
             Assert.True(player.Tap("GameCore/Main/CoinShopTop/_BtnRightArrow"));
             Assert.True(player.Tap("GameCore/Main/CoinShopTop/_BtnRightArrow"));
             Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
-            Assert.Contains("Window/Detail  \"Warning_AdVideoRewardDetail_Time\"", player.Screen());
+            Assert.Contains("Window/Detail  \"You can watch the next video in ", player.Screen());
             Assert.Equal(55, UserModel.myUser.freeStone);
             Assert.Equal(55, (int)player.Server.UserData["user_status"]["free_stone"]);
             Assert.Empty(player.Exceptions);

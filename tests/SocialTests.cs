@@ -73,7 +73,7 @@ public class SocialTests
             // same process may have left it set, and then no window comes)
             if (screen.Contains("GameCore/Front/OrderDetailWindow/"))
             {
-                Assert.Contains("GameCore/Front/OrderDetailWindow/missionDetail  \"OrderDetailWindow_MissionDetail_Detail Log in today\"", screen);
+                Assert.Contains("GameCore/Front/OrderDetailWindow/missionDetail  \"Daily mission: Log in today\"", screen);
                 Tap(player, "GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG");
             }
 
@@ -114,7 +114,7 @@ public class SocialTests
             Tap(player, window + "MainPanel/Window/Buttons/ButtonNG");
             Assert.DoesNotContain(window, player.Screen());
             // then the login notices: the friend request waiting, and the news
-            Assert.Contains("GameCore/Main/FriendPointWindow/_detail  \"FriendPointWindow_Window_Detail_FR1\"", player.Screen());
+            Assert.Contains("GameCore/Main/FriendPointWindow/_detail  \"You have 1 friend requests.\"", player.Screen());
             Tap(player, "GameCore/Main/FriendPointWindow/MainPanel/Window/Buttons/ButtonNG");
             Assert.Contains("GameCore/Main/NetworkInfo/MainPanel/Window/Title  \"News\"", player.Screen());
             Tap(player, "GameCore/Main/NetworkInfo/closeBtn");
@@ -235,7 +235,7 @@ public class SocialTests
             Assert.True(player.Type(change + "inputName", "Hero Of Words"));
             Tap(player, change + "changeNameBtn");
             // the game asks first; yes sends user/rename
-            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"Warning_PlayerNameChangeDetail\"", player.Screen());
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"Change your name to Hero Of Words?\"", player.Screen());
             Tap(player, "GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK");
             Assert.Equal("Hero Of Words", UserModel.myUser.displayName);
             Assert.Contains(info + "playerName  \"Hero Of Words\"", player.Screen());

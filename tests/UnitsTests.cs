@@ -187,7 +187,7 @@ public class UnitsTests
 
             // a second tap on the selected slot asks to remove its member; yes empties the slot
             Assert.True(player.Tap(slot3 + "buttonObj"));
-            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"Warning_PartyRejectDetail\"", player.Screen());
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"Take Goat Guard out of the party?\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
             Assert.DoesNotContain(slot3 + "unitIcon", player.Screen());
             Assert.Null(UserPartyModels.Instance.GetNowSelect().GetMemeber(3));
