@@ -3,15 +3,16 @@ using System.Collections.Generic;
 
 /// <summary>
 /// One reward (or cost): a type, the id of what is given (a master item or master unit id) and an
-/// amount. 1 is an item, 2 gold, 3 free stones, 4 paid stones, 5 a unit, 7 arena medals, 8 friend
-/// points, 9 a title (a mission reward); the numbers follow MailListType, the gacha cost checks and
-/// GachaConsumePayRewardModel.
+/// amount. 1 is an item, 2 gold, 3 free stones, 4 paid stones, 5 a unit, 6 crystals (the crystal
+/// shop's cost), 7 arena medals, 8 friend points, 9 a title (a mission reward); the numbers follow
+/// MailListType, the gacha cost checks and GachaConsumePayRewardModel.
 /// </summary>
 public class GameRewardModel
 {
 	protected const int TYPE_ITEM = 1;
 	protected const int TYPE_MONEY = 2;
 	protected const int TYPE_UNIT = 5;
+	protected const int TYPE_CRYSTAL = 6;
 	protected const int TYPE_ARENA_MEDAL = 7;
 	protected const int TYPE_FRIEND_POINT = 8;
 	protected const int TYPE_TITLE = 9;
@@ -99,6 +100,7 @@ public class GameRewardModel
 				case GameRewardType.PayStone: return Localization.Get("PAY_STONE");
 				case TYPE_FRIEND_POINT: return Localization.Get("FRIEND_POINT");
 				case TYPE_ARENA_MEDAL: return Localization.Get("ARENA_MEDAL");
+				case TYPE_CRYSTAL: return Localization.Get("CRYSTAL");
 				case TYPE_TITLE: return MasterTitle != null ? MasterTitle.name : string.Empty;
 			}
 			return string.Empty;
@@ -130,6 +132,7 @@ public class GameRewardModel
 				case GameRewardType.PayStone: return UserModel.myUser.payStone;
 				case TYPE_FRIEND_POINT: return UserModel.myUser.friendPoint;
 				case TYPE_ARENA_MEDAL: return UserModel.myUser.UserStatus.arenaMedal;
+				case TYPE_CRYSTAL: return UserModel.myUser.UserStatus.crystal;
 				case TYPE_UNIT: return UserUnitModels.Instance.FindAll(x => x.masterUnitId == id).Count;
 			}
 			return 0;
@@ -150,6 +153,7 @@ public class GameRewardModel
 				case TYPE_FRIEND_POINT: return (int)ItemCode.FriendPoint;
 				// The medal icon is master item 41, as ArenaMedalNumAction shows it.
 				case TYPE_ARENA_MEDAL: return 41;
+				case TYPE_CRYSTAL: return (int)ItemCode.Crystal;
 			}
 			return -1;
 		}

@@ -219,6 +219,42 @@ public class ShopTests
         }
     }
     [Fact]
+    public void CrystalsOfASoldUnitBuyTheCrystalShopsGoods()
+    {
+        using (var player = PlayerHarness.ToHome())
+        {
+            // The first unit outside the party, master unit 7 (crystal 3, no power-ups), sells for 3 crystals.
+            Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block2"));
+            PlayerHarness.CloseHelp(player);
+            Assert.True(player.Tap("GameCore/Main/UnitTop/UnitSellButton"));
+            Assert.True(player.Tap("GameCore/Main/UnitSellPageList/topAnchorObject/ScrollPanel/Objects/0/0/view/buttonObj"));
+            Assert.True(player.Tap("GameCore/Main/UnitSellPageList/sellBtn"));
+            Assert.Contains("UnitSellWindow/crystalCount  \"3\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/UnitSellWindow/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Equal(3, UserModel.myUser.UserStatus.crystal);
+
+            // The trade shop's third tab: data/master.json's power stone (item 7) for 2 crystals.
+            Assert.True(player.Tap("GameCore/Main/UnitSellPageList/Footer/Footer/Block4"));
+            PlayerHarness.CloseHelp(player);
+            Assert.True(player.Tap("GameCore/Main/CoinShopTop/itemShopBtn"));
+            Assert.True(player.Tap("GameCore/Main/CoinShopTradeList/tab3"));
+            const string stone = "GameCore/Main/CoinShopTradeList/grid/ButtonTradeItem";
+            string screen = player.Screen();
+            Assert.Contains(stone + "/view/_nameLabel  \"A power stone for crystals.\"", screen);
+            Assert.Contains(stone + "/view/_goldLabel  \"2\"", screen);
+            Assert.Contains("CoinShopTradeList/sell/itemNum  \"3\"", screen);
+            Assert.DoesNotContain(stone + "#2", screen);
+            int stones = UserItemModels.Instance.GetItemsCount(7);
+            Assert.True(player.Tap(stone));
+            Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Equal(1, UserModel.myUser.UserStatus.crystal);
+            Assert.Equal(1, (int)player.Server.UserData["user_status"]["crystal"]);
+            Assert.Equal(stones + 1, UserItemModels.Instance.GetItemsCount(7));
+            Assert.False(player.TimedOut);
+            Assert.Empty(player.Exceptions);
+        }
+    }
+    [Fact]
     public void ItemListShowsWhatThePlayerHoldsAndItsDetail()
     {
         using (var player = PlayerHarness.ToHome())

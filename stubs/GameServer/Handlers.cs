@@ -208,6 +208,7 @@ namespace GameServerStandIn
 					AddStatus("pay_stone", -(value - fromFree));
 					return true;
 				case 4: return PayStatus("pay_stone", value);
+				case 6: return PayStatus("crystal", value);
 				case 8: return PayStatus("friend_point", value);
 				case 7: return PayStatus("arena_medal", value);
 			}

@@ -29,19 +29,22 @@ namespace GameServerStandIn
 			return list;
 		}
 
-		/// <summary>Sells units: each gives SELL_UNIT_MONEY_rare * (1 + (lv-1) * 0.05) + plus * 500 gold, as the client shows.</summary>
+		/// <summary>Sells units: each gives SELL_UNIT_MONEY_rare * (1 + (lv-1) * 0.05) + plus * 500 gold, and its master unit's
+		/// crystal * (1 + up_count) crystals, as the client shows.</summary>
 		JObj UnitSell(Req r)
 		{
 			var units = Materials(r, "user_unit_id_list_json", 0, out var error);
 			if (units == null) return Error(700, error);
 			var reply = Ok();
-			int gold = 0;
+			int gold = 0, crystals = 0;
 			foreach (var u in units)
 			{
 				gold += (int)MathF.Floor(DefineInt("SELL_UNIT_MONEY_" + Rare(u), 0) * (1.0f + (Int(u, "lv", 1) - 1) * 0.05f) + Int(u, "plus") * 500);   // in float, as the client's UserUnitModel.Sell
+				crystals += Int(MasterRow("master_unit", Int(u, "master_unit_id")), "crystal") * (1 + Int(u, "up_count"));   // as the client's UnitSellWindow.GetTotalCrystalCount
 				Changed(reply, "user_unit", RemoveRow("user_unit", u));
 			}
 			AddStatus("game_money", gold);
+			AddStatus("crystal", crystals);
 			reply["add_money"] = gold;
 			return reply;
 		}

@@ -327,8 +327,22 @@ namespace GamePlayerHost
             // The stone shop's buttons: their view is made empty by its field's initializer, which the
             // placeholder filling leaves alone.
             PrefabContent.Register<CoinButtonAction>(c => FillParts(Get(c, "view"), c));
-            // The trade shop's medal mark (shown on the medal tab) is the medal count: icon and number.
-            PrefabContent.Register<CoinShopTradeListAction>(c => ((GameObject)Get(Get(c, "view"), "medal")).AddComponent<ArenaMedalNumAction>());
+            // The trade shop's medal mark (shown on the medal tab) is the medal count: icon and number; its crystal mark (the
+            // crystal tab's) the crystal count. Its tabs (coin shop, arena shop, crystal shop) are toggles of one group, each
+            // a button that calls OnTabChange(index).
+            PrefabContent.Register<CoinShopTradeListAction>(c =>
+            {
+                var view = Get(c, "view");
+                ((GameObject)Get(view, "medal")).AddComponent<ArenaMedalNumAction>();
+                ((GameObject)Get(view, "sell")).AddComponent<CrystalNumAction>();
+                for (int i = 0; i < 3; i++)
+                {
+                    var toggle = (UIToggle)Get(view, "tab" + (i + 1));
+                    toggle.group = 710;
+                    int tab = i;
+                    toggle.GetComponent<UIButton>().onClick.Add(new EventDelegate(() => c.OnTabChange(tab)));
+                }
+            });
             // The payment bonus window's rows, one a bonus, in TextsType's order (GOLD .. LOGIN_STONE): a note and a value.
             PrefabContent.Register<CoinShopPaymentBonusWindowAction>(c =>
             {
