@@ -221,6 +221,34 @@ public class SocialTests
         }
     }
 
+    /// <summary>The friend list's sort window: by rank, the highest first. The test gives the player two friends, Bob
+    /// (rank 8) before Alice (rank 10), as the server lists them.</summary>
+    [Fact]
+    public void FriendListSortsByRank()
+    {
+        using (var player = new GamePlayer())
+        {
+            player.Boot(tutorialDone: true, loginBonus: false);
+            player.Server.UserData["user_friend"] = System.Text.Json.Nodes.JsonNode.Parse(
+                "[{\"id\": 1, \"user_id\": 9002, \"friend_user_id\": 9002, \"friend_status\": 1, \"name\": \"Bob\", \"rank\": 8, \"date\": \"2026-01-01 11:00:00\", \"unit\": {\"id\": 9002, \"master_unit_id\": 10, \"lv\": 8}},"
+                + " {\"id\": 2, \"user_id\": 9001, \"friend_user_id\": 9001, \"friend_status\": 1, \"name\": \"Alice\", \"rank\": 10, \"date\": \"2026-01-01 10:00:00\", \"unit\": {\"id\": 9001, \"master_unit_id\": 9, \"lv\": 10}}]");
+            PlayerHarness.StartAndDownload(player);
+            const string rows = "GameCore/Main/FriendList/topAnchorObject/ScrollPanel/Objects/";
+            Tap(player, Home + "Main/TopAnchor/Menu");
+            Tap(player, Menu + "List0");
+            Assert.Contains(rows + "ButtonFriend/baseView/playerName  \"Bob\"", player.Screen());
+            Assert.Contains(rows + "ButtonFriend#2/baseView/playerName  \"Alice\"", player.Screen());
+
+            Tap(player, "GameCore/Main/FriendList/sortBtn");
+            Tap(player, "GameCore/Main/FriendSortWindow/MainPanel/Window/Sorts/Sort2");
+            string screen = player.Screen();
+            Assert.DoesNotContain("FriendSortWindow", screen);
+            Assert.Contains(rows + "ButtonFriend/baseView/playerName  \"Alice\"", screen);
+            Assert.Contains(rows + "ButtonFriend#2/baseView/playerName  \"Bob\"", screen);
+            Assert.Empty(player.Exceptions);
+        }
+    }
+
     [Fact]
     public void RenameFromTheUserInfoWindow()
     {

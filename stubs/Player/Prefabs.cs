@@ -161,6 +161,13 @@ namespace GamePlayerHost
                 Under(view, "tab2CountLabel", "tab2Count");
                 foreach (var part in new[] { "topFrindId", "topButton", "friendIdInput" }) Under(view, part, "topInfo");
             });
+            // The friend sort window's sort buttons (the window has no fields for them): Sorts/Sort1 calls ActSort(1), last
+            // login first, and Sorts/Sort2 ActSort(2), highest rank first.
+            PrefabContent.Register<FriendSortWindowAction>(c =>
+            {
+                foreach (int type in new[] { 1, 2 })
+                    c.transform.Find("MainPanel/Window/Sorts/Sort" + type).GetComponent<UIButton>().onClick.Add(new EventDelegate(() => c.ActSort(type)));
+            });
             // The mail window's text input (its send button, Input/Button, sits under it): each change runs its InputSupportAction, which
             // keeps the text in GameValue.tempString for the send.
             PrefabContent.Register<MailSendAction>(c =>
