@@ -161,6 +161,13 @@ namespace GamePlayerHost
                 Under(view, "tab2CountLabel", "tab2Count");
                 foreach (var part in new[] { "topFrindId", "topButton", "friendIdInput" }) Under(view, part, "topInfo");
             });
+            // The friend sort window's sort buttons (the window has no fields for them): Sorts/Sort1 calls ActSort(1), last
+            // login first, and Sorts/Sort2 ActSort(2), highest rank first.
+            PrefabContent.Register<FriendSortWindowAction>(c =>
+            {
+                foreach (int type in new[] { 1, 2 })
+                    c.transform.Find("MainPanel/Window/Sorts/Sort" + type).GetComponent<UIButton>().onClick.Add(new EventDelegate(() => c.ActSort(type)));
+            });
             // The mail window's text input (its send button, Input/Button, sits under it): each change runs its InputSupportAction, which
             // keeps the text in GameValue.tempString for the send.
             PrefabContent.Register<MailSendAction>(c =>
@@ -327,8 +334,22 @@ namespace GamePlayerHost
             // The stone shop's buttons: their view is made empty by its field's initializer, which the
             // placeholder filling leaves alone.
             PrefabContent.Register<CoinButtonAction>(c => FillParts(Get(c, "view"), c));
-            // The trade shop's medal mark (shown on the medal tab) is the medal count: icon and number.
-            PrefabContent.Register<CoinShopTradeListAction>(c => ((GameObject)Get(Get(c, "view"), "medal")).AddComponent<ArenaMedalNumAction>());
+            // The trade shop's medal mark (shown on the medal tab) is the medal count: icon and number; its crystal mark (the
+            // crystal tab's) the crystal count. Its tabs (coin shop, arena shop, crystal shop) are toggles of one group, each
+            // a button that calls OnTabChange(index).
+            PrefabContent.Register<CoinShopTradeListAction>(c =>
+            {
+                var view = Get(c, "view");
+                ((GameObject)Get(view, "medal")).AddComponent<ArenaMedalNumAction>();
+                ((GameObject)Get(view, "sell")).AddComponent<CrystalNumAction>();
+                for (int i = 0; i < 3; i++)
+                {
+                    var toggle = (UIToggle)Get(view, "tab" + (i + 1));
+                    toggle.group = 710;
+                    int tab = i;
+                    toggle.GetComponent<UIButton>().onClick.Add(new EventDelegate(() => c.OnTabChange(tab)));
+                }
+            });
             // The payment bonus window's rows, one a bonus, in TextsType's order (GOLD .. LOGIN_STONE): a note and a value.
             PrefabContent.Register<CoinShopPaymentBonusWindowAction>(c =>
             {
