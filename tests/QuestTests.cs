@@ -522,6 +522,53 @@ public class QuestTests
         }
     }
 
+    /// <summary>The score dungeon (the second event world's): its info lists its score rewards; its battle counts the
+    /// score and the challenges add theirs; the result's score window shows the score, recorded as the best, and the
+    /// reward it passed (a Power Stone at 1000; not the stones at 100000), which dungeon/end gives and a window shows.</summary>
+    [Fact]
+    public void ScoreDungeonClearedRecordsItsScoreAndGivesItsReward()
+    {
+        using (var player = PlayerHarness.ToHome())
+        {
+            int powerStones = UserItemModels.Instance.GetItemsCount(7), stoneBefore = UserModel.myUser.freeStone;
+            Assert.True(player.Tap("GameCore/Main/Home/btnEvent"));
+            Assert.True(player.Tap("GameCore/Main/WorldEventList/_view/_scrollObjects/ButtonEvent#2"));
+            Assert.Contains("_nameLabel  \"Score Attack\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/DungeonList/_view/_scrollObjects/ButtonDungeon/_view/_optionButtonObj"));
+            Assert.True(player.Tap("GameCore/Main/DungeonInfoWindow/scoreRewardBtn"));
+            Assert.Contains("DungeonInfoScoreWindow/grid/ButtonItemScore/view/nameLabel  \"Power Stone\"", player.Screen());
+            Assert.Contains("DungeonInfoScoreWindow/maxScoreLabel  \"0\"", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/DungeonInfoScoreWindow/MainPanel/Window/Buttons/ButtonNG"));
+            Assert.True(player.Tap("GameCore/Main/DungeonInfoWindow/MainPanel/Window/Buttons/ButtonNG"));
+
+            Assert.True(player.Tap("GameCore/Main/DungeonList/_view/_scrollObjects/ButtonDungeon"));
+            Assert.True(player.Tap("GameCore/Main/HelperList/_view/_scrollObjects/ButtonHelper"));
+            Assert.True(player.Tap("GameCore/Main/DungeonConfirm/MainPanel/Window/Buttons/ButtonOK"));
+            WinBattles(player, "unit_9");
+            Assert.True(player.Tap("GameCore/Main/QuestResult/mainPanelObject/Button2"));
+            Assert.Equal("DungeonResult", player.SceneName);
+
+            // the score (the battle's and the challenges', all right: +500) is the dungeon's best; the reward it passed
+            int score = UserDungeonModels.Instance.FindDungeonId(8).score;
+            Assert.True(score >= 1000);
+            string result = player.Screen();
+            Assert.Contains("DungeonResultScoreWindow/scoreNumLabel  \"" + score + "\"", result);
+            Assert.Contains("BattlePhaseScoreLabel#4/Value  \"+500\"", result);
+            Assert.Contains("DungeonResultScoreRewardWindow/rewardName  \"Power Stone\"", result);
+            Assert.Equal(powerStones + 1, UserItemModels.Instance.GetItemsCount(7));
+            Assert.Equal(stoneBefore + 5, UserModel.myUser.freeStone);
+            Assert.True(player.Tap("GameCore/Main/DungeonResultScoreRewardWindow/MainPanel/Window/Buttons/ButtonNG"));
+            Assert.True(player.Tap("GameCore/Main/DungeonResultScoreWindow/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.DoesNotContain("DungeonResultScore", player.Screen());
+            // on to the dungeon list, Alice's friend offer declined and the cleared mission's window closed
+            Assert.True(player.Tap("GameCore/Main/DungeonResult/button"));
+            Assert.True(player.Tap("GameCore/Main/FriendConfrimWindow/MainPanel/Window/Buttons/ButtonNG"));
+            Assert.True(player.Tap("GameCore/Front/OrderDetailWindow/MainPanel/Window/Buttons/ButtonNG"));
+            Assert.False(player.TimedOut);
+            Assert.Empty(player.Exceptions);
+        }
+    }
+
     /// <summary>A copy of the server stand-in's seed data with one text of user.json replaced.</summary>
     static string SeedWith(string from, string to)
     {

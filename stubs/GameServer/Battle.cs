@@ -230,7 +230,8 @@ namespace GameServerStandIn
 			foreach (var row in changed) Changed(reply, aggregate, row);
 		}
 
-		/// <summary>Ends the dungeon: cleared when every section was won; first clear gives master_dungeon_option's reward.
+		/// <summary>Ends the dungeon: cleared when every section was won; first clear gives master_dungeon_option's reward,
+		/// a new best score the score rewards up to it.
 		/// The player's user_dungeon row is sent either way (made, uncleared, at the first try).</summary>
 		JObj DungeonEnd(Req r)
 		{
@@ -250,7 +251,12 @@ namespace GameServerStandIn
 			{
 				first = Int(ud, "clear") == 0;
 				ud["clear"] = 1;
-				ud["score"] = Math.Max(Int(ud, "score"), r.I("score"));
+				// a new best score gives the score rewards (master_challenge_dungeon_reward type 2) it passes
+				int best = Int(ud, "score");
+				ud["score"] = Math.Max(best, r.I("score"));
+				foreach (var reward in Rows(Master("master_challenge_dungeon_reward"), "master_dungeon_id", dungeonId))
+					if (Int(reward, "type") == 2 && Int(reward, "value") > best && Int(reward, "value") <= Int(ud, "score"))
+						Give(reply, Int(reward, "reward_type"), Int(reward, "reward_id"), Int(reward, "reward_value"));
 				if (first)
 				{
 					var opt = Row(Master("master_dungeon_option"), "master_dungeon_id", dungeonId);

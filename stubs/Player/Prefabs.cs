@@ -317,6 +317,18 @@ namespace GamePlayerHost
                 }
                 c.answerViewList = rows;
             });
+            // The dungeon info window and its score rewards' list: their views are made empty by their fields' initializers,
+            // so their parts (the drops' places and the score rewards' button; the list's grid and best score) come from here.
+            PrefabContent.Register<DungeonInfoWindowAction>(c => FillParts(Get(c, "view"), c));
+            PrefabContent.Register<DungeonInfoScoreWindowAction>(c => FillParts(Get(c, "view"), c));
+            // The score dungeon's result window: its animation, at its end, shows the score rewards won, one window each
+            // (ActPlayScoreList: set in the prefab, nothing in the code calls it).
+            PrefabContent.Register<DungeonResultScoreWindowAction>(c =>
+            {
+                var anim = c.gameObject.AddComponent<TweenAlpha>();
+                anim.duration = 0.5f;
+                anim.onFinished.Add(new EventDelegate(c.ActPlayScoreList));
+            });
             // An item icon's sprites, where the icon sits deeper than the placeholders go (the dungeon result's rewards).
             PrefabContent.Register<ItemIconAction>(c =>
             {
