@@ -11,6 +11,7 @@ using Xunit;
 public class GuildTests
 {
     const string Top = "GameCore/Main/GuildTop/";
+    const string Info = Top + "mainPanelObject/";
     const string Warning = "GameCore/Main/Warning/MainPanel/Window/";
 
     static void Tap(GamePlayer player, string path)
@@ -38,9 +39,11 @@ public class GuildTests
             Tap(player, Found + "BtnJoin");
             Tap(player, Warning + "Buttons/ButtonOK");
             Assert.Equal("GuildTop", player.SceneName);
-            Assert.Contains(Top + "MasterName  \"Alice\"", player.Screen());
+            // the info tab chosen: the top opens on it from now on, its chat hidden
+            Tap(player, Top + "TabBtnInfo");
+            Assert.Contains(Info + "MasterName  \"Alice\"", player.Screen());
             Assert.Equal(0, GuildSelfModel.list[0].jobId);
-            Tap(player, Top + "BtnLeave");
+            Tap(player, Info + "BtnLeave");
             Tap(player, Warning + "Buttons/ButtonOK");
             Tap(player, Warning + "Buttons/ButtonOK");
             Assert.Equal("GuildTopPre", player.SceneName);
@@ -52,30 +55,28 @@ public class GuildTests
             Assert.Contains(Warning + "Detail  \"Warning_GuildCreateDetail_End\"", player.Screen());
             Tap(player, Warning + "Buttons/ButtonOK");
 
-            // the guild top shows it, the player its master and only member, who may destroy it
+            // the guild top shows it (its chat, no message yet, hidden), the player its master and only member, who may destroy it
             Assert.Equal("GuildTop", player.SceneName);
             string screen = player.Screen();
-            Assert.Contains(Top + "GuildName  \"Owls + Co 100%\"", screen);
-            Assert.Contains(Top + "MasterName  \"Player\"", screen);
-            Assert.Contains(Top + "MemberCount  \"1\"", screen);
-            Assert.Contains(Top + "BtnDestroy  [tap]", screen);
+            Assert.Contains(Info + "GuildName  \"Owls + Co 100%\"", screen);
+            Assert.Contains(Info + "MasterName  \"Player\"", screen);
+            Assert.Contains(Info + "MemberCount  \"1\"", screen);
+            Assert.Contains(Info + "BtnDestroy  [tap]", screen);
             Assert.Equal("Owls + Co 100%", GuildModel.selfGuild.GuildName);
             Assert.Equal(2, GuildSelfModel.list[0].jobId);
-            // the info tab chosen: the top opens on it from now on, its chat (no message yet) hidden
-            Tap(player, Top + "TabBtnInfo");
 
             // a helper invited: the guild's invite list shows her
-            Tap(player, Top + "BtnSearchInvite");
+            Tap(player, Info + "BtnSearchInvite");
             Tap(player, "GameCore/Main/GuildSearchInviteResult/topAnchorObject/ScrollPanel/Objects/ButtonSearchInviteResult/BtnInvite");
             Tap(player, Warning + "Buttons/ButtonOK");
             Tap(player, Warning + "Buttons/ButtonOK");
             Tap(player, "GameCore/Main/GuildSearchInviteResult/HeaderAnchor/headerPrefab/backButton");
-            Tap(player, Top + "BtnInviteList");
+            Tap(player, Info + "BtnInviteList");
             Assert.Contains("ButtonInviteList/UserName  \"Alice\"", player.Screen());
             Tap(player, "GameCore/Main/GuildInviteList/HeaderAnchor/headerPrefab/backButton");
 
             // a helper's application accepted: he is a member, whom the master makes sub-master
-            Tap(player, Top + "BtnApplyList");
+            Tap(player, Info + "BtnApplyList");
             Assert.Contains("ButtonApplyList/UserName  \"Bob\"", player.Screen());
             Tap(player, "GameCore/Main/GuildApplyList/topAnchorObject/ScrollPanel/Objects/ButtonApplyList/BtnApplyOk");
             Tap(player, Warning + "Buttons/ButtonOK");
@@ -88,10 +89,11 @@ public class GuildTests
             Tap(player, Warning + "Buttons/ButtonOK");
             Assert.Equal(1, GuildMemberModel.list.Find(m => m.userName == "Bob").jobId);
             Tap(player, "GameCore/Main/GuildMemberList/HeaderAnchor/headerPrefab/backButton");
-            Assert.Contains(Top + "MemberCount  \"2\"", player.Screen());
+            Assert.Contains(Info + "MemberCount  \"2\"", player.Screen());
 
-            // the chat tab: a message sent shows in the list under the player's name
+            // the chat tab: the info's rows hidden with its main panel; a message sent shows in the list under the player's name
             Tap(player, Top + "TabBtnChat");
+            Assert.DoesNotMatch("GuildTop/(mainPanelObject/)?(Btn|GuildName|MasterName|Emblem)", player.Screen());
             Assert.True(player.Type(Top + "GuildChat/InputChat", "Hello owls"));
             Tap(player, Top + "GuildChat/BtnSendChat");
             screen = player.Screen();
@@ -103,17 +105,18 @@ public class GuildTests
             Tap(player, "GameCore/Main/GuildChatStampWindow/grid/GuildChatStamp#2");
             Assert.Matches("GuildChat/.*/Objects/\\d+/stamp  sprite:102", player.Screen());
 
-            // the settings: an emblem chosen in the picker (the downloaded emblem atlas) is the guild's
-            Tap(player, Top + "BtnOption");
+            // the settings (the info tab's): an emblem chosen in the picker (the downloaded emblem atlas) is the guild's
+            Tap(player, Top + "TabBtnInfo");
+            Tap(player, Info + "BtnOption");
             Tap(player, "GameCore/Main/GuildSetting/BtnGuildEmblem");
             Tap(player, "GameCore/Main/GuildEmblemWindow/grid/GuildChatStamp#2");
             Tap(player, "GameCore/Main/GuildEmblemWindow/MainPanel/Window/Buttons/ButtonOK");
             Tap(player, "GameCore/Main/GuildSetting/BtnSubmit");
             Assert.Equal("GuildTop", player.SceneName);
-            Assert.Contains(Top + "Emblem  sprite:102", player.Screen());
+            Assert.Contains(Info + "Emblem  sprite:102", player.Screen());
 
             // destroying it (confirmed) leaves the player without a guild again
-            Tap(player, Top + "BtnDestroy");
+            Tap(player, Info + "BtnDestroy");
             Tap(player, Warning + "Buttons/ButtonOK");
             Assert.Contains(Warning + "Detail  \"Warning_GuildDestroyDetail_End\"", player.Screen());
             Tap(player, Warning + "Buttons/ButtonOK");

@@ -108,6 +108,17 @@ namespace GamePlayerHost
                     if (tab != "tab1View") ((GameObject)Get(part, "parent")).SetActive(false);
                 }
             });
+            // The guild top's info rows (its own serialized fields but the two tab buttons) sit under its main panel, which
+            // the chat tab hides.
+            PrefabContent.Register<GuildTopAction>(c =>
+            {
+                foreach (var f in typeof(GuildTopAction).GetFields(AnyField | System.Reflection.BindingFlags.DeclaredOnly))
+                    if (f.IsDefined(typeof(SerializeField), false) && !f.Name.StartsWith("TabBtn"))
+                    {
+                        var v = f.GetValue(c);
+                        (v is GameObject g ? g.transform : ((Component)v).transform).SetParent(c.MainPanel.transform, false);
+                    }
+            });
             // The party edit page's slots edit the party: a tap selects a slot, a second tap asks to remove its member.
             PrefabContent.Register<PartyEditPageListAction>(c => Set(Get(c, "unitPartyStatus"), "isPartyEdit", true));
             // The compose animation's material units (ComposeMaterialPageAction takes at most 10).
