@@ -16,7 +16,7 @@ public class EasyStoryManager : MonoBehaviour
 	{
 		public UILabel nameLabel;
 		public UILabel textLabel;
-		/// <summary>Tapping it shows the next line.</summary>
+		/// <summary>Tapping it shows the next line; while choices show, it does nothing.</summary>
 		public GameObject nextButton;
 		/// <summary>One button per choice; a choice's text goes in the button's label.</summary>
 		public List<GameObject> selectButtons = new List<GameObject>();
@@ -78,7 +78,7 @@ public class EasyStoryManager : MonoBehaviour
 			}
 		}
 
-		GameView.UpdateButtonAction(view.nextButton, Next);
+		GameView.UpdateButtonAction(view.nextButton, () => { if (!view.selectButtons.Exists(b => b.activeSelf)) Next(); });
 		GameCore.instance.ActiveClick(true);
 		Next();
 	}

@@ -195,9 +195,8 @@ public class TutorialController : CommonController {
 				yield return TutorialGacha();
 				break;
 			case 6:
-				// At point 6 the server is moved on first, and the unit step runs only after that.
+				// At point 6 the server is moved on; Home, reached at point 7, runs the unit step (case 7).
 				yield return Next();
-				yield return TutorialUnit();
 				break;
 			case 7:
 				yield return TutorialUnit();

@@ -431,10 +431,16 @@ public class QuestTests
             Assert.Contains("GameCore/Main/EasyStory/Select2/Label  \"Skip the tutorial quest\"", player.Screen());
             var scenes = new List<string>();
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => scenes.Add(scene.name);
+            // a tap beside the choices passes nothing over: only a choice ends the talk
+            Assert.True(player.Tap("GameCore/Main/EasyStory/nextButton"));
+            Assert.Contains("GameCore/Main/EasyStory/Select2  [tap]", player.Screen());
             Assert.True(player.Tap("GameCore/Main/EasyStory/Select2"));
             Assert.DoesNotContain("Battle", scenes);
             Assert.Equal("Home", player.SceneName);
             Assert.Equal(7, UserModel.myUser.tutorialPoint);
+            // the seed's 50 stones draw nothing: the gacha step passes on to the unit step, whose talk shows once
+            Assert.Contains("GameCore/Front/EasyStory/textLabel  \"Next, set up your party.\"", player.Screen());
+            Assert.DoesNotContain("GameCore/Front/EasyStory#2", player.Screen());
             Assert.False(player.TimedOut);
             Assert.Empty(player.Exceptions);
         }
