@@ -114,7 +114,7 @@ public class SocialTests
             Tap(player, window + "MainPanel/Window/Buttons/ButtonNG");
             Assert.DoesNotContain(window, player.Screen());
             // then the login notices: the friend request waiting, and the news
-            Assert.Contains("GameCore/Main/FriendPointWindow/_detail  \"You have 1 friend requests.\"", player.Screen());
+            Assert.Contains("GameCore/Main/FriendPointWindow/_detail  \"Friend requests waiting: 1\"", player.Screen());
             Tap(player, "GameCore/Main/FriendPointWindow/MainPanel/Window/Buttons/ButtonNG");
             Assert.Contains("GameCore/Main/NetworkInfo/MainPanel/Window/Title  \"News\"", player.Screen());
             Tap(player, "GameCore/Main/NetworkInfo/closeBtn");
