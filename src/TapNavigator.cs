@@ -40,6 +40,16 @@ public class TapNavigator : MonoBehaviour
 		return act;
 	}
 
+	private void Update()
+	{
+		// Its button gone (its screen left), the pointer goes without onTap.
+		if (target == null)
+		{
+			isPlay = false;
+			Destroy(gameObject);
+		}
+	}
+
 	private void OnTargetTap()
 	{
 		button.callback = originalCallback;

@@ -403,6 +403,8 @@ public class QuestTests
                 Talk(player);
                 Assert.Equal("MissionList", player.SceneName);
                 Assert.False(UserModel.myUser.IsTutorial);
+                // no pointer is left: the world list's went with its button
+                Assert.DoesNotContain("TapNavigator", player.Tree("GameCore/Front"));
                 // back Home, the mission the tutorial quest cleared is told
                 Assert.True(player.Tap("GameCore/Main/MissionList/FooterAnchor/Footer/Block1"));
                 Assert.Contains("OrderDetailWindow/missionDetail  \"Normal mission: Clear a dungeon\"", player.Screen());
