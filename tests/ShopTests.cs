@@ -201,6 +201,8 @@ public class ShopTests
             Assert.Contains("GameCore/Main/CoinShopTop/infoStoneAllLabel  \"50\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/CoinShopTop/itemShopBtn"));
             Assert.Equal("CoinShopTradeList", player.SceneName);
+            // the first tab's mark is the player's stone count
+            Assert.Contains("GameCore/Main/CoinShopTradeList/stone/itemNum  \"50\"", player.Screen());
 
             // data/master.json: an AP drink (item 9) for 500 gold; the player has 3000 gold and 2 drinks.
             const string drink = "GameCore/Main/CoinShopTradeList/grid/ButtonTradeItem#2";

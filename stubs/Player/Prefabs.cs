@@ -357,12 +357,13 @@ namespace GamePlayerHost
             // The stone shop's buttons: their view is made empty by its field's initializer, which the
             // placeholder filling leaves alone.
             PrefabContent.Register<CoinButtonAction>(c => FillParts(Get(c, "view"), c));
-            // The trade shop's medal mark (shown on the medal tab) is the medal count: icon and number; its crystal mark (the
-            // crystal tab's) the crystal count. Its tabs (coin shop, arena shop, crystal shop) are toggles of one group, each
-            // a button that calls OnTabChange(index).
+            // The trade shop's stone mark (shown on the first tab) is the stone count: icon and number; its medal mark (the
+            // medal tab's) the medal count; its crystal mark (the crystal tab's) the crystal count. Its tabs (coin shop, arena
+            // shop, crystal shop) are toggles of one group, each a button that calls OnTabChange(index).
             PrefabContent.Register<CoinShopTradeListAction>(c =>
             {
                 var view = Get(c, "view");
+                ((GameObject)Get(view, "stone")).AddComponent<StoneNumAction>();
                 ((GameObject)Get(view, "medal")).AddComponent<ArenaMedalNumAction>();
                 ((GameObject)Get(view, "sell")).AddComponent<CrystalNumAction>();
                 for (int i = 0; i < 3; i++)
