@@ -392,6 +392,8 @@ public class ShopTests
             // The shop's first banner (info_home_banner 2, ShopPackage) opens the packages.
             Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
             Assert.Contains("GameCore/Main/CoinShopPackageWindow/allReceiveBtn  [tap]", player.Screen());
+            // the bought package's card offers no buy again: its follow-on block is hidden
+            Assert.DoesNotContain("nextBuyButton", player.Screen());
             Assert.True(player.Tap("GameCore/Main/CoinShopPackageWindow/allReceiveBtn"));
             Assert.Contains("Window/Title  \"Package Reward\"", player.Screen());
             Assert.Equal(55, UserModel.myUser.freeStone);

@@ -374,6 +374,14 @@ namespace GamePlayerHost
                     toggle.GetComponent<UIButton>().onClick.Add(new EventDelegate(() => c.OnTabChange(tab)));
                 }
             });
+            // A package card's follow-on block (nextObj, shown while the package may be bought again) holds its buy button,
+            // price and days left.
+            PrefabContent.Register<CoinShopPackageButtonAction>(c =>
+            {
+                var view = Get(c, "view");
+                foreach (var part in new[] { "nextBuyButton", "nextSellNum", "nexeEndDate" })
+                    ((Component)Get(view, part)).transform.SetParent(((GameObject)Get(view, "nextObj")).transform, false);
+            });
             // The payment bonus window's rows, one a bonus, in TextsType's order (GOLD .. LOGIN_STONE): a note and a value.
             PrefabContent.Register<CoinShopPaymentBonusWindowAction>(c =>
             {
