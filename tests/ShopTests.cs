@@ -201,6 +201,8 @@ public class ShopTests
             Assert.Contains("GameCore/Main/CoinShopTop/infoStoneAllLabel  \"50\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/CoinShopTop/itemShopBtn"));
             Assert.Equal("CoinShopTradeList", player.SceneName);
+            // the first tab's mark is the player's stone count
+            Assert.Contains("GameCore/Main/CoinShopTradeList/stone/itemNum  \"50\"", player.Screen());
 
             // data/master.json: an AP drink (item 9) for 500 gold; the player has 3000 gold and 2 drinks.
             const string drink = "GameCore/Main/CoinShopTradeList/grid/ButtonTradeItem#2";
@@ -390,6 +392,8 @@ public class ShopTests
             // The shop's first banner (info_home_banner 2, ShopPackage) opens the packages.
             Assert.True(player.Tap("GameCore/Main/CoinShopTop"));
             Assert.Contains("GameCore/Main/CoinShopPackageWindow/allReceiveBtn  [tap]", player.Screen());
+            // the bought package's card offers no buy again: its follow-on block is hidden
+            Assert.DoesNotContain("nextBuyButton", player.Screen());
             Assert.True(player.Tap("GameCore/Main/CoinShopPackageWindow/allReceiveBtn"));
             Assert.Contains("Window/Title  \"Package Reward\"", player.Screen());
             Assert.Equal(55, UserModel.myUser.freeStone);
