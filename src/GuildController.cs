@@ -294,8 +294,8 @@ public class GuildController : CommonController {
 		yield return null;
 		GameCore.instance.ActiveClick(true);
 		string desc = Localization.Get("Warning_GuildJoin_End");
-		// The localized text takes the guild name through a {0} placeholder. AcceptInvite and
-		// SendApply prepend the name instead, so those strings are built differently.
+		// The localized text takes the guild name through a {0} placeholder, as in AcceptInvite.
+		// SendApply prepends the name instead, so its string is built differently.
 		desc = string.Format(desc, GuildName);
 		// A dialog raised during the call suppresses the success dialog, and with it the reload of
 		// the guild top.
@@ -505,7 +505,7 @@ public class GuildController : CommonController {
 		GameDataModel.SetDataForUser(jsonModel);
 		yield return null;
 		GameCore.instance.ActiveClick(true);
-		WarningAction.CreateSingle(Localization.Get("CONFIRMATION"), GuildName + Localization.Get("Warning_GuildJoin_End"), Localization.Get("CLOSE"), ()=>
+		WarningAction.CreateSingle(Localization.Get("CONFIRMATION"), string.Format(Localization.Get("Warning_GuildJoin_End"), GuildName), Localization.Get("CLOSE"), ()=>
 		{
 			GameCore.instance.StartCoroutine(GameCore.instance.LoadC<GuildController>().GuildTop());
 		}, 1000);		

@@ -88,7 +88,7 @@ public class SearchGuildResultButtonAction : HelperButtonAction {
 		if( GuildData.isJoinFree == FixJoinFree.OPEN_JOIN ) {	// 自由加入
 			BtnApply.SetActive(false);
 			GameView.UpdateButtonAction(BtnJoin, delegate() {
-				GameCore.instance.StartCoroutine(GameCore.instance.LoadC<GuildController>().Join(GuildData.GuildId, GuildData.masterUserName));
+				GameCore.instance.StartCoroutine(GameCore.instance.LoadC<GuildController>().Join(GuildData.GuildId, GuildData.GuildName));
 			}, 1);
 		} else if( GuildData.isJoinFree == FixJoinFree.NEED_APPLY ) {	// 加入申請
 			BtnJoin.SetActive(false);

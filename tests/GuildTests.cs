@@ -4,9 +4,9 @@ using Xunit;
 /// <summary>
 /// The guild job, driven from Home with the taps a person would use: the server stand-in holds one
 /// player and NPC guilds of its helpers' players (data/guilds.json). The player finds an NPC guild by
-/// name, joins it and leaves it; makes a guild of their own (as its master), sees it on the guild top,
-/// invites a helper, accepts a helper's application and makes him sub-master, chats in it (a message and a
-/// stamp), chooses its emblem and destroys it.
+/// name, joins it and leaves it; accepts an NPC guild's invite and leaves it; makes a guild of their own
+/// (as its master), sees it on the guild top, invites a helper, accepts a helper's application and makes
+/// him sub-master, chats in it (a message and a stamp), chooses its emblem and destroys it.
 /// </summary>
 public class GuildTests
 {
@@ -37,12 +37,25 @@ public class GuildTests
             const string Found = "GameCore/Main/GuildSearchResult/topAnchorObject/ScrollPanel/Objects/ButtonSearchGuildResult/";
             Assert.Contains(Found + "GuildName  \"Readers' Club\"", player.Screen());
             Tap(player, Found + "BtnJoin");
+            Assert.Contains(Warning + "Detail  \"You have joined Readers' Club.\"", player.Screen());
             Tap(player, Warning + "Buttons/ButtonOK");
             Assert.Equal("GuildTop", player.SceneName);
             // the info tab chosen: the top opens on it from now on, its chat hidden
             Tap(player, Top + "TabBtnInfo");
             Assert.Contains(Info + "MasterName  \"Alice\"", player.Screen());
             Assert.Equal(0, GuildSelfModel.list[0].jobId);
+            Tap(player, Info + "BtnLeave");
+            Tap(player, Warning + "Buttons/ButtonOK");
+            Tap(player, Warning + "Buttons/ButtonOK");
+            Assert.Equal("GuildTopPre", player.SceneName);
+
+            // an NPC guild's invite accepted: joined (the message names the guild), and left again
+            Tap(player, "GameCore/Main/GuildTopPre/BtnSelfInvite");
+            Tap(player, "GameCore/Main/GuildSelfInviteList/topAnchorObject/ScrollPanel/Objects/ButtonSelfInviteList/BtnInviteOk");
+            Tap(player, Warning + "Buttons/ButtonOK");
+            Assert.Contains(Warning + "Detail  \"You have joined Silent Readers.\"", player.Screen());
+            Tap(player, Warning + "Buttons/ButtonOK");
+            Assert.Equal("Silent Readers", GuildModel.selfGuild.GuildName);
             Tap(player, Info + "BtnLeave");
             Tap(player, Warning + "Buttons/ButtonOK");
             Tap(player, Warning + "Buttons/ButtonOK");
