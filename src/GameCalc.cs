@@ -62,7 +62,7 @@ public static class GameCalc
 	}
 
 	/// <summary>
-	/// 番号 partyNumber のパーティの装備を含めた総合戦闘力 (攻撃は攻撃の型の側だけ). -1 は装備なし.
+	/// 番号 partyNumber のパーティの装備を含めた総合戦闘力. -1 は装備なし.
 	/// </summary>
 	public static int UnitTotalPower(BaseUnitModel unit, int partyNumber = -1)
 	{
@@ -90,10 +90,7 @@ public static class GameCalc
 		int hp = unit.hp + unit.addHp + equip(HP);
 		int def = unit.def + unit.addDef + equip(DEF);
 		int mdf = unit.mdf + unit.addMdf + equip(MDF);
-		if (unit.AttackType == 1) {
-			return UnitTotalPower(hp, unit.atk + unit.addAtk + equip(ATK), 0, def, mdf);
-		}
-		return UnitTotalPower(hp, 0, unit.mat + unit.addMat + equip(MAT), def, mdf);
+		return UnitTotalPower(hp, unit.atk + unit.addAtk + equip(ATK), unit.mat + unit.addMat + equip(MAT), def, mdf);
 	}
 
 	//--- 装備を含めた能力値 ---

@@ -138,6 +138,9 @@ public class UnitsTests
             Assert.Contains("bottomDetail/expLabel  \"480\"", info);
             Assert.Contains("bottomDetail/goldConsumeLabel  \"480\"", info);
             Assert.Contains("view/Status/Row7/after  \"5\"", info);
+            // the power the preview promises (row 8's after value), which the result must show
+            string power = System.Text.RegularExpressions.Regex.Match(info, "view/Status/Row8/after  \"[^\"]+\"").Value;
+            Assert.NotEmpty(power);
             Assert.True(player.Tap("GameCore/Main/ComposeInfo/view/bottomDetail/buttonOk"));
             Assert.True(player.Tap("GameCore/Main/Warning/MainPanel/Window/Buttons/ButtonOK"));
             Assert.Equal("ComposeExecute", player.SceneName);
@@ -145,6 +148,7 @@ public class UnitsTests
             Assert.True(player.Tap("GameCore/Main/ComposeExecute/_bgSprite"));
             Assert.Equal("ComposeResult", player.SceneName);
             Assert.Contains("view/Status/Row7/after  \"5\"", player.Screen());
+            Assert.Contains(power, player.Screen());
 
             var unit = UserUnitModels.Instance.FindId(1);
             Assert.Equal(5, unit.lv);
