@@ -256,12 +256,20 @@ namespace GamePlayerHost
                 Set(c, "bonusIconList", slots);
                 Set(c, "gridList", grids);
             });
-            // The book's card: its view is made by the field's initializer, so its parts come from here.
+            // The book's card: its view is made by the field's initializer, so its parts come from here. It shows
+            // values, not changes (SetInfo(value, 0)): its status rows have a value label only, no after label or arrow.
             PrefabContent.Register<BookUnitWindowAction>(c =>
             {
                 FillParts(Get(c, "view"), c);
-                Set(Get(c, "view"), "unitStatus", StatusRows(c, "Status/Row", 8));
-                Set(Get(c, "view"), "unitStatusLimit", StatusRows(c, "StatusLimit/Row", 8));
+                UnitStatusValueView[] ValueRows(string prefix)
+                {
+                    var rows = new UnitStatusValueView[8];
+                    for (int i = 0; i < rows.Length; i++)
+                        rows[i] = new UnitStatusValueView { beforeLabel = c.transform.Find(prefix + i + "/before").GetComponent<UILabel>() };
+                    return rows;
+                }
+                Set(Get(c, "view"), "unitStatus", ValueRows("Status/Row"));
+                Set(Get(c, "view"), "unitStatusLimit", ValueRows("StatusLimit/Row"));
             });
             // The quiz battle: the party's five slots (four members and the helper), the four answers, the four
             // genre panels and each panel's element band (up to four element sprites), the question's labels.
