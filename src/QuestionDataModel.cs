@@ -41,7 +41,7 @@ public class QuestionDataModel : BaseModel, ISerializationCallbackReceiver {
 		// Calling SetData twice appends a second set of choices.
 		this._choices.AddRange (answerStr.Split (new char[]{ '#' }));
 		this._anwser	= this._choices [0];
-		// right_rate arrives as a whole percentage; for example, 75 becomes 0.75.
+		// right_rate arrives in hundredths of a percent; for example, 7500 becomes 75.
 		this._rightRate = json.GetInt ("right_rate") * 0.01f;
 		this._elementCount = json.GetInt ("element_count");
 		this._masterQuestionTemplateId = json.GetInt ("master_question_template_id");
