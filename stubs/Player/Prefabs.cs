@@ -297,11 +297,13 @@ namespace GamePlayerHost
             // The arena's result: its panels come in with a tween that, at its end, starts the rank bar and the rewards.
             PrefabContent.Register<ArenaResultAction>(c => Intro(c, "OnAnimEnd"));
             PrefabContent.Register<Battle.BattleGenreElementButton>(c => Set(Get(c, "view"), "elements", Comps<UISprite>(c, "UISprite", 4).ToArray()));
-            // The quest result: the units' exp label (beside the player's), the four party members' places, exp gauges
-            // and level-up marks.
+            // The quest result: the units' exp label (beside the player's), the dropped units' and items' counts (a label
+            // each), the four party members' places, exp gauges and level-up marks.
             PrefabContent.Register<QuestResultAction>(c =>
             {
                 Set(Get(c, "unitExpView"), "value", c.transform.Find("unitExpView/value").GetComponent<UILabel>());
+                Set(Get(c, "view4"), "dropNum", c.transform.Find("view4/dropNum").GetComponent<UILabel>());
+                Set(Get(c, "view5"), "dropNum", c.transform.Find("view5/dropNum").GetComponent<UILabel>());
                 Set(Get(c, "unitExpView"), "unitsPos", new List<GameObject>(Numbered(c, "unitsPos", 4)));
                 Set(Get(c, "unitExpView"), "unitsExp", Comps<UISlider>(c, "UISlider", 4));
                 Set(Get(c, "unitExpView"), "unitsLevelup", new List<GameObject>(Numbered(c, "unitsLevelup", 4)));
