@@ -66,7 +66,7 @@ namespace GameServerStandIn
 			U["user_dungeon_action"] = new JObj
 			{
 				["master_dungeon_id"] = Int(dungeon, "id"), ["party_number"] = party, ["quest_clear_count"] = 0, ["continue_count"] = 0,
-				["reserve_continue_status"] = 0, ["stone_rate"] = 0, ["is_all_right"] = 0,
+				["reserve_continue_status"] = 0, ["stone_rate"] = 100, ["is_all_right"] = 0,
 			};
 			EndQuest();
 			Touch("user_quest_action", "user_dungeon_action", "user_status");
@@ -296,7 +296,7 @@ namespace GameServerStandIn
 		void EndActions()
 		{
 			EndQuest();
-			U["user_dungeon_action"] = new JObj { ["master_dungeon_id"] = -1, ["party_number"] = -1, ["quest_clear_count"] = 0, ["continue_count"] = 0, ["reserve_continue_status"] = -1, ["stone_rate"] = 0, ["is_all_right"] = 0 };
+			U["user_dungeon_action"] = new JObj { ["master_dungeon_id"] = -1, ["party_number"] = -1, ["quest_clear_count"] = 0, ["continue_count"] = 0, ["reserve_continue_status"] = -1, ["stone_rate"] = 100, ["is_all_right"] = 0 };
 		}
 
 		/// <summary>Continuing after a loss costs CONSUME_REVIVE_BATTLE stones.</summary>
