@@ -272,7 +272,7 @@ namespace GameServerStandIn
 			reply["clear_flag"] = clear;
 			reply["first_clear_flag"] = first;
 			reply["first_clear_reward"] = firstRewards;
-			reply["first_clear_stone"] = 0;
+			reply["first_clear_stone"] = firstRewards.OfType<JObj>().Where(x => Int(x, "reward_type") == 3).Sum(x => Int(x, "reward_value"));
 			reply["normal_add_stone"] = 0;
 			reply["s_clear_flag"] = false;
 			reply["a_clear_flag"] = false;
