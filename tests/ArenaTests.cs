@@ -25,6 +25,8 @@ public class ArenaTests
             Assert.Equal("ArenaTop", player.SceneName);
             PlayerHarness.CloseHelp(player);
             Assert.Contains(Top + "arenaRankLabel  \"Bronze\"", player.Screen());
+            // no guild event: the last season's block names the ended season (data/master.json, master_arena_event 2)
+            Assert.Contains(Top + "prevSeason  \"2019/12/01 ~ 2019/12/31\"", player.Screen());
 
             // the opponent: the rank to challenge (Bronze, the only one open at 0 points)
             Assert.True(player.Tap(Top + "changeChallngeBtn"));
@@ -85,6 +87,7 @@ public class ArenaTests
             string last = player.Screen();
             Assert.Contains(rows + "/playerName  \"Alice\"", last);
             Assert.Contains(rows + "/scoreNum  \"240\"", last);
+            Assert.Contains(rows + "/rankNum  \"Silver(70%)\"", last);
             Assert.Contains(rows + "#2/playerName  \"Bob\"", last);
             Assert.Contains(rows + "#2/scoreNum  \"180\"", last);
             Assert.DoesNotContain(rows + "#3", last);

@@ -73,6 +73,8 @@ public class QuestTests
             Assert.True(player.Tap("GameCore/Main/DungeonConfirm/MainPanel/Window/Buttons/ButtonOK"));
             Assert.Equal("Battle", player.SceneName);
             Assert.Equal(19, UserModel.myUser.nowAp);
+            // the genre panels read the questions' rate (quiz.json right_rate 6000, in hundredths) as a percentage
+            Assert.Contains(Battle + "BattleGenreButton1/rateLabel  \"Score 60%\"", player.Screen());
 
             // Rounds: right answers until both battles are won and the result shows; Alice's unit (9) fights
             // beside the party.
@@ -86,6 +88,7 @@ public class QuestTests
             Assert.Contains("QuestResult/value  \"+ 20\"", result);
             Assert.Contains("QuestResult/unitExpView/value  \"+ 40\"", result);
             Assert.Contains("nameLabel  \"Potion\"", result);
+            Assert.Contains("dropNum  \"1\"", result);
             Assert.Contains("goldNum  \"20\"", result);
             Assert.Equal(20, UserModel.myUser.exp);
             Assert.Equal(goldBefore + 20, UserModel.myUser.money);
@@ -96,6 +99,9 @@ public class QuestTests
             Assert.True(player.Tap("GameCore/Main/QuestResult/mainPanelObject/Button2"));
             Assert.Equal("DungeonResult", player.SceneName);
             Assert.Contains("valueLabel  \"×5\"", player.Screen());
+            Assert.Contains("DungeonResult/sel1ApMagni  \"AP x1\"", player.Screen());
+            Assert.Contains("DungeonResult/sel3Result  \"5\"", player.Screen());
+            Assert.Contains("DungeonResult/sel4Result  \"5\"", player.Screen());
             Assert.Equal(stoneBefore + 5, UserModel.myUser.freeStone);
             Assert.True(UserDungeonModels.Instance.FindDungeonId(1).IsClear);
             Assert.True(player.Tap("GameCore/Main/DungeonResult/button"));
