@@ -91,12 +91,13 @@ public class ArenaTests
             Assert.Contains(rows + "#2/playerName  \"Bob\"", last);
             Assert.Contains(rows + "#2/scoreNum  \"180\"", last);
             Assert.DoesNotContain(rows + "#3", last);
+            // the blocks of ARENA_RANKING_GET_COUNT (10) each: the second starts at rank 10, below the season's two players
             Assert.True(player.Tap("GameCore/Main/ArenaRanking/view/rankingSelectBtn"));
+            Assert.Contains("ButtonArenaRankingSelect#2/name  \"Rank 10-20\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/ArenaRankingSelectWindow/grid/ButtonArenaRankingSelect#2/btn"));
             last = player.Screen();
-            Assert.Contains(rows + "/rankingNum  \"2\"", last);
-            Assert.Contains(rows + "/playerName  \"Bob\"", last);
-            Assert.DoesNotContain(rows + "#2", last);
+            Assert.Contains("GameCore/Main/ArenaRanking/view/rankingSelectLabel  \"Rank 10\"", last);
+            Assert.DoesNotContain(rows, last);
             Assert.True(player.Tap("GameCore/Main/ArenaRanking/HeaderAnchor/headerPrefab/backButton"));
             Assert.True(player.Tap(Top + "guildRankingBtn"));
             Assert.Contains("ButtonArenaGuildRanking/guildName  \"Readers' Club\"", player.Screen());

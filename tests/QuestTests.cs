@@ -119,7 +119,8 @@ public class QuestTests
             Assert.Contains(words + "categoryName  \"Words\"", player.Screen());
             Assert.Contains(words + "rightCount  \"" + rounds + "\"", player.Screen());
             Assert.Contains(words + "rightRate  \"100.00%\"", player.Screen());
-            Assert.True(player.Tap("GameCore/Main/UserInfoWindow/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.DoesNotContain("UserInfoWindow/MainPanel/Window/Buttons/ButtonOK", player.Screen());
+            Assert.True(player.Tap("GameCore/Main/UserInfoWindow/MainPanel/Window/Buttons/ButtonNG"));
 
             // Old Tree (2 AP): two sections of three battles each, with Bob (unit 10); each section plays its own
             // quiz to its own result.

@@ -88,6 +88,7 @@ public class SocialTests
             screen = player.Screen();
             Assert.Contains(row + "/nameLabel  \"Clear a dungeon\"", screen);
             Assert.Contains("GameCore/Main/MissionList/missionNumLabel  \"0/2\"", screen);
+            Assert.False(player.Tap("GameCore/Main/MissionList/Tabs/Tab5"));
             Assert.DoesNotContain(player.Exceptions, e => !e.Contains("_BtnLeftArrow"));
         }
     }
@@ -193,6 +194,7 @@ public class SocialTests
             // Bob's request, accepted: he is a friend and the request is gone
             Tap(player, list + "tab2");
             Assert.Contains(rows + "ButtonFriend/baseView/playerName  \"Bob\"", player.Screen());
+            Assert.DoesNotContain("\"Add Friend\"", player.Screen());
             Tap(player, rows + "ButtonFriend");
             Tap(player, confirm + "Buttons/ButtonOK");
             Assert.Contains(warning + "Detail  \"You are now friends.\"", player.Screen());
@@ -301,6 +303,7 @@ public class SocialTests
             const string sliders = options + "optionSetting/";
             Tap(player, Home + "Main/TopAnchor/Menu");
             Tap(player, Menu + "List5");
+            Assert.DoesNotContain(options + "helpBtn", player.Screen());
             // the saved volumes (defaults on a fresh device)
             Assert.Contains(sliders + "Option1/Button  slider:0.79", player.Screen());
             Assert.Contains(sliders + "Option2/Button  slider:0.63", player.Screen());

@@ -173,29 +173,33 @@ namespace GamePlayerHost
                 foreach (var part in new[] { "topFrindId", "topButton", "friendIdInput" }) Under(view, part, "topInfo");
             });
             // The friend sort window's sort buttons (the window has no fields for them): Sorts/Sort1 calls ActSort(1), last
-            // login first, and Sorts/Sort2 ActSort(2), highest rank first.
+            // login first, and Sorts/Sort2 ActSort(2), highest rank first. It has no OK button.
             PrefabContent.Register<FriendSortWindowAction>(c =>
             {
+                NoButtonOK(c);
                 foreach (int type in new[] { 1, 2 })
                     c.transform.Find("MainPanel/Window/Sorts/Sort" + type).GetComponent<UIButton>().onClick.Add(new EventDelegate(() => c.ActSort(type)));
             });
             // The mail window's text input (its send button, Input/Button, sits under it): each change runs its InputSupportAction, which
-            // keeps the text in GameValue.tempString for the send.
+            // keeps the text in GameValue.tempString for the send. It has no OK button.
             PrefabContent.Register<MailSendAction>(c =>
             {
+                NoButtonOK(c);
                 var input = c.transform.Find("MainPanel/Window/Input").GetComponent<UIInput>();
                 EventDelegate.Add(input.onChange, input.GetComponent<InputSupportAction>().UpdateText);
             });
             // The mission-clear window's characters, one per mission category (1 to 6).
             PrefabContent.Register<OrderDetailWindowAction>(c => Set(Get(c, "view"), "charaList", Numbered(c, "Chara", MissionCategory.MAX - 1)));
             // The mission list's tabs, one per category (index = category; 0 none): a toggle of one group, its badge
-            // (rewards waiting) and its button, which calls ActChangeTab(category).
+            // (rewards waiting) and its button, which calls ActChangeTab(category); the button's collider, which a
+            // disabled tab's button turns off, so that the tab takes no tap.
             PrefabContent.Register<OrderListAction>(c =>
             {
                 var tabs = new List<ToggleButton> { new ToggleButton() };
                 for (int i = 1; i < MissionCategory.MAX; i++)
                 {
                     var tab = c.transform.Find("Tabs/Tab" + i);
+                    tab.gameObject.AddComponent<BoxCollider>();
                     var toggle = tab.GetComponent<UIToggle>();
                     toggle.group = 700;
                     var button = tab.GetComponent<UIButton>();
@@ -227,6 +231,38 @@ namespace GamePlayerHost
             PrefabContent.Register<LoginBonusWindowAction>(NoButtonOK);
             PrefabContent.Register<LoginBonusInfoWindowAction>(NoButtonOK);
             PrefabContent.Register<ItemGetWindowAction>(NoButtonOK);
+            // Nor do these windows' classes set a callback for OK, override ActionOK or use the button: they close by
+            // ButtonNG or a button of their own (the news window's closeBtn, rename's changeNameBtn), so they have no OK.
+            PrefabContent.Register<WebViewWindowAction>(NoButtonOK);
+            PrefabContent.Register<UIUserInfoWindowAction>(NoButtonOK);
+            PrefabContent.Register<UserInfoChangeNameWindow>(NoButtonOK);
+            PrefabContent.Register<UIArenaSelectWindow>(NoButtonOK);
+            PrefabContent.Register<UIArenaRankingSelectWindow>(NoButtonOK);
+            PrefabContent.Register<UIArenaRankingDetailWindow>(NoButtonOK);
+            PrefabContent.Register<UIArenaResultItemWindow>(NoButtonOK);
+            PrefabContent.Register<CoopHelpIdWindow>(NoButtonOK);
+            PrefabContent.Register<GuildOptionWindowAction>(NoButtonOK);
+            PrefabContent.Register<DungeonResultScoreRewardWindowAction>(NoButtonOK);
+            PrefabContent.Register<CoinShopPackageRewardWindow>(NoButtonOK);
+            PrefabContent.Register<ItemDetailConfirmAction>(NoButtonOK);
+            PrefabContent.Register<DebugWarningWindowAction>(NoButtonOK);
+            // A friend row's action button (the recommend tab's "Add Friend") holds its label, which goes with it.
+            PrefabContent.Register<FriendButtonAction>(c => Under(c, "actBtnLabel", "actBtn"));
+            // The settings menu's arena and co-op blocks, which SetUIArena and SetUICoop show in a battle in place of
+            // view.baseObj: each an object of its own with its parts under it, hidden until then. It has no OK either.
+            PrefabContent.Register<OptionSettingMenuWindow>(c =>
+            {
+                NoButtonOK(c);
+                foreach (var name in new[] { "viewArena", "viewCoop" })
+                {
+                    var part = Get(c, name);
+                    var block = c.transform.Find(name).gameObject;
+                    Set(part, "baseObj", block);
+                    foreach (var f in part.GetType().GetFields())
+                        if (f.Name != "baseObj") Under(part, f.Name, "baseObj");
+                    block.SetActive(false);
+                }
+            });
             // The login bonus windows' day slots, two rows of four (Row4) or five (Row5): each with its icon
             // position, stamp (scaled in) and count.
             PrefabContent.Register<LoginBonusExWindowAction>(c =>
@@ -403,8 +439,12 @@ namespace GamePlayerHost
                         valueLabel = row.transform.Find("value").GetComponent<UILabel>(),
                     });
             });
-            // The co-op help window's parts (room key, the three request buttons and their notes), likewise.
-            PrefabContent.Register<CoopHelpWindowAction>(c => FillParts(Get(c, "view"), c));
+            // The co-op help window's parts (room key, the three request buttons and their notes), likewise; no OK button.
+            PrefabContent.Register<CoopHelpWindowAction>(c =>
+            {
+                NoButtonOK(c);
+                FillParts(Get(c, "view"), c);
+            });
             // The co-op result's reward views come in one after the other (host and MVP, then damage); the stamps stay
             // hidden until each view's animation, at its end, shows those of the rewards the player won (OnView2End,
             // OnView3End: set in the prefab, nothing in the code calls them).
@@ -415,9 +455,12 @@ namespace GamePlayerHost
                 ViewEnd(c, "view2", 0f, "OnView2End");
                 ViewEnd(c, "view3", 0.5f, "OnView3End");
             });
-            // The co-op key window's digit buttons, 0 to 9 in the list's order (button i adds the digit i).
-            PrefabContent.Register<CoopCodeWindowAction>(c => Set(Get(c, "view"), "numBtnList",
-                new List<GameObject>(Array.ConvertAll(Range(0, 9), i => c.transform.Find("num" + i).gameObject))));
+            // The co-op key window's digit buttons, 0 to 9 in the list's order (button i adds the digit i); no OK button.
+            PrefabContent.Register<CoopCodeWindowAction>(c =>
+            {
+                NoButtonOK(c);
+                Set(Get(c, "view"), "numBtnList", new List<GameObject>(Array.ConvertAll(Range(0, 9), i => c.transform.Find("num" + i).gameObject)));
+            });
             // The gacha banners' slide left and right: at its end the form and the banners show the new gacha
             // (OnChageForm, OnChangeGacha: set in the prefab, nothing in the code calls them).
             PrefabContent.Register<GachaUITopAction>(c =>
@@ -444,9 +487,11 @@ namespace GamePlayerHost
             // the downloaded file (the stamps, the emblems, the help pages); any other is missing art, a blank placeholder atlas.
             PrefabContent.RegisterMadeByGame<CacheTextureManager>(name => MasterDownloadModels.Instance.FindByKey(name) != null);
             // The help window's pages: hidden sprites in the grid (as many as a help atlas's pages), which UpdateUI shows
-            // with the atlas's pictures; the grid sits in the scroll view and centres on its pages (UICenterOnChild).
+            // with the atlas's pictures; the grid sits in the scroll view and centres on its pages (UICenterOnChild). It closes
+            // by its own button: no OK button.
             PrefabContent.Register<TutorialFirstAccessAction>(c =>
             {
+                NoButtonOK(c);
                 var grid = (UIGrid)Get(c, "grid");
                 grid.transform.SetParent(((UIScrollView)Get(c, "_scrollView")).transform, false);
                 UnityEngine.Object.DestroyImmediate(((UICenterOnChild)Get(c, "centerOnChild")).gameObject);
