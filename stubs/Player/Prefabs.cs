@@ -245,7 +245,6 @@ namespace GamePlayerHost
             PrefabContent.Register<DungeonResultScoreRewardWindowAction>(NoButtonOK);
             PrefabContent.Register<CoinShopPackageRewardWindow>(NoButtonOK);
             PrefabContent.Register<ItemDetailConfirmAction>(NoButtonOK);
-            PrefabContent.Register<DebugWarningWindowAction>(NoButtonOK);
             // A friend row's action button (the recommend tab's "Add Friend") holds its label, which goes with it.
             PrefabContent.Register<FriendButtonAction>(c => Under(c, "actBtnLabel", "actBtn"));
             // The settings menu's arena and co-op blocks, which SetUIArena and SetUICoop show in a battle in place of
