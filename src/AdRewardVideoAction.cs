@@ -90,14 +90,20 @@ public class AdRewardVideoAction : MonoBehaviour {
             })
             .AddTo(this.gameObject);
 
-        // Handlers are added on every InitVideo call with no removal first, so showing the same
-        // instance twice registers each handler twice; OnDestroy removes one registration each.
+        // Handlers are removed before being added, so showing the same instance again keeps a
+        // single registration each; OnDestroy removes that registration.
+        rewardedVideoAd.AdLoaded -= AdLoaded;
         rewardedVideoAd.AdLoaded += AdLoaded;
+        rewardedVideoAd.AdFailedToLoad -= AdFailedToLoad;
         rewardedVideoAd.AdFailedToLoad += AdFailedToLoad;
+        rewardedVideoAd.AdFailedToPlay -= AdFailedToPlay;
         rewardedVideoAd.AdFailedToPlay += AdFailedToPlay;
+        rewardedVideoAd.AdStarted -= AdStarted;
         rewardedVideoAd.AdStarted += AdStarted;
+        rewardedVideoAd.AdClosed -= AdClosed;
         rewardedVideoAd.AdClosed += AdClosed;
         
+        rewardedVideoAd.Rewarded -= Rewarded;
         rewardedVideoAd.Rewarded += Rewarded;
     }
     /// <summary>
@@ -210,6 +216,7 @@ public class AdRewardVideoAction : MonoBehaviour {
     {
         // Cleared before loading so an old error does not end the wait loop in CorShow right away.
         errorCode = 0;
+        isRewardOk = false;
         if (rewardedVideoAd == null)
         {
             InitVideo(spotId, appKey);
@@ -257,6 +264,7 @@ public class AdRewardVideoAction : MonoBehaviour {
         GameCore.instance.ActiveClick(false);
         GameCore.instance.ActiveNowLoad(true);
         errorCode = 0;
+        isRewardOk = false;
         // A preloaded instance may already be loaded, in which case the loop below exits at once.
         InitVideo(adRewarded);
         yield return null;
@@ -370,7 +378,7 @@ public class AdRewardVideoAction : MonoBehaviour {
     /// </summary>
     void Reward()
     {
-        // Never reset in this class, so after one reward later closes also report true.
+        // Reset when a new show starts, so only a reward for the current video reports true.
         isRewardOk = true;
       
     }
