@@ -80,7 +80,8 @@ public class ArenaResultAction : CommonUIAction
     static GameCore.Callback asi;
     /// <summary>
     /// The current status is read first, then compared with the status carried over from the battle
-    /// scene. Without a data pack, the win flag, rewards and previous status keep their defaults.
+    /// scene. Without a data pack, the win flag and rewards keep their defaults, and the previous
+    /// status and event fall back to the current ones.
     /// </summary>
     protected override void StartInit()
     {
@@ -88,6 +89,8 @@ public class ArenaResultAction : CommonUIAction
 
         //最新データの呼び出し
         nowArenaStatus = UserModel.myUser.UserArenaStatus;
+        prevArenaStatus = nowArenaStatus;
+        challengeEvent = nowArenaStatus.nowMasterArenaRank.MasterArenaEvent;
 
         ArenaResultSceneDataPack pack = Transition.SceneLoader.PreviousSceneData as ArenaResultSceneDataPack;
         if (pack != null)
@@ -126,9 +129,9 @@ public class ArenaResultAction : CommonUIAction
             //降格チェック
             MasterArenaRankModel prevArenaRank = prevArenaStatus.nowMasterArenaRank;
 
-            // The player counts as demoted when the status rank number is greater than the rank
-            // number of the arena held before the battle.
-            if (prevArenaRank.rank < prevArenaStatus.rank)
+            // The player counts as demoted when the rank that the current points reach is below the
+            // rank of the arena held before the battle (a higher rank number is a higher rank).
+            if (nowArenaStatus.rank < prevArenaRank.rank)
             {
                 isRankDown = true;
             }

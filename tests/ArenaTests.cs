@@ -65,7 +65,10 @@ public class ArenaTests
             Assert.Contains(Top + "arenaPointLabel  \"30%\"", player.Screen());
 
             // a battle lost: a wrong answer each round (the question's time runs out as the player waits), while the
-            // opponent answers within its tries (safe_wrong_count 2); the loss takes 10 rank points and gives 2 medals
+            // opponent answers within its tries (safe_wrong_count 2); the loss takes 10 rank points and gives 2 medals.
+            // Held at Silver's 100 points, the loss drops the player to Bronze.
+            server["user_arena_status"]["rank_point"] = 100;
+            server["user_arena_status"]["master_arena_rank_id"] = 2;
             Assert.True(player.Tap(Top + "battleBtn"));
             Assert.True(player.Tap("GameCore/Main/DungeonConfirm/MainPanel/Window/Buttons/ButtonOK"));
             for (int rounds = 0; rounds < 20 && player.SceneName == "BattleArena"; rounds++)
@@ -75,10 +78,11 @@ public class ArenaTests
                 Assert.True(player.Tap(Battle + "BattleAnserButton" + (wrong + 1) + "/button"));
             }
             Assert.Contains("grid/ButtonDrop/view/nameLabel  \"Arena Medals×2\"", player.Screen());
+            Assert.Contains("underRankText\n", player.Tree("GameCore/Main/ArenaResult"));
             Assert.Equal(12, (int)server["user_status"]["arena_medal"]);
             Assert.Equal(12, UserModel.myUser.UserStatus.arenaMedal);
             Assert.True(player.Tap("GameCore/Main/ArenaResult/backBtn"));
-            Assert.Contains(Top + "arenaPointLabel  \"20%\"", player.Screen());
+            Assert.Contains(Top + "arenaPointLabel  \"90%\"", player.Screen());
 
             // no guild event (is_event 0): the top's rankings are the last season's, as data/helpers.json and
             // data/guilds.json hold them, not this season's points; the list starts at the rank chosen
