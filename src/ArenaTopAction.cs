@@ -118,8 +118,8 @@ public class ArenaTopAction : CommonUIAction
 		// A kept challenge rank whose needed rank points are above the player's current points
 		// falls back to the player's own rank.
 		MasterArenaRankModel targetRank = MasterArenaRankModels.Instance.Find (x => x.id == challengeArenaRankId);
-		// An id that matches no rank leaves targetRank null and keeps the stored id unchanged.
-		if (targetRank != null && targetRank.needRankPoint > nowRankPoint) 
+		// An id that matches no rank also falls back to the player's own rank.
+		if (targetRank == null || targetRank.needRankPoint > nowRankPoint) 
 		{
 			challengeArenaRankId = nowArenaRank.id; 
 		}
