@@ -109,9 +109,9 @@ namespace Battle
                     // クリティカルにガードしたら通常のガードダメージへ
                     if (isBlock && isCri)
                     {
-                        // Both flags are cleared, so the hit is computed as neither critical nor
-                        // blocked.
-                        isBlock = false;
+                        // Only the critical flag is cleared, so the hit is computed as a normal
+                        // blocked hit.
+                        isBlock = true;
                         isCri = false;
                     }
 
