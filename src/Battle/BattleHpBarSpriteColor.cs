@@ -71,11 +71,12 @@ namespace Battle
 		private Color HpGageBarColor(float rate)
 		{
 			Color color = defaultColor;
-			// Every matching entry overwrites the colour, so the last match in list order wins;
-			// keep thresholds in descending order for the lowest band to win. With the defaults,
-			// 0.25 matches both and ends red only because 0.6 comes second.
+			float bestRate = float.MaxValue;
+			// The matching entry with the lowest threshold wins, whatever the list order.
+			// With the defaults, 0.25 matches both and ends red.
 			foreach(var d in dataList) {
-				if (rate <= d.rate) {
+				if (rate <= d.rate && d.rate <= bestRate) {
+					bestRate = d.rate;
 					color = d.color;
 				}
 			}
