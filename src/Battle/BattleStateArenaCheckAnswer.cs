@@ -183,7 +183,7 @@ namespace Battle
                 // 敵の正解
                 isAttackPlayer = false;
             }
-            if (isAttackPlayer)
+            if (isAttackPlayer && plIsRight == enIsRight)
             {
                 // 優先度チェック
                 if (plPushNum > enPushNum)
