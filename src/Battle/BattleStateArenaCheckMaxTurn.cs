@@ -6,7 +6,7 @@ namespace Battle
 {
     /// <summary>
     /// Scores a match that reaches the turn limit. The alive count is compared first. HP is
-    /// compared only when the player does not have more units alive.
+    /// compared only when both sides have the same number of units alive.
     /// </summary>
     public class ArenaTurnEndModel
     {
@@ -30,13 +30,14 @@ namespace Battle
         }
 
         /// <summary>
-        /// An alive-count loss can still be a win on HP. Only alive-count greater is checked, so
-        /// fewer units alive falls through to the HP comparison.
+        /// An alive-count loss is a loss. Only an equal alive count falls through to the HP
+        /// comparison.
         /// </summary>
         public bool IsPlayerWin()
         {
             // 残存人数
             if(IsPlayerAliveWin()) return true;
+            if(playerAliveCount < enemyAliveCount) return false;
 
             // 残存HP
             if(IsPlayerHpWin()) return true;
