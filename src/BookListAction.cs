@@ -569,10 +569,10 @@ public class BookListAction : UnitCommonAction
     {
         GameCore.instance.StartCoroutine(GameCore.instance.LoadC<UnitController>().SortBook(
             () => {
-                // After the sort dialog closes, the list is refilled and then the page is clamped
-                // to the new count.
-                StartCoroutine(UpdateListAsync());
+                // After the sort dialog closes, the page is clamped to the new count and then the
+                // list is refilled.
                 UpdateUI();
+                StartCoroutine(UpdateListAsync());
             },
             prefix
         ));
