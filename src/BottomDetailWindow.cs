@@ -153,11 +153,12 @@ public class BottomDetailWindow : MonoBehaviour {
         }
 
         string errorStr = string.Empty;
+        GameView.UpdateButtonAction(buttonOk, new GameCore.Callback(delegate { }), 1);
         //ノーマルlv限界でない場合グレーアウト
         if ( !action.selectUserUnit.IsMaxNormalLv)
         {
-            // Greying out does not clear an action bound by an earlier call, so a button reused
-            // from the ready state keeps ActionEvol.
+            // Any action bound by an earlier call is replaced above with an empty one,
+            // so a button reused from the ready state does not keep ActionEvol.
             GameView.UpdateColor(buttonOk, Color.gray);
             errorStr = Localization.Get("EvolutionInfo_Textarena_Label_Level");
 
