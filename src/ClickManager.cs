@@ -63,6 +63,7 @@ public class ClickManager : SingletonMonoBehaviour<ClickManager>
 		{ 
 			LeaveAction();
 			FlickAction();
+			ReleaseAction();
 		}
 		else if(this.IsFlickForRight)
 		{ ResetAction(); }
