@@ -203,7 +203,7 @@ public class CommonHeaderAction : MonoBehaviour {
 	public void AdjustCountLablePosBySortButton(){
 		if(CountLabel != null && SortButton != null){
 			CountLabel.transform.localPosition = new Vector3(
-				SortButton.transform.localPosition.x - CountLabel.localSize.x * CountLabel.transform.localScale.normalized.x,
+				SortButton.transform.localPosition.x - CountLabel.localSize.x * Mathf.Sign(CountLabel.transform.localScale.x),
 				CountLabel.transform.localPosition.y,
 				CountLabel.transform.localPosition.z
 			);
