@@ -81,7 +81,9 @@ public class CommonSoundManager : SingletonMonoBehaviour<CommonSoundManager>
     public void PlayBGM(string index, bool isLoop = true)
     {
         //再生する音源を切り替え
-        PlayBGM(BGM[index], isLoop);
+        AudioClip ac = null;
+        if (!BGM.TryGetValue(index, out ac)) return;
+        PlayBGM(ac, isLoop);
     }
     public void PlayBGM(AudioClip audio, bool isLoop = true)
     {
