@@ -488,6 +488,7 @@ public class ComposeInfoAction : CommonUIAction
 			if (act == null) {
 				GameObject obj = ComposeInfoMaterialDollAction.CreateForMatetial (view.grid.gameObject, userUnit != null ? userUnit.id : -1);
 				act = obj.GetComponent<ComposeInfoMaterialDollAction> ();
+				materialDollList.Add (act);
 			} else {
 				act.Load (userUnit != null ? userUnit.id : -1);
 			}
