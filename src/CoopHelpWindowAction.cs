@@ -126,11 +126,14 @@ public class CoopHelpWindowAction : CommonWindowAction
 			{
 				GameCore.instance.StartCoroutine(GameCore.instance.LoadC<CoopController>().SendHelp(1, this.coopRoomId));
 			}, 1);
-			// btnAll is used here without the null check applied above.
-			GameView.UpdateButtonAction(this.view.btnAll.gameObject, delegate
+			// btnAll may be missing from the prefab, as checked above.
+			if (this.view.btnAll != null)
 			{
-				GameCore.instance.StartCoroutine(GameCore.instance.LoadC<CoopController>().SendHelp(4, this.coopRoomId));
-			}, 1);
+				GameView.UpdateButtonAction(this.view.btnAll.gameObject, delegate
+				{
+					GameCore.instance.StartCoroutine(GameCore.instance.LoadC<CoopController>().SendHelp(4, this.coopRoomId));
+				}, 1);
+			}
 			if (this.view.btnIdCopy != null)
 			{
 				GameView.UpdateButtonAction(this.view.btnIdCopy.gameObject, delegate
