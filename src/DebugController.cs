@@ -311,6 +311,7 @@ public class DebugController : CommonController
 
 		yield return null;
 		text += "-----------------------------\n\n";
+		UnityEngine.Debug.Log(text);
 		GameCore.instance.ActiveClick(true);
 	}
 }
