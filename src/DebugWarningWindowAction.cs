@@ -14,6 +14,7 @@ public class DebugWarningWindowAction : CommonWindowAction
         DebugWarningWindowAction act = go.AddComponentSafe<DebugWarningWindowAction>();
         GameView.SetUIPanelDepthAll(go, depth);
         act.Init();
+        act.SetDetail(detail);
         act.PlayWindow();
         return act;
     }
