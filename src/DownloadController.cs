@@ -81,6 +81,7 @@ public class DownloadController : CommonController
 			//ダウンロード対象も確認する
 			MasterDownloadModels.Instance.SetCrcList(listCrc);
 			List<MasterDownloadModel> list = null;
+			bool failed = false;
 			GameCore.instance.ActiveNowLoad(true, Localization.Get("NwetworkNowLoad_NwetworkNowLoad_Label_Check"));
 			// GetValidDownload runs off the main thread, and the result comes back on the main
 			// thread; list stays null until then, and the loop below waits on it.
@@ -88,10 +89,19 @@ public class DownloadController : CommonController
 				return MasterDownloadModels.Instance.GetValidDownload();
 			}).ObserveOnMainThread().Subscribe(x => {
 				list = x;
+			}, e => {
+				Debug.Log(e);
+				failed = true;
 			}).AddTo(gameObject);
-			while (list == null) yield return null;
+			while (list == null && !failed) yield return null;
 
 			GameCore.instance.ActiveNowLoad(false);
+			if (failed)
+			{
+				GameCore.instance.ActiveClick(true);
+				WarningAction.Create(Localization.Get("NET_ERROR"), Localization.Get("Warning_NetErrorDetail_2"), 1000);
+				yield break;
+			}
 			// With nothing to download, listCrc is cleared so a later SaveCrc does not store a
 			// list for data that was never fetched.
 			if (list.Count > 0)

@@ -1,5 +1,5 @@
-// Stand-in for UniRx (UniRx.ObservableExtensions): Subscribe with handlers for the values and the
-// end. An error is thrown, as UniRx does when no error handler is given.
+// Stand-in for UniRx (UniRx.ObservableExtensions): Subscribe with handlers for the values, the
+// error and the end. Without an error handler the error is thrown, as UniRx does when no error handler is given.
 using System;
 
 namespace UniRx
@@ -14,6 +14,11 @@ namespace UniRx
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted)
         {
             return source.Subscribe(new AnonymousObserver<T>(onNext, null, onCompleted));
+        }
+
+        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError)
+        {
+            return source.Subscribe(new AnonymousObserver<T>(onNext, onError, null));
         }
     }
 }
