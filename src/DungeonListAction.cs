@@ -84,6 +84,9 @@ public class DungeonListAction : CommonUIAction {
 	{
 		// Waits one frame before building so the scene setup finishes first.
 		yield return null;
+		if (masterWorld == null) {
+			yield break;
+		}
 		var detailList = masterWorld.CampaignData;
 		var apRate = InfoCampaignMultiModels.Instance.GetOpenCampaignValue (InfoCampaignMultiType.ApRate, masterWorld);
 		GameObject parent = _view._scrollObjects;
