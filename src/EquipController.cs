@@ -249,8 +249,8 @@ public class EquipController : CommonController
 		capableUnitList.Sort(delegate (UserUnitModel a, UserUnitModel b)
 		{
 			//レア度が2以下だったら後ろへ
-			if (a.rare <= 2) return 1;
-			if (b.rare <= 2) return -1;
+			if (a.rare <= 2 && b.rare > 2) return 1;
+			if (b.rare <= 2 && a.rare > 2) return -1;
 			//レア度と戦闘力から優先度を算出
 			int aa = a.rareMax + (a.rare * 10) + (int)(Mathf.Floor(a.GetTotalpower() / 10.0f));
 			int bb = b.rareMax + (b.rare * 10) + (int)(Mathf.Floor(b.GetTotalpower() / 10.0f));
