@@ -145,6 +145,8 @@ public class GachaExecuteActionEx : CommonUIAction
 	private bool _isSkip 			= false;
 	private bool _isEnableSkip 		= false;
 
+	private Texture2D _cutinTex;
+
 
 	/// <summary>
 	/// ガチャ演出用のセットアップ情報
@@ -809,6 +811,12 @@ public class GachaExecuteActionEx : CommonUIAction
 				copyTex.Apply();
 				copyTex.filterMode = FilterMode.Bilinear;
 				RenderTexture.active = bkRT;
+				dstRT.Release();
+				Destroy(dstRT);
+				if(_cutinTex != null){
+					Destroy(_cutinTex);
+				}
+				_cutinTex = copyTex;
 				// The sprite rect starts at the texture origin and uses the sprite's own width and
 				// height.
 				Sprite sprite = Sprite.Create(copyTex, new Rect(0, 0, width, height), tmpSprite.pivotOffset);
@@ -873,6 +881,7 @@ public class GachaExecuteActionEx : CommonUIAction
 		// These stops only reach coroutines started by name string. Coroutines started by
 		// IEnumerator through wait(...) aren't matched by these names.
 		StopCoroutine("generalAnimation");
+		StopCoroutine("lottelyAnimation");
 		StopCoroutine("lottelyAnimationCommon");
 		StopCoroutine("lottelyAnimationNormal");
 		StopCoroutine("lottelyAnimationRare");
