@@ -81,7 +81,7 @@ public class GachaSelectListAction : UnitCommonAction
             this.gachaId = dataPack.GachaId;
         }
 
-        // If no gacha matches, infoGacha is null and UpdateList throws when it builds the detail
+        // If no gacha matches, infoGacha is null and UpdateList leaves the cost out of the detail
         // text.
         infoGacha = InfoGachaModels.Instance.Find(x => x.id == gachaId);
 
@@ -150,7 +150,7 @@ public class GachaSelectListAction : UnitCommonAction
 
             // The confirm text is built once per icon: the single-draw cost text followed by the
             // chosen prize's name.
-            var detail = infoGacha.WarningSingleDetail(infoGacha.ConsumeSingle);
+            var detail = infoGacha != null ? infoGacha.WarningSingleDetail(infoGacha.ConsumeSingle) : string.Empty;
             detail += CustomString.Formats(Localization.Get("Warning_SelectGachaConfirmDetail"), ggm.Reward.DisplayName);
 
             iconAction.SetButtonAction((_) =>
