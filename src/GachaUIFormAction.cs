@@ -217,7 +217,7 @@ public class GachaUIFormAction : MonoBehaviour
 	public void SetAction(Action onPay, Action onFree1, Action onFree10, Action onDetail)
 	{
 		// 有料ガチャ購入ボタン
-		if (this.view.btnPayment != null)
+		if (this.view.btnPayment != null && this.view.btnPayment.btn != null)
 		{
 			// The pay button is hidden here even though it was set up earlier, so it shows only if
 			// something later turns it on. Its action is still wired.
@@ -226,13 +226,13 @@ public class GachaUIFormAction : MonoBehaviour
 		}
 		
 		// ガチャ回すボタン
-		if (this.view.btnFree1 != null)
+		if (this.view.btnFree1 != null && this.view.btnFree1.btn != null)
 		{
 			GameView.UpdateButtonAction(this.view.btnFree1.btn.gameObject, () => onFree1(), 1);
 		}
 		
 		// ガチャ10回ボタン
-		if (this.view.btnFree10 != null)
+		if (this.view.btnFree10 != null && this.view.btnFree10.btn != null)
 		{
 			GameView.UpdateButtonAction(this.view.btnFree10.btn.gameObject, () => onFree10(), 1);
 		}
