@@ -178,7 +178,7 @@ public class GameBattleEffect {
 
         // All HP gains are summed and applied once, so a single heal or damage action is raised
         // per turn.
-        if(hpValue != 0) {
+        if(hpValue != 0 && !unit.IsDead) {
             // While effect 15 of type 3 is present, the summed regeneration is dealt as damage
             // instead of healing.
             if(unit.CheckEffect(3, 15)) {
