@@ -41,7 +41,8 @@ public class GamePlaySeTimerEx : MonoBehaviour
 
     private void OnEnable()
     {
-        OnPlay();
+        if (isStartPlay)
+            OnPlay();
     }
 
     private System.IDisposable nowDosposable;
@@ -65,7 +66,7 @@ public class GamePlaySeTimerEx : MonoBehaviour
         nowDosposable = Observable.Timer(System.TimeSpan.FromSeconds(delayTime), ignoreTimeScale ? Scheduler.MainThreadIgnoreTimeScale : Scheduler.MainThread).Subscribe((_) =>
         {
             PlaySe();
-            // Disables itself after playing; enabling it again schedules another play.
+            // Disables itself after playing; with isStartPlay set, enabling it again schedules another play.
             enabled = false;
         }).AddTo(this);
     }
