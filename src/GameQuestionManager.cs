@@ -33,7 +33,7 @@ public class GameQuestionManager
     /// </summary>
     private GameQuestionModel Create(int questionId, List<int> elementRateList, List<int> panelSkillRateList)
     {
-        if (!CustomList.IsEmpty<int>(this.panelSkillCountList))
+        if (panelSkillRateList != null && !CustomList.IsEmpty<int>(this.panelSkillCountList))
         {
             panelSkillRateList = new List<int>(panelSkillRateList);
             for (int i = 0; i < panelSkillRateList.Count; i++)
