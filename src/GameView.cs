@@ -28,6 +28,7 @@ public class GameView : object
 		GameObject copyPrefab = Resources.Load<GameObject>(path);
 		if(copyPrefab == null){
 			Debug.Log(CustomString.Formats("読み込み失敗:{0}",path));
+			return null;
 		}
 		// Local position and scale are read from the prefab and reapplied after parenting, so the
 		// copy keeps the prefab's local values whatever the parent's transform is.
@@ -47,6 +48,7 @@ public class GameView : object
 	public static GameObject CreateObject(string path, GameObject parent, int depth)
 	{
 		GameObject retObject = CreateObject(path,parent);
+		if(retObject == null){return null;}
 		UIPanel retPanel = retObject.GetComponent<UIPanel>();
 		if(retPanel != null)
 		{
