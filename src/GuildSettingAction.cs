@@ -88,11 +88,11 @@ public class GuildSettingAction : CommonUIAction
     {
         GameView.UpdateButtonAction(BtnSubmit, () =>
         {
-            // Reads label.text rather than the inputs' values, so whatever each label currently
-            // shows is what gets sent.
-            guildModel.GuildName = GuildNameInput.label.text;
-            guildModel.GuildSummary = GuildSummaryInput.label.text;
-            guildModel.GuildMessage = GuildMessageInput.label.text;
+            // Reads the inputs' values rather than label.text, so a placeholder shown for an
+            // empty input is not sent.
+            guildModel.GuildName = GuildNameInput.value;
+            guildModel.GuildSummary = GuildSummaryInput.value;
+            guildModel.GuildMessage = GuildMessageInput.value;
             // The options go as the shared GuildOptionModel.GetModeTypeData, not as fields of
             // guildModel.
             GameCore.instance.StartCoroutine(GameCore.instance.LoadC<GuildController>().EditGuildSetting(guildModel, GuildOptionModel.GetModeTypeData));
