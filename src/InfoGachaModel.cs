@@ -447,7 +447,7 @@ public class InfoGachaModel : BaseModel
 
 			// The free cost is offered while the user's free uses stay below free_count; after
 			// that the normal cost applies.
-			if (null != ConsumeFreeReward && UserGacha.FreeCount < _freeCount) {
+			if (null != ConsumeFreeReward && (null == UserGacha || UserGacha.FreeCount < _freeCount)) {
 
 				return ConsumeFreeReward;
 			}
