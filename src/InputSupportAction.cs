@@ -41,8 +41,12 @@ public class InputSupportAction : MonoBehaviour
 			supportData = Resources.Load<InputSupportData>("Master/InputSupportData");
 		}
 
-		// Whatever was assigned or loaded above is replaced by the shared manager's data.
-		supportData = GameInputSupportDataManager.Instance.Data;
+		// The shared manager's data replaces the list assigned or loaded above when it has one.
+		InputSupportData managerData = GameInputSupportDataManager.Instance.Data;
+		if(managerData != null)
+		{
+			supportData = managerData;
+		}
 	}
 
 	// 字句更新。
