@@ -213,7 +213,7 @@ public class ItemSellConfirmAction : CommonWindowAction
         if (view.slider != null)
         {
             // Moves the slider to Count / MaxCount, so Count 3 of 4 gives 0.75.
-            float num = 1f / MaxCount;
+            float num = MaxCount > 0 ? 1f / MaxCount : 0f;
             num *= Count;
             view.slider.Set(num, true);
         }
