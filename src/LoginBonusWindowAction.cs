@@ -169,9 +169,9 @@ public class LoginBonusWindowAction : CommonWindowAction
 			}
 			rewardName = info.Reward.DisplayName;
 			if (special != null) {
- 				// Passing 0 and 0 takes the today branch, so the special slot's stamp becomes
- 				// openStamp; it is overwritten here after UpdateBonusIcon has set it.
- 				SetItemIcon (info.Reward, special, 0, 0);
+ 				// Passing 1 and 0 skips the stamp branch, so openStamp and openReward keep
+ 				// today's values set by UpdateBonusIcon.
+ 				SetItemIcon (info.Reward, special, 1, 0);
 			}
 		}
 
