@@ -58,6 +58,10 @@ public class MailButtonAction : MonoBehaviour
         {
             SetPresentSprite(mail);
         }
+        else if (itemIcon != null)
+        {
+            itemIcon.gameObject.SetActive(false);
+        }
 
         GameView.UpdateButtonAction(
             gameObject,
@@ -109,6 +113,7 @@ public class MailButtonAction : MonoBehaviour
             }
             else
             {
+                itemIcon.gameObject.SetActive(true);
                 itemIcon.UpdateUI(gr, true);
             }
         }
