@@ -129,6 +129,7 @@ public class MasterDownloadModel : BaseModel
 
 		try {
 			File.WriteAllBytes (FilePath, bytes);
+			_existsFilePath = true;
 			// The CRC is recorded only after the write succeeds, so a failed write leaves the old
 			// CRC and IsNewCrc still reports the file as stale.
 			SetSaveFileCRC ();
@@ -203,8 +204,7 @@ public class MasterDownloadModel : BaseModel
 
 	bool ExistsFilePath {
 		get {
-			// The result is cached for the life of this instance, so a file written later through
-			// Write is not seen by ExistsFile or the loaders.
+			// The result is cached for the life of this instance; Write updates it after saving.
 			if (_existsFilePath == null) {
 				_existsFilePath = File.Exists (FilePath);
 			}
