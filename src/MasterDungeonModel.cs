@@ -54,6 +54,7 @@ public class MasterDungeonModel : BaseModel, IQuizQuestionData
 		_conditionId     = json.GetInt("condition_id");
 		_detail          = json.GetString("detail");
 		_continueMode    = (short)json.GetInt("continue_mode");
+		_itemMode        = (ushort)json.GetInt("item_mode");
 		_apNum           = (ushort)json.GetInt("ap");
 		_helperMode      = (ushort)json.GetInt("helper_mode");
 		_anserTime       = (ushort)json.GetInt("anser_time");
