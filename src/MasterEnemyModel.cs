@@ -68,11 +68,14 @@ public class MasterEnemyModel : BaseUnitModel
 			if ( _addSkillList == null ) {
 				var list = new List<MasterSkillModel>();
 
-				// An empty or malformed entry makes int.Parse throw; ids that no longer resolve to
-				// a skill are skipped silently.
+				// A malformed entry makes int.Parse throw; empty entries and ids that no longer
+				// resolve to a skill are skipped silently.
 				var skillIds = _addSkills.Split(',');
 				foreach ( var d in skillIds )
 				{
+					if ( string.IsNullOrEmpty(d) ) {
+						continue;
+					}
 					var skill = MasterSkillModels.Instance.FindId(int.Parse(d));
 					if ( skill != null ) {
 						list.Add( skill );
