@@ -36,11 +36,11 @@ public class MasterStampModel
 	public static string StampAtlasKeyName (int id)
 	{
 		string text = id.ToString ();
-		if (text.Length < 2)
+		if (text.Length < 3)
 		{
 			return "0";
 		}
-		// The last two digits are dropped to give the atlas key, so 1203 gives 12; ids below 10
+		// The last two digits are dropped to give the atlas key, so 1203 gives 12; ids below 100
 		// give 0.
 		return text.Remove (text.Length - 2);
 	}
