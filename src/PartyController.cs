@@ -126,6 +126,7 @@ public class PartyController : CommonController {
 		
 		var userItemList = UserItemModels.Instance.FindAll(x => itemIdList.Contains(x.masterItemId));
 		if(CustomList.IsEmpty(userItemList)) {
+			GameCore.instance.ActiveClick(true);
 			yield break;
 		}
 		var userItemIdList = new List<int>();
