@@ -90,13 +90,14 @@ public class SellDollAction: BaseUnitFrame
 		if (s == null)
 			return;
 		if (GameValue.selectList.Contains (unit.id)) {
+			s.gameObject.SetActive (true);
 			s.enabled = true;
 			// The badge is forced to 30x30 each time it is shown.
 			BatchSprite.width = 30;
 			BatchSprite.height = 30;
 		} else {
-			// Unselected units have the badge's whole object deactivated, while the branch above
-			// only enables the sprite component.
+			// Unselected units have the badge's whole object deactivated, and the branch above
+			// reactivates it along with the sprite component.
 			s.gameObject.SetActive (false);
 		}
 	}

@@ -230,6 +230,8 @@ public class ShopTests
             PlayerHarness.CloseHelp(player);
             Assert.True(player.Tap("GameCore/Main/UnitTop/UnitSellButton"));
             Assert.True(player.Tap("GameCore/Main/UnitSellPageList/topAnchorObject/ScrollPanel/Objects/0/0/view/buttonObj"));
+            // the chosen unit wears the selection badge
+            Assert.Contains("batch UISprite", player.Tree("GameCore/Main/UnitSellPageList/topAnchorObject/ScrollPanel/Objects/0/0"));
             Assert.True(player.Tap("GameCore/Main/UnitSellPageList/sellBtn"));
             Assert.Contains("UnitSellWindow/crystalCount  \"3\"", player.Screen());
             Assert.True(player.Tap("GameCore/Main/UnitSellWindow/MainPanel/Window/Buttons/ButtonOK"));
