@@ -107,7 +107,7 @@ public class ShakePosition : MonoBehaviour {
 
     public bool IsPlay()
     {
-        return shakeDuration <= 0.0f;
+        return shakeDuration > 0.0f;
     }
 
     public void StopShake ()
