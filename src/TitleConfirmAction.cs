@@ -22,6 +22,7 @@ public class TitleConfirmAction : CommonUIAction {
 	//必要なマスターをロードするリスト
 	[SerializeField] private TextAsset	textAsset = null;
 	private IEnumerator coroutineLoad = null;
+	private Coroutine coroutineLoadHandle = null;
 
 	//フォントで読み込みが必要なもの
 	[SerializeField] private UILabel[] fontLabelArray = null;
@@ -61,7 +62,7 @@ public class TitleConfirmAction : CommonUIAction {
 		// Waits for the master data load started in StartInit; coroutineLoad is null if that
 		// frame-delayed start has not run yet.
 		if (coroutineLoad != null) {
-			yield return coroutineLoad;
+			yield return coroutineLoadHandle;
 
 			// Tables are reloaded when the load reports true, or once after each new app version
 			// code.
@@ -87,7 +88,7 @@ public class TitleConfirmAction : CommonUIAction {
 			InfoTableVersionModels.Instance.Load();
 
 			coroutineLoad = GameCore.instance.LoadC<UserController>().LoadForAllMasterData(InfoTableVersionModels.Instance.List());
-			GameCore.instance.StartCoroutine(coroutineLoad);
+			coroutineLoadHandle = GameCore.instance.StartCoroutine(coroutineLoad);
 		}).AddTo(gameObject);
 	}
 
