@@ -623,6 +623,7 @@ public class TutorialController : CommonController {
 		// be set before this runs.
 		TapNavigator.Create(GameObject.Find("List" + convertButtonNumber), () => {
 			GameCore.instance.StartCoroutine(End(false));
+			GameCore.instance.ActiveClick(true);
 		});
 	}
 
