@@ -71,9 +71,9 @@ public class UIArenaSelectWindow : CommonWindowAction {
 			}
 		}
 		view.grid.Reposition();
-		if (view.scrollView != null) {
+		if (view.scrollView != null && insertObj != null) {
 			// Needs a selected button; if selectId matches no listed tier, insertObj stays null
-			// and this throws.
+			// and centering is skipped.
 			UIScrollViewCustom.SetCenterTarget(view.scrollView, insertObj.transform, 0.5f);
 		}
 	}
