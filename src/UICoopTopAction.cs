@@ -73,6 +73,22 @@ public class UICoopTopAction : CommonUIAction
     /// <summary>現在のタブ</summary>
     private int selectType = TabType.Challenge;
 
+    /// <summary>リスト生成中のコルーチン</summary>
+    private Coroutine listCoroutine;
+
+    /// <summary>リスト更新の世代番号</summary>
+    private int reloadGeneration;
+
+    /// <summary>リスト生成中のコルーチンを停止</summary>
+    private void StopListCoroutine()
+    {
+        if (listCoroutine != null)
+        {
+            StopCoroutine(listCoroutine);
+            listCoroutine = null;
+        }
+    }
+
     /// <summary>イベントクエスト一覧</summary>
     private List<CoopMasterEventModel> _coopMasterEventList;
 
@@ -141,7 +157,7 @@ public class UICoopTopAction : CommonUIAction
     public void UpdateUI()
     {
         // The list fills over several frames; UpdateTab below runs before any item is created.
-        StartCoroutine(CorSelectList(selectType));
+        listCoroutine = StartCoroutine(CorSelectList(selectType));
         UpdateTab();
         UpdateButtons();
         UpdateBg();
@@ -313,7 +329,9 @@ public class UICoopTopAction : CommonUIAction
     {
         // Clicks stay blocked from clearing the grid until the scroll reset, so nothing taps
         // buttons that are being destroyed.
+        int generation = ++reloadGeneration;
         GameCore.instance.ActiveClick(false);
+        StopListCoroutine();
         if (view.grid != null)
         {
             // Old items are destroyed at once, so the new list doesn't mix with them; the yield
@@ -321,10 +339,14 @@ public class UICoopTopAction : CommonUIAction
             view.grid.gameObject.AllClearChildImmediate();
         }
         yield return null;
+        if (generation != reloadGeneration)
+        {
+            yield break;
+        }
 
         // Not awaited: the scroll reset two frames later can run while items are still being added
         // one per frame.
-        StartCoroutine(CorSelectList(selectType));
+        listCoroutine = StartCoroutine(CorSelectList(selectType));
         UpdateTab();
         yield return null;
 
