@@ -247,6 +247,13 @@ public class UnitCommonAction : CommonUIAction {
       UpdateData(gameSort, i);
       yield return null;
     }
+    for (int i = nowCount; ; i++) {
+      GameObject panel = Objects.FindChild((i / panelCount).ToString());
+      if (panel == null) { break; }
+      GameObject obj = panel.FindChild((i % panelCount).ToString());
+      if (obj == null) { break; }
+      obj.SetActive(false);
+    }
 
     yield return null;
     SettingScroll();
