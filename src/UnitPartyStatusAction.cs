@@ -30,6 +30,9 @@ public class UnitPartyStatusAction : MonoBehaviour {
 	/// </summary>
 	protected bool enableEdit = true;
 
+	// 固定ユニットリスト表示中
+	private bool isFixedUnitList = false;
+
 	public static UnitPartyStatusAction Create(GameObject parent) {
 		// ユニットステータぱー作成
 		GameObject obj = GameView.CreateObject("UI/Unit/UnitStatus", parent);
@@ -66,11 +69,11 @@ public class UnitPartyStatusAction : MonoBehaviour {
 		partyAction.isFlick = false;
 		partyAction.isPartyEdit = false;
 		partyAction.enableEdit = false;
+		partyAction.isFixedUnitList = true;
 
 		partyAction.enabled = true;
 
-		// Runs before Start, which still calls UpdateParty and so redraws the slots from the
-		// selected party.
+		// Runs before Start, which skips UpdateParty for a fixed unit list.
 		partyAction.UpdatePartyUnit(unitList);
 
 		if (partyAction.view.arrowRButton) {
@@ -88,6 +91,9 @@ public class UnitPartyStatusAction : MonoBehaviour {
 	/// object has started.
 	/// </summary>
 	protected void Start() {
+		if (isFixedUnitList) {
+			return;
+		}
 		UpdateParty();
 
 		GameView.UpdateButtonAction(view.arrowRButton, ActionParty, 1, 1);
