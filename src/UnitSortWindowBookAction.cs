@@ -133,14 +133,17 @@ public class UnitSortWindowBookAction : CommonWindowAction
 
 			EventDelegate.Add(data.toggle.onChange, new EventDelegate.Callback(() =>
 			{
-				// Only values 1 to 3 are handled here, so a toggle with value 4 changes no flag in
-				// the working copy even though UpdateUI reads TypePlus for it.
+				// Values 1 to 5 match the flags that UpdateUI reads for these toggles.
 				if (data.value == 1) {
 					filter = data.toggle.value ? filter | UserModel.Filter.TypeAtk : filter & ~UserModel.Filter.TypeAtk;
 				} else if (data.value == 2 ) {
 					filter = data.toggle.value ? filter | UserModel.Filter.TypeMat : filter & ~UserModel.Filter.TypeMat;
 				} else if (data.value == 3 ) {
 					filter = data.toggle.value ? filter | UserModel.Filter.TypeExp : filter & ~UserModel.Filter.TypeExp;
+				} else if (data.value == 4 ) {
+					filter = data.toggle.value ? filter | UserModel.Filter.TypePlus : filter & ~UserModel.Filter.TypePlus;
+				} else if (data.value == 5 ) {
+					filter = data.toggle.value ? filter | UserModel.Filter.TypeHave : filter & ~UserModel.Filter.TypeHave;
 				}
 			}));
 		}
