@@ -179,8 +179,6 @@ public class UserController : CommonController
 			yield break;
 		}
 
-		GameSaveManager.SaveInt("TermsOK", 1);
-
 		GameCore.instance.StartCoroutine(GameRule());
 	}
 

@@ -21,10 +21,14 @@ public class LaunchTests
             // before sign-in there is no header or footer
             Assert.DoesNotContain("Anchor/", player.Screen());
 
-            // "Game start": the sign-in stand-in signs in, user/create, game/data; a fresh data folder
+            // "Game start": the sign-in stand-in signs in, user/create, game/data; a new player is asked
+            // to accept the terms, and the answer is kept. A fresh data folder
             // has none of the files the server's download list names (a stamp and an emblem atlas), so
             // the game asks to download them, the DownLoad scene fetches them, and its Next logs in to Home.
             Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+            Assert.Equal(0, GameSaveManager.LoadInt("TermsOK", 0));
+            Assert.True(player.Tap("GameCore/Main/WarningTerms/MainPanel/Window/Buttons/ButtonOK"));
+            Assert.Equal(1, GameSaveManager.LoadInt("TermsOK", 0));
             const string Warning = "GameCore/Main/WarningFit/MainPanel/Window/";
             Assert.Contains(Warning + "Title  \"Download\"", player.Screen());
             Assert.True(player.Tap(Warning + "Buttons/ButtonOK"));

@@ -9,12 +9,13 @@ using Xunit;
 /// <summary>What the tests that boot the player share.</summary>
 public static class PlayerHarness
 {
-    /// <summary>A first start on the title: "Game start", then the download the server's list asks for
+    /// <summary>A first start on the title: "Game start", the terms (yes), then the download the server's list asks for
     /// (Warning_NewDownloadTitle: yes) and the DownLoad scene's Next. Ends on the scene after it (Home
     /// for a player past the tutorial). LaunchTests walks the same way step by step.</summary>
     public static void StartAndDownload(GamePlayer player)
     {
         Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+        Assert.True(player.Tap("GameCore/Main/WarningTerms/MainPanel/Window/Buttons/ButtonOK"));
         Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
         Assert.Equal("DownLoad", player.SceneName);
         Assert.True(player.Tap("GameCore/Main/DownLoad/_nextBtn"));

@@ -323,6 +323,7 @@ public class QuestTests
                 player.Boot(tutorialDone: false, loginBonus: false, serverDataDir: dir);
                 player.Server.UserData["user_status"]["free_stone"] = 300;
                 Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+                Assert.True(player.Tap("GameCore/Main/WarningTerms/MainPanel/Window/Buttons/ButtonOK"));
                 Assert.True(player.Tap("GameCore/Main/WarningFit/MainPanel/Window/Buttons/ButtonOK"));
                 // the DownLoad scene plays the movie while the files download (no movie scene follows the name)
                 var movies = Transition.SceneLoader.GetRootUIComponent<UINetworkDownloadAction>().GetComponentsInChildren<UnityEngine.Video.VideoPlayer>(true);

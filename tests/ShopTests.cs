@@ -467,6 +467,7 @@ public class ShopTests
             {
                 player.Boot(tutorialDone: true, loginBonus: false, serverDataDir: seed);
                 Assert.True(player.Tap("GameCore/Main/Title/gameStartObject"));
+                Assert.True(player.Tap("GameCore/Main/WarningTerms/MainPanel/Window/Buttons/ButtonOK"));
                 Assert.Equal(0, UserModel.myUser.nowAp);
                 Assert.True(player.Tap("GameCore/Main/Home/FooterAnchor/Footer/Block7"));
                 Assert.True(player.Tap("GameCore/Main/WorldList/_view/_scrollObjects/ButtonWorld"));
