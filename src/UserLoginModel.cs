@@ -27,11 +27,9 @@ public class UserLoginModel : BaseModel
         _readCount = json.GetInt("read_count");
         string date = json.GetString("dayfirst_date");
         string lastDay = json.GetString("last_login_date");
-        // The day is treated as first only when both date strings match exactly; the flag is never
-        // cleared, so a later SetData cannot set it back to false.
-        if ( date == lastDay ) {
-            _isDayFirst = true;
-        }
+        // The day is treated as first only when both date strings match exactly; the flag is
+        // recomputed on every SetData call.
+        _isDayFirst = ( date == lastDay );
     }
 
     public bool IsLoginReadSync {
