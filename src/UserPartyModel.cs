@@ -399,14 +399,14 @@ public class UserPartyModel : BaseModel {
 	}
 	
 	/// <summary>
-	/// True only when both the count check and the cost check return true.
+	/// True only when neither the count limit nor the cost limit is exceeded.
 	/// </summary>
 	public bool IsEnableEquipUserItem()
 	{
-		bool result = IsMaxEquipUserItem;
+		bool result = !IsMaxEquipUserItem;
 		
 		if (result) {
-			result = IsCheckEquipItemCost;
+			result = !IsCheckEquipItemCost;
 		}
 		return result;
 	}
