@@ -266,6 +266,10 @@ public class UserUnitModel : BaseUnitModel
 
 			// 選択中のユニットを取得する.
 			var unit = UserUnitModel.FindId(GameValue.selectUserUnitId);
+			if (unit == null)
+			{
+				return false;
+			}
 
 			// A max-level target gains only from plus values, so the material must carry some plus
 			// and the target's plus must be below the cap.
