@@ -73,6 +73,7 @@ public class UserController : CommonController
 		gameApi.AddParam("is_compress", "1");
 		GameCore.instance.ActiveNowLoad(true);
 		IEnumerator corMasterLoad = null;
+		Coroutine corMasterLoadHandle = null;
 		{
 			if (InfoTableVersionModels.Instance.List().IsEmpty())
 			{
@@ -80,7 +81,7 @@ public class UserController : CommonController
 				corMasterLoad = GameCore.instance.LoadC<UserController>().LoadForAllMasterData(InfoTableVersionModels.Instance.List());
 				// This runs alongside the game/data request so the cached tables load while the
 				// network call is in flight. It only starts when no version list is in memory yet.
-				StartCoroutine(corMasterLoad);
+				corMasterLoadHandle = StartCoroutine(corMasterLoad);
 			}
 			foreach (InfoTableVersionModel data in InfoTableVersionModels.Instance.List())
 			{
@@ -115,7 +116,7 @@ public class UserController : CommonController
 			// Waiting here makes sure masterData is fully filled from the local cache before
 			// SetSaveMasterData takes and clears it. Starting the merge earlier would lose tables
 			// still being read.
-			yield return corMasterLoad;
+			yield return corMasterLoadHandle;
 			// The master-load coroutine's last yielded value is its error flag. If it is true, the
 			// cached tables could not be read, so the version list is reloaded and the player is
 			// warned instead of merging partial data.
