@@ -137,6 +137,9 @@ public class DungeonReviewListAction : CommonUIAction
 	private IEnumerator CorCreateList ()
 	{
 		yield return null;
+		if (masterWorld == null) {
+			yield break;
+		}
 		var detailList = masterWorld.CampaignData;
 		var apRate = InfoCampaignMultiModels.Instance.GetOpenCampaignValue (InfoCampaignMultiType.ApRate, masterWorld);
 		GameObject parent = _view._scrollObjects;

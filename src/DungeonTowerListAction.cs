@@ -46,8 +46,8 @@ public class DungeonTowerListAction : CommonUIAction {
 		
 		//前のシーンから情報取得
 		var prevData = Transition.SceneLoader.PreviousSceneData as DungeonListAction.DungeonListSceneDataPack;
-		// When the previous scene passed no data pack, _masterWorld stays null and the later steps
-		// that read masterWorld dereference it.
+		// When the previous scene passed no data pack, _masterWorld stays null and only the title
+		// is set.
 		if (prevData != null) {
 			_masterWorld = prevData.MasterWorld;
 		}
@@ -60,6 +60,9 @@ public class DungeonTowerListAction : CommonUIAction {
 	/// </summary>
 	void UpdateUI() {
 		SettingTitle(GetTitleName());
+		if (masterWorld == null) {
+			return;
+		}
 		UpdateListUI();
 		UpdateBg();
 	}
