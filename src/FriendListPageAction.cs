@@ -55,9 +55,8 @@ public class FriendListPageAction : CommonUIAction
 			int sortType = UserModel.myUser.GetSaveDataTable<int>("FirendSortType");
 			if (sortType == 1)
 			{
-				// Sort type 1 puts the most recent login first. The comparer never returns 0, so
-				// equal dates have no stable order between refreshes.
-				friendList.Sort((a, b) => (a.lastLoginDate > b.lastLoginDate) ? -1 : 1);
+				// Sort type 1 puts the most recent login first; equal dates compare equal.
+				friendList.Sort((a, b) => b.lastLoginDate.CompareTo(a.lastLoginDate));
 			} else if (sortType == 2)
 			{
 				// Sort type 2 puts the highest rank first. Any other saved value leaves the list
@@ -82,7 +81,7 @@ public class FriendListPageAction : CommonUIAction
 			int sortType = UserModel.myUser.GetSaveDataTable<int>("FirendSortType");
 			if (sortType == 1)
 			{
-				requestList.Sort((a, b) => (a.GetDate () > b.GetDate ()) ? -1 : 1);
+				requestList.Sort((a, b) => b.GetDate ().CompareTo(a.GetDate ()));
 			} else if (sortType == 2)
 			{
 				requestList.Sort((a, b) => (b.GetInt ("rank") - a.GetInt ("rank")));
