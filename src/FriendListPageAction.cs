@@ -408,8 +408,8 @@ public class FriendListPageAction : CommonUIAction
 	/// </summary>
 	public void UpdateFriendUi()
 	{
-		// With an empty list maxPage is 0, so nowPage becomes -1. The slot indices then go
-		// negative, and the check on Count alone does not catch that.
+		// CalMaxPageCount gives at least 1 (an empty list is one empty page), so nowPage stays at
+		// 0 or more.
 		if (nowPage >= maxPage) {
 			nowPage = maxPage - 1;
 		}

@@ -61,8 +61,7 @@ public class GachaController : CommonController
 			// its own window.
 			if(!gameApi.IsShowWindow)
 				WarningAction.CreateSingle(Localization.Get("NET_ERROR"), Localization.Get("Warning_NetErrorDetail_Update"), Localization.Get("CLOSE"));
-			// Click input stays disabled on this path, because ActiveClick(true) is reached only
-			// on success.
+			// CheckErrorForJson has already enabled click input on each path that returns null.
 			yield return -1;
 			yield break;
 		}

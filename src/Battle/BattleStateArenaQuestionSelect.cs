@@ -201,13 +201,14 @@ namespace Battle
         public IEnumerator CorUpdate4()
         {
             GameBattleSystemManager.GameBattleData enData = GameBattle.SystemManager.EnemyGameBattleData;
-            // The enemy answer is shown once the elapsed question time reaches it. For example,
-            // TimerMax 10 and answerTime 7 give 3 elapsed seconds.
+            // answerTime is the enemy's elapsed answer time and QuestionTime the time left, so the
+            // answer shows once the time left falls to it. For example, TimerMax 10 and answerTime 7
+            // give 3 seconds left.
             float aTime = GameBattle.TimerMax - enData.answerTime;
             float qTime = GameBattle.SystemManager.QuestionTime;
             while (aTime < qTime)
             {
-                // Polls every frame while the question time is below the enemy's answer point.
+                // Polls every frame while more time is left than at the enemy's answer point.
                 yield return null;
                 qTime = GameBattle.SystemManager.QuestionTime;
             }
