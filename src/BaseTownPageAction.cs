@@ -137,6 +137,6 @@ public class BaseTownPageAction : CommonUIAction {
 	}
 
 	public override int GetFooterType() {
-		return 2;
+		return FooterType.Compose;
 	}
 }

@@ -15,6 +15,6 @@ public partial class CoinShopTopAction : CommonUIAction
 	public override int GetFooterType()
 	{
 		// Same footer type as the trade list screen.
-		return 3;
+		return FooterType.Shop;
 	}
 }

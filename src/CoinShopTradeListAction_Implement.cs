@@ -16,6 +16,6 @@ public partial class CoinShopTradeListAction : CommonUIAction
 	/// </summary>
 	public override int GetFooterType()
 	{
-		return 3;
+		return FooterType.Shop;
 	}
 }

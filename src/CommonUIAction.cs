@@ -348,6 +348,6 @@ public class CommonUIAction : CommonAction {
 	/// 0 selects the home tab. Return -1 to leave the footer highlight as it is.
 	/// </summary>
 	public virtual int GetFooterType(){
-		return 0;
+		return FooterType.Home;
 	}
 }

@@ -687,6 +687,6 @@ public class ComposeInfoAction : CommonUIAction
 
 	public override int GetFooterType()
 	{
-		return 1;
+		return FooterType.Unit;
 	}
 }

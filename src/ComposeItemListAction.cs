@@ -301,6 +301,6 @@ public class ComposeItemListAction : CommonUIAction
     public override int GetFooterType()
     {
         // The footer type is a plain number that is passed to the shared header and footer code.
-        return 2;
+        return FooterType.Compose;
     }
 }

@@ -259,5 +259,5 @@ using UnityEngine;
 		{
 			return Localization.Get("ComposeResult_Header_Title");
 		}
-		public override int GetFooterType() { return 1; }
+		public override int GetFooterType() { return FooterType.Unit; }
 	}

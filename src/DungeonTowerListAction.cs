@@ -128,7 +128,7 @@ public class DungeonTowerListAction : CommonUIAction {
 	}
 
 	public override int GetFooterType() {
-		return (int)FooterType.Quest;
+		return FooterType.Quest;
 	}
 
 	/// <summary>

@@ -393,6 +393,6 @@ public class GachaExecuteResultActionEx : CommonUIAction
     // 四番目のフッターがある
     public override int GetFooterType()
     {
-        return 4;
+        return FooterType.Gacha;
     }
 }

@@ -230,6 +230,6 @@ public class GachaSelectListAction : UnitCommonAction
     // フッター4
     public override int GetFooterType()
     {
-        return 4;
+        return FooterType.Gacha;
     }
 }

@@ -404,5 +404,5 @@ public class GachaUITopAction : CommonUIAction {
     /// The ticket screen returns the same value, so both draw screens share this footer.
     /// </summary>
     public override int GetFooterType()
-    { return 4;}
+    { return FooterType.Gacha;}
 }

@@ -151,5 +151,5 @@ public class GachaUITopTicketAction : CommonUIAction {
     }
 
      public override int GetFooterType()
-    { return 4;}
+    { return FooterType.Gacha;}
 }

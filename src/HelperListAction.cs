@@ -137,6 +137,6 @@ public class HelperListAction : CommonUIAction {
 	}
 
 	public override int GetFooterType() {
-		return (int)FooterType.Quest;
+		return FooterType.Quest;
 	}
 }

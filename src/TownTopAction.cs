@@ -77,6 +77,6 @@ public class TownTopAction : CommonUIAction
 
 	public override int GetFooterType()
 	{
-		return 2;
+		return FooterType.Compose;
 	}
 }

@@ -172,6 +172,6 @@ public class UIArenaGuildRankingAction : CommonUIAction
     }
 	public override int GetFooterType()
 	{
-		return 6;
+		return FooterType.Quest;
 	}
 }

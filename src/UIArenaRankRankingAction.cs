@@ -82,6 +82,6 @@ public class UIArenaRankRankingAction : CommonUIAction {
 		return Localization.Get("ArenaRankRanking_Header_Title");
 	}
 	public override int GetFooterType() {
-		return (int)FooterType.Quest;
+		return FooterType.Quest;
 	}
 }

@@ -199,7 +199,7 @@ public class UIArenaRankingAction : CommonUIAction {
 	}
 
 	public override int GetFooterType() {
-		return (int)FooterType.Quest;
+		return FooterType.Quest;
 	}
 
 }

@@ -459,6 +459,6 @@ public class UICoopTopAction : CommonUIAction
     public override int GetFooterType()
     {
         // Footer type number, passed to the base class as it stands.
-        return 6;
+        return FooterType.Quest;
     }
 }

@@ -350,5 +350,5 @@ public class UnitCommonAction : CommonUIAction {
 
   protected virtual void ActionNextPage() { }
 
-  public override int GetFooterType() { return (int)FooterType.Unit; }
+  public override int GetFooterType() { return FooterType.Unit; }
 }

@@ -417,6 +417,6 @@ public class UnitPageCommonAction : UnitCommonAction {
   }
 
   public override int GetFooterType() {
-    return (int)FooterType.Unit;
+    return FooterType.Unit;
   }
 }

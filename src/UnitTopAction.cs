@@ -116,7 +116,7 @@ public class UnitTopAction : CommonUIAction {
 
 	// フッタータイプの返却
 	public override int GetFooterType() {
-		return 1;
+		return FooterType.Unit;
 	}
 
 }

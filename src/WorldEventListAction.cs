@@ -76,6 +76,6 @@ public class WorldEventListAction : CommonUIAction {
 	}
 
 	public override int GetFooterType() {
-		return (int)FooterType.Quest;
+		return FooterType.Quest;
 	}
 }

@@ -134,6 +134,6 @@ public class WorldListAction : CommonUIAction {
 	}
 
 	public override int GetFooterType() {
-		return (int)FooterType.Quest;
+		return FooterType.Quest;
 	}
 }
