@@ -312,7 +312,7 @@ public class GachaExecuteResultActionEx : CommonUIAction
             UserUnitModel uum = UserUnitModel.FindId(ids);
             // Rarity 4 or more glows in COLOR_RARE4 and rarity 3 in COLOR_RARE3. Below 3, the glow
             // object is disabled.
-            string Colors = ((int)uum.rare >= 4) ? COLOR_RARE4 : COLOR_RARE3;
+            string Colors = (uum.rare >= 4) ? COLOR_RARE4 : COLOR_RARE3;
             if (uum.rare >= 3)
             {
                 Color col;

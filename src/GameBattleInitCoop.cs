@@ -117,8 +117,8 @@ public class GameBattleInitCoop : BaseGameBattleInit
 			BaseGameBattle.phaseMax = 1;
 			BaseGameBattle.battleBg = coopEvent == null ? GameUIDefine.BgArenaAtlasKey : CustomString.Formats("bg_{0}", coopEvent.bg);
 			BaseGameBattle.battleToken = string.Empty;
-			BaseGameBattle.bgm = coopEvent == null ? (int)GameDefine.BgmId.BATTLE_1 : (int)coopEvent.bgm;
-			BaseGameBattle.bossBgm = coopEvent == null ? (int)GameDefine.BgmId.BATTLE_1 : (int)coopEvent.bgm;
+			BaseGameBattle.bgm = coopEvent == null ? (int)GameDefine.BgmId.BATTLE_1 : coopEvent.bgm;
+			BaseGameBattle.bossBgm = coopEvent == null ? (int)GameDefine.BgmId.BATTLE_1 : coopEvent.bgm;
 			BaseGameBattle.isLastShowWarning = false;
 			BaseGameBattle.turnMax = 0;
 

@@ -54,7 +54,7 @@ public class GuildChatAction : CommonUIAction
 
   public static void Add(int dir)
   {
-    if (!((UnityEngine.Object) GuildChatAction.instance != (UnityEngine.Object) null))
+    if (!(GuildChatAction.instance != null))
       return;
     GuildChatAction.instance.UpdateList(true, dir);
   }
@@ -71,7 +71,7 @@ public class GuildChatAction : CommonUIAction
     this.UpdateBg();
     this.SetScrollBottom();
     // The poll is tied to this component's lifetime and does nothing while the screen is inactive.
-    Observable.Interval(TimeSpan.FromSeconds(10.0)).Subscribe<long>((Action<long>) (_ =>
+    Observable.Interval(TimeSpan.FromSeconds(10.0)).Subscribe<long>(_ =>
     {
       if (!this.gameObject.activeInHierarchy)
         return;
@@ -81,7 +81,7 @@ public class GuildChatAction : CommonUIAction
         this.isSendChat = false;
       else
         GameCore.instance.StartCoroutine(GameCore.instance.LoadC<GuildController>().GetGuildChat(GuildChatModel.GetLastMessageId(), 1));
-    })).AddTo((Component) this);
+    }).AddTo((Component) this);
     GameCore.instance.StartCoroutine(GameCore.instance.LoadC<GuildController>().GuildChat(false, GuildChatModel.GetLastMessageId(), 1));
   }
 
@@ -89,25 +89,25 @@ public class GuildChatAction : CommonUIAction
   {
     this.Grid.Reposition();
     // Wait two frames so the grid's new layout is in place before centring on the last child.
-    Observable.TimerFrame(2).Subscribe<long>((Action<long>) (x =>
+    Observable.TimerFrame(2).Subscribe<long>(x =>
     {
-      GameObject gameObject = (GameObject) null;
+      GameObject gameObject = null;
       List<Transform> childList = this.Grid.GetChildList();
       if (!CustomList.IsEmpty<Transform>(childList))
         gameObject = CustomList.GetLast<Transform>(childList).gameObject;
-      if ((UnityEngine.Object) gameObject != (UnityEngine.Object) null)
+      if (gameObject != null)
         UIScrollViewCustom.SetCenterTarget(this.Scroll, gameObject.transform, 0.5f);
       if (!this.gameObject.activeInHierarchy)
         return;
       this.ScrollPanel.GetComponent<UIPanel>().alpha = 1f;
-    })).AddTo(this.gameObject);
+    }).AddTo(this.gameObject);
   }
 
   public void UpdateList(bool IsAdd, int dir)
   {
     bool flag = false;
     int num1 = 0;
-    GameObject prevObject = (GameObject) null;
+    GameObject prevObject = null;
     List<Transform> childList = this.Grid.GetChildList();
     if (!CustomList.IsEmpty<Transform>(childList))
     {
@@ -131,7 +131,7 @@ public class GuildChatAction : CommonUIAction
     }
     // The delayed scroll runs only after a full rebuild, never for appended entries alone.
     if (flag)
-      Observable.TimerFrame(6).Subscribe<long>((Action<long>) (x => this.Scroll.Scroll(2f))).AddTo(this.gameObject);
+      Observable.TimerFrame(6).Subscribe<long>(x => this.Scroll.Scroll(2f)).AddTo(this.gameObject);
     if (IsAdd && 0 < num1)
     {
       List<Transform> transformList = this.Grid.GetChildList();
@@ -140,21 +140,21 @@ public class GuildChatAction : CommonUIAction
       if (90 < transformList.Count)
       {
         Transform child = CustomList.GetAt<Transform>(transformList, 0);
-        if ((UnityEngine.Object) child != (UnityEngine.Object) null)
-          UnityEngine.Object.Destroy((UnityEngine.Object) child.gameObject);
+        if (child != null)
+          UnityEngine.Object.Destroy(child.gameObject);
       }
       prevObject = CustomList.GetLast<Transform>(transformList).gameObject;
-      if ((UnityEngine.Object) this.Scroll.verticalScrollBar != (UnityEngine.Object) null)
+      if (this.Scroll.verticalScrollBar != null)
       {
         // Re-centre on the newest entry only when the view is already at or near the bottom (0.98
         // or more), so someone reading older messages is not pulled away.
         if ((double) this.Scroll.verticalScrollBar.value >= 0.980000019073486)
-          Observable.TimerFrame(3).Subscribe<long>((Action<long>) (x => UIScrollViewCustom.SetCenterTarget(this.Scroll, prevObject.transform, 0.5f))).AddTo(this.gameObject);
+          Observable.TimerFrame(3).Subscribe<long>(x => UIScrollViewCustom.SetCenterTarget(this.Scroll, prevObject.transform, 0.5f)).AddTo(this.gameObject);
         else
           this.Scroll.Scroll(0.01f);
       }
       UIScrollViewHelper component = this.Grid.gameObject.GetComponent<UIScrollViewHelper>();
-      if ((UnityEngine.Object) component != (UnityEngine.Object) null)
+      if (component != null)
         component.SortBasedOnScrollMovement();
     }
     GuildChatModel.SetEnd();

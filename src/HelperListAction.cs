@@ -26,7 +26,7 @@ public class HelperListAction : CommonUIAction {
 			if (_dungeon == null) { _dungeon = MasterDungeonModels.Instance.FindId(masterDungeonId); }
 			return _dungeon; }
 	}
-	private int worldType = (int)MasterWorldModel.DefineType.NORMAL;
+	private int worldType = MasterWorldModel.DefineType.NORMAL;
 	
 	protected override void StartInit()
 	{
@@ -52,13 +52,13 @@ public class HelperListAction : CommonUIAction {
 		}
 		
 		onHeaderBacked = () => {
-			if (worldType == (int)MasterWorldModel.DefineType.TOWER)
+			if (worldType == MasterWorldModel.DefineType.TOWER)
 			{
 				// Back goes to the tower list, the review world or the dungeon's own world
 				// depending on the world type.
 				GameCore.instance.StartCoroutine(GameCore.instance.LoadC<WorldController>().DungeonTower());
 			}
-			else if (worldType == (int)MasterWorldModel.DefineType.REVIEW)
+			else if (worldType == MasterWorldModel.DefineType.REVIEW)
 			{
 				GameCore.instance.StartCoroutine(GameCore.instance.LoadC<WorldController>().ReviewWorld());
 			}

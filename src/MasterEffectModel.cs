@@ -199,7 +199,7 @@ public class MasterEffectModel : BaseModel
 	public float PlusDamageRateToElement (int targetElement)
 	{
 		float rate = 0;
-		var minEffect = (int) MasterEffectStatusModel.EffectType.ToEffectRed;
+		var minEffect = MasterEffectStatusModel.EffectType.ToEffectRed;
 		foreach (var status in this.EffectStatusList)
 		{
 			// Element effect IDs run consecutively from ToEffectRed, so element 1 maps to
@@ -217,9 +217,9 @@ public class MasterEffectModel : BaseModel
 		float rate = 0;
 		// atkType 1 is paired with AddMagicRate and 2 with AddBreathRate. Any other type gives 0.
 		if (atkType == 2 || atkType == 1) {
-			int effect = (int) MasterEffectStatusModel.EffectType.AddMagicRate;
+			int effect = MasterEffectStatusModel.EffectType.AddMagicRate;
 			if (atkType == 2) {
-				effect = (int) MasterEffectStatusModel.EffectType.AddBreathRate;
+				effect = MasterEffectStatusModel.EffectType.AddBreathRate;
 			}
 
 			foreach (var status in this.EffectStatusList) {

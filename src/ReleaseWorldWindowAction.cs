@@ -89,8 +89,8 @@ public class ReleaseWorldWindowAction : CommonWindowAction {
 		// unlocks are skipped.
 		if (prevUserLv != -1 && prevUserLv != UserModel.myUser.level) {
 			foreach (var item in MasterWorldModels.Instance.List()) {
-				if (item.conditionType == (int)MasterWorldModel.ConditionType.PLAYER_RANK
-					|| item.conditionType == (int)MasterWorldModel.ConditionType.PLAYER_RANK_SHOW) {
+				if (item.conditionType == MasterWorldModel.ConditionType.PLAYER_RANK
+					|| item.conditionType == MasterWorldModel.ConditionType.PLAYER_RANK_SHOW) {
 					// This matches only the exact new level, so a jump of several levels at once
 					// announces only the unlocks set for the final level.
 					if (item.conditionId == UserModel.myUser.level) {
@@ -142,7 +142,7 @@ public class ReleaseWorldWindowAction : CommonWindowAction {
 
 	private static bool IsCheckOpenPlayerRank(int type, int value, int pLv, int nowLv){
 		var result = false;
-		if(type == (int)MasterWorldModel.ConditionType.PLAYER_RANK || type == (int)MasterWorldModel.ConditionType.PLAYER_RANK_SHOW){
+		if(type == MasterWorldModel.ConditionType.PLAYER_RANK || type == MasterWorldModel.ConditionType.PLAYER_RANK_SHOW){
 			if(pLv != -1 && pLv != nowLv && value == nowLv){
 				result = true;
 			}

@@ -287,7 +287,7 @@ public class WebViewWindowAction : CommonWindowAction
 			// This fallback applies when no size widget is set. The top margin scales with screen
 			// width, for example a width of 1080 with baseWidth 640 gives 1080/(640/120)=202, plus
 			// 105.
-			int up = (int)Mathf.FloorToInt(Screen.width / (GameValue.baseWidth / 120f));
+			int up = Mathf.FloorToInt(Screen.width / (GameValue.baseWidth / 120f));
 			int down = 105;
 			webViewObject.SetMargins(10, up + down, 10, down);
 			yield break;

@@ -72,7 +72,7 @@ public class WorldButtonAction : MonoBehaviour {
 			_detailLabel.text = masterWorld.detail;
 		}
 		
-		if (_bg != null && masterWorld.IsType((int)MasterWorldModel.DefineType.NORMAL_EX))
+		if (_bg != null && masterWorld.IsType(MasterWorldModel.DefineType.NORMAL_EX))
 		{
 			// Appends to the current sprite name, so running this twice on one button would add
 			// the suffix twice.

@@ -16,7 +16,7 @@ public class WorldEventListAction : CommonUIAction {
 		get
 		{
 			if (_opens == null) {
-				_opens = MasterWorldModels.Instance.GetOpenWorldList( (int)MasterWorldModel.DefineType.SPECIAL );
+				_opens = MasterWorldModels.Instance.GetOpenWorldList( MasterWorldModel.DefineType.SPECIAL );
 				_opens.Sort(
 					(MasterWorldModel x, MasterWorldModel y) => {
 						// Sorted by descending priority: with priorities 5 and 2, the one with 5

@@ -58,7 +58,7 @@ public class WorldListAction : CommonUIAction {
 	/// <summary>
 	/// 現在選択している世界のタイプ
 	/// </summary>
-	private int worldType = (int)MasterWorldModel.DefineType.NORMAL;
+	private int worldType = MasterWorldModel.DefineType.NORMAL;
 
 	protected override void StartInit()
 	{
@@ -74,7 +74,7 @@ public class WorldListAction : CommonUIAction {
 		}
 		UpdateUI();
 		
-		if (worldType == (int)MasterWorldModel.DefineType.NORMAL_EX){
+		if (worldType == MasterWorldModel.DefineType.NORMAL_EX){
 			// Night mode replaces the default title after the base setup.
 			SettingTitle(Localization.Get("WorldList_Header_Title_Ex"));
 		}

@@ -14,7 +14,7 @@ public class WorldModeShow : MonoBehaviour {
 		if (showObj == null) return;
 		var active = MasterDefineModel.IsActiveNightMode();
 		if (active) {
-			List<MasterWorldModel> open = MasterWorldModels.Instance.GetWorldList((int)MasterWorldModel.DefineType.NORMAL_EX);
+			List<MasterWorldModel> open = MasterWorldModels.Instance.GetWorldList(MasterWorldModel.DefineType.NORMAL_EX);
 			// The night-mode marker shows only when night mode is active and at least one night
 			// world exists.
 			active = !CustomList.IsEmpty(open);
@@ -28,7 +28,7 @@ public class WorldModeShow : MonoBehaviour {
 		var active = MasterDefineModel.IsActiveNightMode();
 		if (active) {
 			// This overload shows the marker only for a night world while night mode is active.
-			active = world.IsType((int)MasterWorldModel.DefineType.NORMAL_EX);
+			active = world.IsType(MasterWorldModel.DefineType.NORMAL_EX);
 		}
 		showObj.SetActive(active);
 	}
