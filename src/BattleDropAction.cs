@@ -9,20 +9,17 @@ public class BattleDropAction : MonoBehaviour
     GameBattleUnit battleUnit;
     static GameObject Create(GameObject parent)
     {
-        GameObject pref = GameView.CreateObject("UI/Battle/Drop/ItemDrop", parent);
-        return pref;
+        return GameView.CreateObject("UI/Battle/Drop/ItemDrop", parent);
     }
 
     static GameObject CreateForUnit(GameObject parent)
     {
-        GameObject pref = GameView.CreateObject("UI/Battle/Drop/UnitDrop", parent);
-        return pref;
+        return GameView.CreateObject("UI/Battle/Drop/UnitDrop", parent);
     }
 
     static GameObject CreateForGold(GameObject parent)
     {
-        GameObject pref = GameView.CreateObject("UI/Battle/Drop/GoldDrop", parent);
-        return pref;
+        return GameView.CreateObject("UI/Battle/Drop/GoldDrop", parent);
     }
 
 

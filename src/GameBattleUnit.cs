@@ -1002,14 +1002,12 @@ public class GameBattleUnit : ISerializationCallbackReceiver
 
     public int GetEffectValue(int _type, int _effect)
     {
-        int value = buEffect.GetValue(_type, _effect);
-        return value;
+        return buEffect.GetValue(_type, _effect);
 	}
 
     public float GetEffectValueForRate(int type, int effect)
     {
-        float value = buEffect.GetValueRate(type, effect);
-        return value;
+        return buEffect.GetValueRate(type, effect);
     }
 
     public void RemoveEffect(GameBattleEffectModel effect)

@@ -63,8 +63,7 @@ public class GuildMemberListAction : CommonUIAction
 
 	public override string GetTitleName()
 	{
-		var name = Localization.Get("GuildMemberList_Header_Title", true);
-		return name;
+		return Localization.Get("GuildMemberList_Header_Title", true);
 	}
 
 }

@@ -63,7 +63,6 @@ public class GuildSelfApplyListAction : CommonUIAction
 
 	public override string GetTitleName()
 	{
-		var name = Localization.Get("GuildSelfApplyList_Header_Title", true);
-		return name;
+		return Localization.Get("GuildSelfApplyList_Header_Title", true);
 	}
 }

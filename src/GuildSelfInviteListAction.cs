@@ -62,7 +62,6 @@ public class GuildSelfInviteListAction : CommonUIAction
 
 	public override string GetTitleName()
 	{
-		var name = Localization.Get("GuildSelfInviteList_Header_Title", true);
-		return name;
+		return Localization.Get("GuildSelfInviteList_Header_Title", true);
 	}
 }

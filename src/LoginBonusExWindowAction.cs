@@ -70,8 +70,7 @@ public class LoginBonusExWindowAction : CommonWindowAction {
 
 	int GetLoginDate()
 	{
-		int dayCount = userLoginBonus.dayCount;
-		return dayCount;
+		return userLoginBonus.dayCount;
 	}
 
 	public void UpdateUI()

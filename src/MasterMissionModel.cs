@@ -195,8 +195,7 @@ public class MasterMissionModel : BaseModel
 	{
 		get
 		{
-			UserMissionModel model = UserMissionModels.Instance.FindId(conditionId);
-			return model;
+			return UserMissionModels.Instance.FindId(conditionId);
 		}
 	}
 
@@ -207,8 +206,7 @@ public class MasterMissionModel : BaseModel
 	{
 		get
 		{
-			UserMissionModel model = UserMissionModels.Instance.FindId(showConditionId);
-			return model;
+			return UserMissionModels.Instance.FindId(showConditionId);
 		}
 	}
 
@@ -219,8 +217,7 @@ public class MasterMissionModel : BaseModel
 	{
 		get
 		{
-			UserMissionModel model = UserMissionModels.Instance.FindId(id);
-			return model;
+			return UserMissionModels.Instance.FindId(id);
 		}
 	}
 

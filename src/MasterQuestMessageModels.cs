@@ -74,7 +74,6 @@ public class MasterQuestMessageModels : BaseModels<MasterQuestMessageModel>
 		// Strips NGUI markup so the player's name cannot inject colour or formatting codes into
 		// the text.
 		userName = NGUIText.StripSymbols(userName);
-		string ret = text.Replace("%PLAYER_NAME%", userName);
-		return ret;
+		return text.Replace("%PLAYER_NAME%", userName);
 	}
 }

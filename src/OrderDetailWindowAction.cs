@@ -242,8 +242,7 @@ public class OrderDetailWindowAction : CommonWindowAction
 	{
 		get
 		{
-			string text = string.Empty;
-			return text;
+			return string.Empty;
 		}
 	}
 

@@ -24,22 +24,19 @@ public class UserExtensionModel :BaseModel{
 
 	public int extendFriendCount {
 		get {
-			int count = this.nowExtendFriendCount;
-			return count;
+			return this.nowExtendFriendCount;
 		}
 	}
 
 	public int extendItemCount {
 		get {
-			int count = this.nowExtendItemCount;
-			return count;
+			return this.nowExtendItemCount;
 		}
 	}
 
 	public int extendUnitCount {
 		get {
-			int count = this.nowExtendUnitCount;
-			return count;
+			return this.nowExtendUnitCount;
 		}
 	}
 

@@ -97,9 +97,7 @@ public class UserUnitModel : BaseUnitModel
 			var rareSell	= MasterDefineModel.GetSellUnitMoney(rare);
 			
 			// For example, base 1000, lv 11, plus 2: 1000 * 1.5 + 2 * 500 = 2500.
-			var retval		= Mathf.FloorToInt(rareSell * (1.0f + (lv-1) * 0.05f) + plus * 500);
-
-			return retval;
+			return Mathf.FloorToInt(rareSell * (1.0f + (lv-1) * 0.05f) + plus * 500);
 		}
 	}
 
@@ -422,8 +420,7 @@ public class UserUnitModel : BaseUnitModel
 	{
 		var exp = this.GetFusionExp(element);
 		// Gold is derived from the same experience value, so element affects it too.
-		var retval = Mathf.FloorToInt(exp * MasterDefineModel.GetFusionUnitGoldRate());
-		return retval;
+		return Mathf.FloorToInt(exp * MasterDefineModel.GetFusionUnitGoldRate());
 	}
 
 	/// <summary>

@@ -32,8 +32,7 @@ public class WarningCondintionAction : CommonWindowAction
 				// out, because IsCondition is false for an unknown id.
 				return string.Empty;
 			}
-			string worldMsg = CustomString.Formats(Localization.Get("WarningCondition_DungeonClearDetail"), dungeon.MasterWorld.name, dungeon.name);
-			return worldMsg;
+			return CustomString.Formats(Localization.Get("WarningCondition_DungeonClearDetail"), dungeon.MasterWorld.name, dungeon.name);
 
 		case WarningCondition.PARENTAL:
 			MasterWorldModel worldParental = MasterWorldModels.Instance.FindId(value);
@@ -70,8 +69,7 @@ public class WarningCondintionAction : CommonWindowAction
 			{
 				break;
 			}
-			string coopBossMsg = CustomString.Formats(Localization.Get("WarningCondition_CoopClearDetail"), coopBoss.title);
-			return coopBossMsg;
+			return CustomString.Formats(Localization.Get("WarningCondition_CoopClearDetail"), coopBoss.title);
 
 		case WarningCondition.CORP_BOSS_MVP:
 			CoopMasterEventModel coopMvp = CoopMasterEventModels.Instance.Find(x => x.id == value);
@@ -79,8 +77,7 @@ public class WarningCondintionAction : CommonWindowAction
 			{
 				break;
 			}
-			string coopMvpMsg = CustomString.Formats(Localization.Get("WarningCondition_CoopMvpDetail"), coopMvp.title);
-			return coopMvpMsg;
+			return CustomString.Formats(Localization.Get("WarningCondition_CoopMvpDetail"), coopMvp.title);
 
 		default:
 			break;

@@ -20,29 +20,25 @@ namespace Battle
         {
             var go = GameView.CreateObject("UI/Battle/BattleFinishPanel", parent);
             // AddComponentSafe is used in case the prefab has no BattleFinishPanel component.
-            BattleFinishPanel act = CustomGameObject.AddComponentSafe<BattleFinishPanel>(go);
-            return act;
+            return CustomGameObject.AddComponentSafe<BattleFinishPanel>(go);
         }
 
         public static BattleFinishPanel CreateWin(GameObject parent)
         {
             var go = GameView.CreateObject("UI/Arena/ArenaBattleWinnerPanel", parent);
-            BattleFinishPanel act = CustomGameObject.AddComponentSafe<BattleFinishPanel>(go);
-            return act;
+            return CustomGameObject.AddComponentSafe<BattleFinishPanel>(go);
         }
 
         public static BattleFinishPanel CreateLose(GameObject parent)
         {
             var go = GameView.CreateObject("UI/Arena/ArenaBattleLoserPanel", parent);
-            BattleFinishPanel act = CustomGameObject.AddComponentSafe<BattleFinishPanel>(go);
-            return act;
+            return CustomGameObject.AddComponentSafe<BattleFinishPanel>(go);
         }
 
         public static BattleFinishPanel CreateTimeup(GameObject parent)
         {
             var go = GameView.CreateObject("UI/Coop/CoopBattleTimeUpPanel", parent);
-            BattleFinishPanel act = CustomGameObject.AddComponentSafe<BattleFinishPanel>(go);
-            return act;
+            return CustomGameObject.AddComponentSafe<BattleFinishPanel>(go);
         }
 
         /// <summary>
