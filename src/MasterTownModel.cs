@@ -50,10 +50,10 @@ public class MasterTownModel : BaseModel {
 	/// </summary>
 	public int NeedTypeRank {
 		get {
-			if( needType == 2 ) {
+			if( needType == TownNeedType.UserRank ) {
 				return UserModel.myUser.level;
 			}
-			else if( needType == 3 ) {
+			else if( needType == TownNeedType.DungeonClear ) {
 				return needRank;
 			}
 			return 0;
@@ -66,13 +66,13 @@ public class MasterTownModel : BaseModel {
 	/// </summary>
 	public string NeedDisplay {
 		get {
-			if( needType == 1 ) {
+			if( needType == TownNeedType.ArenaRank ) {
 				return CustomString.Formats( Localization.Get( "ShopButton_Lock_Label_ArenaRank" ), needRank );
 			}
-			else if( needType == 2 ) {
+			else if( needType == TownNeedType.UserRank ) {
 				return CustomString.Formats( Localization.Get( "ShopButton_Lock_Label_PlayerRank" ), needRank );
 			}
-			else if( needType == 3 ) {
+			else if( needType == TownNeedType.DungeonClear ) {
 				return CustomString.Formats( Localization.Get( "ShopButton_Lock_Label_ArenaRank" ), MasterDungeon.name );
 			}
 			
@@ -100,7 +100,7 @@ public class MasterTownModel : BaseModel {
 	/// </summary>
 	public bool IsOpen {
 		get {
-			if( needType == 3 ) {
+			if( needType == TownNeedType.DungeonClear ) {
 				return UserDungeonModels.Instance.CheckClear( NeedTypeRank ); 
 			}
 			return NeedTypeRank >= needRank;
@@ -112,7 +112,7 @@ public class MasterTownModel : BaseModel {
 	/// </summary>
 	public bool IsNextOpen {
 		get {
-			if( needType == 3 ) {
+			if( needType == TownNeedType.DungeonClear ) {
 				return !IsOpen;
 			}
 			return ( needRank > NeedTypeRank );
