@@ -124,9 +124,9 @@ public class MasterTownModel : BaseModel {
 	/// </summary>
 	public bool IsStrength {
 		get {
-			return ( type == 6
-					|| type == 10
-					|| type == 12
+			return ( type == TownType.WepSt
+					|| type == TownType.AccesarySt
+					|| type == TownType.MaterialSt
 			);
 		}  
 	}
