@@ -99,7 +99,7 @@ public class InfoCampaignUnitModel : BaseModel
 
 		switch (conditionType) {
 
-		case 30: // マスタのMasterArenaEventIDとそろえる
+		case InfoCampaignMultiConditionType.ArenaEventId: // マスタのMasterArenaEventIDとそろえる
 			if (conditionId == masterArenaEvent.id) {
 				result = true;
 			}
@@ -123,39 +123,39 @@ public class InfoCampaignUnitModel : BaseModel
 		bool result = false;
 
 		switch (conditionType) {
-		case 14:
+		case InfoCampaignMultiConditionType.NormalWorld:
 			if (masterWorld.IsType (MasterWorldModel.DefineType.NORMAL)) {
 				result = true;
 			}
 			break;
-		case 15:
+		case InfoCampaignMultiConditionType.SpecialWorld:
 			if (masterWorld.IsType (MasterWorldModel.DefineType.SPECIAL)) {
 				result = true;
 			}
 			break;
-		case 16:
+		case InfoCampaignMultiConditionType.TowerWorld:
 			if (masterWorld.IsType (MasterWorldModel.DefineType.TOWER)) {
 				result = true;
 			}
 			break;
-		case 17:
+		case InfoCampaignMultiConditionType.LongWorld:
 			if (masterWorld.IsType (MasterWorldModel.DefineType.LONG)) {
 				result = true;
 			}
 			break;
-		case 18:
+		case InfoCampaignMultiConditionType.MultiWolrd:
 			if (masterWorld.IsType (MasterWorldModel.DefineType.MULTI)) {
 				result = true;
 			}
 			break;
 
-		case 19:
+		case InfoCampaignMultiConditionType.NormalExWorld:
 			if (masterWorld.IsType (MasterWorldModel.DefineType.NORMAL_EX)) {
 				result = true;
 			}
 			break;
 
-		case 11:
+		case InfoCampaignMultiConditionType.TargetWorld:
 			if (masterWorld.id == conditionId) {
 				result = true;
 			}
