@@ -40,7 +40,7 @@ public class AutoPartyAllWindowAction : CommonWindowAction
     public override void Init()
     {
         base.Init();
-        if (UserModel.myUser.tutorialPoint == 7)
+        if (UserModel.myUser.tutorialPoint == TutorialType.Unit)
         {
             GameCore.instance.StartCoroutine(GameCore.instance.LoadC<TutorialController>().TutorialPartyEdit(this.ButtonOK));
         }

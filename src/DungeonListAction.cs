@@ -102,7 +102,7 @@ public class DungeonListAction : CommonUIAction {
 					_view._scrollView.ResetPosition ();
 				}
 				
-				if (UserModel.myUser.tutorialPoint == 8) {
+				if (UserModel.myUser.tutorialPoint == TutorialType.Quest) {
 				// チュートリアル表示.
 					GameCore.instance.StartCoroutine (GameCore.instance.LoadC<TutorialController>().TutorialQuestDungeon (view));
 				}

@@ -337,7 +337,7 @@ public class EquipController : CommonController
 			//お知らせ
 			WarningAction.CreateSingle(Localization.Get("CONFIRMATION"), Localization.Get("Warning_AutoPartyDetail_End"), Localization.Get("CLOSE"), () => {
 				//チュートリアルチェックポイント
-				if (UserModel.myUser.tutorialPoint == 7)
+				if (UserModel.myUser.tutorialPoint == TutorialType.Unit)
 				{
 					GameCore.instance.StartCoroutine(GameCore.instance.LoadC<TutorialController>().TutorialPartyEditConfirm());
 				}

@@ -92,7 +92,7 @@ public class GachaController : CommonController
 
 		// At tutorial point 5 the first tutorial draw in TopList is stored as PREV_GACHA_UI_ID. If
 		// none is marked isTutorial, the saved value is left as it was.
-		if(UserModel.myUser.tutorialPoint == 5)
+		if(UserModel.myUser.tutorialPoint == TutorialType.Gacha)
 		{
 			foreach(var item in InfoGachaModels.Instance.TopList)
 			{
@@ -162,7 +162,7 @@ public class GachaController : CommonController
 
 		// During tutorial point 5 the tutorial is pointed at the dialog's OK button. The button is
 		// looked up after one frame so the dialog exists first.
-		if(UserModel.myUser.tutorialPoint == 5)
+		if(UserModel.myUser.tutorialPoint == TutorialType.Gacha)
 			GameCore.instance.StartCoroutine(GameCore.instance.LoadC<TutorialController>().TutorialGachaExecuteConfirm(CustomGameObject.FindChild(main, "MainPanel/Buttons/ButtonOK")));
 
 		GameCore.instance.ActiveClick(true);

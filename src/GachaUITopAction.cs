@@ -198,7 +198,7 @@ public class GachaUITopAction : CommonUIAction {
         base.StartTrasitionEnd();
         // Tutorial step 5 points the guide at the form's button, so this must run after the form
         // is set up in StartInit.
-        if (UserModel.myUser.tutorialPoint == 5)
+        if (UserModel.myUser.tutorialPoint == TutorialType.Gacha)
         {
             GameObject _obj = view.formAct.GetBtn();
             GameCore.instance.StartCoroutine(GameCore.instance.LoadC<TutorialController>().TutorialGachaPage(_obj));

@@ -118,7 +118,7 @@ public class HelperListAction : CommonUIAction {
 					_view._scrollView.ResetPosition();
 				}
 				//チュートリアル(ヘルパー選択)
-				if( UserModel.myUser.tutorialPoint == 8 ){
+				if( UserModel.myUser.tutorialPoint == TutorialType.Quest ){
 					// At tutorial step 8 the first helper button is the one the tutorial points
 					// at.
 					GameCore.instance.StartCoroutine( GameCore.instance.LoadC<TutorialController>().TutorialQuestHelper( act.gameObject ) );

@@ -79,7 +79,7 @@ public class TutorialController : CommonController {
 		} else {
 			// Point 6 is excluded because ExecuteMajorTutorial calls Next() again for 6, which
 			// would loop back here.
-			if(UserModel.myUser.tutorialPoint != 6)
+			if(UserModel.myUser.tutorialPoint != TutorialType.GachaExecute)
 				yield return ExecuteMajorTutorial();
 		}
 	}
@@ -188,23 +188,23 @@ public class TutorialController : CommonController {
 		// Each case resumes the step for the server's tutorialPoint; any point not listed does
 		// nothing.
 		switch(UserModel.myUser.tutorialPoint) {
-			case 8:
+			case TutorialType.Quest:
 				yield return TutorialQuest();
 				break;
-			case 5:
+			case TutorialType.Gacha:
 				yield return TutorialGacha();
 				break;
-			case 6:
+			case TutorialType.GachaExecute:
 				// At point 6 the server is moved on; Home, reached at point 7, runs the unit step (case 7).
 				yield return Next();
 				break;
-			case 7:
+			case TutorialType.Unit:
 				yield return TutorialUnit();
 				break;
-			case 9:
+			case TutorialType.Mission:
 				yield return TutorialMission();
 				break;
-			case 10:
+			case TutorialType.Convert:
 				yield return TutorialConvert();
 				break;
 		}
@@ -277,7 +277,7 @@ public class TutorialController : CommonController {
 	}
 
 	public void CheckTutorialEndPoint() { 
-		if(UserModel.myUser.tutorialPoint == 6)
+		if(UserModel.myUser.tutorialPoint == TutorialType.GachaExecute)
 			GameCore.instance.StartCoroutine(Next());
 	}
 	
@@ -581,7 +581,7 @@ public class TutorialController : CommonController {
 		TutorialFirstAccessAction.Create(1000, "tutorial_first", () => {
 			// Sets the server point to 10 directly instead of letting the server choose the next
 			// one.
-			GameCore.instance.StartCoroutine(Next(true, 10));
+			GameCore.instance.StartCoroutine(Next(true, TutorialType.Convert));
 		});
 		yield return null;
 	}

@@ -103,7 +103,7 @@ public class UnitTopAction : CommonUIAction {
 		GameView.UpdateButtonAction(AutoPartyEquipButton, _ => { GameCore.instance.StartCoroutine(GameCore.instance.LoadC<EquipController>().AutoPartyAll()); }, 1);
 
         //tutorial
-        if (UserModel.myUser.tutorialPoint == 7)
+        if (UserModel.myUser.tutorialPoint == TutorialType.Unit)
         {
             GameCore.instance.StartCoroutine(GameCore.instance.LoadC<TutorialController>().TutorialUnitPage(AutoPartyEquipButton));
         }

@@ -113,7 +113,7 @@ public class WorldListAction : CommonUIAction {
 					_view._scrollView.ResetPosition();  
 				}
 				//チュートリアル(作戦選択)
-				if( UserModel.myUser.tutorialPoint == 8 ){
+				if( UserModel.myUser.tutorialPoint == TutorialType.Quest ){
 					// At tutorial step 8 the tutorial points at the first world button.
 					GameCore.instance.StartCoroutine( GameCore.instance.LoadC<TutorialController>().TutorialQuestWorld( obj ) );
 				}
