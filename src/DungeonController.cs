@@ -240,7 +240,7 @@ public class DungeonController : CommonController
 					//キャラクター超過の場合はタイトルへ
 					GameCore.instance.StartCoroutine(GameCore.instance.LoadC<HomeController>().MainFromNonTitle());
 				}
-				else if (world != null && world.IsType(3))
+				else if (world != null && world.IsType(MasterWorldModel.DefineType.TOWER))
 				{
 					//チャレンジ系からきた場合はチャレンジ系へ戻る
 					GameCore.instance.StartCoroutine(GameCore.instance.LoadC<WorldController>().DungeonTower());

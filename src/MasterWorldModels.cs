@@ -28,7 +28,7 @@ public class MasterWorldModels : BaseModelDics<MasterWorldModel>
 	public List<MasterWorldModel> GetOpensForTower()
 	{
         // Same result as GetOpenWorldList(3).
-        var find = FindAll(x => x.IsShow && x.IsType(3));
+        var find = FindAll(x => x.IsShow && x.IsType(MasterWorldModel.DefineType.TOWER));
         
 		return find;
 	}
@@ -40,7 +40,7 @@ public class MasterWorldModels : BaseModelDics<MasterWorldModel>
     public List<MasterWorldModel> GetForTower()
     {
         // Same result as GetWorldList(3), so entries without IsShow are kept.
-        var find = FindAll(x => x.IsType(3));
+        var find = FindAll(x => x.IsType(MasterWorldModel.DefineType.TOWER));
 
         return find;
     }
