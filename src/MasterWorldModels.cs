@@ -28,9 +28,7 @@ public class MasterWorldModels : BaseModelDics<MasterWorldModel>
 	public List<MasterWorldModel> GetOpensForTower()
 	{
         // Same result as GetOpenWorldList(3).
-        var find = FindAll(x => x.IsShow && x.IsType(MasterWorldModel.DefineType.TOWER));
-        
-		return find;
+        return FindAll(x => x.IsShow && x.IsType(MasterWorldModel.DefineType.TOWER));
 	}
 
     /// <summary>
@@ -40,9 +38,7 @@ public class MasterWorldModels : BaseModelDics<MasterWorldModel>
     public List<MasterWorldModel> GetForTower()
     {
         // Same result as GetWorldList(3), so entries without IsShow are kept.
-        var find = FindAll(x => x.IsType(MasterWorldModel.DefineType.TOWER));
-
-        return find;
+        return FindAll(x => x.IsType(MasterWorldModel.DefineType.TOWER));
     }
 	/// <summary>
 	/// 指定したタイプでロックも含めワールド一覧を取得する
@@ -51,8 +47,7 @@ public class MasterWorldModels : BaseModelDics<MasterWorldModel>
 	/// <returns>オープン情報</returns>
 	public List<MasterWorldModel> GetWorldList(int type)
 	{
-        var find = FindAll(x => x.IsType(type));
-		return find;
+        return FindAll(x => x.IsType(type));
 	}
 
     /// <summary>
@@ -62,8 +57,7 @@ public class MasterWorldModels : BaseModelDics<MasterWorldModel>
     /// <returns>オープン情報</returns>
     public List<MasterWorldModel> GetOpenWorldList(int type)
     {
-        var find = FindAll(x => x.IsShow && x.IsType(type));
-        return find;
+        return FindAll(x => x.IsShow && x.IsType(type));
     }
 
 
