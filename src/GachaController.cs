@@ -186,7 +186,7 @@ public class GachaController : CommonController
 		{
 			// Draws of type 2 open the pick list instead of drawing at once, so count and the free
 			// and pay flags are not used for them.
-			if(infoGacha.type == 2)
+			if(infoGacha.type == InfoGachaType.SelectGacha)
 			{
 				yield return GachaSelectUI(infoGacha.id);
 			}
