@@ -63,7 +63,7 @@ public class MailWindowAction : CommonWindowAction
         }
 
         // メッセージ表示タイプ.
-        if (userMail.type == 3)
+        if (userMail.type == (int)MasterMailModel.MailType.OPERATION)
         {
             // 未開封なら2つのボタンを表示.
             if (!userMail.IsOpen)

@@ -28,7 +28,7 @@ public class UserMailModels : BaseModels<UserMailModel>
     public System.Collections.Generic.List<UserMailModel> GetList()
     {
         // Only types 1 and 3 that are marked shown, in reverse of stored order.
-        System.Collections.Generic.List<UserMailModel> result = FindAll(x => (x.type == 1 || x.type == 3) && x.IsShow == true );
+        System.Collections.Generic.List<UserMailModel> result = FindAll(x => (x.type == 1 || x.type == (int)MasterMailModel.MailType.OPERATION) && x.IsShow == true );
         result.Reverse();
         return result;
     }
