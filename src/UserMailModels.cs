@@ -40,7 +40,7 @@ public class UserMailModels : BaseModels<UserMailModel>
     public System.Collections.Generic.List<UserMailModel> GetRequest()
     {
         // Requests are type 2 only; IsShow is not checked here.
-        System.Collections.Generic.List<UserMailModel> result = FindAll(x => x.type == 2 );
+        System.Collections.Generic.List<UserMailModel> result = FindAll(x => x.type == (int)GameDefine.UserMailType.FRIEND );
         result.Reverse();
         return result;
     }
