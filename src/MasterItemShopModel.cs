@@ -175,7 +175,7 @@ public class MasterItemShopModel : BaseModel
 	{
 		// A place type of 0 is treated as the coin shop, so rows without a place value appear
 		// there.
-		get { return placeType == ItemShopPlaceType.Normal || placeType == 0; }
+		get { return placeType == ItemShopPlaceType.Normal || placeType == ItemShopPlaceType.None; }
 	}
 	// 闘技場ショップ
 	public bool IsPlaceArenaShop
