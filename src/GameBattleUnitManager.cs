@@ -69,7 +69,7 @@ public class GameBattleUnitManager
     /// <returns></returns>
     public List<GameBattleUnit> GetUnitByPlayers()
     {
-        return this.units.FindAll(x => x.unitType == 1);
+        return this.units.FindAll(x => x.unitType == (int)BattleConst.TargetType.PLAYER);
     }
     /// <summary>
     /// 生きている味方ユニットを取得
@@ -93,7 +93,7 @@ public class GameBattleUnitManager
     /// <returns></returns>
     public List<GameBattleUnit> GetUnitByHelpers()
     {
-        return this.units.FindAll(x => x.unitType == 2);
+        return this.units.FindAll(x => x.unitType == (int)BattleConst.TargetType.FRIEND);
     }
     /// <summary>
     /// 敵ユニットを取得
