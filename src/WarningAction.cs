@@ -354,7 +354,7 @@ public class WarningAction : CommonWindowAction
 		() =>
 		{
 			//コイン or ガチャ券
-			if (reward.type == 3 || reward.type == 4)
+			if (reward.type == GameRewardType.Stone || reward.type == GameRewardType.PayStone)
 			{
 				GameCore.instance.StartCoroutine(GameCore.instance.LoadC<CoinController>().LoadAndList(0));
 			}
