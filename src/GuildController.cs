@@ -129,7 +129,7 @@ public class GuildController : CommonController {
 		}
 		// The trailing value can be read by a caller that steps this enumerator itself. Success
 		// ends on 1. SearchGuild yields 2 first on failure.
-		yield return 1;
+		yield return (int)GameDefine.iCONST.SUCCESS;
 	}
 
 	public IEnumerator UpdateMemberJob(int UserId, int JobId)
@@ -239,7 +239,7 @@ public class GuildController : CommonController {
 		{
 			GameCore.instance.ActiveClick(true);
 		}
-		yield return 1;
+		yield return (int)GameDefine.iCONST.SUCCESS;
 	}
 
 	public IEnumerator SearchGuildName(string guildName)
@@ -330,7 +330,7 @@ public class GuildController : CommonController {
 		GameCore.instance.ActiveClick(true);
 		// The guild name is placed in front of the localized text.
 		WarningAction.CreateSingle(Localization.Get("CONFIRMATION"), GuildName + Localization.Get("Warning_GuildApply_End"), Localization.Get("CLOSE"), 1000);
-		yield return 1;
+		yield return (int)GameDefine.iCONST.SUCCESS;
 	}
 
 	public IEnumerator SendInvite(int UserId)
@@ -357,7 +357,7 @@ public class GuildController : CommonController {
 		{
 			WarningAction.CreateSingle(Localization.Get("CONFIRMATION"), Localization.Get("Warning_GuildInviteDetail_End"), Localization.Get("CLOSE"), 1000);
 		}
-		yield return 1;
+		yield return (int)GameDefine.iCONST.SUCCESS;
 	}
 
 
@@ -386,7 +386,7 @@ public class GuildController : CommonController {
 		// Invite search, invite list and apply list all write the same user list model, so
 		// whichever call finished last decides its contents.
 		GuildUserListModel.Set(jsonModel);
-		yield return 1;
+		yield return (int)GameDefine.iCONST.SUCCESS;
 	}
 
 	public IEnumerator InviteList(bool isChange = true)
@@ -416,7 +416,7 @@ public class GuildController : CommonController {
 		{
 			GameCore.instance.ActiveClick(true);
 		}
-		yield return 1;
+		yield return (int)GameDefine.iCONST.SUCCESS;
 	}
 
 	/// <summary>
@@ -449,7 +449,7 @@ public class GuildController : CommonController {
 		{
 			GameCore.instance.ActiveClick(true);
 		}
-		yield return 1;
+		yield return (int)GameDefine.iCONST.SUCCESS;
 	}
 
 	public IEnumerator SelfInviteList(bool isChange = true, bool isErrorShow = true)
@@ -481,7 +481,7 @@ public class GuildController : CommonController {
 		{
 			GameCore.instance.ActiveClick(true);
 		}
-		yield return 1;
+		yield return (int)GameDefine.iCONST.SUCCESS;
 	}
 
 	public IEnumerator AcceptInvite(int GuildId, string GuildName)
@@ -587,7 +587,7 @@ public class GuildController : CommonController {
 			{
 			}, 1000);
 		}
-		yield return 1;
+		yield return (int)GameDefine.iCONST.SUCCESS;
 	}
 
 	public IEnumerator AcceptApply(int UserId)
