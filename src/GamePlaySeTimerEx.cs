@@ -33,8 +33,8 @@ public class GamePlaySeTimerEx : MonoBehaviour
     [Button("PLAY")]
     public void OnPlay()
     {
-        // On first activation, Start and OnEnable both reach this. The later call replaces the
-        // earlier timer, so only one SE is pending.
+        // With isStartPlay set, Start and OnEnable both reach this on first activation. The later
+        // call replaces the earlier timer, so only one SE is pending.
         enabled = true;
         SetTimer();
     }
