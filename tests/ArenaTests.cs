@@ -8,8 +8,8 @@ using Xunit;
 /// chosen by the rank to challenge, the arena battle against the NPC user the server stand-in makes
 /// from a helper (data/helpers.json), answered right round after round, and the result: the win, the
 /// rank points and the medals, which the server and the game now hold; a second battle, lost with wrong
-/// answers from Silver's 100 points (the loss's medals, the drop to Bronze); the last season's user and guild rankings (the seed's rows); then a buy in
-/// the medal shop, which shows the medals held.
+/// answers from Silver's 100 points (the loss's medals, the drop to Bronze); the last season's user and
+/// guild rankings (the seed's rows); then a buy in the medal shop, which shows the medals held.
 /// </summary>
 public class ArenaTests
 {

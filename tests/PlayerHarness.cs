@@ -9,8 +9,8 @@ using Xunit;
 /// <summary>What the tests that boot the player share.</summary>
 public static class PlayerHarness
 {
-    /// <summary>A first start on the title: "Game start", the terms (yes), then the download the server's list asks for
-    /// (Warning_NewDownloadTitle: yes) and the DownLoad scene's Next. Ends on the scene after it (Home
+    /// <summary>A first start on the title: "Game start", the terms (yes), then the download the server's
+    /// list asks for (Warning_NewDownloadTitle: yes) and the DownLoad scene's Next. Ends on the scene after it (Home
     /// for a player past the tutorial). LaunchTests walks the same way step by step.</summary>
     public static void StartAndDownload(GamePlayer player)
     {

@@ -1,5 +1,5 @@
 // Stand-in for UniRx (UniRx.ObservableExtensions): Subscribe with handlers for the values, the
-// error and the end. Without an error handler the error is thrown, as UniRx does when no error handler is given.
+// error and the end. Without an error handler the error is thrown, as in UniRx.
 using System;
 
 namespace UniRx
