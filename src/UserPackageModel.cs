@@ -14,6 +14,8 @@ public class UserPackageModel : BaseModel
 
 	private int _extensionCount;
 
+	private int _receiveCount;
+
 	private DateTime _startReceiveDateTime;
 
 	private DateTime _lastReceiveDateTime;
@@ -40,6 +42,7 @@ public class UserPackageModel : BaseModel
 		// The stored count is one more than the server value, so it is the number of purchased
 		// periods. A server value of 0 becomes 1 period.
 		this._extensionCount = jsonObject.GetInt("extension_count") + 1;
+		this._receiveCount = jsonObject.GetInt("receive_count");
 		// Truncated to midnight, so the claim window starts at the beginning of the start day.
 		this._startReceiveDateTime = XDate.GetDate(jsonObject.GetString("start_receive_date")).Date;
 		this._lastReceiveDateTime = XDate.GetDate(jsonObject.GetString("last_receive_date"));
@@ -73,7 +76,7 @@ public class UserPackageModel : BaseModel
 	{
 		get
 		{
-			return this.receiveCount;
+			return this._receiveCount;
 		}
 	}
 
