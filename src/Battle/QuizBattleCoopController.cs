@@ -333,9 +333,6 @@ namespace Battle
 			var coroutine = SendBattleDamage(data);
 			yield return coroutine;
 			int result = coroutine.CurrentCast<int>();
-			if (result > 0) {
-				GameBattle.CoopManager.ClearBattleDamage();
-			}
 			// On failure the copied damage is added back to be sent next time; 0 (nothing to send)
 			// changes nothing.
 			if (result == -1) {
