@@ -37,8 +37,8 @@ public class CoopHistoryModels : BaseModels<CoopHistoryModel>
 
     public List<CoopHistoryModel> ShowList()
     {
-        // Only entries with a Coop and entryStatus 2 count toward the limit.
-        return this.list.FindAll((CoopHistoryModel x) => (x.Coop != null) && (x.entryStatus == 2));
+        // Only entries with a Coop and entryStatus 1 (joined) count toward the limit.
+        return this.list.FindAll((CoopHistoryModel x) => (x.Coop != null) && (x.entryStatus == 1));
     }
 
     protected static CoopHistoryModels instance = null;

@@ -138,4 +138,26 @@ public class CoopTests
             Assert.Empty(player.Exceptions);
         }
     }
+
+    [Fact]
+    public void CoopEntryIsRefusedWhileTheHistoryHoldsTheLimitOfJoinedRooms()
+    {
+        using (var player = PlayerHarness.ToHome())
+        {
+            // three rooms the player joined (entry_status 1), as many as SAME_TIME_COOP_BATTLE_COUNT allows
+            var rooms = new System.Text.Json.Nodes.JsonArray();
+            for (int id = 1; id <= 3; id++)
+                rooms.Add(System.Text.Json.Nodes.JsonNode.Parse("{\"id\":" + id + ",\"coop_master_event_id\":1,\"now_hp\":10,\"max_hp\":10,"
+                    + "\"room_key\":\"1000" + id + "\",\"start_date\":\"2020-01-01 00:00:00\",\"end_date\":\"2099-01-01 00:00:00\","
+                    + "\"valid_date\":\"2099-01-02 00:00:00\",\"help_mode\":0,\"in_history\":true,\"members\":[],\"actions\":[]}"));
+            player.Server.UserData["coop_room"] = rooms;
+            Assert.True(player.Tap("GameCore/Main/Home/btnCoop"));
+            PlayerHarness.CloseHelp(player);
+
+            Tap(player, Top + "grid/CoopButton1");
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"You can take part in at most 3 co-op battles at once.\"", player.Screen());
+            Assert.Null(NGUIInput.Find("GameCore/Main/DungeonConfirm"));
+            Assert.Empty(player.Exceptions);
+        }
+    }
 }

@@ -66,8 +66,8 @@ namespace GameServerStandIn
 			};
 			if (history)
 			{
-				// entry_status 2: a room the player fought in (CoopHistoryModels lists these)
-				row["entry_status"] = 2;
+				// entry_status 1: a room the player joined (CoopHistoryModels lists these)
+				row["entry_status"] = 1;
 				row["valid_date"] = Str(room, "valid_date");
 				row["help_mode"] = Int(room, "user_id") == UserId ? Int(room, "help_mode") : -1;
 			}
