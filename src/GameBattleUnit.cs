@@ -1140,12 +1140,8 @@ public class GameBattleUnit : ISerializationCallbackReceiver
             return;
         }
 
-        // ExecuteDamageMp already takes value from nowMp, and the line below takes it again. As a
-        // result nowMp falls by twice the value, while each skill's MP falls once.
+        // ExecuteDamageMp takes value once from nowMp and from each skill's MP.
         ExecuteDamageMp(value);
-
-		this.nowMp -= value;
-		if (nowMp < 0) { nowMp = 0; }
     }
 
     public void ExecuteRevive(int value)

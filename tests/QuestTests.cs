@@ -650,6 +650,14 @@ public class QuestRulesTests
     }
 
     [Fact]
+    public void ASkillTakesItsCostFromTheUnitsMpOnce()
+    {
+        var unit = new GameBattleUnit { hp = 100, nowHp = 100, mp = 100, nowMp = 100 };
+        unit.ExecuteConsumeMp(30, 6);
+        Assert.Equal(70, unit.nowMp);
+    }
+
+    [Fact]
     public void AnswersAreJudgedByTriesAndTime()
     {
         // the battle settings as the server stand-in has them (GetBattleConfigData keeps the first it reads)
