@@ -197,14 +197,19 @@ public class ButtonAction : MonoBehaviour
             }
 
             isPush = true;
+            isLong = false;
             longPressDistance = Vector2.zero;
         }
         //プレスしていないなら
         else
         {
 
+            // A long press that fired (isLong with isPush cleared) stays marked, so its click is
+            // skipped; a drag only blocks the long press.
+            bool fired = isLong && !isPush;
             //全処理を初期化
             Reset();
+            isLong = fired;
         }
     }
 
@@ -224,8 +229,8 @@ public class ButtonAction : MonoBehaviour
             //コールバックがある場合
             if (callbackLong != null || callbackParamLong != null)
             {
-                // Clearing isPush stops the timer, and isLong blocks a second fire until the
-                // release resets it.
+                // Clearing isPush stops the timer, and isLong blocks a second fire and the
+                // release's click until the next press.
                 time = 0.0f;
                 isPush = false;
 
@@ -256,11 +261,11 @@ public class ButtonAction : MonoBehaviour
 
     void OnClickResult()
     {
-        // The click still runs after a long press or drag; isLong is only cleared, not used to
-        // skip the click.
+        // The click is skipped after a long press that fired.
         if (isLong)
         {
             isLong = false;
+            return;
         }
 
         if (SE > 0)
