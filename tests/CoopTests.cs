@@ -69,6 +69,13 @@ public class CoopTests
             // the room: the player hosts it, the two helpers' players are in it (3 of 4)
             Assert.Contains(Battle + "roomInfo/allPlayerNum  \"3/4\"", player.Screen());
 
+            // damage dealt while a damage send is under way stays for the next send
+            GameBattle.CoopManager.SetBattleDamage(1, 5);
+            GameCore.instance.StartCoroutine(GameCore.instance.LoadC<QuizBattleCoopController>().SendBattleDamage());
+            GameBattle.CoopManager.SetBattleDamage(1, 7);
+            player.Wait(1f);
+            Assert.Equal(7, GameBattle.CoopManager.DicBattleDamage.Single()["value"]);
+
             // right answers, round after round, until the boss falls and the result shows
             Fight(player, true);
             Assert.Equal("CoopBattleResult", player.SceneName);
