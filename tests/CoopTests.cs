@@ -7,7 +7,7 @@ using Xunit;
 /// The co-op job: from Home to the co-op top (its one event, data/master.json), a room made for the event, which
 /// the server stand-in fills with NPC users made from the helpers (data/helpers.json) that strike the boss on each
 /// sync, the battle answered right round after round to the win, and the result: the host, damage and MVP rewards;
-/// then the history lists the room. And the search by a room's key.
+/// then the history lists the room. And the search by a room's key, and the limit of rooms joined at once.
 /// </summary>
 public class CoopTests
 {
@@ -162,7 +162,8 @@ public class CoopTests
             PlayerHarness.CloseHelp(player);
 
             Tap(player, Top + "grid/CoopButton1");
-            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"You can take part in at most 3 co-op battles at once.\"", player.Screen());
+            const string limit = "You can take part in at most 3 co-op battles at once.";
+            Assert.Contains("GameCore/Main/Warning/MainPanel/Window/Detail  \"" + limit + "\"", player.Screen());
             Assert.Null(NGUIInput.Find("GameCore/Main/DungeonConfirm"));
             Assert.Empty(player.Exceptions);
         }
